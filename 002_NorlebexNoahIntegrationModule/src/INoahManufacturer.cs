@@ -1,0 +1,8 @@
+namespace Norlebex.NoahIntegration.Module
+{
+    public interface INoahManufacturer
+    {
+        int Code { get; }
+        string Name { get; }
+    }
+}

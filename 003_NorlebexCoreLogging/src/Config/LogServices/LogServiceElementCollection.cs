@@ -1,0 +1,10 @@
+namespace Norlebex.Core.Logging.Config.LogServices
+{
+	/// <summary>
+	/// Services keyed by Name; each name may appear once.
+	/// </summary>
+	public class LogServiceElementCollection :
+		BaseNamedElementCollection<LogServiceElement>
+	{
+	}
+}

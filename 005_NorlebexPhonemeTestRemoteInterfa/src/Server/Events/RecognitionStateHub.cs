@@ -1,0 +1,53 @@
+namespace Norlebex.PhonemeTest.RemoteInterface.Server.Events
+{
+    using System;
+    using System.Threading;
+    using System.Threading.Tasks;
+    using Microsoft.AspNet.SignalR;
+    using Norlebex.PhonemeTest.RemoteInterface.Server.Common;
+
+    /// <summary>
+    /// The SignalR Hub announcing recognition state changes.
+    /// </summary>
+    public class RecognitionStateHub : Hub
+    {
+        /// <summary>
+        /// Hub instances subscribe in the constructor, so each created hub adds another handler to
+        /// the helper event and the count below belongs to that instance alone.
+        /// </summary>
+        private readonly IRecognitionStateDispatchHelper _recognitionStateDispatchHelper;
+        private int _connectedClientsCount;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RecognitionStateHub" /> class.
+        /// </summary>
+        /// <param name="recognitionStateDispatchHelper">The Dispatch Helper for the Remote Interface</param>       
+        public RecognitionStateHub(IRecognitionStateDispatchHelper recognitionStateDispatchHelper)
+        {
+            _recognitionStateDispatchHelper = recognitionStateDispatchHelper;
+            _recognitionStateDispatchHelper.RecognitionStateChanged += new EventHandler(this.RecognitionStateChanged);
+        }
+
+        private void RecognitionStateChanged(object sender, EventArgs e)
+        {
+            // Skips the broadcast when this instance has seen no connected client.
+            if (_connectedClientsCount > 0)
+            {
+                this.Clients.All.recognitionStateChanged();
+            }
+        }
+
+        public override Task OnConnected()
+        {
+            // Interlocked because connect and disconnect callbacks may run on different threads.
+            Interlocked.Increment(ref _connectedClientsCount);
+            return base.OnConnected();
+        }
+
+        public override Task OnDisconnected()
+        {
+            Interlocked.Decrement(ref _connectedClientsCount);
+            return base.OnDisconnected();
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System.IO;
+using System.Runtime.Serialization;
+
+namespace Norlebex.Installation.Libraries.Common.Serialization
+{
+    public class DataContractSerializationHelper
+    {
+        /// <summary>
+        /// Throws if the file is missing or the root type does not match.
+        /// </summary>
+        public static T Deserialize<T>(string configurationFilepath)
+        {
+            using (var stream = new FileStream(configurationFilepath, FileMode.Open))
+            {
+                var ser = new DataContractSerializer(typeof(T));
+                object deserializedInstance = ser.ReadObject(stream);
+
+                return (T) deserializedInstance;
+            }
+        }
+
+        public static bool Serialize<T>(string configurationFilepath, T instance)
+        {
+            // The old file is removed first because CreateNew fails when the file exists; a
+            // failure while writing leaves no file.
+            if (File.Exists(configurationFilepath))
+            {
+                File.Delete(configurationFilepath);
+            }
+
+            using (var stream = new FileStream(configurationFilepath, FileMode.CreateNew))
+            {
+                var ser = new DataContractSerializer(typeof(T));
+                ser.WriteObject(stream, instance);
+
+                return File.Exists(configurationFilepath);
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Norlebex.Chinook.Installation.Common.CustomActions
+{
+    public interface ICustomActionParameters
+    {
+        bool ReadParameters();
+    }
+}

@@ -1,0 +1,22 @@
+using System.Windows.Forms;
+
+namespace Norlebex.Chinook.Installation.Common.CustomActions
+{
+    public static class MessageIconTypeExtensions
+    {
+        public static MessageBoxIcon ToMessageBoxIcon(this MessageIconType iconType)
+        {
+            switch (iconType)
+            {
+                case MessageIconType.Warning:
+                    return MessageBoxIcon.Warning;
+                case MessageIconType.Information:
+                    return MessageBoxIcon.Information;
+                case MessageIconType.Error:
+                    return MessageBoxIcon.Error;
+                default:
+                    return MessageBoxIcon.None;
+            }
+        }
+    }
+}

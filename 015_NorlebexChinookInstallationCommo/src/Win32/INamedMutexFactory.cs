@@ -1,0 +1,9 @@
+using System.Threading;
+
+namespace Norlebex.Chinook.Installation.Common.Win32
+{
+    internal interface INamedMutexFactory
+    {
+        Mutex CeateMutex(bool initiallyOwned, string name, out bool createdNew);
+    }
+}

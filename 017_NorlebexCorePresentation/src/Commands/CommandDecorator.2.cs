@@ -1,0 +1,7 @@
+namespace Norlebex.Core.Presentation.Commands {
+    /// <summary>
+    /// Decorator whose second type argument is fixed to object.
+    /// </summary>
+    public class CommandDecorator<TTargetParam> : CommandDecorator<TTargetParam, object> {
+    }
+}

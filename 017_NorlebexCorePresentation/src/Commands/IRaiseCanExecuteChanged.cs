@@ -1,0 +1,5 @@
+namespace Norlebex.Core.Presentation.Commands {
+    public interface IRaiseCanExecuteChanged {
+        void RaiseCanExecuteChanged();
+    }
+}

@@ -1,0 +1,173 @@
+using System;
+using System.Linq;
+using Norlebex.Core;
+using Norlebex.NoahIntegration.Module;
+using Norlebex.NoahIntegration.Module.DataStandards;
+using Norlebex.PhonemeTest.Domain.Fitting;
+
+namespace Norlebex.PhonemeTest.ApplicationServices.Noah
+{
+    /// <summary>
+    /// Builds fitting groups from the fitting actions the module server holds, and raises Changed
+    /// whenever the server reports an action notification.
+    /// </summary>
+    public class NoahFittingRepository : IFittingRepository
+    {
+        private readonly INoahModuleSever _moduleSever;
+
+        public NoahFittingRepository(INoahModuleSever moduleSever)
+        {
+            _moduleSever = Guard.ArgumentNotNull(moduleSever, "moduleSever");
+            // The subscription is never removed, so the server keeps this repository reachable for
+            // as long as the server itself lives.
+            _moduleSever.ActionNotify += ModuleSeverOnActionNotify;
+        }
+
+        public event EventHandler Changed;
+
+        /// <summary>
+        /// Fittings are always available under the module server, so this never reports false.
+        /// </summary>
+        public bool CanProvideFittings()
+        {
+            return true;
+        }
+
+        private void ModuleSeverOnActionNotify(object sender, ActionNotifyEventArgs actionNotifyEventArgs)
+        {
+            Changed.Notify(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// A group holds the actions that share one timestamp key. Module, manufacturer and user
+        /// initials come from its first action, whichever side that is.
+        /// </summary>
+        private FittingGroup CreateFittingGroup(IGrouping<DateTime, INoahAction> group)
+        {
+            // Either side may be missing, so a group can hold only a left or only a right fitting.
+            // The missing side stays null.
+            INoahAction leftFittingAction = group.FirstOrDefault(action => action.DataType.Code == NoahDataTypeCode.FittingLeft);
+            INoahAction rightFittingAction = group.FirstOrDefault(action => action.DataType.Code == NoahDataTypeCode.FittingRight);
+            // First throws on an empty group, so callers must pass groups that hold at least one
+            // action.
+            var referenceAction = group.First();
+
+            var fittings = CreateFittings(leftFittingAction, rightFittingAction);
+            var hearingInstruments = CreateHearingInstruments(leftFittingAction, rightFittingAction);
+
+            return new FittingGroup(group.Key, GetModuleName(referenceAction), GetManufacturerName(referenceAction), GetUserInitials(referenceAction), fittings, hearingInstruments);
+        }
+
+        private string GetManufacturerName(INoahAction referenceAction)
+        {
+            // The manufacturer code is derived from the module id. An unknown code gives an empty
+            // name rather than null.
+            var noahManufacturer = _moduleSever.Manufacturers.FirstOrDefault(manufacturer => manufacturer.Code == ModuleId.Manufacturer(referenceAction.ModuleId));
+            if (noahManufacturer == null)
+            {
+                return "";
+            }
+            return noahManufacturer.Name;
+        }
+
+        private string GetUserInitials(INoahAction referenceAction)
+        {
+            return referenceAction.UserInitials;
+        }
+
+        private string GetModuleName(INoahAction referenceAction)
+        {
+            if (referenceAction.Module == null)
+            {
+                return "";
+            }
+            return referenceAction.Module.Name;
+        }
+
+        private SideCollection<IFitting> CreateFittings(INoahAction leftFittingAction, INoahAction rightFittingAction)
+        {
+            var fittings = new SideCollection<IFitting>
+            {
+                Left = CreateFitting(leftFittingAction),
+                Right = CreateFitting(rightFittingAction)
+            };
+            return fittings;
+        }
+
+        private SideCollection<IHearingInstrument> CreateHearingInstruments(INoahAction leftFittingAction, INoahAction rightFittingAction)
+        {
+            // A hearing-instrument selection is only looked up through the same side's fitting
+            // action. A side without a fitting therefore never has an instrument.
+            INoahAction hiSelectionLeftAction = null;
+
+            if (leftFittingAction != null)
+            {
+                hiSelectionLeftAction = leftFittingAction.ReferencedActions.FirstOrDefault(action => action.DataType.Code == NoahDataTypeCode.HiLeft);
+            }
+
+            INoahAction hiSelectionRightAction = null;
+            if (rightFittingAction != null)
+            {
+                hiSelectionRightAction = rightFittingAction.ReferencedActions.FirstOrDefault(action => action.DataType.Code == NoahDataTypeCode.HiRight);
+            }
+
+            var hearingInstrument = new SideCollection<IHearingInstrument>
+            {
+                Left = CreateHearingInstrument(hiSelectionLeftAction),
+                Right = CreateHearingInstrument(hiSelectionRightAction)
+            };
+
+            return hearingInstrument;
+        }
+
+        /// <summary>
+        /// Used for both sides despite the parameter name. A null action gives a null fitting.
+        /// </summary>
+        private IFitting CreateFitting(INoahAction leftFittingAction)
+        {
+            if (leftFittingAction == null)
+            {
+                return null;
+            }
+            return new Fitting(leftFittingAction.Id, leftFittingAction.Description);
+        }
+
+        private IHearingInstrument CreateHearingInstrument(INoahAction hiSelectionAction)
+        {
+            if (hiSelectionAction == null)
+            {
+                return null;
+            }
+            return new HearingInstrument(hiSelectionAction.Id, hiSelectionAction.Description, GetValidatedTypeName(DeviceAction.TypeName(hiSelectionAction)));
+        }
+
+        /// <summary>
+        /// Strips a run of one repeated trailing character, such as padding, but only when the name
+        /// is longer than 6 characters and its last 5 characters are identical. For example,
+        /// "ABCXXXXX" becomes "ABC". The cut is made at the first occurrence of that character
+        /// anywhere in the name, so "AXBCXXXXX" becomes "A". Names of 6 characters or fewer are
+        /// returned unchanged.
+        /// </summary>
+        private string GetValidatedTypeName(string typeName)
+        {
+            var validatedTypeName = typeName;
+            if (typeName.Length > 6)
+            {
+                string repeatingChar = typeName.Substring(typeName.Length - 1, 1);
+                bool equal = true;
+                for (int i = 0; i < 5; i++)
+                {
+                    if (typeName.Substring(typeName.Length - 1 - i, 1) != repeatingChar)
+                    {
+                        equal = false;
+                    }
+                }
+                if (equal)
+                {
+                    validatedTypeName = typeName.Substring(0, typeName.IndexOf(repeatingChar, StringComparison.Ordinal));
+                }
+            }
+            return validatedTypeName;
+        }
+    }
+}

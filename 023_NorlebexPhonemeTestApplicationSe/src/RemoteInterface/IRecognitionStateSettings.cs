@@ -1,0 +1,43 @@
+namespace Norlebex.PhonemeTest.ApplicationServices.RemoteInterface
+{
+	using System.Collections.Generic;
+	using System.ComponentModel;
+
+	using Norlebex.PhonemeTest.Library.Presentation.Common;
+
+	/// <summary>
+	/// This contains all required information about the recognition state.
+	/// </summary>
+	public interface IRecognitionStateSettings : IValidatable, INotifyPropertyChanged
+	{
+		/// <summary>
+		/// Recognition test state mirrored to the remote tablet, including feedback for the last
+		/// answer.
+		/// </summary>
+		bool IsSequenceRunning { get; }
+
+		bool IsTraining { get; }
+
+		IEnumerable<IRemoteInterfaceRecognitionItem> RecognitionItems { get; }
+
+		bool IsSoundPlaying { get; }
+
+		bool IsUserAnswerRequired { get; }
+
+		/// <summary>
+		/// Feedback flags for the most recent answer.
+		/// </summary>
+		bool IsCorrectAnswer { get; }
+
+		bool IsWrongAnswer { get; }
+
+		bool IsRepeatEnabled { get; }
+
+		int Progress { get; }
+
+		/// <summary>
+		/// Name of the current recognition engine stage.
+		/// </summary>
+		string RecognitionEngineStage { get; }
+	}
+}

@@ -1,0 +1,24 @@
+using System;
+
+namespace Norlebex.Installation.Actions.Common
+{
+    /// <summary>
+    /// Put on a custom action class to restrict the modes it may run in; a class without it is
+    /// treated as supporting both modes.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public class SupportedCostumActionModesAttribute : Attribute
+    {
+        private readonly RunningModes _runningModes;
+
+        public SupportedCostumActionModesAttribute(RunningModes runningModes)
+        {
+            _runningModes = runningModes;
+        }
+
+        public RunningModes RunningModes
+        {
+            get { return _runningModes; }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Norlebex.PhonemeTest.UserInterface.Controls
+{
+    /// <summary>
+    /// Order in which a control lays out its content horizontally.
+    /// </summary>
+    public enum HorizontalOrientation
+    {
+        LeftToRight,
+        RightToLeft
+    }
+}
