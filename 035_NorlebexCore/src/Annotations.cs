@@ -230,4 +230,46 @@ namespace Norlebex.Core
 	public sealed class RazorSectionAttribute : global::System.Attribute
 	{
 	}
+
+	/// <summary>
+	/// Indicates that the value of the marked element could never be <c>null</c>
+	/// </summary>
+	[global::System.AttributeUsage(global::System.AttributeTargets.Method | global::System.AttributeTargets.Parameter | global::System.AttributeTargets.Property | global::System.AttributeTargets.Delegate | global::System.AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
+	public sealed class NotNullAttribute : global::System.Attribute { }
+
+	/// <summary>
+	/// Describes dependency between method input and output, e.g. "argumentValue: null => halt".
+	/// </summary>
+	[global::System.AttributeUsage(global::System.AttributeTargets.Method, AllowMultiple = true, Inherited = true)]
+	public sealed class ContractAnnotationAttribute : global::System.Attribute
+	{
+		public ContractAnnotationAttribute([global::Norlebex.Core.NotNull] string contract)
+		{
+			this.Contract = contract;
+		}
+
+		public string Contract { get; private set; }
+	}
+
+	/// <summary>
+	/// Indicates that the method is used to notify that some property value changed.
+	/// </summary>
+	[global::System.AttributeUsage(global::System.AttributeTargets.Method)]
+	public sealed class NotifyPropertyChangedInvocatorAttribute : global::System.Attribute
+	{
+		public NotifyPropertyChangedInvocatorAttribute(string parameterName)
+		{
+			this.ParameterName = parameterName;
+		}
+
+		public string ParameterName { get; private set; }
+	}
+
+	/// <summary>
+	/// Indicates that a parameter is a path to a file or a folder; base of the ASP.NET MVC view markers.
+	/// </summary>
+	[global::System.AttributeUsage(global::System.AttributeTargets.Parameter)]
+	public class PathReferenceAttribute : global::System.Attribute
+	{
+	}
 }
