@@ -23,6 +23,15 @@ namespace Norlebex.Core
         }
 
         /// <summary>
+        /// Notifies all subscribers of an Event with empty event arguments.
+        /// </summary>
+        [DebuggerStepThrough]
+        public static void Notify(this EventHandler handler, object sender)
+        {
+            Notify(handler, sender, EventArgs.Empty);
+        }
+
+        /// <summary>
         /// Notifies all subscribers of an Event by invoking them synchronously.
         /// Eliminates the need to check against null to determine if any notification
         /// needs to be done at all; this expression is safe to use even when there are
@@ -81,6 +90,24 @@ namespace Norlebex.Core
                 return true;
             }
             return false;
+        }
+
+        /// <summary>
+        /// Prepares and notifies subscribers of a change in an event subject, with empty event arguments.
+        /// </summary>
+        [DebuggerStepThrough]
+        public static bool ChangeAndNotify<TField>(this EventHandler handler, ref TField field, TField fieldValue, object sender)
+        {
+            return ChangeAndNotify(handler, ref field, fieldValue, sender, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The same, called on the sender with the handler to notify.
+        /// </summary>
+        [DebuggerStepThrough]
+        public static bool ChangeAndNotify<TField>(this object sender, EventHandler handler, ref TField field, TField fieldValue)
+        {
+            return ChangeAndNotify(handler, ref field, fieldValue, sender, EventArgs.Empty);
         }
 
         /// <summary>

@@ -1,5 +1,8 @@
+using System;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
 
 namespace Norlebex.Core
 {
@@ -14,7 +17,7 @@ namespace Norlebex.Core
 		/// </summary>
 		[DebuggerStepThrough]
 		[global::Norlebex.Core.NotifyPropertyChangedInvocator("propertyName")]
-		public static bool ChangeAndNotify<TField>(this PropertyChangedEventHandler handler, ref TField field, TField fieldValue, object sender, string propertyName)
+		public static bool ChangeAndNotify<TField>(this PropertyChangedEventHandler handler, ref TField field, TField fieldValue, object sender, [CallerMemberName] string propertyName = null)
 		{
 			// The static object.Equals handles nulls and uses the type's own Equals; value types
 			// are boxed.
@@ -29,6 +32,15 @@ namespace Norlebex.Core
 			}
 
 			return false;
+		}
+
+		/// <summary>
+		/// Changes the value of a field and notifies the change of the property that the expression names, as in () => Property.
+		/// </summary>
+		[DebuggerStepThrough]
+		public static bool ChangeAndNotify<TField>(this PropertyChangedEventHandler handler, ref TField field, TField fieldValue, object sender, Expression<Func<TField>> property)
+		{
+			return handler.ChangeAndNotify(ref field, fieldValue, sender, ((MemberExpression)property.Body).Member.Name);
 		}
 
 		/// <summary>
