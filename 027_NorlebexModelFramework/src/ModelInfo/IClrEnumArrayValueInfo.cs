@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Norlebex.ModelFramework.Collections;
 
 namespace Norlebex.ModelFramework.ModelInfo

@@ -595,7 +595,7 @@ namespace Norlebex.ModelFramework.Services
             IKey key = keyProperty;
             KeyCompatibility keyCompatibility;
             var child = parentNode.CreateChild(targetPropertyInfo.Name, targetPropertyInfo.Id, key, out keyCompatibility);
-            if (keyCompatibility != KeyCompatibility.Compatible)
+            if (keyCompatibility != KeyCompatibility.Full)
             {
                 // In dense streams the names may differ, but the ordinal indexes are assumed to match up, hence the keys are compatible.
                 throw new ArgumentException("While deserilalizing dense streams, we assume full key compatibility.");

@@ -240,7 +240,7 @@ namespace Norlebex.ModelFramework.Services
                 Name = targetPropertyInfo.Name,
                 Id = targetPropertyInfo.Id,
                 Value = resultProperty != null ? resultProperty.Value : null,
-                PropertyType = resultProperty != null ? resultProperty.PropertyType : PropertyType.Unknown
+                PropertyType = resultProperty != null ? resultProperty.PropertyType : PropertyType.None
             };
         }
 

@@ -401,7 +401,7 @@ namespace Norlebex.ModelFramework.Services
             base.SerializeKey(key, stream);
             // An extra string is written only for typed keys. DeserializeKey applies the same
             // condition when reading, so the two must stay in step.
-            if (key.PropertyType != PropertyType.Unknown)
+            if (key.PropertyType != PropertyType.None)
             {
                 BinaryValueTypeSerializer.StringValueToStream(key.ToString(), stream);
             }
@@ -993,7 +993,7 @@ namespace Norlebex.ModelFramework.Services
         {
             var key = base.DeserializeKey(stream);
             // Untyped keys carry no extra string, which matches SerializeKey.
-            if (key.PropertyType == PropertyType.Unknown)
+            if (key.PropertyType == PropertyType.None)
             {
                 return key;
             }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Norlebex.ModelFramework.ModelInfo;
-using Norlebex.ModelFramework.Serializers.XmlSerialization;
 using Norlebex.ModelFramework.Services.Control;
 using Norlebex.ModelFramework.Services.Internal;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Norlebex.ModelFramework.ModelInfo;
-using Norlebex.ModelFramework.ModelInfo.NodeInfo.Serializer;
 
 namespace Norlebex.ModelFramework.Services
 {

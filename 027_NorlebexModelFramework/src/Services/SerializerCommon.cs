@@ -9,7 +9,6 @@ using Norlebex.ModelFramework.Services.Control;
 using Norlebex.ModelFramework.Services.Exceptions;
 using Norlebex.ModelFramework.Services.Conflicts;
 using Norlebex.ModelFramework.Services.Internal;
-using Norlebex.ModelFramework.Values;
 
 namespace Norlebex.ModelFramework.Services
 {

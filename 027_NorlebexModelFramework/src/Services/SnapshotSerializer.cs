@@ -221,7 +221,7 @@ namespace Norlebex.ModelFramework.Services
 		private void DoDeserialize(IModelNode modelNode, Stream stream, InterpretCustomSelector interpretCustomSelector)
 		{
 			// Deserialize the header of the serialized data.
-			SerializationHeader header = DeserializeHeader(stream, deserializeVersionInfo: true);
+			SerializationHeader header = DeserializeHeader(stream, assertFittingAppConstraints: true);
 
 			var targetContext = new SerializerTargetContext(interpretCustomSelector, header.SerializerVersion);
 

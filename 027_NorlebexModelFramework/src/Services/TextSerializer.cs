@@ -563,7 +563,7 @@ namespace Norlebex.ModelFramework.Services
             return param;
         }
 
-        internal static string ToInvariantString(PropertyType propertyType, object val, IPropertyInfo propertyInfo)
+        internal static string ToInvariantString(PropertyType propertyType, object val, IPropertyInfo propertyInfo = null)
         {
             if (val == null)
             {
@@ -970,7 +970,7 @@ namespace Norlebex.ModelFramework.Services
             {
                 // Any load failure, including non-XML input, is reported as "not model framework
                 // data" rather than as corrupt data.
-                throw new ModelFrameworkNoModelFrameworkDataException(new SerializationHeader(), GetDefaultComparableHeaderData(this._appIdentification, ActiveTextSerializerVersion));
+                throw new ModelFrameworkNoModelFrameworkDataException(new SerializationHeader(0, null, null, null, null, null, null, null), GetDefaultComparableHeaderData(this._appIdentification, ActiveTextSerializerVersion));
             }
 
             return doc;
@@ -1049,7 +1049,7 @@ namespace Norlebex.ModelFramework.Services
                     // format.
                     if (serializerVersion == null)
                     {
-                        throw new ModelFrameworkNoModelFrameworkDataException(new SerializationHeader(), GetDefaultComparableHeaderData(this._appIdentification, ActiveTextSerializerVersion));
+                        throw new ModelFrameworkNoModelFrameworkDataException(new SerializationHeader(0, null, null, null, null, null, null, null), GetDefaultComparableHeaderData(this._appIdentification, ActiveTextSerializerVersion));
                     }
 
                     string fittingApp = null;
@@ -1083,7 +1083,7 @@ namespace Norlebex.ModelFramework.Services
                     }
 
                     deserializedHeader = new SerializationHeader(
-                        SerializationHeader.ToSerializerVersion(serializerVersion), null, fittingApp, appVersion, compatAppVersion, null, passwordHash);
+                        SerializationHeader.ToSerializerVersion(serializerVersion), null, fittingApp, appVersion, compatAppVersion, null, passwordHash, null);
 
                     // Version and fitting-app checks happen here, before any property is parsed. A
                     // mismatch therefore stops the read before the model is touched.
@@ -1094,7 +1094,7 @@ namespace Norlebex.ModelFramework.Services
             }
 
             // there was no root node / model node with a header
-            throw new ModelFrameworkNoModelFrameworkDataException(new SerializationHeader(), GetDefaultComparableHeaderData(this._appIdentification, ActiveTextSerializerVersion));
+            throw new ModelFrameworkNoModelFrameworkDataException(new SerializationHeader(0, null, null, null, null, null, null, null), GetDefaultComparableHeaderData(this._appIdentification, ActiveTextSerializerVersion));
         }
 
         private static PropertyType ReadPropertyAttributes(XmlNode xmlNode, out int? id, out string name, out string value, out bool valueIsExplicitlySetToNull)

@@ -17,7 +17,7 @@ namespace Norlebex.ModelFramework.Services
             return GetValue<T>(namedProperty.Value);
         }
 
-        public static T GetValue<T>(object propertyValue)
+        public static T GetValue<T>(this object propertyValue)
         {
             var type = typeof(T);
             var consideredType = type;

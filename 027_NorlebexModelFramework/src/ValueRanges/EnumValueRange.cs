@@ -543,6 +543,28 @@ namespace Norlebex.ModelFramework.ValueRanges
             return this._systemEnumsInRange.Contains(value);
         }
 
+        /// <summary>
+        /// Converts a name, int or enum value into TClrEnum, as the enum array range does for
+        /// arrays.
+        /// </summary>
+        object IClrEnumConversion.ToClrEnumType(object value)
+        {
+            if (value == null)
+            {
+                return null;
+            }
+            var valAsString = value as string;
+            if (valAsString != null)
+            {
+                return ModelFrameworkEnumConversion<TClrEnum>.StringToEnum(valAsString);
+            }
+            if (value is int || value is TClrEnum)
+            {
+                return (TClrEnum)value;
+            }
+            throw new NotSupportedException(string.Format(InvariantCulture, "don't know how to convert values of type '{0}'", value.GetType().Name));
+        }
+
         public override bool ContainsRange(IValueRange otherRange)
         {
             ModelFrameworkGuard.ArgumentNotNull(otherRange, "otherRange");

@@ -145,6 +145,18 @@ namespace Norlebex.ModelFramework.ValueRanges
 		}
 		
 		/// <summary>
+		/// Untyped form of <see cref="Contains(T)"/>; a value of another type is not in range.
+		/// </summary>
+		public bool Contains(object value)
+		{
+			if (value == null)
+			{
+				return IsNullInRange;
+			}
+			return value is T && Contains((T)value);
+		}
+
+		/// <summary>
 		/// n/a
 		/// </summary>
 		public bool ContainsRange(IValueRange otherRange)

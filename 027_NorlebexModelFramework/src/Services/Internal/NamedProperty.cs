@@ -6,7 +6,7 @@ namespace Norlebex.ModelFramework.Services.Internal
     /// Generic abstraction of a model property
     /// </summary>
     /// <remarks>This can be either a static property or a dynamic property</remarks>
-    public class NamedProperty : INamedProperty
+    public class NamedProperty : INamedProperty, IProperty
     {
         /// <summary>
         /// Default Constructor

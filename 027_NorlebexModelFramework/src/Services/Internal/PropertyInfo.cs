@@ -1,5 +1,6 @@
 namespace Norlebex.ModelFramework.Services.Internal
 {
+  using System.Collections.Generic;
   using Norlebex.ModelFramework.Collections;
   using Norlebex.ModelFramework.ModelInfo;
 

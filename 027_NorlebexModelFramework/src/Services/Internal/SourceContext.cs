@@ -7,7 +7,6 @@ using System.Text;
 using Norlebex.ModelFramework.Helpers;
 using Norlebex.ModelFramework.ModelInfo;
 using Norlebex.ModelFramework.Services.Control;
-using Norlebex.ModelFramework.Serializers.XmlSerialization;
 
 
 namespace Norlebex.ModelFramework.Services.Internal
