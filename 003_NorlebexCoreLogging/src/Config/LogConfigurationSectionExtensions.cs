@@ -105,7 +105,7 @@ namespace Norlebex.Core.Logging.Config
 						l => new EventLogWriter(eventSource));
 				}
 				else
-					throw new ArgumentException(Format.Invariant("Log writer type {0} not supported", typeof(LogWriterElement)));
+					throw new ArgumentException(Format.Invariant("Log writer type {0} not supported", element.GetType()));
 			}
 		}
 

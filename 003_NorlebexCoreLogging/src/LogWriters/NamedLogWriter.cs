@@ -5,7 +5,7 @@ namespace Norlebex.Core.Logging.LogWriters
 	/// </summary>
 	public sealed class NamedLogWriter : SeverityBasedLogWriterWrapper, INamedLogWriter
 	{
-		public NamedLogWriter(ILogWriter writer, string adjustedCategory, LogSeverity severity)
+		public NamedLogWriter(ILogWriter writer, string adjustedCategory, LogSeverity severity = LogSeverity.Debug)
 			: base(writer, severity)
 		{
 			Category = adjustedCategory;

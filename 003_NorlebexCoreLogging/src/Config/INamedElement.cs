@@ -1,0 +1,7 @@
+namespace Norlebex.Core.Logging.Config
+{
+	public interface INamedElement
+	{
+		string Name { get; }
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Norlebex.Core.Logging.Infrastructure
+{
+	public interface ILogFacilitiesManager : ILogFacilitiesManagerConfiguration, IDisposable
+	{
+		string LogFolder { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace Norlebex.Core.Logging.LogWriters
+{
+	public interface ILogWriter
+	{
+		void WriteLog(LogEventArgs logEntry);
+	}
+}

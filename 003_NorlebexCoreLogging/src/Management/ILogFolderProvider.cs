@@ -1,0 +1,7 @@
+namespace Norlebex.Core.Logging.Management
+{
+	public interface ILogFolderProvider
+	{
+		string LogFolder { get; }
+	}
+}
