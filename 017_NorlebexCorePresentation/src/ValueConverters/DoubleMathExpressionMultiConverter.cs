@@ -13,7 +13,7 @@ namespace Norlebex.Core.Presentation.ValueConverters
     /// <param name="Expression">A mathematical expression containg binding place holder variables '%1', '%2' ...</param>
     public sealed class DoubleMathExpressionMultiConverter : ValueConverterMarkupExtensionBase, IMultiValueConverter
     {
-        private Expression _doubleExpression;
+        private ExpressionConverter.Expression _doubleExpression;
 
         public DoubleMathExpressionMultiConverter()
         {

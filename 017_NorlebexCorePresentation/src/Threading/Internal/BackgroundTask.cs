@@ -5,7 +5,7 @@ using Norlebex.Core.Presentation.Internal;
 using Norlebex.Core.Presentation.Threading.Tasks;
 
 namespace Norlebex.Core.Presentation.Threading.Internal {
-	internal sealed class BackgroundTask : Task, IBackgroundTask, IFinishedBackgroundTask {
+	internal sealed class BackgroundTask : Task, IBackgroundTask, IFinishedBackgroundTask, IBackgroundTaskUpdate {
 		private IAsyncResult _asyncResult;
 		private readonly Func<IBackgroundTaskUpdate, object> _taskHandler;
 		private readonly Func<IBackgroundTaskUpdate, object> _originalTaskHandler;

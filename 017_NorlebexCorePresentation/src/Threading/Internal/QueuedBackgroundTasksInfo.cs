@@ -24,7 +24,7 @@ namespace Norlebex.Core.Presentation.Threading.Internal
         /// </summary>
         public bool Update(int maxParallelBackgroundTasksCount)
         {
-            return this.ChangeAndNotify(ref _maxParallelBackgroundTasksCount, maxParallelBackgroundTasksCount, () => MaxParallelBackgroundTasksCount);
+            return PropertyChanged.ChangeAndNotify(ref _maxParallelBackgroundTasksCount, maxParallelBackgroundTasksCount, this, () => MaxParallelBackgroundTasksCount);
         }
 
         public int MaxParallelBackgroundTasksCount

@@ -99,10 +99,10 @@ namespace Norlebex.Core.Presentation.Threading.Tasks {
 		public TimeSpan ExecutionTime {
 			get {
 				lock (_syncObject) {
-					// While the task is not started or a cancel has been requested, the time keeps
+					// While the task is running or a cancel has been requested, the time keeps
 					// running from construction. In every other state it is frozen at _endTime,
 					// which remains MinValue until Finish is called.
-					if ((_taskState == TaskState.NotStarted) || (_taskState == TaskState.CancelRequested)) {
+					if ((_taskState == TaskState.Running) || (_taskState == TaskState.CancelRequested)) {
 						return (DateTime.Now - _startTime);
 					}
 					return (_endTime - _startTime);
@@ -115,9 +115,9 @@ namespace Norlebex.Core.Presentation.Threading.Tasks {
 		/// </summary>
 		public void RequestCancel() {
 			lock (_syncObject) {
-				// Only a task that is not started, or already has a cancel requested, can be
+				// Only a running task, or one that already has a cancel requested, can be
 				// cancelled. Any other state makes this a silent no-op.
-				if ((_taskState != TaskState.NotStarted) && (_taskState != TaskState.CancelRequested)) {
+				if ((_taskState != TaskState.Running) && (_taskState != TaskState.CancelRequested)) {
 					return;
 				}
 				_taskState = TaskState.CancelRequested;
