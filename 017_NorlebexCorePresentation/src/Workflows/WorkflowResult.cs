@@ -13,6 +13,11 @@ namespace Norlebex.Core.Presentation.Workflows
         /// <summary>
         /// The workflow has been canceled.
         /// </summary>
-        Canceled = 1
+        Canceled = 1,
+
+        /// <summary>
+        /// The workflow has failed.
+        /// </summary>
+        Failed = 2
     }
 }
