@@ -16,19 +16,22 @@ namespace System.Data.SqlServerCe
             {
                 // As SQL Server Compact: only an existing database file opens, and the foreign keys
                 // of its schema (with their cascades) are always enforced.
-                var given = new DbConnectionStringBuilder { ConnectionString = value };
+                object source;
+                new DbConnectionStringBuilder { ConnectionString = value }.TryGetValue("Data Source", out source);
                 base.ConnectionString = new SqliteConnectionStringBuilder
                 {
-                    DataSource = (string)given["Data Source"],
+                    DataSource = Convert.ToString(source),
                     Mode = SqliteOpenMode.ReadWrite,
                     ForeignKeys = true
                 }.ToString();
             }
         }
 
-        public override SqliteCommand CreateCommand()
+        // Only commands made through DbConnection are SQL Server Compact commands; SQLite's own
+        // internal commands (CreateCommand) stay plain.
+        protected override DbCommand CreateDbCommand()
         {
-            return new SqlCeCommand { Connection = this };
+            return new SqlCeCommand { Connection = this, CommandTimeout = this.DefaultTimeout, Transaction = this.Transaction };
         }
     }
 }
