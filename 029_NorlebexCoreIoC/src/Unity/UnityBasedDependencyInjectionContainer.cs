@@ -238,7 +238,7 @@ namespace Norlebex.Core.IoC.Unity
         public void RegisterNamedInitializationMapping<TSource, TTarget>() where TSource : class where TTarget : INamedInitialization, TSource
         {
             var config = GetOrCreateExtension<INamedInitializationConfiguration, NamedInitializationExtension>();
-            config.RegisterTypeMapping<TSource, TTarget>();
+            config.RegisterTypeMapping<TSource, TTarget>(null);
         }
 
         public void EnableTransparentProxyInterception<TTarget>() where TTarget : class
