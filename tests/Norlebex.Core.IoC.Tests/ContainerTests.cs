@@ -12,7 +12,7 @@ namespace Norlebex.Core.IoC.Tests
         {
             var core = DependencyInjectionContainerFactory.CreateDependencyInjectionContainer();
             core.RegisterNamedDependencyAttribute<NamedDependencyAttribute>(a => a.InstanceName);
-            core.RegisterTypeBasedDependencyAttribute<LogServiceNameAttribute>((a, type) => string.IsNullOrEmpty(a.ExplicitName) ? type.FullName : a.ExplicitName);
+            core.RegisterTypeBasedDependencyAttribute<LogServiceNameAttribute>((a, type) => string.IsNullOrEmpty(a.ExplicitName) ? type.AsLogCategory() : a.ExplicitName);
             core.RegisterNamedInitializationMapping<ILogService, NamedTestLogService>();
             return core;
         }
