@@ -99,14 +99,14 @@ namespace Norlebex.Installation.Actions.General.Cocoon.VerifyDistributorSettings
                     {
                         this.DistributorOk = "0";
                         context.ErrorFormat("Dialog shows warning: {0}", LocalizationIds.VerifyDistributorSettingsWrongKey);
-                        context.ShowMessage(LocalizationIds.VerifyDistributorSettingsWrongKey, MessageIconType.ImportantInformation);
+                        context.ShowMessage(LocalizationIds.VerifyDistributorSettingsWrongKey, MessageIconType.Warning);
                     }
                     else
                     {
                         // Without full UI there is no dialog to correct the key, so the action
                         // fails after the message.
                         context.ErrorFormat("Dialog shows warning: {0}", LocalizationIds.VerifyDistributorSettingsWrongKeyNonFullUi);
-                        context.ShowMessage(LocalizationIds.VerifyDistributorSettingsWrongKeyNonFullUi, MessageIconType.ImportantInformation);
+                        context.ShowMessage(LocalizationIds.VerifyDistributorSettingsWrongKeyNonFullUi, MessageIconType.Warning);
 
                         // Propagate error to trigger errordialogaction
                         // Response codes of MSI should not overlap http://msdn.microsoft.com/en-us/library/windows/desktop/aa368072(v=vs.85).aspx
@@ -134,7 +134,7 @@ namespace Norlebex.Installation.Actions.General.Cocoon.VerifyDistributorSettings
                     }
 
                     context.ErrorFormat("Dialog shows warning: {0}", LocalizationIds.VerifyDistributorSettingsFailed);
-                    context.ShowMessage(LocalizationIds.VerifyDistributorSettingsFailed, MessageIconType.ImportantInformation);
+                    context.ShowMessage(LocalizationIds.VerifyDistributorSettingsFailed, MessageIconType.Warning);
 
                     // Propagate warning to indicate failure even though a default value is set.
                     return ActionResult.NotExecuted;

@@ -52,14 +52,14 @@ namespace Norlebex.Installation.Actions.General.Files.ChangeFileSystemAccessRigh
                 else
                 {
                     context.ErrorFormat("ChangeFileSystemAccessRightsAction not Executed. Requested permissions were: '{0}'. Requested file was: '{1}'.", this.Rights, this.FullPath);
-                    context.ShowMessage(LocalizationIds.MessageChangeFileSystemAccessRightsActionFailure, MessageIconType.ImportantInformation);
+                    context.ShowMessage(LocalizationIds.MessageChangeFileSystemAccessRightsActionFailure, MessageIconType.Warning);
                 }
             }
             catch (Exception ex)
             {
                 context.ErrorFormat("Error in ChangeFileSystemAccessRightsAction: {0}", ex);
                 context.Status(LocalizationIds.StatusChangeFileSystemAccessRightsActionFailure);
-                context.ShowMessage(LocalizationIds.MessageChangeFileSystemAccessRightsActionFailure, MessageIconType.ImportantInformation);
+                context.ShowMessage(LocalizationIds.MessageChangeFileSystemAccessRightsActionFailure, MessageIconType.Warning);
             }
 
             // Reached both when the input is invalid and after an exception; neither case fails
