@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using Norlebex.Core;
 
@@ -18,6 +19,11 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Common
         protected bool ChangeAndNotify<TField>(ref TField field, TField value, string propertyName)
         {
             return PropertyChanged.ChangeAndNotify(ref field, value, this, propertyName);
+        }
+
+        protected bool ChangeAndNotify<TField>(ref TField field, TField value, Expression<Func<TField>> property)
+        {
+            return PropertyChanged.ChangeAndNotify(ref field, value, this, property);
         }
 
         /// <summary>

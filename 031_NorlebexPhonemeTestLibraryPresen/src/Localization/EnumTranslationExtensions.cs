@@ -8,7 +8,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Localization
     {
         public static string TranslateEnum<T>(this ITranslationContext translationContext, T enumValue)
         {
-            return TranslateEnum(translationContext, enumValue, EnumTranslationType.Plain);
+            return TranslateEnum(translationContext, enumValue, EnumTranslationType.Normal);
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Localization
         {
             Guard.ArgumentNotNull(translationContext, "translationContext");
             Guard.ArgumentNotNullOrEmpty(alternativeMeaning, "alternativeMeaning");
-            return translationContext.TranslateEnum(enumValue, EnumTranslationType.Plain, alternativeMeaning);
+            return translationContext.TranslateEnum(enumValue, EnumTranslationType.Normal, alternativeMeaning);
         }
     }
 
@@ -49,7 +49,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Localization
         /// </summary>
         public static string TranslateEnum<T>(this ITranslationManager translationManager, T enumValue)
         {
-            return translationManager.TranslateEnum(enumValue, EnumTranslationType.Plain, null);
+            return translationManager.TranslateEnum(enumValue, EnumTranslationType.Normal, null);
         }
     }
 }

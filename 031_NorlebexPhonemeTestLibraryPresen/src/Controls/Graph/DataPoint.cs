@@ -336,6 +336,14 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         }
 
         /// <summary>
+        /// The vector from b to a, in internal coordinates.
+        /// </summary>
+        public static Vector operator -(DataPoint a, DataPoint b)
+        {
+            return (Point)a - (Point)b;
+        }
+
+        /// <summary>
         /// Marks the beginning of editing of the datapoint.
         /// </summary>
         internal void BeginEdit()

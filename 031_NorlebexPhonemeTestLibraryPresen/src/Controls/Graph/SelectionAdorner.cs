@@ -100,7 +100,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         {
             get
             {
-                if (EmptySelectionMode == SelectionAdornerEmptySelectionMode.SelectAll)
+                if (EmptySelectionMode == SelectionAdornerEmptySelectionMode.DimCurves)
                 {
                     return true;
                 }
@@ -110,7 +110,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
                     return false;
                 }
 
-                // An empty x range or an empty tag list counts as no selection unless SelectAll
+                // An empty x range or an empty tag list counts as no selection unless DimCurves
                 // mode forces it on.
                 return XMin != XMax && SelectedSeriesTags.Cast<object>().Count() > 0;
             }

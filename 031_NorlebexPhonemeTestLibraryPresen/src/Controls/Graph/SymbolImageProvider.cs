@@ -27,7 +27,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             _image = null;
             // Sets the pending flag and raises a change for Image, so bound views read it again
             // and trigger a rebuild.
-            PropertyChanged.ChangeAndNotify(ref _resolveSymbolPending, true, () => Image);
+            PropertyChanged.ChangeAndNotify(ref _resolveSymbolPending, true, this, nameof(Image));
         }
 
         public DrawingImage Image

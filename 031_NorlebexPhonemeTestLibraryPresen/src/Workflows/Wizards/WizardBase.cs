@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
 using Norlebex.Core;
 using Norlebex.Core.Collections;
 
@@ -77,6 +79,14 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Workflows.Wizards
             CurrentStep = wizardStep;
         }
 
+        /// <summary>
+        /// Leaves no step current, so every step turns inactive and its commands stop.
+        /// </summary>
+        public void Dispose()
+        {
+            CurrentStep = null;
+        }
+
         #endregion
 
         #region Public API
@@ -113,7 +123,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Workflows.Wizards
             return wizardStep;
         }
 
-        protected bool ChangeAndNotify<TField>(ref TField field, TField value, string propertyName)
+        protected bool ChangeAndNotify<TField>(ref TField field, TField value, [CallerMemberName] string propertyName = null)
         {
             return PropertyChanged.ChangeAndNotify(ref field, value, this, propertyName);
         }
@@ -121,6 +131,11 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Workflows.Wizards
         protected void Notify(string propertyName)
         {
             PropertyChanged.Notify(this, propertyName);
+        }
+
+        protected void Notify<TProperty>(Expression<Func<TProperty>> property)
+        {
+            Notify(((MemberExpression)property.Body).Member.Name);
         }
 
         #endregion

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Media;
-using Norlebex.Core.Presentation.Extensions;
 
 namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph.Custom
 {
