@@ -82,7 +82,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Workflows.Wizards
         /// <summary>
         /// Leaves no step current, so every step turns inactive and its commands stop.
         /// </summary>
-        public void Dispose()
+        public virtual void Dispose()
         {
             CurrentStep = null;
         }
