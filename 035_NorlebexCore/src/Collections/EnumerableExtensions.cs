@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Norlebex.Core.Collections
 {
@@ -13,6 +14,12 @@ namespace Norlebex.Core.Collections
 			{
 				action(item);
 			}
+		}
+
+		/// <summary>True for null and for a sequence without items (an empty string among them).</summary>
+		public static bool IsNullOrEmpty<T>(this IEnumerable<T> items)
+		{
+			return items == null || !items.Any();
 		}
 	}
 }
