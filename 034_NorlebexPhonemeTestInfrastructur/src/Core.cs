@@ -20,6 +20,7 @@ using Norlebex.PhonemeTest.Infrastructure.Connectors;
 using Norlebex.PhonemeTest.Infrastructure.Internal;
 using Norlebex.PhonemeTest.Infrastructure.Localization;
 using Norlebex.PhonemeTest.Infrastructure.Log;
+using IDependencyInjectionContainer = Norlebex.Core.IoC.IDependencyInjectionContainer;
 
 namespace Norlebex.PhonemeTest.Infrastructure
 {

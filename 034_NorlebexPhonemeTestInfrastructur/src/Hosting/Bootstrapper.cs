@@ -122,7 +122,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting
                 {
                     //// nothing can be done at the moment - Macro must be started again with paramter to focus on Phoneme test
                     var caption = _translationManager.TranslateEnum(BootstrapperMessages.NoahSingletonCheckWarning);
-                    var messageString = _translationManager.TranslateEnum(BootstrapperMessages.NoahSingletonCheckWarning, EnumTranslationType.Desc);
+                    var messageString = _translationManager.TranslateEnum(BootstrapperMessages.NoahSingletonCheckWarning, EnumTranslationType.Description);
                     // DefaultDesktopOnly shows the box on the default desktop even though no
                     // window is open yet.
                     MessageBox.Show(messageString, caption, MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly);
@@ -130,7 +130,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting
                 else
                 {
                     var caption = _translationManager.TranslateEnum(BootstrapperMessages.StandaloneSingletonCheckWarning);
-                    var messageString = _translationManager.TranslateEnum(BootstrapperMessages.StandaloneSingletonCheckWarning, EnumTranslationType.Desc);
+                    var messageString = _translationManager.TranslateEnum(BootstrapperMessages.StandaloneSingletonCheckWarning, EnumTranslationType.Description);
                     MessageBox.Show(messageString, caption, MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly);
                 }
                 // Returning false ends bootstrapping before any container exists, and

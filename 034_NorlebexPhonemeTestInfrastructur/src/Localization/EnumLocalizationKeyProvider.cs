@@ -85,13 +85,13 @@ namespace Norlebex.PhonemeTest.Infrastructure.Localization
 
             // The enum value is turned into text through ToString, so it gives the member name.
             // Values with no named member produce a number.
-            if (translationType == EnumTranslationType.DescriptionWithValue)
+            if (translationType == EnumTranslationType.Description)
                 return enumLocalizationNamespace + enumValue + DescriptionPostfix;
 
-            if (translationType == EnumTranslationType.DescriptionTitleWithValue)
+            if (translationType == EnumTranslationType.DescriptionTitle)
                 return enumLocalizationNamespace + enumValue + DescriptionTitlePostfix;
 
-            if (translationType == EnumTranslationType.ShortWithValue)
+            if (translationType == EnumTranslationType.Short)
                 return enumLocalizationNamespace + enumValue + ShortPostfix;
 
             // Any other translation type gets the bare key with no postfix.

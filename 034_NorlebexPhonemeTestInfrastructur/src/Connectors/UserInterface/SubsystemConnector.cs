@@ -64,7 +64,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Connectors.UserInterface
     public class DependencyInjectionContainerBasedWizardFactory: IWizardFactory
     {
         #region cTor
-        public DependencyInjectionContainerBasedWizardFactory(Core.IoC.IDependencyInjectionContainer container)
+        public DependencyInjectionContainerBasedWizardFactory(global::Norlebex.Core.IoC.IDependencyInjectionContainer container)
         {
             _container = Guard.ArgumentNotNull(container, "container");
         }
@@ -79,7 +79,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Connectors.UserInterface
 
         #region Instance fields
 
-        private readonly Core.IoC.IDependencyInjectionContainer _container;
+        private readonly global::Norlebex.Core.IoC.IDependencyInjectionContainer _container;
         #endregion
     }
 }

@@ -5,6 +5,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting.Standalone
     using System.Windows.Threading;
     using CefSharp;
     using Norlebex.Core;
+    using Norlebex.NoahIntegration.EntryPoints;
     using Norlebex.NoahIntegration.EntryPoints.Standalone;
     using Norlebex.PhonemeTest.Infrastructure.Hosting.Common;
     using Norlebex.PhonemeTest.Infrastructure.Hosting.Shell;
@@ -69,7 +70,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting.Standalone
                     // cannot start yet.
                     _shellHost.WindowClosing += (sender, e) => { e.Cancel = !_bootstrapper.CanInitiateApplicationShutdown(); };
                     var bootstrappResult = _bootstrapper.BootstrappApplication(_shellHost);
-                    if (bootstrappResult == BootstrapperBase.BootstrappResult.Canceled)
+                    if (bootstrappResult == BootstrapperBase.BootstrappResult.SingletonCheckFailed)
                     {
                         // The shell never shows on cancel, so the splash must be closed here.
                         // Otherwise only the first-render callback would close it.

@@ -83,7 +83,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting.Noah.Telvara
                     // When another instance is already running, the splash is closed and -1 is
                     // returned without hosting anything.
                     var bootstrapResult = _bootstrapper.BootstrappApplication(_shellHost);
-                    if (bootstrapResult == BootstrapperBase.BootstrappResult.ApplicationAlreadyRunning)
+                    if (bootstrapResult == BootstrapperBase.BootstrappResult.SingletonCheckFailed)
                     {
                         newSplashScreen.Close();
                         return -1;
