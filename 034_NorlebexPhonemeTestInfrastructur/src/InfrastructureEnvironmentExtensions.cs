@@ -3,6 +3,7 @@ namespace Norlebex.PhonemeTest.Infrastructure
     using System;
     using System.Linq;
     using System.IO;
+    using Norlebex.PhonemeTest.Infrastructure.Config;
 
     public static class InfrastructureEnvironmentExtensions
     {

@@ -295,13 +295,13 @@ namespace Norlebex.PhonemeTest.Infrastructure.Connectors.ApplicationServices
         /// </summary>
         public OutputTypeLeft AuricalOutputTypeLeft
         {
-            get { return _appSettingsControl.AppSettingsHandler.GetEnumValue("SoundSystemConfiguration.AuricalOutputTypeLeft", OutputTypeLeft.External); }
+            get { return _appSettingsControl.AppSettingsHandler.GetEnumValue("SoundSystemConfiguration.AuricalOutputTypeLeft", OutputTypeLeft.LeftLineOutput); }
             set { _appSettingsControl.AppSettingsHandler.SetEnumValues("SoundSystemConfiguration.AuricalOutputTypeLeft", value); }
         }
 
         public OutputTypeRight AuricalOutputTypeRight
         {
-            get { return _appSettingsControl.AppSettingsHandler.GetEnumValue("SoundSystemConfiguration.AuricalOutputTypeRight", OutputTypeRight.External); }
+            get { return _appSettingsControl.AppSettingsHandler.GetEnumValue("SoundSystemConfiguration.AuricalOutputTypeRight", OutputTypeRight.RightLineOutput); }
             set { _appSettingsControl.AppSettingsHandler.SetEnumValues("SoundSystemConfiguration.AuricalOutputTypeRight", value); }
         }
     }

@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using Norlebex.Core;
 using Norlebex.Core.Presentation.Win32;
+using Norlebex.Core.Threading;
 using Norlebex.PhonemeTest.Infrastructure.Hosting.SplashWindow.Internal;
 using Norlebex.PhonemeTest.Infrastructure.Win32;
 
