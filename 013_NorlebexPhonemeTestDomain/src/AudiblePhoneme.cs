@@ -25,7 +25,7 @@ namespace Norlebex.PhonemeTest.Domain
         {
             get
             {
-                return new ModelFramework.Services.Key(TypeDiscriminator.AudiblePhoneme, PropertyType.Composite);
+                return new ModelFramework.Services.Key(TypeDiscriminator.AudiblePhoneme, PropertyType.Enum);
             }
         }
 
@@ -37,7 +37,7 @@ namespace Norlebex.PhonemeTest.Domain
                 yield return namedProperty;
             }
 
-            yield return new NamedProperty(__hearingThresholdLevelPropertyName, 2, PropertyType.Integer, _hearingThresholdLevel);
+            yield return new NamedProperty(__hearingThresholdLevelPropertyName, 2, PropertyType.Int, _hearingThresholdLevel);
         }
 
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
@@ -63,7 +63,7 @@ namespace Norlebex.PhonemeTest.Domain
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public override IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.Undefined;
+            keyCompatibility = KeyCompatibility.Full;
             if (!propertyId.HasValue)
             {
                 throw new System.ArgumentException("Property id is missing.", "propertyId");

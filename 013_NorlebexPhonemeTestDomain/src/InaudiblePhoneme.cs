@@ -73,7 +73,7 @@ namespace Norlebex.PhonemeTest.Domain
         {
             get
             {
-                return new Key(TypeDiscriminator.InaudiblePhoneme, PropertyType.Node);
+                return new Key(TypeDiscriminator.InaudiblePhoneme, PropertyType.Enum);
             }
         }
 
@@ -102,7 +102,7 @@ namespace Norlebex.PhonemeTest.Domain
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public override IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.None;
+            keyCompatibility = KeyCompatibility.Full;
             if (!propertyId.HasValue)
             {
                 throw new ArgumentException("Property id is missing.", "propertyId");

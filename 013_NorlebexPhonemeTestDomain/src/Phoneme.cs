@@ -117,20 +117,20 @@ namespace Norlebex.PhonemeTest.Domain
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
 		public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
 		{
-			yield return new NamedProperty(__phonemeTypePropertyName, 0, PropertyType.CustomEnum, _phonemeType);
-			yield return new NamedProperty(__phonemeAudibilityPropertyName, 1, PropertyType.Object, _phonemeAudibility);
-			yield return new NamedProperty(__levelInfoPropertyName, 2, PropertyType.Object, _levelInfo);
-			yield return new NamedProperty(__levelSplOffsetPropertyName, 3, PropertyType.s4, _levelSplOffset);
-			yield return new NamedProperty(__loudLevelInfoPropertyName, 4, PropertyType.Object, _loudLevelInfo);
-			yield return new NamedProperty(__moderateLevelInfoPropertyName, 5, PropertyType.Object, _moderateLevelInfo);
-			yield return new NamedProperty(__softLevelInfoPropertyName, 6, PropertyType.Object, _softLevelInfo);
-			yield return new NamedProperty(__isFixedLevelPropertyName, 7, PropertyType.B, _isFixedLevel);
-			yield return new NamedProperty(__expectedThresholdUnaidedMildLevelInfoPropertyName, 8, PropertyType.Object, _expectedThresholdUnaidedMildLevelInfo);
-			yield return new NamedProperty(__expectedThresholdUnaidedModerateLevelInfoPropertyName, 9, PropertyType.Object, _expectedThresholdUnaidedModerateLevelInfo);
-			yield return new NamedProperty(__expectedThresholdUnaidedSevereLevelInfoPropertyName, 10, PropertyType.Object, _expectedThresholdUnaidedSevereLevelInfo);
-			yield return new NamedProperty(__expectedThresholdAidedMildLevelInfoPropertyName, 11, PropertyType.Object, _expectedThresholdAidedMildLevelInfo);
-			yield return new NamedProperty(__expectedThresholdAidedModerateLevelInfoPropertyName, 12, PropertyType.Object, _expectedThresholdAidedModerateLevelInfo);
-			yield return new NamedProperty(__expectedThresholdAidedSevereLevelInfoPropertyName, 13, PropertyType.Object, _expectedThresholdAidedSevereLevelInfo);
+			yield return new NamedProperty(__phonemeTypePropertyName, 0, PropertyType.Enum, _phonemeType);
+			yield return new NamedProperty(__phonemeAudibilityPropertyName, 1, PropertyType.Node, _phonemeAudibility);
+			yield return new NamedProperty(__levelInfoPropertyName, 2, PropertyType.Node, _levelInfo);
+			yield return new NamedProperty(__levelSplOffsetPropertyName, 3, PropertyType.Int, _levelSplOffset);
+			yield return new NamedProperty(__loudLevelInfoPropertyName, 4, PropertyType.Node, _loudLevelInfo);
+			yield return new NamedProperty(__moderateLevelInfoPropertyName, 5, PropertyType.Node, _moderateLevelInfo);
+			yield return new NamedProperty(__softLevelInfoPropertyName, 6, PropertyType.Node, _softLevelInfo);
+			yield return new NamedProperty(__isFixedLevelPropertyName, 7, PropertyType.Bool, _isFixedLevel);
+			yield return new NamedProperty(__expectedThresholdUnaidedMildLevelInfoPropertyName, 8, PropertyType.Node, _expectedThresholdUnaidedMildLevelInfo);
+			yield return new NamedProperty(__expectedThresholdUnaidedModerateLevelInfoPropertyName, 9, PropertyType.Node, _expectedThresholdUnaidedModerateLevelInfo);
+			yield return new NamedProperty(__expectedThresholdUnaidedSevereLevelInfoPropertyName, 10, PropertyType.Node, _expectedThresholdUnaidedSevereLevelInfo);
+			yield return new NamedProperty(__expectedThresholdAidedMildLevelInfoPropertyName, 11, PropertyType.Node, _expectedThresholdAidedMildLevelInfo);
+			yield return new NamedProperty(__expectedThresholdAidedModerateLevelInfoPropertyName, 12, PropertyType.Node, _expectedThresholdAidedModerateLevelInfo);
+			yield return new NamedProperty(__expectedThresholdAidedSevereLevelInfoPropertyName, 13, PropertyType.Node, _expectedThresholdAidedSevereLevelInfo);
 		}
 
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
@@ -188,7 +188,7 @@ namespace Norlebex.PhonemeTest.Domain
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
 		public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
 		{
-			keyCompatibility = KeyCompatibility.IsNotCompatible;
+			keyCompatibility = KeyCompatibility.Full;
 			switch (propertyId ?? throw new ArgumentException("Property id is missing.", nameof(propertyId)))
 			{
 				case 1:

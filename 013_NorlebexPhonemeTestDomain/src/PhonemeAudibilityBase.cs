@@ -33,7 +33,7 @@ namespace Norlebex.PhonemeTest.Domain
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
         {
-            yield return new NamedProperty(__isAcceptedPropertyName, new Int32?(1), PropertyType.Primitive, _isAccepted);
+            yield return new NamedProperty(__isAcceptedPropertyName, new Int32?(1), PropertyType.Bool, _isAccepted);
         }
 
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
@@ -58,7 +58,7 @@ namespace Norlebex.PhonemeTest.Domain
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(string propertyName, Int32? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.Undefined;
+            keyCompatibility = KeyCompatibility.Full;
             if (!propertyId.HasValue)
             {
                 throw new ArgumentException("Property id is missing.", "propertyId");

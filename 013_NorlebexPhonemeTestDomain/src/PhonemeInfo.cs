@@ -102,13 +102,13 @@ namespace Norlebex.PhonemeTest.Domain
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
         {
-            yield return new NamedProperty(__phonemeTypePropertyName, 0, PropertyType.CustomEnum, _phonemeType);
+            yield return new NamedProperty(__phonemeTypePropertyName, 0, PropertyType.Enum, _phonemeType);
             yield return new NamedProperty(__levelInfoPropertyName, 1, PropertyType.Node, _levelInfo);
-            yield return new NamedProperty(__levelSplOffsetPropertyName, 2, PropertyType.Integer, _levelSplOffset);
+            yield return new NamedProperty(__levelSplOffsetPropertyName, 2, PropertyType.Int, _levelSplOffset);
             yield return new NamedProperty(__loudLevelInfoPropertyName, 3, PropertyType.Node, _loudLevelInfo);
             yield return new NamedProperty(__moderateLevelInfoPropertyName, 4, PropertyType.Node, _moderateLevelInfo);
             yield return new NamedProperty(__softLevelInfoPropertyName, 5, PropertyType.Node, _softLevelInfo);
-            yield return new NamedProperty(__isFixedLevelPropertyName, 6, PropertyType.Boolean, _isFixedLevel);
+            yield return new NamedProperty(__isFixedLevelPropertyName, 6, PropertyType.Bool, _isFixedLevel);
             yield return new NamedProperty(__expectedThresholdUnaidedMildLevelInfoPropertyName, 7, PropertyType.Node, _expectedThresholdUnaidedMildLevelInfo);
             yield return new NamedProperty(__expectedThresholdUnaidedModerateLevelInfoPropertyName, 8, PropertyType.Node, _expectedThresholdUnaidedModerateLevelInfo);
             yield return new NamedProperty(__expectedThresholdUnaidedSevereLevelInfoPropertyName, 9, PropertyType.Node, _expectedThresholdUnaidedSevereLevelInfo);
@@ -146,7 +146,7 @@ namespace Norlebex.PhonemeTest.Domain
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.Matching;
+            keyCompatibility = KeyCompatibility.Full;
             if (propertyId == null)
             {
                 throw new ArgumentException("Property id is missing.", "propertyId");

@@ -28,8 +28,8 @@ namespace Norlebex.PhonemeTest.Domain
             // The SoundType is also stored as frequency and pressure values through conversions
             // from SoundType, so all three always come from the one constructor argument.
             _soundType = soundType;
-            _soundTypeFrequency = soundType;
-            _soundTypePressure = soundType;
+            _soundTypeFrequency = (SoundTypeFrequency)soundType;
+            _soundTypePressure = (SoundTypePressure)soundType;
             VolumeLevel = volumeLevel;
         }
 

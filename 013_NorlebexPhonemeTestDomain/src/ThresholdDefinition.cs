@@ -15,18 +15,18 @@ namespace Norlebex.PhonemeTest.Domain
         #endregion
     }
 
-    public class SpecificThreshold : ThresholdDefinition
+    public abstract class SpecificThreshold : ThresholdDefinition
     { }
 
-    public class LowestThreshold : ThresholdDefinition
+    public abstract class LowestThreshold : ThresholdDefinition
     { }
 
-    public class HighestThreshold : ThresholdDefinition
+    public abstract class HighestThreshold : ThresholdDefinition
     { }
 
-    public class AdaptiveAuto : LevelDefinition
+    public abstract class AdaptiveAuto : LevelDefinition
     { }
 
-    public class RandomAuto : LevelDefinition
+    public abstract class RandomAuto : LevelDefinition
     { }
 }

@@ -1,5 +1,6 @@
 using Norlebex.ModelFramework.ModelInfo;
 using Norlebex.PhonemeTest.Domain.Common;
+using Norlebex.PhonemeTest.Domain.Serialization.ModelNode;
 
 namespace Norlebex.PhonemeTest.Domain.Configuration {
     /// <summary>

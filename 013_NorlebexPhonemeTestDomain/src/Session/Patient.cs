@@ -74,8 +74,8 @@ namespace Norlebex.PhonemeTest.Domain.Session
         public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
         {
             yield return new NamedProperty(__creationDatePropertyName, 0, PropertyType.DateTime, _creationDate);
-            yield return new NamedProperty(__personalDataPropertyName, 1, PropertyType.ModelNode, _personalData);
-            yield return new NamedProperty(__sequencesInternalPropertyName, 2, PropertyType.ModelNodeList, this.SequencesInternal);
+            yield return new NamedProperty(__personalDataPropertyName, 1, PropertyType.Node, _personalData);
+            yield return new NamedProperty(__sequencesInternalPropertyName, 2, PropertyType.NodeArray, this.SequencesInternal);
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace Norlebex.PhonemeTest.Domain.Session
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.NothingLoaded;
+            keyCompatibility = KeyCompatibility.Full;
 
             if (propertyId == null)
             {

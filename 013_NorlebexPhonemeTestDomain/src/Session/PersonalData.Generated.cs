@@ -61,7 +61,7 @@ namespace Norlebex.PhonemeTest.Domain.Session
             yield return new NamedProperty(PersonalData.__firstNamePropertyName, 2, PropertyType.String, this._firstName);
             yield return new NamedProperty(PersonalData.__lastNamePropertyName, 3, PropertyType.String, this._lastName);
             yield return new NamedProperty(PersonalData.__patientNumberPropertyName, 4, PropertyType.String, this._patientNumber);
-            yield return new NamedProperty(PersonalData.__genderPropertyName, 5, PropertyType.CustomEnum, this._gender);
+            yield return new NamedProperty(PersonalData.__genderPropertyName, 5, PropertyType.Enum, this._gender);
             yield return new NamedProperty(PersonalData.__address1PropertyName, 6, PropertyType.String, this._address1);
             yield return new NamedProperty(PersonalData.__address2PropertyName, 7, PropertyType.String, this._address2);
             yield return new NamedProperty(PersonalData.__postalCodePropertyName, 8, PropertyType.String, this._postalCode);
@@ -164,7 +164,7 @@ namespace Norlebex.PhonemeTest.Domain.Session
         [System.CodeDom.Compiler.GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.NoChildKeyProperties;
+            keyCompatibility = KeyCompatibility.Full;
             if (propertyId == null)
             {
                 throw new ArgumentException("Property id is missing.", "propertyId");

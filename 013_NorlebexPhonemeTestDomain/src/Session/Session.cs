@@ -73,11 +73,11 @@ namespace Norlebex.PhonemeTest.Domain.Session
 		public virtual System.Collections.Generic.IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
 		{
 			yield return new NamedProperty(__appNameAndVersionPropertyName, 0, PropertyType.String, _appNameAndVersion);
-			yield return new NamedProperty(__testConditionsPropertyName, 1, PropertyType.Child, _testConditions);
-			yield return new NamedProperty(__configurationPropertyName, 2, PropertyType.Child, _configuration);
-			yield return new NamedProperty(__detectionPropertyName, 3, PropertyType.Child, _detection);
-			yield return new NamedProperty(__distinctionPropertyName, 4, PropertyType.Child, _distinction);
-			yield return new NamedProperty(__recognitionPropertyName, 5, PropertyType.Child, _recognition);
+			yield return new NamedProperty(__testConditionsPropertyName, 1, PropertyType.Node, _testConditions);
+			yield return new NamedProperty(__configurationPropertyName, 2, PropertyType.Node, _configuration);
+			yield return new NamedProperty(__detectionPropertyName, 3, PropertyType.Node, _detection);
+			yield return new NamedProperty(__distinctionPropertyName, 4, PropertyType.Node, _distinction);
+			yield return new NamedProperty(__recognitionPropertyName, 5, PropertyType.Node, _recognition);
 			yield return new NamedProperty(__uniqueIdPropertyName, 6, PropertyType.String, _uniqueId);
 		}
 
@@ -120,7 +120,7 @@ namespace Norlebex.PhonemeTest.Domain.Session
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
 		public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
 		{
-			keyCompatibility = KeyCompatibility.NotRequired;
+			keyCompatibility = KeyCompatibility.Full;
 
 			if (!propertyId.HasValue)
 			{

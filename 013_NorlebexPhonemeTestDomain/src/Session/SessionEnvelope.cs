@@ -240,7 +240,7 @@ public virtual IEnumerable<INamedProperty> GetProperties (ICustomSelector custom
 	yield return new NamedProperty (__creationDatePropertyName, 0, PropertyType.DateTime, _creationDate);
 	// Yields the backing field, not the Session property, so no lazy repository load happens here
 	// and an unloaded session is reported as null.
-	yield return new NamedProperty (__sessionPropertyName, 1, PropertyType.Object, _session);
+	yield return new NamedProperty (__sessionPropertyName, 1, PropertyType.Node, _session);
 }
 
 /// <inheritdoc />
@@ -276,7 +276,7 @@ public virtual void SetProperty (INamedProperty namedProperty)
 public virtual IModelNode CreateChild (string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
 {
 	// Set before the id checks so the out parameter is assigned even when an exception is thrown.
-	keyCompatibility = KeyCompatibility.Exact;
+	keyCompatibility = KeyCompatibility.Full;
 
 	if ( !propertyId.HasValue )
 	{

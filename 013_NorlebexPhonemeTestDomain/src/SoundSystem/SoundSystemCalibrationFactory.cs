@@ -14,13 +14,13 @@ namespace Norlebex.PhonemeTest.Domain.SoundSystem
         {
             var sounds = new List<ISound>
                 {
-                    new Sound(SoundType.word, maxOutputLevel),
-                    new Sound(SoundType.fall1, maxOutputLevel),
-                    new Sound(SoundType.fall2, maxOutputLevel),
-                    new Sound(SoundType.level_up, maxOutputLevel),
-                    new Sound(SoundType.level_down, maxOutputLevel),
-                    new Sound(SoundType.start_beep, maxOutputLevel),
-                    new Sound(SoundType.calibration, maxOutputLevel)
+                    new Sound(SoundType.wn70dBA, maxOutputLevel),
+                    new Sound(SoundType.wn70dBA_0_5kHz, maxOutputLevel),
+                    new Sound(SoundType.wn70dBA_2_0kHz, maxOutputLevel),
+                    new Sound(SoundType.wn70dBA_4_0kHz, maxOutputLevel),
+                    new Sound(SoundType.wn70dBA_6_0kHz, maxOutputLevel),
+                    new Sound(SoundType.wn70dBA_8_0kHz, maxOutputLevel),
+                    new Sound(SoundType.ISTS, maxOutputLevel)
                 };
 
             // The calibration takes a copy of this list.

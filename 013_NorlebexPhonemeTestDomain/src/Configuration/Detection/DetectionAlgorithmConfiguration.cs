@@ -345,22 +345,22 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
         {
-            yield return new NamedProperty(__initialStepSizePropertyName, 0, PropertyType.Integer, _initialStepSize);
+            yield return new NamedProperty(__initialStepSizePropertyName, 0, PropertyType.Int, _initialStepSize);
             yield return new NamedProperty(__stepUpAfterWrongAnswerPropertyName, 1, PropertyType.Double, _stepUpAfterWrongAnswer);
             yield return new NamedProperty(__stepDownAfterCorrectAnswerPropertyName, 2, PropertyType.Double, _stepDownAfterCorrectAnswer);
-            yield return new NamedProperty(__equalAnswersUntilStepSizeDoublesPropertyName, 3, PropertyType.Integer, _equalAnswersUntilStepSizeDoubles);
-            yield return new NamedProperty(__numberOfCorrectAnswersUntilDownPropertyName, 4, PropertyType.Integer, _numberOfCorrectAnswersUntilDown);
+            yield return new NamedProperty(__equalAnswersUntilStepSizeDoublesPropertyName, 3, PropertyType.Int, _equalAnswersUntilStepSizeDoubles);
+            yield return new NamedProperty(__numberOfCorrectAnswersUntilDownPropertyName, 4, PropertyType.Int, _numberOfCorrectAnswersUntilDown);
             yield return new NamedProperty(__stepDecreaseFactorOnTurningPointPropertyName, 5, PropertyType.Double, _stepDecreaseFactorOnTurningPoint);
-            yield return new NamedProperty(__maxTrialsPerPhonemePropertyName, 6, PropertyType.Integer, _maxTrialsPerPhoneme);
-            yield return new NamedProperty(__exactReversalsPerPhonemePropertyName, 7, PropertyType.Integer, _exactReversalsPerPhoneme);
-            yield return new NamedProperty(__shortReversalsPerPhonemePropertyName, 8, PropertyType.Integer, _shortReversalsPerPhoneme);
-            yield return new NamedProperty(__maxAtLowerLimitPropertyName, 9, PropertyType.Integer, _maxAtLowerLimit);
-            yield return new NamedProperty(__maxAtUpperLimitPropertyName, 10, PropertyType.Integer, _maxAtUpperLimit);
-            yield return new NamedProperty(__numberOfStimuliForResultPropertyName, 11, PropertyType.Integer, _numberOfStimuliForResult);
-            yield return new NamedProperty(__minStepSizePropertyName, 12, PropertyType.Integer, _minStepSize);
-            yield return new NamedProperty(__startVolumeOffsetPropertyName, 13, PropertyType.Integer, _startVolumeOffset);
-            yield return new NamedProperty(__positionOfMuteAfterFirstDetectPropertyName, 14, PropertyType.Integer, _positionOfMuteAfterFirstDetect);
-            yield return new NamedProperty(__positionOfMuteAfterLevelAtMinimumPropertyName, 15, PropertyType.Integer, _positionOfMuteAfterLevelAtMinimum);
+            yield return new NamedProperty(__maxTrialsPerPhonemePropertyName, 6, PropertyType.Int, _maxTrialsPerPhoneme);
+            yield return new NamedProperty(__exactReversalsPerPhonemePropertyName, 7, PropertyType.Int, _exactReversalsPerPhoneme);
+            yield return new NamedProperty(__shortReversalsPerPhonemePropertyName, 8, PropertyType.Int, _shortReversalsPerPhoneme);
+            yield return new NamedProperty(__maxAtLowerLimitPropertyName, 9, PropertyType.Int, _maxAtLowerLimit);
+            yield return new NamedProperty(__maxAtUpperLimitPropertyName, 10, PropertyType.Int, _maxAtUpperLimit);
+            yield return new NamedProperty(__numberOfStimuliForResultPropertyName, 11, PropertyType.Int, _numberOfStimuliForResult);
+            yield return new NamedProperty(__minStepSizePropertyName, 12, PropertyType.Int, _minStepSize);
+            yield return new NamedProperty(__startVolumeOffsetPropertyName, 13, PropertyType.Int, _startVolumeOffset);
+            yield return new NamedProperty(__positionOfMuteAfterFirstDetectPropertyName, 14, PropertyType.Int, _positionOfMuteAfterFirstDetect);
+            yield return new NamedProperty(__positionOfMuteAfterLevelAtMinimumPropertyName, 15, PropertyType.Int, _positionOfMuteAfterLevelAtMinimum);
         }
 
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]

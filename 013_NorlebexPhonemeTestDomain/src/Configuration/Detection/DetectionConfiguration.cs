@@ -9,8 +9,6 @@ using Norlebex.Core;
 using Norlebex.ModelFramework.ModelInfo;
 using Norlebex.ModelFramework.Services;
 using Norlebex.ModelFramework.Services.Control;
-using Norlebex.ModelFramework.Services.IO;
-using Norlebex.ModelFramework.Services.ModelTree;
 using Norlebex.ModelFramework.ValueRanges;
 using Norlebex.PhonemeTest.Domain.Serialization.ModelNode;
 using Norlebex.PhonemeTest.Domain.Serialization.Model;
@@ -89,20 +87,20 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual System.Collections.Generic.IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
         {
-            yield return new NamedProperty(__levelThresholdDefaultPropertyName, 1, PropertyType.ScalarContinuousValueRange, this._levelThresholdDefault);
-            yield return new NamedProperty(__volumeLevelSmallStepPropertyName, 2, PropertyType.ScalarDiscreteValueRange, this._volumeLevelSmallStep);
-            yield return new NamedProperty(__volumeLevelLargeStepPropertyName, 3, PropertyType.ScalarDiscreteValueRange, this._volumeLevelLargeStep);
-            yield return new NamedProperty(__timeExpenseEstimatePropertyName, 4, PropertyType.ScalarDiscreteValueRange, this._timeExpenseEstimate);
-            yield return new NamedProperty(__testConfigurationPropertyName, 5, PropertyType.ScalarContinuousValueRange, this._testConfiguration);
-            yield return new NamedProperty(__numberOfPresentationsAllowedPropertyName, 6, PropertyType.ScalarDiscreteValueRange, this._numberOfPresentationsAllowed);
-            yield return new NamedProperty(__phonemeToPhonemeDelayDefaultPropertyName, 7, PropertyType.ScalarDiscreteValueRange, this._phonemeToPhonemeDelayDefault);
-            yield return new NamedProperty(__answerToNextOutputDelayDefaultPropertyName, 8, PropertyType.ScalarDiscreteValueRange, this._answerToNextOutputDelayDefault);
-            yield return new NamedProperty(__numberOfPhonemesPerStimulusPropertyName, 9, PropertyType.ScalarDiscreteValueRange, this._numberOfPhonemesPerStimulus);
-            yield return new NamedProperty(__relativeSpeedStepPropertyName, 10, PropertyType.ScalarDiscreteValueRange, this._relativeSpeedStep);
-            yield return new NamedProperty(__relativeAnswerStepPropertyName, 11, PropertyType.ScalarDiscreteValueRange, this._relativeAnswerStep);
-            yield return new NamedProperty(__minAnswToOutDelayPropertyName, 12, PropertyType.ScalarDiscreteValueRange, this._minAnswToOutDelay);
-            yield return new NamedProperty(__maxAnswToOutDelayPropertyName, 13, PropertyType.ScalarDiscreteValueRange, this._maxAnswToOutDelay);
-            yield return new NamedProperty(__phonemesInternalPropertyName, 0, PropertyType.ArrayOfModelNode, this.PhonemesInternal);
+            yield return new NamedProperty(__levelThresholdDefaultPropertyName, 1, PropertyType.Node, this._levelThresholdDefault);
+            yield return new NamedProperty(__volumeLevelSmallStepPropertyName, 2, PropertyType.Int, this._volumeLevelSmallStep);
+            yield return new NamedProperty(__volumeLevelLargeStepPropertyName, 3, PropertyType.Int, this._volumeLevelLargeStep);
+            yield return new NamedProperty(__timeExpenseEstimatePropertyName, 4, PropertyType.Int, this._timeExpenseEstimate);
+            yield return new NamedProperty(__testConfigurationPropertyName, 5, PropertyType.Node, this._testConfiguration);
+            yield return new NamedProperty(__numberOfPresentationsAllowedPropertyName, 6, PropertyType.Int, this._numberOfPresentationsAllowed);
+            yield return new NamedProperty(__phonemeToPhonemeDelayDefaultPropertyName, 7, PropertyType.Int, this._phonemeToPhonemeDelayDefault);
+            yield return new NamedProperty(__answerToNextOutputDelayDefaultPropertyName, 8, PropertyType.Int, this._answerToNextOutputDelayDefault);
+            yield return new NamedProperty(__numberOfPhonemesPerStimulusPropertyName, 9, PropertyType.Int, this._numberOfPhonemesPerStimulus);
+            yield return new NamedProperty(__relativeSpeedStepPropertyName, 10, PropertyType.Int, this._relativeSpeedStep);
+            yield return new NamedProperty(__relativeAnswerStepPropertyName, 11, PropertyType.Int, this._relativeAnswerStep);
+            yield return new NamedProperty(__minAnswToOutDelayPropertyName, 12, PropertyType.Int, this._minAnswToOutDelay);
+            yield return new NamedProperty(__maxAnswToOutDelayPropertyName, 13, PropertyType.Int, this._maxAnswToOutDelay);
+            yield return new NamedProperty(__phonemesInternalPropertyName, 0, PropertyType.NodeArray, this.PhonemesInternal);
         }
 
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
@@ -180,7 +178,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.Normal;
+            keyCompatibility = KeyCompatibility.Full;
 
             if (!propertyId.HasValue)
             {
@@ -373,9 +371,9 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
             return new PhonemeInfo();
         }
 
-        private ScalarContinuousValueRange<int> CreateLevelThresholdDefault(IKey key)
+        private Serialization.ModelNode.ScalarContinuousValueRange<int> CreateLevelThresholdDefault(IKey key)
         {
-            return new ScalarContinuousValueRange<int>();
+            return new Serialization.ModelNode.ScalarContinuousValueRange<int>();
         }
 
         private DetectionSequenceConfiguration CreateTestConfiguration(IKey key)

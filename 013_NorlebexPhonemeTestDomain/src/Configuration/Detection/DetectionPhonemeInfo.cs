@@ -127,9 +127,9 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
         {
-            yield return new NamedProperty(__phonemeTypePropertyName, 0, PropertyType.Object, _phonemeType);
-            yield return new NamedProperty(__numberOfPresentationsPropertyName, 1, PropertyType.Int32, _numberOfPresentations);
-            yield return new NamedProperty(__levelInfoPropertyName, 2, PropertyType.NodeOrList, _levelInfo);
+            yield return new NamedProperty(__phonemeTypePropertyName, 0, PropertyType.Enum, _phonemeType);
+            yield return new NamedProperty(__numberOfPresentationsPropertyName, 1, PropertyType.Int, _numberOfPresentations);
+            yield return new NamedProperty(__levelInfoPropertyName, 2, PropertyType.Node, _levelInfo);
         }
 
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
@@ -159,7 +159,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.None;
+            keyCompatibility = KeyCompatibility.Full;
             if (!propertyId.HasValue)
             {
                 throw new ArgumentException("Property id is missing.", "propertyId");

@@ -112,9 +112,9 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
         {
-            yield return new NamedProperty(__randomizeSequencePropertyName, 0, PropertyType.Boolean, _randomizeSequence);
-            yield return new NamedProperty(__sequenceTemplatePropertyName, 1, PropertyType.NodeOrList, _sequenceTemplate);
-            yield return new NamedProperty(__algorithmConfigurationPropertyName, 2, PropertyType.NodeOrList, _algorithmConfiguration);
+            yield return new NamedProperty(__randomizeSequencePropertyName, 0, PropertyType.Bool, _randomizeSequence);
+            yield return new NamedProperty(__sequenceTemplatePropertyName, 1, PropertyType.Node, _sequenceTemplate);
+            yield return new NamedProperty(__algorithmConfigurationPropertyName, 2, PropertyType.Node, _algorithmConfiguration);
         }
 
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
@@ -144,7 +144,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.None;
+            keyCompatibility = KeyCompatibility.Full;
             if (!propertyId.HasValue)
             {
                 throw new ArgumentException("Property id is missing.", "propertyId");

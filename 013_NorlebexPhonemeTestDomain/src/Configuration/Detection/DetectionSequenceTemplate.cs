@@ -13,7 +13,7 @@ using Norlebex.PhonemeTest.Domain.Serialization.ModelNode;
 namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
 {
    [ModelNode]
-   public class DetectionSequenceTemplate : EntityBase, IDetectionSequenceTemplate
+   public class DetectionSequenceTemplate : EntityBase, IDetectionSequenceTemplate, IModelNode
    {
       [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
       private const string __introPhonemesInternalPropertyName = "IntroPhonemesInternal";
@@ -120,8 +120,8 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
       [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
       public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
       {
-         yield return new NamedProperty(__introPhonemesInternalPropertyName, 0, PropertyType.ValueArray, IntroPhonemesInternal);
-         yield return new NamedProperty(__phonemesInternalPropertyName, 1, PropertyType.ValueArray, PhonemesInternal);
+         yield return new NamedProperty(__introPhonemesInternalPropertyName, 0, PropertyType.NodeArray, IntroPhonemesInternal);
+         yield return new NamedProperty(__phonemesInternalPropertyName, 1, PropertyType.NodeArray, PhonemesInternal);
       }
 
       [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
@@ -149,7 +149,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
       [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
       public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
       {
-         keyCompatibility = KeyCompatibility.SameOrLessSpecific;
+         keyCompatibility = KeyCompatibility.Full;
 
          if (!propertyId.HasValue)
          {

@@ -11,7 +11,6 @@ using Norlebex.ModelFramework.Services;
 using Norlebex.ModelFramework.Services.Control;
 using Norlebex.PhonemeTest.Domain.Serialization.ModelNode;
 using Norlebex.PhonemeTest.Domain.Serialization.Model;
-using Norlebex.PhonemeTest.Domain.Interface.Phoneme;
 
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
@@ -72,25 +71,25 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction
 [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IEnumerable<INamedProperty> GetProperties( ICustomSelector customSelector )
         {
-            yield return new NamedProperty( __isEnabledPropertyName, 1, PropertyType.Boolean, _isEnabled );
-            yield return new NamedProperty( __outputToNextOutputDelayDefaultPropertyName, 2, PropertyType.Integer, _outputToNextOutputDelayDefault );
-            yield return new NamedProperty( __difficultyLevelDefaultPropertyName, 3, PropertyType.Integer, _difficultyLevelDefault );
-            yield return new NamedProperty( __relativeSpeedStepPropertyName, 4, PropertyType.Integer, _relativeSpeedStep );
-            yield return new NamedProperty( __minOutToOutDelayPropertyName, 5, PropertyType.Integer, _minOutToOutDelay );
-            yield return new NamedProperty( __maxOutToOutDelayPropertyName, 6, PropertyType.Integer, _maxOutToOutDelay );
-            yield return new NamedProperty( __volumeStepPropertyName, 7, PropertyType.Integer, _volumeStep );
-            yield return new NamedProperty( __minVolumeOffsetPropertyName, 8, PropertyType.Integer, _minVolumeOffset );
-            yield return new NamedProperty( __maxVolumeOffsetPropertyName, 9, PropertyType.Integer, _maxVolumeOffset );
-            yield return new NamedProperty( __minDifficultyLevelPropertyName, 10, PropertyType.Integer, _minDifficultyLevel );
-            yield return new NamedProperty( __maxDifficultyLevelPropertyName, 11, PropertyType.Integer, _maxDifficultyLevel );
-            yield return new NamedProperty( __timeExpenseEstimatePropertyName, 12, PropertyType.Integer, _timeExpenseEstimate );
-            yield return new NamedProperty( __minDifferenceRecognitionToDetectionForWarningPropertyName, 13, PropertyType.Integer, _minDifferenceRecognitionToDetectionForWarning );
-            yield return new NamedProperty( __minNumberOfRecognitionConfusionForDistinctionPropertyName, 14, PropertyType.Integer, _minNumberOfRecognitionConfusionForDistinction );
-            yield return new NamedProperty( __numberOfPresentationsAllowedPropertyName, 15, PropertyType.Integer, _numberOfPresentationsAllowed );
-            yield return new NamedProperty( __answerToNextOutputDelayDefaultPropertyName, 16, PropertyType.Integer, _answerToNextOutputDelayDefault );
-            yield return new NamedProperty( __relativeAnswerStepPropertyName, 17, PropertyType.Integer, _relativeAnswerStep );
-            yield return new NamedProperty( __minAnswToOutDelayPropertyName, 18, PropertyType.Integer, _minAnswToOutDelay );
-            yield return new NamedProperty( __maxAnswToOutDelayPropertyName, 19, PropertyType.Integer, _maxAnswToOutDelay );
+            yield return new NamedProperty( __isEnabledPropertyName, 1, PropertyType.Bool, _isEnabled );
+            yield return new NamedProperty( __outputToNextOutputDelayDefaultPropertyName, 2, PropertyType.Int, _outputToNextOutputDelayDefault );
+            yield return new NamedProperty( __difficultyLevelDefaultPropertyName, 3, PropertyType.Int, _difficultyLevelDefault );
+            yield return new NamedProperty( __relativeSpeedStepPropertyName, 4, PropertyType.Int, _relativeSpeedStep );
+            yield return new NamedProperty( __minOutToOutDelayPropertyName, 5, PropertyType.Int, _minOutToOutDelay );
+            yield return new NamedProperty( __maxOutToOutDelayPropertyName, 6, PropertyType.Int, _maxOutToOutDelay );
+            yield return new NamedProperty( __volumeStepPropertyName, 7, PropertyType.Int, _volumeStep );
+            yield return new NamedProperty( __minVolumeOffsetPropertyName, 8, PropertyType.Int, _minVolumeOffset );
+            yield return new NamedProperty( __maxVolumeOffsetPropertyName, 9, PropertyType.Int, _maxVolumeOffset );
+            yield return new NamedProperty( __minDifficultyLevelPropertyName, 10, PropertyType.Int, _minDifficultyLevel );
+            yield return new NamedProperty( __maxDifficultyLevelPropertyName, 11, PropertyType.Int, _maxDifficultyLevel );
+            yield return new NamedProperty( __timeExpenseEstimatePropertyName, 12, PropertyType.Int, _timeExpenseEstimate );
+            yield return new NamedProperty( __minDifferenceRecognitionToDetectionForWarningPropertyName, 13, PropertyType.Int, _minDifferenceRecognitionToDetectionForWarning );
+            yield return new NamedProperty( __minNumberOfRecognitionConfusionForDistinctionPropertyName, 14, PropertyType.Int, _minNumberOfRecognitionConfusionForDistinction );
+            yield return new NamedProperty( __numberOfPresentationsAllowedPropertyName, 15, PropertyType.Int, _numberOfPresentationsAllowed );
+            yield return new NamedProperty( __answerToNextOutputDelayDefaultPropertyName, 16, PropertyType.Int, _answerToNextOutputDelayDefault );
+            yield return new NamedProperty( __relativeAnswerStepPropertyName, 17, PropertyType.Int, _relativeAnswerStep );
+            yield return new NamedProperty( __minAnswToOutDelayPropertyName, 18, PropertyType.Int, _minAnswToOutDelay );
+            yield return new NamedProperty( __maxAnswToOutDelayPropertyName, 19, PropertyType.Int, _maxAnswToOutDelay );
             yield return new NamedProperty( __sequenceTemplatesInternalPropertyName, 0, PropertyType.NodeArray, SequenceTemplatesInternal );
         }
 
@@ -128,7 +127,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction
 [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild( string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility )
         {
-            keyCompatibility = KeyCompatibility.Unknown;
+            keyCompatibility = KeyCompatibility.Full;
             if( !propertyId.HasValue ) throw new ArgumentException( "Property id is missing.", "propertyId" );
             switch( propertyId.Value )
             {

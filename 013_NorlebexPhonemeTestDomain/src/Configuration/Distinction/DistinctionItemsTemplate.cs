@@ -243,14 +243,14 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction
             return clone;
         }
 
-        private ScalarContinuousValueRange<Int32> CreateCarrierPhonemeLevelOffsetRange(IKey key)
+        private Serialization.ModelNode.ScalarContinuousValueRange<Int32> CreateCarrierPhonemeLevelOffsetRange(IKey key)
         {
-            return new ScalarContinuousValueRange<Int32>();
+            return new Serialization.ModelNode.ScalarContinuousValueRange<Int32>();
         }
 
-        private ScalarContinuousValueRange<Int32> CreateTestPhonemeLevelOffsetRange(IKey key)
+        private Serialization.ModelNode.ScalarContinuousValueRange<Int32> CreateTestPhonemeLevelOffsetRange(IKey key)
         {
-            return new ScalarContinuousValueRange<Int32>();
+            return new Serialization.ModelNode.ScalarContinuousValueRange<Int32>();
         }
 
         #region INotifyPropertyChangedProvider
@@ -317,31 +317,31 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction
 
             INamedProperty namedProperty;
 
-            namedProperty = new NamedProperty(__randomizeSequencePropertyName,0, PropertyType.Boolean, this._randomizeSequence);
+            namedProperty = new NamedProperty(__randomizeSequencePropertyName,0, PropertyType.Bool, this._randomizeSequence);
             yield return namedProperty;
 
-            namedProperty = new NamedProperty(__carrierPhonemeLevelOffsetRangePropertyName,1, PropertyType.ModelNode, this._carrierPhonemeLevelOffsetRange);
+            namedProperty = new NamedProperty(__carrierPhonemeLevelOffsetRangePropertyName,1, PropertyType.Node, this._carrierPhonemeLevelOffsetRange);
             yield return namedProperty;
 
-            namedProperty = new NamedProperty(__carrierPhonemeIntroLengthPropertyName,2, PropertyType.UInt16, this._carrierPhonemeIntroLength);
+            namedProperty = new NamedProperty(__carrierPhonemeIntroLengthPropertyName,2, PropertyType.Ushort, this._carrierPhonemeIntroLength);
             yield return namedProperty;
 
-            namedProperty = new NamedProperty(__carrierPhonemePresentationsPropertyName,3, PropertyType.UInt16, this._carrierPhonemePresentations);
+            namedProperty = new NamedProperty(__carrierPhonemePresentationsPropertyName,3, PropertyType.Ushort, this._carrierPhonemePresentations);
             yield return namedProperty;
 
-            namedProperty = new NamedProperty(__testPhonemeLevelOffsetRangePropertyName,4, PropertyType.ModelNode, this._testPhonemeLevelOffsetRange);
+            namedProperty = new NamedProperty(__testPhonemeLevelOffsetRangePropertyName,4, PropertyType.Node, this._testPhonemeLevelOffsetRange);
             yield return namedProperty;
 
-            namedProperty = new NamedProperty(__testPhonemePositionPropertyName,5, PropertyType.UInt16, this._testPhonemePosition);
+            namedProperty = new NamedProperty(__testPhonemePositionPropertyName,5, PropertyType.Ushort, this._testPhonemePosition);
             yield return namedProperty;
 
-            namedProperty = new NamedProperty(__testPhonemeMinimalSpacingPropertyName,6, PropertyType.UInt16, this._testPhonemeMinimalSpacing);
+            namedProperty = new NamedProperty(__testPhonemeMinimalSpacingPropertyName,6, PropertyType.Ushort, this._testPhonemeMinimalSpacing);
             yield return namedProperty;
 
-            namedProperty = new NamedProperty(__numberOfCorrectAnswersForFastAbortPropertyName,7, PropertyType.Int32, this._numberOfCorrectAnswersForFastAbort);
+            namedProperty = new NamedProperty(__numberOfCorrectAnswersForFastAbortPropertyName,7, PropertyType.Int, this._numberOfCorrectAnswersForFastAbort);
             yield return namedProperty;
 
-            namedProperty = new NamedProperty(__numberOfSequencePresentationPropertyName,8, PropertyType.UInt16, this._numberOfSequencePresentation);
+            namedProperty = new NamedProperty(__numberOfSequencePresentationPropertyName,8, PropertyType.Ushort, this._numberOfSequencePresentation);
             yield return namedProperty;
             #endregion
         }
@@ -391,7 +391,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.NotApplicable;
+            keyCompatibility = KeyCompatibility.Full;
 
             if (propertyId == null)
             {

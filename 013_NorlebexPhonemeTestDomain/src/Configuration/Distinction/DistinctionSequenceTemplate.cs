@@ -37,12 +37,12 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction {
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")] public virtual IKey Key { get { return ModelFramework.Services.Key.Empty; } }
 
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")] public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector) {
-			yield return new NamedProperty(__isStartSequencePropertyName, 0, PropertyType.Primitive, _isStartSequence);
-			yield return new NamedProperty(__carrierPhonemePropertyName, 1, PropertyType.CustomEnum, (Enum) _carrierPhoneme);
-			yield return new NamedProperty(__testPhonemePropertyName, 2, PropertyType.CustomEnum, (Enum) _testPhoneme);
-			yield return new NamedProperty(__trainingItemsTemplatePropertyName, 3, PropertyType.Object, _trainingItemsTemplate);
-			yield return new NamedProperty(__testItemsTemplatePropertyName, 4, PropertyType.Object, _testItemsTemplate);
-			yield return new NamedProperty(__startSequenceCriteriaPropertyName, 5, PropertyType.Object, _startSequenceCriteria);
+			yield return new NamedProperty(__isStartSequencePropertyName, 0, PropertyType.Bool, _isStartSequence);
+			yield return new NamedProperty(__carrierPhonemePropertyName, 1, PropertyType.Enum, (Enum) _carrierPhoneme);
+			yield return new NamedProperty(__testPhonemePropertyName, 2, PropertyType.Enum, (Enum) _testPhoneme);
+			yield return new NamedProperty(__trainingItemsTemplatePropertyName, 3, PropertyType.Node, _trainingItemsTemplate);
+			yield return new NamedProperty(__testItemsTemplatePropertyName, 4, PropertyType.Node, _testItemsTemplate);
+			yield return new NamedProperty(__startSequenceCriteriaPropertyName, 5, PropertyType.Node, _startSequenceCriteria);
 		}
 
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")] public virtual void SetProperty(INamedProperty namedProperty) {
@@ -72,7 +72,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction {
 		}
 
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")] public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility) {
-			keyCompatibility = KeyCompatibility.Unknown;
+			keyCompatibility = KeyCompatibility.Full;
 			if (propertyId == null) throw new ArgumentException("Property id is missing.", "propertyId");
 			switch (propertyId.Value) {
 				case 3:

@@ -14,7 +14,7 @@ using Norlebex.PhonemeTest.Domain.Serialization.ModelNode;
 namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction
 {
    [ModelNode]
-   public class DistinctionStartSequenceCriteria : EntityBase, IDistinctionStartSequenceCriteria
+   public class DistinctionStartSequenceCriteria : EntityBase, IDistinctionStartSequenceCriteria, IModelNode
    {
       [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
       private const string __carrierPhonemePropertyName = "CarrierPhoneme";
@@ -103,8 +103,8 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction
       [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
       public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
       {
-         yield return new NamedProperty(__carrierPhonemePropertyName, 0, PropertyType.CustomEnum, _carrierPhoneme);
-         yield return new NamedProperty(__testPhonemePropertyName, 1, PropertyType.CustomEnum, _testPhoneme);
+         yield return new NamedProperty(__carrierPhonemePropertyName, 0, PropertyType.Enum, _carrierPhoneme);
+         yield return new NamedProperty(__testPhonemePropertyName, 1, PropertyType.Enum, _testPhoneme);
          yield return new NamedProperty(__minCorrectPercentPropertyName, 2, PropertyType.Int, _minCorrectPercent);
          yield return new NamedProperty(__maxCorrectPercentPropertyName, 3, PropertyType.Int, _maxCorrectPercent);
       }
@@ -140,7 +140,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction
       [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
       public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
       {
-         keyCompatibility = KeyCompatibility.SameOrLessSpecific;
+         keyCompatibility = KeyCompatibility.Full;
 
          if (!propertyId.HasValue)
          {

@@ -13,7 +13,6 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition
   using Norlebex.PhonemeTest.Domain.Serialization.Model;
   using Norlebex.ModelFramework.Services;
   using Norlebex.ModelFramework.Services.Control;
-  using Norlebex.ModelFramework.Services.Control.Base;
   using Norlebex.ModelFramework.ModelInfo;
 
 
@@ -90,33 +89,33 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition
     [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
     public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
     {
-      yield return new NamedProperty("InitialStepSize", 0x0000, PropertyType.Int32, _initialStepSize);
+      yield return new NamedProperty("InitialStepSize", 0x0000, PropertyType.Int, _initialStepSize);
 
       yield return new NamedProperty("StepUpAfterWrongAnswer", 0x0001, PropertyType.Double, _stepUpAfterWrongAnswer);
 
       yield return new NamedProperty("StepDownAfterCorrectAnswer", 0x0002, PropertyType.Double, _stepDownAfterCorrectAnswer);
 
-      yield return new NamedProperty("EqualAnswersUntilStepSizeDoubles", 0x0003, PropertyType.Int32, _equalAnswersUntilStepSizeDoubles);
+      yield return new NamedProperty("EqualAnswersUntilStepSizeDoubles", 0x0003, PropertyType.Int, _equalAnswersUntilStepSizeDoubles);
 
-      yield return new NamedProperty("NumberOfCorrectAnswersUntilDown", 0x0004, PropertyType.Int32, _numberOfCorrectAnswersUntilDown);
+      yield return new NamedProperty("NumberOfCorrectAnswersUntilDown", 0x0004, PropertyType.Int, _numberOfCorrectAnswersUntilDown);
 
       yield return new NamedProperty("StepDecreaseFactorOnTurningPoint", 0x0005, PropertyType.Double, _stepDecreaseFactorOnTurningPoint);
 
-      yield return new NamedProperty("MaxTrialsPerLogatome", 0x0006, PropertyType.Int32, _maxTrialsPerLogatome);
+      yield return new NamedProperty("MaxTrialsPerLogatome", 0x0006, PropertyType.Int, _maxTrialsPerLogatome);
 
-      yield return new NamedProperty("ExactReversalsPerLogatome", 0x0007, PropertyType.Int32, _exactReversalsPerLogatome);
+      yield return new NamedProperty("ExactReversalsPerLogatome", 0x0007, PropertyType.Int, _exactReversalsPerLogatome);
 
-      yield return new NamedProperty("ShortReversalsPerLogatome", 0x0008, PropertyType.Int32, _shortReversalsPerLogatome);
+      yield return new NamedProperty("ShortReversalsPerLogatome", 0x0008, PropertyType.Int, _shortReversalsPerLogatome);
 
-      yield return new NamedProperty("MaxAtLimit", 0x0009, PropertyType.Int32, _maxAtLimit);
+      yield return new NamedProperty("MaxAtLimit", 0x0009, PropertyType.Int, _maxAtLimit);
 
-      yield return new NamedProperty("MaxVolumeLevelDifferenceToLastStimulus", 0x000A, PropertyType.Int32, _maxVolumeLevelDifferenceToLastStimulus);
+      yield return new NamedProperty("MaxVolumeLevelDifferenceToLastStimulus", 0x000A, PropertyType.Int, _maxVolumeLevelDifferenceToLastStimulus);
 
-      yield return new NamedProperty("NumberOfStimuliForResult", 0x000B, PropertyType.Int32, _numberOfStimuliForResult);
+      yield return new NamedProperty("NumberOfStimuliForResult", 0x000B, PropertyType.Int, _numberOfStimuliForResult);
 
-      yield return new NamedProperty("MinStepSize", 0x000C, PropertyType.Int32, _minStepSize);
+      yield return new NamedProperty("MinStepSize", 0x000C, PropertyType.Int, _minStepSize);
 
-      yield return new NamedProperty("UseTurningPointsForResult", 0x000D, PropertyType.Boolean, _useTurningPointsForResult);
+      yield return new NamedProperty("UseTurningPointsForResult", 0x000D, PropertyType.Bool, _useTurningPointsForResult);
 
     }
 
@@ -180,7 +179,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition
     [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
     public virtual IModelNode CreateChild(String propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
     {
-      keyCompatibility = KeyCompatibility.Ambigous;
+      keyCompatibility = KeyCompatibility.Full;
       if (propertyId == null)
       {
         throw new ArgumentException("Property id is missing.", "propertyId");

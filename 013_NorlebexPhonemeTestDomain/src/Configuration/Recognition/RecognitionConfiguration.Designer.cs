@@ -84,21 +84,21 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition
 		[System.CodeDom.Compiler.GeneratedCodeAttribute("PhonemeTestModelNodeCodeGenerator", "1.0")]
 		public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
 		{
-			yield return new NamedProperty(__isEnabledPropertyName, 0, PropertyType.Boolean, this._isEnabled);
-			yield return new NamedProperty(__numberOfPresentationsAllowedPropertyName, 1, PropertyType.Primitive, this._numberOfPresentationsAllowed);
-			yield return new NamedProperty(__logatomeToLogatomeDelayDefaultPropertyName, 2, PropertyType.Primitive, this._logatomeToLogatomeDelayDefault);
-			yield return new NamedProperty(__answerToNextOutputDelayDefaultPropertyName, 3, PropertyType.Primitive, this._answerToNextOutputDelayDefault);
-			yield return new NamedProperty(__numberOfLogatomesPerStimulusPropertyName, 4, PropertyType.Primitive, this._numberOfLogatomesPerStimulus);
-			yield return new NamedProperty(__trainingConfigurationPropertyName, 5, PropertyType.ChildNode, this._trainingConfiguration);
-			yield return new NamedProperty(__testConfigurationPropertyName, 6, PropertyType.ChildNode, this._testConfiguration);
-			yield return new NamedProperty(__relativeSpeedStepPropertyName, 7, PropertyType.Primitive, this._relativeSpeedStep);
-			yield return new NamedProperty(__relativeAnswerStepPropertyName, 8, PropertyType.Primitive, this._relativeAnswerStep);
-			yield return new NamedProperty(__minAnswToOutDelayPropertyName, 9, PropertyType.Primitive, this._minAnswToOutDelay);
-			yield return new NamedProperty(__maxAnswToOutDelayPropertyName, 10, PropertyType.Primitive, this._maxAnswToOutDelay);
-			yield return new NamedProperty(__volumeStepPropertyName, 11, PropertyType.Primitive, this._volumeStep);
-			yield return new NamedProperty(__minVolumeOffsetPropertyName, 12, PropertyType.Primitive, this._minVolumeOffset);
-			yield return new NamedProperty(__maxVolumeOffsetPropertyName, 13, PropertyType.Primitive, this._maxVolumeOffset);
-			yield return new NamedProperty(__timeExpenseEstimatePropertyName, 14, PropertyType.Primitive, this._timeExpenseEstimate);
+			yield return new NamedProperty(__isEnabledPropertyName, 0, PropertyType.Bool, this._isEnabled);
+			yield return new NamedProperty(__numberOfPresentationsAllowedPropertyName, 1, PropertyType.Int, this._numberOfPresentationsAllowed);
+			yield return new NamedProperty(__logatomeToLogatomeDelayDefaultPropertyName, 2, PropertyType.Int, this._logatomeToLogatomeDelayDefault);
+			yield return new NamedProperty(__answerToNextOutputDelayDefaultPropertyName, 3, PropertyType.Int, this._answerToNextOutputDelayDefault);
+			yield return new NamedProperty(__numberOfLogatomesPerStimulusPropertyName, 4, PropertyType.Int, this._numberOfLogatomesPerStimulus);
+			yield return new NamedProperty(__trainingConfigurationPropertyName, 5, PropertyType.Node, this._trainingConfiguration);
+			yield return new NamedProperty(__testConfigurationPropertyName, 6, PropertyType.Node, this._testConfiguration);
+			yield return new NamedProperty(__relativeSpeedStepPropertyName, 7, PropertyType.Int, this._relativeSpeedStep);
+			yield return new NamedProperty(__relativeAnswerStepPropertyName, 8, PropertyType.Int, this._relativeAnswerStep);
+			yield return new NamedProperty(__minAnswToOutDelayPropertyName, 9, PropertyType.Int, this._minAnswToOutDelay);
+			yield return new NamedProperty(__maxAnswToOutDelayPropertyName, 10, PropertyType.Int, this._maxAnswToOutDelay);
+			yield return new NamedProperty(__volumeStepPropertyName, 11, PropertyType.Int, this._volumeStep);
+			yield return new NamedProperty(__minVolumeOffsetPropertyName, 12, PropertyType.Int, this._minVolumeOffset);
+			yield return new NamedProperty(__maxVolumeOffsetPropertyName, 13, PropertyType.Int, this._maxVolumeOffset);
+			yield return new NamedProperty(__timeExpenseEstimatePropertyName, 14, PropertyType.Int, this._timeExpenseEstimate);
 		}
 
 		[System.CodeDom.Compiler.GeneratedCodeAttribute("PhonemeTestModelNodeCodeGenerator", "1.0")]
@@ -163,7 +163,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition
 		[System.CodeDom.Compiler.GeneratedCodeAttribute("PhonemeTestModelNodeCodeGenerator", "1.0")]
 		public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
 		{
-			keyCompatibility = KeyCompatibility.Compatible;
+			keyCompatibility = KeyCompatibility.Full;
 			if (!propertyId.HasValue)
 			{
 				throw new System.ArgumentException("Property id is missing.", "propertyId");

@@ -2,7 +2,6 @@ using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using Norlebex.Core;
-using Norlebex.ModelFramework.Interface;
 using Norlebex.ModelFramework.ModelInfo;
 using Norlebex.ModelFramework.Services;
 using Norlebex.ModelFramework.Services.Control;
@@ -36,11 +35,11 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition {
     [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
     virtual public IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector) {
       yield return new NamedProperty(__logatomeTypePropertyName,  0, PropertyType.Enum,          _logatomeType);
-      yield return new NamedProperty(__levelInfoPropertyName,     1, PropertyType.ModelNodeInfo, _levelInfo);
-      yield return new NamedProperty(__offsetInfoPropertyName,    2, PropertyType.ModelNodeInfo, _offsetInfo);
+      yield return new NamedProperty(__levelInfoPropertyName,     1, PropertyType.Node, _levelInfo);
+      yield return new NamedProperty(__offsetInfoPropertyName,    2, PropertyType.Node, _offsetInfo);
       yield return new NamedProperty(__itemTypePropertyName,      3, PropertyType.Enum,          _itemType);
       yield return new NamedProperty(__volumeLevelTypePropertyName, 4, PropertyType.Enum,          _volumeLevelType);
-      yield return new NamedProperty(__numberOfPresentationsPropertyName, 5, PropertyType.Integer,       _numberOfPresentations);
+      yield return new NamedProperty(__numberOfPresentationsPropertyName, 5, PropertyType.Int,       _numberOfPresentations);
     }
     [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
     virtual public void SetProperty(INamedProperty namedProperty) {
@@ -57,7 +56,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition {
     }
     [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
     virtual public IModelNode CreateChild(String propertyName, Int32? propertyId, IKey key, out KeyCompatibility keyCompatibility) {
-      keyCompatibility = KeyCompatibility.None;
+      keyCompatibility = KeyCompatibility.Full;
       if (propertyId == null) throw new ArgumentException("Property id is missing.", "propertyId");
       switch(propertyId.Value) {
         case 1: return CreateLevelInfo(key);
@@ -125,17 +124,17 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition {
       get { return _volumeLevelType; }
       set {
         PropertyChangedEventHandlerExtensions.ChangeAndNotify(PropertyChanged, ref _volumeLevelType, value, this, __volumeLevelTypePropertyName);
-        if ((_volumeLevelType == RecognitionVolumeLevelType.TwoTone95_RmsStart)
-          || (_volumeLevelType == RecognitionVolumeLevelType.TwoTone95_RmsEnd)
-          || (_volumeLevelType == RecognitionVolumeLevelType.TwoTone95_Lwl)
-          || (_volumeLevelType == RecognitionVolumeLevelType.TwoTone95_Lte)
-          || (_volumeLevelType == RecognitionVolumeLevelType.TwoTone95_Ltr)
-          || (_volumeLevelType == RecognitionVolumeLevelType.ConsonantVowelRmsStart))
+        if ((_volumeLevelType == RecognitionVolumeLevelType.Auto)
+          || (_volumeLevelType == RecognitionVolumeLevelType.TestFixed)
+          || (_volumeLevelType == RecognitionVolumeLevelType.TestRelativeToLowestThreshold)
+          || (_volumeLevelType == RecognitionVolumeLevelType.TestRelativeToThreshold)
+          || (_volumeLevelType == RecognitionVolumeLevelType.TestRelativeToHighestThreshold)
+          || (_volumeLevelType == RecognitionVolumeLevelType.TestRandom))
         {
-                ItemType = RecognitionItemType.TwoTone; 
+                ItemType = RecognitionItemType.TestStimulus; 
             }
             else {
-                    ItemType = RecognitionItemType.SingleTone;
+                    ItemType = RecognitionItemType.Maintenance;
             }
           
       }

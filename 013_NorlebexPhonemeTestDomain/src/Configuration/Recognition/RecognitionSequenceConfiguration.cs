@@ -28,9 +28,9 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
         {
-            yield return new NamedProperty(__randomizeSequencePropertyName, 0, PropertyType.PodiumBool, _randomizeSequence);
-            yield return new NamedProperty(__randomVolumeMinLevelPropertyName, 1, PropertyType.PodiumInteger, _randomVolumeMinLevel);
-            yield return new NamedProperty(__randomVolumeMaxLevelPropertyName, 2, PropertyType.PodiumInteger, _randomVolumeMaxLevel);
+            yield return new NamedProperty(__randomizeSequencePropertyName, 0, PropertyType.Bool, _randomizeSequence);
+            yield return new NamedProperty(__randomVolumeMinLevelPropertyName, 1, PropertyType.Int, _randomVolumeMinLevel);
+            yield return new NamedProperty(__randomVolumeMaxLevelPropertyName, 2, PropertyType.Int, _randomVolumeMaxLevel);
             yield return new NamedProperty(__sequenceTemplatePropertyName, 3, PropertyType.Node, _sequenceTemplate);
             yield return new NamedProperty(__algorithmConfigurationPropertyName, 4, PropertyType.Node, _algorithmConfiguration);
         }
@@ -66,7 +66,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.Compatible;
+            keyCompatibility = KeyCompatibility.Full;
             if (propertyId == null)
                 throw new ArgumentException("Property id is missing.", nameof(propertyId));
 

@@ -55,7 +55,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.Compatible;
+            keyCompatibility = KeyCompatibility.Full;
             if (propertyId == null)
                 throw new ArgumentException("Property id is missing.", nameof(propertyId));
 
@@ -94,12 +94,12 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition
 
         public List<IRecognitionLogatomeInfo> GetItems(PhonemeType phonemeType)
         {
-            return Logatomes.Where(logatomeInfo => logatomeInfo.LogatomeType == phonemeType).ToList();
+            return Logatomes.Where(logatomeInfo => logatomeInfo.LogatomeType == (LogatomeType)phonemeType).ToList();
         }
 
         public List<IRecognitionLogatomeInfo> GetIntroItems(PhonemeType phonemeType)
         {
-            return IntroLogatomes.Where(logatomeInfo => logatomeInfo.LogatomeType == phonemeType).ToList();
+            return IntroLogatomes.Where(logatomeInfo => logatomeInfo.LogatomeType == (LogatomeType)phonemeType).ToList();
         }
 
         public object Clone()

@@ -200,7 +200,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
 
             foreach (var detectionItem in TestSequence.DetectionItems)
             {
-                if (detectionItem.VolumeLevel != null && detectionItem.PhonemeType != PhonemeType.Guienter)
+                if (detectionItem.VolumeLevel != null && detectionItem.PhonemeType != PhonemeType.Empty)
                 {
                     if (detectionItem.IsToBePresented == true && detectionItem.UserReaction == null) continue;{
                     //add volume-level to internal volume list for phoneme
@@ -216,7 +216,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
                     }
                 }
                 // add terminationInformation 
-                if (detectionItem.TerminationReason != DetectionTerminationType.Undefined
+                if (detectionItem.TerminationReason != DetectionTerminationType.None
                     && !terminatedDetectionInformation.ContainsKey(detectionItem.PhonemeType))
                 {
                     terminatedDetectionInformation.Add(detectionItem.PhonemeType, detectionItem.TerminationReason);
@@ -226,17 +226,17 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
             foreach (var item in detectionItemsInformation)
             {   
                 // has termination item?
-                if (terminatedDetectionInformation.ContainsKey(item.Key) && (terminatedDetectionInformation[(item.Key)] == DetectionTerminationType.TerminatedByInaudible ||
-                        terminatedDetectionInformation[(item.Key)] == DetectionTerminationType.TerminatedByUncomfortable))
+                if (terminatedDetectionInformation.ContainsKey(item.Key) && (terminatedDetectionInformation[(item.Key)] == DetectionTerminationType.MaxAtUpperLimit ||
+                        terminatedDetectionInformation[(item.Key)] == DetectionTerminationType.MaxAtLowerLimit))
                 {
-                    resultPreviewItemsBuf.Add(new DetectionResultPreviewItem(item.Key, item.Value[item.Value.Count - 1]));
+                    resultPreviewItemsBuf.Add(new DetectionResultPreviewItem(item.Key, item.Value[item.Value.Count - 1], null));
                     foreach (IPhoneme i in Phonemes)
                     {
                         if(item.Key == i.PhonemeType)
                         {
-                            if(terminatedDetectionInformation[item.Key] == DetectionTerminationType.TerminatedByUncomfortable){
+                            if(terminatedDetectionInformation[item.Key] == DetectionTerminationType.MaxAtLowerLimit){
                                 i.SetMeasurementData(item.Value[item.Value.Count - 1]);
-                            }else if(terminatedDetectionInformation[item.Key] == DetectionTerminationType.TerminatedByInaudible){
+                            }else if(terminatedDetectionInformation[item.Key] == DetectionTerminationType.MaxAtUpperLimit){
                                 i.SetInaudible();
                                 i.AcceptMeasurementData();
                             }
@@ -271,7 +271,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
                         sum += item.Value[i];
                         sumcount++;
                         if (sumcount >= NumberOfAnswersUsed || (sumcount == 2 && terminatedDetectionInformation.ContainsKey(item.Key) &&
-                            terminatedDetectionInformation[item.Key] == DetectionTerminationType.TerminatedByUncomfortable))
+                            terminatedDetectionInformation[item.Key] == DetectionTerminationType.MaxAtLowerLimit))
                             break;
                     }
                 }
@@ -386,14 +386,14 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
 		public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
 		{
-			yield return new NamedProperty(__phonemeToPhonemeDelayPropertyName, 1, PropertyType.IntegralValue4Byte, this._phonemeToPhonemeDelay);
-			yield return new NamedProperty(__answerToNextOutputDelayPropertyName, 2, PropertyType.IntegralValue4Byte, this._answerToNextOutputDelay);
-			yield return new NamedProperty(__numberOfPresentationsAllowedPropertyName, 3, PropertyType.IntegralValue4Byte, this._numberOfPresentationsAllowed);
-			yield return new NamedProperty(__numberOfPhonemesPerStimulusPropertyName, 4, PropertyType.IntegralValue4Byte, this._numberOfPhonemesPerStimulus);
-			yield return new NamedProperty(__isExactPropertyName, 5, PropertyType.BooleanValue, this._isExact);
-			yield return new NamedProperty(__isCompletedPropertyName, 6, PropertyType.BooleanValue, this._isCompleted);
-			yield return new NamedProperty(__testSequencePropertyName, 7, PropertyType.SingleNode, this._testSequence);
-			yield return new NamedProperty(__phonemesInternalPropertyName, 0, PropertyType.MultipleNode, this.PhonemesInternal);
+			yield return new NamedProperty(__phonemeToPhonemeDelayPropertyName, 1, PropertyType.Int, this._phonemeToPhonemeDelay);
+			yield return new NamedProperty(__answerToNextOutputDelayPropertyName, 2, PropertyType.Int, this._answerToNextOutputDelay);
+			yield return new NamedProperty(__numberOfPresentationsAllowedPropertyName, 3, PropertyType.Int, this._numberOfPresentationsAllowed);
+			yield return new NamedProperty(__numberOfPhonemesPerStimulusPropertyName, 4, PropertyType.Int, this._numberOfPhonemesPerStimulus);
+			yield return new NamedProperty(__isExactPropertyName, 5, PropertyType.Bool, this._isExact);
+			yield return new NamedProperty(__isCompletedPropertyName, 6, PropertyType.Bool, this._isCompleted);
+			yield return new NamedProperty(__testSequencePropertyName, 7, PropertyType.Node, this._testSequence);
+			yield return new NamedProperty(__phonemesInternalPropertyName, 0, PropertyType.NodeArray, this.PhonemesInternal);
 		}
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
 		public virtual void SetProperty(INamedProperty namedProperty)
@@ -431,7 +431,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
 		public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
 		{
-			keyCompatibility = KeyCompatibility.Unknown;
+			keyCompatibility = KeyCompatibility.Full;
 			if (!propertyId.HasValue) throw new ArgumentException("Property id is missing.", "propertyId");
 			switch (propertyId.Value)
 			{

@@ -6,6 +6,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
     using Norlebex.PhonemeTest.Domain.Configuration.Detection;
     using Norlebex.Core;
     using Norlebex.PhonemeTest.Domain.Common;
+    using Norlebex.PhonemeTest.Domain.Serialization.ModelNode;
 
     /// <summary>
     /// Factory class to create and initialize the detection test
@@ -272,7 +273,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
                                     }
                                 }
 
-                                if (contains && itemType != PhonemeType.PhonemeT1) //exclude T1
+                                if (contains && itemType != PhonemeType.Empty) //exclude T1
                                 {
                                     detectionPhonemes.Add(new DetectionPhoneme(itemType));
                                 }
@@ -300,7 +301,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
             // For example, items of A, T1, A, B give a count of 2.
             foreach (var var in itemsIntro)
             {
-                 if (!distinctTestPhonemesList.Contains(var.PhonemeType) && var.PhonemeType != PhonemeType.PhonemeT1)
+                 if (!distinctTestPhonemesList.Contains(var.PhonemeType) && var.PhonemeType != PhonemeType.Empty)
                  {
                      distinctTestPhonemesList.Add(var.PhonemeType);
                  }
@@ -325,7 +326,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
         {
             // A mute item is a T1 item at level 0 with a range of one point, marked as not a test
             // item and presented once.
-            return new DetectionItem(PhonemeType.PhonemeT1, new ScalarContinuousValueInfo<int>(new ScalarContinuousValueRange<int>(0, 0), 0), 0, false, 1);
+            return new DetectionItem(PhonemeType.Empty, new ScalarContinuousValueInfo<int>(new ScalarContinuousValueRange<int>(0, 0), 0), 0, false, 1);
         }
     }
 }

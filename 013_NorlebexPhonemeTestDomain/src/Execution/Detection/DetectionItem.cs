@@ -167,7 +167,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
 		{
 			yield return new NamedProperty(__phonemeTypePropertyName, 0, PropertyType.Enum, _phonemeType);
 			yield return new NamedProperty(__levelInfoPropertyName, 1, PropertyType.Node, _levelInfo);
-			yield return new NamedProperty(__volumeLevelPropertyName, 2, PropertyType.Primitive, _volumeLevel);
+			yield return new NamedProperty(__volumeLevelPropertyName, 2, PropertyType.Int, _volumeLevel);
 			yield return new NamedProperty(__userReactionPropertyName, 3, PropertyType.Node, _userReaction);
 			yield return new NamedProperty(__terminationReasonPropertyName, 4, PropertyType.Enum, _terminationReason);
 		}

@@ -66,7 +66,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
         {
-            yield return new NamedProperty(__numberOfStimuliForResultPropertyName, 2, PropertyType.Int32, _numberOfStimuliForResult);
+            yield return new NamedProperty(__numberOfStimuliForResultPropertyName, 2, PropertyType.Int, _numberOfStimuliForResult);
             yield return new NamedProperty(__detectionItemsInternalPropertyName, 0, PropertyType.NodeArray, DetectionItemsInternal);
             yield return new NamedProperty(__detectionPhonemesInternalPropertyName, 1, PropertyType.NodeArray, DetectionPhonemesInternal);
         }

@@ -86,7 +86,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
             // A counter above 0 means the first detection of this phoneme has been recorded, so a
             // confirmation item is now a candidate for a silent check.
             if (this._counterForMuteAfterFirstDetect > 0 && 
-                current.PhonemeType == PhonemeType.ConfirmationItem)
+                current.PhonemeType == PhonemeType.Empty)
             {
                 // Random.Next(n) returns 0..n-1, so rand is an integer compared against the
                 // fraction 1/n. For n >= 2 the check passes whenever rand >= 1, e.g. n = 4 passes
@@ -107,7 +107,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
             }
 
             if (this._counterForMuteAfterLevelAtMinimum > 0 && 
-                current.PhonemeType == PhonemeType.ConfirmationItem)
+                current.PhonemeType == PhonemeType.Empty)
             {
                 // Unlike the first-detect check this uses ">", so rand must be at least 2 when n
                 // >= 2. For example, n = 4 passes for rand 2 or 3, which is 2 times in 4.
@@ -232,11 +232,11 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
                 // condition failed and another condition triggered termination.
                 if (this._algorithmParameters[current.PhonemeType].CurrentVolumeLevelAtMaxCount >= this._maxAtUpperLimit)
                 {
-                    current.TerminationReason = DetectionTerminationType.VolTooHighStreak;
+                    current.TerminationReason = DetectionTerminationType.MaxAtUpperLimit;
                 }
                 else if (this._algorithmParameters[current.PhonemeType].CurrentVolumeLevelAtMinCount >= this._maxAtLowerLimit)
                 {
-                    current.TerminationReason = DetectionTerminationType.VolTooLowStreak;
+                    current.TerminationReason = DetectionTerminationType.MaxAtLowerLimit;
                     // A detected answer while pinned at the minimum arms the minimum-level silent
                     // check and disarms the first-detect one, so only one of the two can fire.
                     if (this._counterForMuteAfterLevelAtMinimum == 0 && current.UserReaction.IsDetected)
@@ -247,15 +247,15 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
                 }
                 else if (this._algorithmParameters[current.PhonemeType].HistoryReversalVolumeLevels.Count >= this._maxReversalsPerPhoneme)
                 {
-                    current.TerminationReason = DetectionTerminationType.MaxReversalNumberReached;
+                    current.TerminationReason = DetectionTerminationType.TurningPoint;
                 }
                 else if (this._algorithmParameters[current.PhonemeType].HistoryVolumeLevels.Count >= Math.Min(this._maxTrialsPerPhoneme, this._algorithmParameters[current.PhonemeType].NumOfPresentations))
                 {
-                    current.TerminationReason = DetectionTerminationType.MaxTrialNumberReached;
+                    current.TerminationReason = DetectionTerminationType.NumberOfPresentation;
                 }
                 else if (this._terminateShortInitiated)
                 {
-                    current.TerminationReason = DetectionTerminationType.ShortFinished;
+                    current.TerminationReason = DetectionTerminationType.TurningPointShort;
                 }
 
                 this._algorithmParameters[current.PhonemeType].HasTerminated = true;

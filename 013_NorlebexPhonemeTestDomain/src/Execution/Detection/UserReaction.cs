@@ -48,9 +48,9 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
         {
-            yield return new NamedProperty(__isDetectedPropertyName, 0, PropertyType.Boolean, _isDetected);
-            yield return new NamedProperty(__reactionDelayPropertyName, 1, PropertyType.Int32, _reactionDelay);
-            yield return new NamedProperty(__presentationsCountPropertyName, 2, PropertyType.Int32, _presentationsCount);
+            yield return new NamedProperty(__isDetectedPropertyName, 0, PropertyType.Bool, _isDetected);
+            yield return new NamedProperty(__reactionDelayPropertyName, 1, PropertyType.Int, _reactionDelay);
+            yield return new NamedProperty(__presentationsCountPropertyName, 2, PropertyType.Int, _presentationsCount);
         }
 
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]

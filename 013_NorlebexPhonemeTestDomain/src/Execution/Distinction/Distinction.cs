@@ -13,7 +13,7 @@ using System.Xml;
 namespace Norlebex.PhonemeTest.Domain.Execution.Distinction
 {
 	[ModelNode]
-	public class Distinction : EntityBase, IDistinction
+	public class Distinction : EntityBase, IDistinction, IModelNode
 	{
 
         public Distinction(IList<IDistinctionSequence> sequences)
@@ -187,7 +187,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Distinction
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
 		public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
 		{
-			keyCompatibility = KeyCompatibility.Ok;
+			keyCompatibility = KeyCompatibility.Full;
 			if (propertyId == null) throw new ArgumentException("Property id is missing.", "propertyId");
 			switch (propertyId.Value)
 			{

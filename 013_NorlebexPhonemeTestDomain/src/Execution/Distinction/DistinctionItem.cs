@@ -13,7 +13,7 @@ using System.Xml;
 namespace Norlebex.PhonemeTest.Domain.Execution.Distinction
 {
 	[ModelNode]
-	public class DistinctionItem : EntityBase, IDistinctionItem
+	public class DistinctionItem : EntityBase, IDistinctionItem, IModelNode
 	{
 
 		[ModelNodeProperty(Id = 0, TypeHint = PropertyTypeHint.CustomEnum)]
@@ -25,7 +25,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Distinction
 
         public DistinctionItemType ItemType
         {
-            get { return _parent != null ? ( (_parent.CarrierPhoneme != Phoneme) ? DistinctionItemType.Overlay : DistinctionItemType.Target ) : DistinctionItemType.Target ; }
+            get { return _parent != null ? ( (_parent.CarrierPhoneme != Phoneme) ? DistinctionItemType.TestStimulus : DistinctionItemType.Carrier ) : DistinctionItemType.Carrier ; }
         }
 
 		[ModelNodeProperty(Id = 1)]
@@ -97,7 +97,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Distinction
 			yield return new NamedProperty(
 				__phonemePropertyName,
 				0,
-				PropertyType.EnumString,
+				PropertyType.Enum,
 				this._phoneme);
 			yield return new NamedProperty(
 				__volumeLevelPropertyName,
@@ -107,7 +107,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Distinction
             yield return new NamedProperty(
                 __userReactionPropertyName,
                 2,
-                PropertyType.Object,
+                PropertyType.Node,
                 this._userReaction);
 		}
 
@@ -133,7 +133,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Distinction
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
 		public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
 		{
-			keyCompatibility = KeyCompatibility.Ok;
+			keyCompatibility = KeyCompatibility.Full;
 			if (propertyId == null) throw new ArgumentException("Property id is missing.", "propertyId");
 			switch (propertyId.Value)
 			{

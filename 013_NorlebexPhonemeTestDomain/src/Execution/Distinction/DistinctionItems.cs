@@ -167,7 +167,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Distinction
         public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector = null)
         {
             // "IModelNode" properties
-            yield return new NamedProperty(__itemsInternalPropertyName, 0, PropertyType.Array | PropertyType.Node, ItemsInternal);
+            yield return new NamedProperty(__itemsInternalPropertyName, 0, PropertyType.NodeArray, ItemsInternal);
         }
 
         /// <summary>

@@ -211,9 +211,9 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Distinction
             // "IModelNode" properties
             yield return new NamedProperty(__carrierPhonemePropertyName, 0, PropertyType.Enum, _carrierPhoneme);
             yield return new NamedProperty(__testPhonemePropertyName, 1, PropertyType.Enum, _testPhoneme);
-            yield return new NamedProperty(__numberOfStimuliPerBlockPropertyName, 2, PropertyType.Int32, _numberOfStimuliPerBlock);
-            yield return new NamedProperty(__numberOfCorrectAnswersForFastAbortPropertyName, 3, PropertyType.Int32, _numberOfCorrectAnswersForFastAbort);
-            yield return new NamedProperty(__isCompletedPropertyName, 4, PropertyType.Boolean, _isCompleted);
+            yield return new NamedProperty(__numberOfStimuliPerBlockPropertyName, 2, PropertyType.Int, _numberOfStimuliPerBlock);
+            yield return new NamedProperty(__numberOfCorrectAnswersForFastAbortPropertyName, 3, PropertyType.Int, _numberOfCorrectAnswersForFastAbort);
+            yield return new NamedProperty(__isCompletedPropertyName, 4, PropertyType.Bool, _isCompleted);
             yield return new NamedProperty(__trainingPropertyName, 5, PropertyType.Node, _training);
             yield return new NamedProperty(__testPropertyName, 6, PropertyType.Node, _test);
         }

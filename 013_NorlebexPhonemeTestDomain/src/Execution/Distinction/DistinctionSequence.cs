@@ -92,7 +92,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Distinction
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
 		public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
 		{
-			keyCompatibility = KeyCompatibility.Ok;
+			keyCompatibility = KeyCompatibility.Full;
 			if (propertyId == null) throw new ArgumentException("Property id is missing.", "propertyId");
 			switch (propertyId.Value)
 			{

@@ -46,7 +46,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Distinction
         {
             yield return new NamedProperty(__reactionDelayPropertyName,
                                            0,
-                                           PropertyType.Int32,
+                                           PropertyType.Int,
                                            _reactionDelay);
         }
 
@@ -71,7 +71,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Distinction
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.Ignored;
+            keyCompatibility = KeyCompatibility.Full;
 
             if (!propertyId.HasValue)
             {

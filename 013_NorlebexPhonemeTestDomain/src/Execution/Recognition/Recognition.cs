@@ -221,9 +221,9 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                     foreach (KeyValuePair<LogatomeType, List<int>> valuePair in actualLevelsOfTestItems)
                     {
                         if (terminationReasons.ContainsKey(valuePair.Key) &&
-                             (terminationReasons[valuePair.Key] == RecognitionTerminationType.Global ||
-                              terminationReasons[valuePair.Key] == RecognitionTerminationType.LowestLevelReached ||
-                              terminationReasons[valuePair.Key] == RecognitionTerminationType.PresentationsNotReached ||
+                             (terminationReasons[valuePair.Key] == RecognitionTerminationType.TurningPointShort ||
+                              terminationReasons[valuePair.Key] == RecognitionTerminationType.MaxAtLowerLimit ||
+                              terminationReasons[valuePair.Key] == RecognitionTerminationType.DetectedForSure ||
                               terminationReasons[valuePair.Key] == RecognitionTerminationType.NotEnoughBaseLogatomesCorrect ||
                               terminationReasons[valuePair.Key] == RecognitionTerminationType.NotEnoughLogatomesCorrect))
                         {
@@ -294,9 +294,9 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                     foreach (KeyValuePair<LogatomeType, List<int>> valuePair in actualLevelsOfTestItems)
                     {
                         if (terminationReasons.ContainsKey(valuePair.Key) &&
-                             (terminationReasons[valuePair.Key] == RecognitionTerminationType.Global ||
-                              terminationReasons[valuePair.Key] == RecognitionTerminationType.LowestLevelReached ||
-                              terminationReasons[valuePair.Key] == RecognitionTerminationType.PresentationsNotReached ||
+                             (terminationReasons[valuePair.Key] == RecognitionTerminationType.TurningPointShort ||
+                              terminationReasons[valuePair.Key] == RecognitionTerminationType.MaxAtLowerLimit ||
+                              terminationReasons[valuePair.Key] == RecognitionTerminationType.DetectedForSure ||
                               terminationReasons[valuePair.Key] == RecognitionTerminationType.NotEnoughBaseLogatomesCorrect ||
                               terminationReasons[valuePair.Key] == RecognitionTerminationType.NotEnoughLogatomesCorrect))
                         {
@@ -377,13 +377,13 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
         {
-            yield return new NamedProperty(__volumeLevelOffsetPropertyName, 0, PropertyType.Value, _volumeLevelOffset);
-            yield return new NamedProperty(__logatomeToLogatomeDelayPropertyName, 1, PropertyType.Value, _logatomeToLogatomeDelay);
-            yield return new NamedProperty(__answerToNextOutputDelayPropertyName, 2, PropertyType.Value, _answerToNextOutputDelay);
-            yield return new NamedProperty(__numberOfPresentationsAllowedPropertyName, 3, PropertyType.Value, _numberOfPresentationsAllowed);
-            yield return new NamedProperty(__numberOfLogatomesPerStimulusPropertyName, 4, PropertyType.Value, _numberOfLogatomesPerStimulus);
-            yield return new NamedProperty(__isExactPropertyName, 5, PropertyType.List|PropertyType.Node, _isExact);
-            yield return new NamedProperty(__isCompletedPropertyName, 6, PropertyType.List|PropertyType.Node, _isCompleted);
+            yield return new NamedProperty(__volumeLevelOffsetPropertyName, 0, PropertyType.Int, _volumeLevelOffset);
+            yield return new NamedProperty(__logatomeToLogatomeDelayPropertyName, 1, PropertyType.Int, _logatomeToLogatomeDelay);
+            yield return new NamedProperty(__answerToNextOutputDelayPropertyName, 2, PropertyType.Int, _answerToNextOutputDelay);
+            yield return new NamedProperty(__numberOfPresentationsAllowedPropertyName, 3, PropertyType.Int, _numberOfPresentationsAllowed);
+            yield return new NamedProperty(__numberOfLogatomesPerStimulusPropertyName, 4, PropertyType.Int, _numberOfLogatomesPerStimulus);
+            yield return new NamedProperty(__isExactPropertyName, 5, PropertyType.Bool, _isExact);
+            yield return new NamedProperty(__isCompletedPropertyName, 6, PropertyType.Bool, _isCompleted);
             yield return new NamedProperty(__trainingSequencePropertyName, 7, PropertyType.Node, _trainingSequence);
             yield return new NamedProperty(__testSequencePropertyName, 8, PropertyType.Node, _testSequence);
             yield break;
@@ -434,7 +434,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(String propertyName, Int32? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.Yes;
+            keyCompatibility = KeyCompatibility.Full;
 
             if (propertyId == null)
             {

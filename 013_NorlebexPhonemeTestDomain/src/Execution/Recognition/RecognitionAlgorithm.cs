@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Norlebex.Core.Logic;
-using Norlebex.PhonemeTest.Domain.Execution.Recognition.RequiredInterface;
 
 namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
 {
@@ -89,8 +87,8 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
             }
 
             // Early termination for short test
-            if (_isSimpleSequence || (current.VolumeLevel != null && (current.LevelType == RecognitionVolumeLevelType.Threshold || current.LevelType == RecognitionVolumeLevelType.Offset ||
-                current.LevelType == RecognitionVolumeLevelType.Relative || current.LevelType == RecognitionVolumeLevelType.Absolute)))
+            if (_isSimpleSequence || (current.VolumeLevel != null && (current.LevelType == RecognitionVolumeLevelType.RelativeToThreshold || current.LevelType == RecognitionVolumeLevelType.Random ||
+                current.LevelType == RecognitionVolumeLevelType.TestFixed || current.LevelType == RecognitionVolumeLevelType.Auto)))
             {
                 // Once every test type has terminated, or FinishSequence was called, the remaining
                 // items lose their level.
@@ -105,7 +103,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
             }
 
             var lastItemCalculated = false;
-            if (!_isSimpleSequence && current.LevelType == RecognitionVolumeLevelType.Test)
+            if (!_isSimpleSequence && current.LevelType == RecognitionVolumeLevelType.Auto)
             {
                 lastItemCalculated = CalculateVolumeLevel(ref current);
             }
@@ -130,14 +128,14 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
             bool returnValue = false;
 
             //store actual values
-            if (current.LevelType == RecognitionVolumeLevelType.Test ||
-                current.LevelType == RecognitionVolumeLevelType.StartValue ||
-                current.LevelType == RecognitionVolumeLevelType.Reference ||
-                current.LevelType == RecognitionVolumeLevelType.Fixed ||
-                current.LevelType == RecognitionVolumeLevelType.Basic ||
-                current.LevelType == RecognitionVolumeLevelType.Default)
+            if (current.LevelType == RecognitionVolumeLevelType.Auto ||
+                current.LevelType == RecognitionVolumeLevelType.TestRelativeToThreshold ||
+                current.LevelType == RecognitionVolumeLevelType.TestRelativeToLowestThreshold ||
+                current.LevelType == RecognitionVolumeLevelType.TestFixed ||
+                current.LevelType == RecognitionVolumeLevelType.TestRelativeToHighestThreshold ||
+                current.LevelType == RecognitionVolumeLevelType.TestRandom)
             {
-                if (current.LevelType == RecognitionVolumeLevelType.Test)
+                if (current.LevelType == RecognitionVolumeLevelType.Auto)
                 {
                     _algorithmParameters[current.LogatomeType].UpdateParameters(current.VolumeLevel, current.UserReaction.IsCorrect, _equalAnswersUntilStepSizeDoubles,
                     _stepDecreaseFactorOnTurningPoint);
@@ -166,46 +164,46 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                     {
                         if (_algorithmParameters[current.LogatomeType].HistoryReversalVolumeLevels.Count >= _maxReversalsPerLogatome)
                         {
-                            current.TerminationReason = RecognitionTerminationType.ReversalCriteria;
+                            current.TerminationReason = RecognitionTerminationType.TurningPoint;
                         }
                         else if (_algorithmParameters[current.LogatomeType].HistoryVolumeLevels.Count >= Math.Min(_maxTrialsPerLogatome, _algorithmParameters[current.LogatomeType].NumOfPresentations))
                         {
-                            current.TerminationReason = RecognitionTerminationType.NumTestsCriteria;
+                            current.TerminationReason = RecognitionTerminationType.NumberOfPresentation;
                         }
                         else if (_algorithmParameters[current.LogatomeType].CurrentVolumeLevelAtMinCount >= _maxAtLimit)
                         {
-                            current.TerminationReason = RecognitionTerminationType.PossibleImprovementCriteria;
+                            current.TerminationReason = RecognitionTerminationType.MaxAtLowerLimit;
                         }
                         else if (_algorithmParameters[current.LogatomeType].CurrentVolumeLevelAtMaxCount >= _maxAtLimit)
                         {
-                            current.TerminationReason = RecognitionTerminationType.FalseReactionAfterClickCriteria;
+                            current.TerminationReason = RecognitionTerminationType.MaxAtUpperLimit;
                         }
                         else if (_terminateShortInitiated)
                         {
-                            current.TerminationReason = RecognitionTerminationType.ShortTermination;
+                            current.TerminationReason = RecognitionTerminationType.TurningPointShort;
                         }
                     }
                     else
                     {
                         if (_algorithmParameters[current.LogatomeType].HistoryReversalVolumeLevels.Count >= _maxReversalsPerLogatome)
                         {
-                            current.TerminationReason = RecognitionTerminationType.ReversalCriteria;
+                            current.TerminationReason = RecognitionTerminationType.TurningPoint;
                         }
                         else if (_algorithmParameters[current.LogatomeType].CurrentVolumeLevelAtMinCount >= _maxAtLimit)
                         {
-                            current.TerminationReason = RecognitionTerminationType.PossibleImprovementCriteria;
+                            current.TerminationReason = RecognitionTerminationType.MaxAtLowerLimit;
                         }
                         else if (_algorithmParameters[current.LogatomeType].CurrentVolumeLevelAtMaxCount >= _maxAtLimit)
                         {
-                            current.TerminationReason = RecognitionTerminationType.FalseReactionAfterClickCriteria;
+                            current.TerminationReason = RecognitionTerminationType.MaxAtUpperLimit;
                         }
                         else if (_algorithmParameters[current.LogatomeType].HistoryVolumeLevels.Count >= Math.Min(_maxTrialsPerLogatome, _algorithmParameters[current.LogatomeType].NumOfPresentations))
                         {
-                            current.TerminationReason = RecognitionTerminationType.NumTestsCriteria;
+                            current.TerminationReason = RecognitionTerminationType.NumberOfPresentation;
                         }
                         else if (_terminateShortInitiated)
                         {
-                            current.TerminationReason = RecognitionTerminationType.ShortTermination;
+                            current.TerminationReason = RecognitionTerminationType.TurningPointShort;
                         }
 
                         // Encodes the answer history as 1 for correct and 0 for wrong, oldest
@@ -230,10 +228,10 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                             case "001":
                             case "1001":
                             case "1010":
-                                current.TerminationReason = RecognitionTerminationType.Wroong010Criteria;
+                                current.TerminationReason = RecognitionTerminationType.NotEnoughLogatomesCorrect;
                                 break;
                             case "1011":
-                                current.TerminationReason = RecognitionTerminationType.WrongCriteria;
+                                current.TerminationReason = RecognitionTerminationType.NotEnoughBaseLogatomesCorrect;
                                 break;
                             case "11":
                                 current.TerminationReason = RecognitionTerminationType.DetectedForSure;

@@ -5,6 +5,7 @@ using Norlebex.Core;
 using Norlebex.PhonemeTest.Domain.Configuration.Recognition;
 using Norlebex.PhonemeTest.Domain.Execution.Detection;
 using Norlebex.PhonemeTest.Domain.Common;
+using Norlebex.PhonemeTest.Domain.Serialization.ModelNode;
 using Norlebex.ModelFramework.ValueRanges;
 
 namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
@@ -20,7 +21,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
         private readonly Random _random = new Random();
         private IRecognitionConfiguration _recognitionConfiguration;
         private DetectionThresholds _detectionThresholds;
-        private List<PhonemeType> _removeList;
+        private List<LogatomeType> _removeList;
 
         #endregion
 
@@ -102,7 +103,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
         /// </summary>
         private void CreatePhonemeRemoveAndThresholdList(IDetection detection)
         {
-            _removeList = new List<PhonemeType>();
+            _removeList = new List<LogatomeType>();
 
             // The start values mean that if no adaptive phoneme is audible, the lowest threshold
             // stays Int32.MaxValue and the highest stays Int32.MinValue.
@@ -115,7 +116,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                 if (phoneme.PhonemeAudibility == null || !phoneme.PhonemeAudibility.IsAccepted || //Jump all phonemes that are either unknown ..
                     (phoneme.PhonemeAudibility.IsAccepted && !phoneme.PhonemeAudibility.IsAudible)) //.. or inaudible.
                 {
-                    _removeList.Add((PhonemeType) (phoneme.PhonemeType));
+                    _removeList.Add((LogatomeType) (phoneme.PhonemeType));
                 }
                 else
                 {
@@ -128,7 +129,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                     }
 
                     // Dictionary.Add throws if detection lists the same phoneme type twice.
-                    thresholds.Add(phoneme.PhonemeType, ((AudiblePhoneme) phoneme.PhonemeAudibility).HearingThresholdLevel);
+                    thresholds.Add((LogatomeType) phoneme.PhonemeType, ((AudiblePhoneme) phoneme.PhonemeAudibility).HearingThresholdLevel);
                 }
             }
 
@@ -151,7 +152,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                 {
                     foreach (IRecognitionLogatomeInfo logatomeInfo in sequenceTemplate.Logatomes)
                     {
-                        if (!_removeList.Contains(logatomeInfo.LogatomeType) && logatomeInfo.ItemType == RecognitionItemType.Test)
+                        if (!_removeList.Contains(logatomeInfo.LogatomeType) && logatomeInfo.ItemType == RecognitionItemType.TestStimulus)
                         {
                             isSequenceContainingTestStimuli = true;
                             break;
@@ -248,7 +249,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                                 randomLevelOffset = vlr;
 
                                 int offsetRange;
-                                if (logatomeInfo.VolumeLevelType == RecognitionVolumeLevelType.RandomAuto)
+                                if (logatomeInfo.VolumeLevelType == RecognitionVolumeLevelType.TestRandom)
                                 {
                                     // RandomAuto draws from the shared random volume span. Other
                                     // types draw from their own offset range. For example, min -5
@@ -265,14 +266,14 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                                 var initialItem = new RecognitionItem(logatomeInfo.LogatomeType,
                                                                       logatomeInfo.LevelInfo,
                                                                       logatomeInfo.VolumeLevelType,
-                                                                      logatomeInfo.ItemType == RecognitionItemType.Test,
+                                                                      logatomeInfo.ItemType == RecognitionItemType.TestStimulus,
                                                                       0,
                                                                       false,
                                                                       logatomeInfo.NumberOfPresentations);
 
                                 // Test items get one presentation more than configured. For
                                 // example, 2 configured gives 3 items.
-                                int presentationCount = logatomeInfo.ItemType == RecognitionItemType.Test
+                                int presentationCount = logatomeInfo.ItemType == RecognitionItemType.TestStimulus
                                                             ? logatomeInfo.NumberOfPresentations + 1
                                                             : logatomeInfo.NumberOfPresentations;
 
@@ -280,7 +281,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                                 {
                                     IScalarContinuousValueInfo<int> scalarContinuousValueInfo = logatomeInfo.LevelInfo;
                                     int randomOffset;
-                                    if (logatomeInfo.VolumeLevelType == RecognitionVolumeLevelType.RandomAuto)
+                                    if (logatomeInfo.VolumeLevelType == RecognitionVolumeLevelType.TestRandom)
                                     {
                                         // Next(span + 1) includes the upper bound, so -5..5 can
                                         // return any value from -5 to 5.
@@ -293,7 +294,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
 
                                     switch (logatomeInfo.VolumeLevelType)
                                     {
-                                        case RecognitionVolumeLevelType.SpecificThreshold:
+                                        case RecognitionVolumeLevelType.Auto:
                                             // SpecificThreshold uses the phoneme threshold plus
                                             // the default offset. Its level range is also cut to
                                             // the threshold plus the offset range. For example,
@@ -309,34 +310,34 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                                             int max = Math.Min(logatomeInfo.LevelInfo.Range.MaxValue,
                                                                _detectionThresholds.Thresholds[logatomeInfo.LogatomeType] + logatomeInfo.OffsetInfo.Range.MaxValue);
 
-                                            var range = new ScalarContinuousValueRange<int>(min, max);
+                                            var range = new Serialization.ModelNode.ScalarContinuousValueRange<int>(min, max);
                                             scalarContinuousValueInfo = new ScalarContinuousValueInfo<int>(range, logatomeInfo.LevelInfo.Default);
                                             break;
 
                                         // Normal types add the random offset to this phoneme's own
                                         // threshold.
-                                        case RecognitionVolumeLevelType.NormalBestAuto:
-                                        case RecognitionVolumeLevelType.NormalNextAuto:
+                                        case RecognitionVolumeLevelType.TestRelativeToThreshold:
+                                        case RecognitionVolumeLevelType.RelativeToThreshold:
                                             randomLevelOffset = _detectionThresholds.Thresholds[logatomeInfo.LogatomeType] + randomOffset;
                                             break;
 
                                         // Lowest and Highest types add the random offset to the
                                         // global lowest or highest threshold over adaptive
                                         // phonemes.
-                                        case RecognitionVolumeLevelType.LowestNextAuto:
-                                        case RecognitionVolumeLevelType.LowestBestAuto:
+                                        case RecognitionVolumeLevelType.RelativeToLowestThreshold:
+                                        case RecognitionVolumeLevelType.TestRelativeToLowestThreshold:
                                             randomLevelOffset = _detectionThresholds.LowestThreshold + randomOffset;
                                             break;
 
-                                        case RecognitionVolumeLevelType.HighestNextAuto:
-                                        case RecognitionVolumeLevelType.HighestBestAuto:
+                                        case RecognitionVolumeLevelType.RelativeToHighestThreshold:
+                                        case RecognitionVolumeLevelType.TestRelativeToHighestThreshold:
                                             randomLevelOffset = _detectionThresholds.HighestThreshold + randomOffset;
                                             break;
 
                                         // These types use the random offset on its own, as an
                                         // absolute level.
-                                        case RecognitionVolumeLevelType.RandomAuto:
-                                        case RecognitionVolumeLevelType.AdaptiveAuto:
+                                        case RecognitionVolumeLevelType.TestRandom:
+                                        case RecognitionVolumeLevelType.Random:
                                             randomLevelOffset = randomOffset;
                                             break;
                                     }
@@ -344,7 +345,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                                     var item = new RecognitionItem(logatomeInfo.LogatomeType,
                                                                    scalarContinuousValueInfo,
                                                                    logatomeInfo.VolumeLevelType,
-                                                                   logatomeInfo.ItemType == RecognitionItemType.Test,
+                                                                   logatomeInfo.ItemType == RecognitionItemType.TestStimulus,
                                                                    randomLevelOffset,
                                                                    true,
                                                                    logatomeInfo.NumberOfPresentations);
@@ -503,7 +504,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                         {
                             var recognitionItem = new RecognitionItem(guardItem.LogatomeType,
                                                                       guardItem.LevelInfo,
-                                                                      RecognitionVolumeLevelType.AdaptiveAuto,
+                                                                      RecognitionVolumeLevelType.Random,
                                                                       false,
                                                                       guardLevel,
                                                                       true,

@@ -66,13 +66,13 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
 		public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
 		{
-			yield return new NamedProperty(__logatomeTypePropertyName, 0, PropertyType.Value, _logatomeType);
+			yield return new NamedProperty(__logatomeTypePropertyName, 0, PropertyType.Enum, _logatomeType);
 			yield return new NamedProperty(__levelInfoPropertyName, 1, PropertyType.Node, _levelInfo);
-			yield return new NamedProperty(__levelTypePropertyName, 2, PropertyType.Value, _levelType);
-			yield return new NamedProperty(__volumeLevelPropertyName, 3, PropertyType.PrimitiveValue, _volumeLevel);
-			yield return new NamedProperty(__isTestItemPropertyName, 4, PropertyType.ValueType, _isTestItem);
+			yield return new NamedProperty(__levelTypePropertyName, 2, PropertyType.Enum, _levelType);
+			yield return new NamedProperty(__volumeLevelPropertyName, 3, PropertyType.Int, _volumeLevel);
+			yield return new NamedProperty(__isTestItemPropertyName, 4, PropertyType.Bool, _isTestItem);
 			yield return new NamedProperty(__userReactionPropertyName, 5, PropertyType.Node, _userReaction);
-			yield return new NamedProperty(__terminationReasonPropertyName, 6, PropertyType.Value, _terminationReason);
+			yield return new NamedProperty(__terminationReasonPropertyName, 6, PropertyType.Enum, _terminationReason);
 		}
 
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
@@ -128,7 +128,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
 		public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
 		{
-			keyCompatibility = KeyCompatibility.Incompatible;
+			keyCompatibility = KeyCompatibility.Full;
 
 			if(!propertyId.HasValue)
 			{

@@ -43,7 +43,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
 		public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
 		{
-			yield return new NamedProperty(__logatomeTypePropertyName, 0, PropertyType.Value, _logatomeType);
+			yield return new NamedProperty(__logatomeTypePropertyName, 0, PropertyType.Enum, _logatomeType);
 		}
 
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
@@ -69,7 +69,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
 		public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
 		{
-			keyCompatibility = KeyCompatibility.Incompatible;
+			keyCompatibility = KeyCompatibility.Full;
 
 			if(!propertyId.HasValue)
 			{

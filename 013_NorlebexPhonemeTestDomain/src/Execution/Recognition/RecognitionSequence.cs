@@ -160,12 +160,12 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                 .Where(
                     item => item.LogatomeType == logatomeType
                     && (includeAllItemTypes
-                     || item.LevelType == RecognitionVolumeLevelType.Normal
-                     || item.LevelType == RecognitionVolumeLevelType.Normal125ms
-                     || item.LevelType == RecognitionVolumeLevelType.Normal250ms
-                     || item.LevelType == RecognitionVolumeLevelType.Normal375ms
-                     || item.LevelType == RecognitionVolumeLevelType.Normal500ms
-                     || item.LevelType == RecognitionVolumeLevelType.NormalN250ms)
+                     || item.LevelType == RecognitionVolumeLevelType.Auto
+                     || item.LevelType == RecognitionVolumeLevelType.TestFixed
+                     || item.LevelType == RecognitionVolumeLevelType.TestRelativeToLowestThreshold
+                     || item.LevelType == RecognitionVolumeLevelType.TestRelativeToHighestThreshold
+                     || item.LevelType == RecognitionVolumeLevelType.TestRelativeToThreshold
+                     || item.LevelType == RecognitionVolumeLevelType.TestRandom)
                     && item.VolumeLevel.HasValue 
                     && (includeNonPresentedItems || item.UserReaction != null));
         }

@@ -37,10 +37,10 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
         {
-            yield return new NamedProperty(__numberOfStimuliForResultPropertyName, 2, PropertyType.Int32, _numberOfStimuliForResult);
+            yield return new NamedProperty(__numberOfStimuliForResultPropertyName, 2, PropertyType.Int, _numberOfStimuliForResult);
             yield return new NamedProperty(__useTurningPointsForResultPropertyName, 3, PropertyType.Bool, _useTurningPointsForResult);
-            yield return new NamedProperty(__recognitionItemsInternalPropertyName, 0, PropertyType.Object | PropertyType.Array, RecognitionItemsInternal);
-            yield return new NamedProperty(__recognitionLogatomesInternalPropertyName, 1, PropertyType.Object | PropertyType.Array, RecognitionLogatomesInternal);
+            yield return new NamedProperty(__recognitionItemsInternalPropertyName, 0, PropertyType.NodeArray, RecognitionItemsInternal);
+            yield return new NamedProperty(__recognitionLogatomesInternalPropertyName, 1, PropertyType.NodeArray, RecognitionLogatomesInternal);
         }
 
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PhonemeTestModelNodeCodeGenerator", "1.0")]
@@ -74,7 +74,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.Undefined;
+            keyCompatibility = KeyCompatibility.Full;
             if (propertyId == null)
             {
                 throw new System.ArgumentException("Property id is missing.", "propertyId");

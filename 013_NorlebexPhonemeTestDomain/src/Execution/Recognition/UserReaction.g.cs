@@ -35,9 +35,9 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
         {
-            yield return new NamedProperty(__logatomeTypePropertyName, 0, PropertyType.CustomEnum, _logatomeType);
-            yield return new NamedProperty(__reactionDelayPropertyName, 1, PropertyType.Int32, _reactionDelay);
-            yield return new NamedProperty(__presentationsCountPropertyName, 2, PropertyType.Int32, _presentationsCount);
+            yield return new NamedProperty(__logatomeTypePropertyName, 0, PropertyType.Enum, _logatomeType);
+            yield return new NamedProperty(__reactionDelayPropertyName, 1, PropertyType.Int, _reactionDelay);
+            yield return new NamedProperty(__presentationsCountPropertyName, 2, PropertyType.Int, _presentationsCount);
         }
 
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PhonemeTestModelNodeCodeGenerator", "1.0")]
@@ -68,7 +68,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.Undefined;
+            keyCompatibility = KeyCompatibility.Full;
             if (propertyId == null)
             {
                 throw new System.ArgumentException("Property id is missing.", "propertyId");

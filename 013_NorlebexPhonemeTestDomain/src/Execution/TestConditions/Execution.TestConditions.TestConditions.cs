@@ -124,9 +124,9 @@ namespace Norlebex.PhonemeTest.Domain.Execution.TestConditions
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
         {
-            yield return new NamedProperty(__isAidedPropertyName, 0, PropertyType.Collection | PropertyType.Primitive, _isAided);
-            yield return new NamedProperty(__hearingAidPropertyName, 1, PropertyType.Collection | PropertyType.String, _hearingAid);
-            yield return new NamedProperty(__settingsPropertyName, 2, PropertyType.Collection | PropertyType.String, _settings);
+            yield return new NamedProperty(__isAidedPropertyName, 0, PropertyType.Bool, _isAided);
+            yield return new NamedProperty(__hearingAidPropertyName, 1, PropertyType.String, _hearingAid);
+            yield return new NamedProperty(__settingsPropertyName, 2, PropertyType.String, _settings);
         }
 
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
@@ -148,7 +148,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.TestConditions
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.None;
+            keyCompatibility = KeyCompatibility.Full;
             if (!propertyId.HasValue)
             {
                 throw new ArgumentException("Property id is missing.", "propertyId");

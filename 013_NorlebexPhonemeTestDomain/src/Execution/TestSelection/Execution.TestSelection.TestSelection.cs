@@ -99,7 +99,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.TestSelection
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
         {
-            yield return new NamedProperty(__configurationPropertyName, 0, PropertyType.Node | PropertyType.Mandatory, _configuration);
+            yield return new NamedProperty(__configurationPropertyName, 0, PropertyType.Node, _configuration);
         }
 
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
@@ -119,7 +119,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.TestSelection
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.None;
+            keyCompatibility = KeyCompatibility.Full;
             if (!propertyId.HasValue)
             {
                 throw new ArgumentException("Property id is missing.", "propertyId");

@@ -2,7 +2,6 @@ namespace Norlebex.PhonemeTest.Domain.Execution.TestSelection
 {
 	using Norlebex.ModelFramework.ModelInfo;
 	using PhonemeTest.Domain.Configuration;
-	using PhonemeTest.Domain.Interface.Configuration;
 	using Serialization;
 	using Serialization.Model;
 	using Serialization.ModelNode;

@@ -164,7 +164,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
 
             // Starting at Silent means the first non-silent item always opens a block. Silent
             // items that come before it are written without a header.
-            PhonemeType last = PhonemeType.Silent;
+            PhonemeType last = PhonemeType.Empty;
             int trial = 0;
 
             for (int i = 0; i < detectionItems.Length; i++)
@@ -174,7 +174,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
                 // A block starts whenever the non-silent phoneme type changes. Silent items stay
                 // in the current block and print as "mute". If a type returns after another type,
                 // it gets a second block and its trial numbers restart at 1.
-                if (detectionItem.PhonemeType != PhonemeType.Silent && last != detectionItem.PhonemeType)
+                if (detectionItem.PhonemeType != PhonemeType.Empty && last != detectionItem.PhonemeType)
                 {
                     last = detectionItem.PhonemeType;
                     trial = 0;
@@ -198,7 +198,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
                 {
                     trial++;
                     Writer.WriteCell(trial.ToInvariantString());
-                    if (detectionItem.PhonemeType == PhonemeType.Silent)
+                    if (detectionItem.PhonemeType == PhonemeType.Empty)
                         Writer.WriteCell("mute");
                     else
                         Writer.WriteCell(detectionItem.PhonemeType);
@@ -292,7 +292,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
             {
                 PhonemeType type = ptypes[p];
 
-                if (type == PhonemeType.Silent)
+                if (type == PhonemeType.Empty)
                     continue;
 
                 ISession session = Session.Session;

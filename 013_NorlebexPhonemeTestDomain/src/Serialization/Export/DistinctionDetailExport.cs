@@ -124,15 +124,15 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
 
                     // Correct answers count only T items that got a reaction, so Main items never
                     // add to this column.
-                    this.Writer.WriteCell(sequence.Test.Items.Count(item => item.UserReaction != null && item.ItemType == DistinctionItemType.T));
+                    this.Writer.WriteCell(sequence.Test.Items.Count(item => item.UserReaction != null && item.ItemType == DistinctionItemType.TestStimulus));
 
                     // Wrong answers count only T items without a reaction; a reaction to a Main
                     // item is not counted here, although the action log marks it as Wrong.
-                    this.Writer.WriteCell(sequence.Test.Items.Count(item => item.UserReaction == null && item.ItemType == DistinctionItemType.T));
+                    this.Writer.WriteCell(sequence.Test.Items.Count(item => item.UserReaction == null && item.ItemType == DistinctionItemType.TestStimulus));
 
                     // Average over nullable levels skips items without a level and yields null
                     // when none have one, so the cell is left empty.
-                    var averageMainLevel = sequence.Test.Items.Where(item => item.ItemType == DistinctionItemType.Main).Average(item => item.VolumeLevel);
+                    var averageMainLevel = sequence.Test.Items.Where(item => item.ItemType == DistinctionItemType.Carrier).Average(item => item.VolumeLevel);
 
                     if (averageMainLevel != null)
                     {
@@ -145,7 +145,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
                         this.Writer.WriteCell(null);
                     }
 
-                    var averageSubLevel = sequence.Test.Items.Where(item => item.ItemType == DistinctionItemType.T).Average(item => item.VolumeLevel);
+                    var averageSubLevel = sequence.Test.Items.Where(item => item.ItemType == DistinctionItemType.TestStimulus).Average(item => item.VolumeLevel);
 
                     if (averageSubLevel != null)
                     {
@@ -199,10 +199,10 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
                 this.Writer.WriteCell(item.Phoneme.ToString());
                 // Any type other than Main is shown as "Sub", while the Result switch below throws
                 // for types other than Main and T.
-                this.Writer.WriteCell(item.ItemType == DistinctionItemType.Main ? "Main" : "Sub");
+                this.Writer.WriteCell(item.ItemType == DistinctionItemType.Carrier ? "Main" : "Sub");
                 this.Writer.WriteCell("T");
 
-                if (item.ItemType == DistinctionItemType.Main)
+                if (item.ItemType == DistinctionItemType.Carrier)
                 {
                     this.Writer.WriteCell(distinctionItemsTemplate.CarrierPhonemeLevelOffsetRange.MinValue);
                     this.Writer.WriteCell(distinctionItemsTemplate.CarrierPhonemeLevelOffsetRange.MaxValue);
@@ -221,14 +221,14 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
 
                 switch (item.ItemType)
                 {
-                    case DistinctionItemType.Main:
+                    case DistinctionItemType.Carrier:
                     {
                         // A Main item is answered correctly by not reacting; a T item is answered
                         // correctly by reacting.
                         this.Writer.WriteCell(item.UserReaction == null ? "Correct" : "Wrong");
                         break;
                     }
-                    case DistinctionItemType.T:
+                    case DistinctionItemType.TestStimulus:
                     {
                         this.Writer.WriteCell(item.UserReaction != null ? "Correct" : "Wrong");
                         break;

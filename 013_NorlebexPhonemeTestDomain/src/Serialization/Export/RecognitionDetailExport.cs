@@ -164,7 +164,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
 			foreach (LogatomeType type in logatomesByFrequency)
 			{
 				IEnumerable<IRecognitionItem> trials = recognitionTest.TestSequence.GetTrials(true, false, type);
-				int count = trials.Count(item => item.UserReaction != null && item.UserReaction.LogatomeType == LogatomeType.Unknown);
+				int count = trials.Count(item => item.UserReaction != null && item.UserReaction.LogatomeType == LogatomeType.A_a);
 				Writer.WriteCell(count.ToInvariantString());
 			}
 			Writer.NewRow();
@@ -229,7 +229,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
 					// PresentationsCount includes the first presentation, so a single presentation
 					// is written as 0 repetitions.
 					Writer.WriteCell((recognitionItem.UserReaction.PresentationsCount - 1).ToInvariantString());
-					Writer.WriteCell(recognitionItem.UserReaction.LogatomeType == null || recognitionItem.UserReaction.LogatomeType == LogatomeType.Unknown
+					Writer.WriteCell(recognitionItem.UserReaction.LogatomeType == null || recognitionItem.UserReaction.LogatomeType == LogatomeType.A_a
 						                 ? "Unclear"
 						                 : recognitionItem.UserReaction.LogatomeType.Value.ToString());
 					Writer.WriteCell(recognitionItem.UserReaction.ReactionDelay.ToInvariantString());
@@ -254,23 +254,23 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
 		{
 			switch (levelType)
 			{
-				case RecognitionVolumeLevelType.Automatic:
+				case RecognitionVolumeLevelType.Auto:
 					return "auto";
-				case RecognitionVolumeLevelType.FixedLtx:
+				case RecognitionVolumeLevelType.TestRelativeToLowestThreshold:
 					return "LTx";
-				case RecognitionVolumeLevelType.FixedHtx:
+				case RecognitionVolumeLevelType.TestRelativeToHighestThreshold:
 					return "HTx";
-				case RecognitionVolumeLevelType.FixedTx:
+				case RecognitionVolumeLevelType.TestRelativeToThreshold:
 					return "Tx";
-				case RecognitionVolumeLevelType.RandomX:
+				case RecognitionVolumeLevelType.TestRandom:
 					return "randomX";
-				case RecognitionVolumeLevelType.FixedX:
+				case RecognitionVolumeLevelType.TestFixed:
 					return "fixedX";
-				case RecognitionVolumeLevelType.FixedLt:
+				case RecognitionVolumeLevelType.RelativeToLowestThreshold:
 					return "LT";
-				case RecognitionVolumeLevelType.FixedHt:
+				case RecognitionVolumeLevelType.RelativeToHighestThreshold:
 					return "HT";
-				case RecognitionVolumeLevelType.FixedT:
+				case RecognitionVolumeLevelType.RelativeToThreshold:
 					return "T";
 				case RecognitionVolumeLevelType.Random:
 					return "random";
@@ -322,9 +322,9 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
 			// Only logatomes whose level is set automatically or by one of the X variants get
 			// threshold rows; the other fixed and random types are left out.
 			List<LogatomeType> listedValues = sequenceTemplate
-				.Logatomes.Where(item => item.VolumeLevelType == RecognitionVolumeLevelType.Automatic || item.VolumeLevelType == RecognitionVolumeLevelType.FixedHtx
-					|| item.VolumeLevelType == RecognitionVolumeLevelType.FixedLtx || item.VolumeLevelType == RecognitionVolumeLevelType.FixedTx
-					|| item.VolumeLevelType == RecognitionVolumeLevelType.RandomX || item.VolumeLevelType == RecognitionVolumeLevelType.FixedX)
+				.Logatomes.Where(item => item.VolumeLevelType == RecognitionVolumeLevelType.Auto || item.VolumeLevelType == RecognitionVolumeLevelType.TestRelativeToHighestThreshold
+					|| item.VolumeLevelType == RecognitionVolumeLevelType.TestRelativeToLowestThreshold || item.VolumeLevelType == RecognitionVolumeLevelType.TestRelativeToThreshold
+					|| item.VolumeLevelType == RecognitionVolumeLevelType.TestRandom || item.VolumeLevelType == RecognitionVolumeLevelType.TestFixed)
 				   .Select(item => item.LogatomeType).Distinct().ToList();
 			listedValues.Sort(
 				(x, y) =>
@@ -344,9 +344,9 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
 					// The prefix comes from the termination reason of the last trial: ">" when the
 					// reversal count was reached, "<" when the trial count was reached, and none
 					// otherwise.
-					if (trials.ElementAt(trials.Count() - 1).TerminationReason == RecognitionTerminationType.ReversalCountSatisfied)
+					if (trials.ElementAt(trials.Count() - 1).TerminationReason == RecognitionTerminationType.TurningPoint)
 						threshold = ">" + threshold;
-					if (trials.ElementAt(trials.Count() - 1).TerminationReason == RecognitionTerminationType.TrialCountSatisfied)
+					if (trials.ElementAt(trials.Count() - 1).TerminationReason == RecognitionTerminationType.NumberOfPresentation)
 						threshold = "<" + threshold;
 
 					Writer.WriteCell((i + 1).ToInvariantString());
@@ -413,9 +413,9 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
 				return;
 
 			List<LogatomeType> listedValues = sequenceTemplate
-				.Logatomes.Where(item => item.VolumeLevelType == RecognitionVolumeLevelType.Automatic || item.VolumeLevelType == RecognitionVolumeLevelType.FixedHtx
-					|| item.VolumeLevelType == RecognitionVolumeLevelType.FixedLtx || item.VolumeLevelType == RecognitionVolumeLevelType.FixedTx
-					|| item.VolumeLevelType == RecognitionVolumeLevelType.RandomX || item.VolumeLevelType == RecognitionVolumeLevelType.FixedX)
+				.Logatomes.Where(item => item.VolumeLevelType == RecognitionVolumeLevelType.Auto || item.VolumeLevelType == RecognitionVolumeLevelType.TestRelativeToHighestThreshold
+					|| item.VolumeLevelType == RecognitionVolumeLevelType.TestRelativeToLowestThreshold || item.VolumeLevelType == RecognitionVolumeLevelType.TestRelativeToThreshold
+					|| item.VolumeLevelType == RecognitionVolumeLevelType.TestRandom || item.VolumeLevelType == RecognitionVolumeLevelType.TestFixed)
 				   .Select(item => item.LogatomeType).Distinct().ToList();
 			listedValues.Sort(
 				(x, y) =>

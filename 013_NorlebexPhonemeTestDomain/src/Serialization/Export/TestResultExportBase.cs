@@ -56,7 +56,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
         /// Each cell consists of the label for a result. 
         /// </summary>
         /// <param name="headerCells">The header cells.</param>
-        protected void WriteHeaderCells(string[] headerCells)
+        protected void WriteHeaderCells(params string[] headerCells)
         {
             foreach (var caption in headerCells)
             {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Runtime.Serialization;
 using Norlebex.Core;
-using Norlebex.Core.Diagnostics;
 using Norlebex.ModelFramework.Infrastructure;
 using Norlebex.ModelFramework.ModelInfo;
 using Norlebex.ModelFramework.Services;

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Xml;
 using System.Xml.Serialization;
 using Norlebex.PhonemeTest.Domain.Common;
+using Norlebex.PhonemeTest.Domain.Serialization.ModelNode;
 
 namespace Norlebex.PhonemeTest.Domain.Serialization.Model
 {
@@ -153,6 +154,28 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Model
 			// A nil element makes Value throw InvalidOperationException, so this overload only
 			// accepts elements that hold a value.
 			value = nullableValue.Value;
+		}
+
+		// Make sure, that the reader just consumes the values written by WritePrimitiveValueProperty().
+		public static void ReadPrimitiveValueProperty<TValue>(this XmlReader reader, string xmlElementName, ref TValue? value) where TValue : struct
+		{
+			bool isEmptyElement = reader.IsEmptyElement;
+			bool isNullValue = false;
+			if (reader.HasAttributes)
+			{
+				if (!bool.TryParse(reader.GetAttribute("nil", "http://www.w3.org/2001/XMLSchema-instance"), out isNullValue))
+				{
+					isNullValue = false;
+				}
+			}
+
+			reader.ReadStartElement(xmlElementName);
+			value = !isNullValue ? (TValue)reader.ReadContentAs(typeof(TValue), null) : default(TValue?);
+
+			if (!isEmptyElement)
+			{
+				reader.ReadEndElement();
+			}
 		}
 
 		// Make sure, that the reader just consumes the values written by WritePrimitiveValueProperty().

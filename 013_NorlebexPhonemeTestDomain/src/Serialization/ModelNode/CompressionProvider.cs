@@ -33,15 +33,15 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
         }
         
         /// <summary>
-        /// Only Uncompressed and DeflateStream map; adding a value to either enum requires
+        /// Only None (Uncompressed) and GZip (DeflateStream) map; adding a value to either enum requires
         /// extending both Convert overloads.
         /// </summary>
         private Norlebex.Core.Compression.CompressionType Convert(CompressionType compressionType)
         {
             switch (compressionType)
             {
-                case CompressionType.Uncompressed: return Norlebex.Core.Compression.CompressionType.Uncompressed;
-                case CompressionType.DeflateStream: return Norlebex.Core.Compression.CompressionType.DeflateStream;
+                case CompressionType.None: return Norlebex.Core.Compression.CompressionType.Uncompressed;
+                case CompressionType.GZip: return Norlebex.Core.Compression.CompressionType.DeflateStream;
                 default: throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture, "Compression type {0} unknown", compressionType));
             }
         }
@@ -50,8 +50,8 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
         {
             switch (compressionType)
             {
-                case Norlebex.Core.Compression.CompressionType.Uncompressed: return CompressionType.Uncompressed;
-                case Norlebex.Core.Compression.CompressionType.DeflateStream: return CompressionType.DeflateStream;
+                case Norlebex.Core.Compression.CompressionType.Uncompressed: return CompressionType.None;
+                case Norlebex.Core.Compression.CompressionType.DeflateStream: return CompressionType.GZip;
                 default: throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture, "Compression type {0} unknown", compressionType));
             }
         }

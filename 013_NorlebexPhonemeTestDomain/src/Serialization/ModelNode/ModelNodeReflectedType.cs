@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using Norlebex.Core;
 using Norlebex.ModelFramework.ModelInfo;
-using Norlebex.PhonemeTest.Domain.PlainData;
 using Norlebex.ModelFramework.Services.Control;
 
 namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
@@ -224,7 +223,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
                         // corresponding values are always stored in another Array
                         yield return new NamedProperty(names[i],
                             Convert.ToInt32(values.GetValue(i)),
-                            PropertyType.EnumEntry,
+                            PropertyType.Int,
                             Convert.ToInt32(values.GetValue(i)));
                     }
                 }
@@ -284,7 +283,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
                     var attributes = (ModelNodePropertyAttribute[])
                         member.GetCustomAttributes(typeof(ModelNodePropertyAttribute), false);
 
-                    var propertyType = PropertyType.Unknown;
+                    var propertyType = PropertyType.None;
                     // Only the first attribute on a member is used. Enum and class or struct hints
                     // set the kind and then fall through to the shared branch. None and
                     // DotNetBclType keep PropertyType.Unknown. Any other hint value throws.

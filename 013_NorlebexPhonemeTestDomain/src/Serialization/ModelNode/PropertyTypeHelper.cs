@@ -23,7 +23,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
             }
             if (type == typeof(sbyte))
             {
-                return PropertyType.SByte;
+                return PropertyType.Sbyte;
             }
             if (type == typeof(Boolean))
             {
@@ -47,7 +47,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
             }
             if (type == typeof(UInt16))
             {
-                return PropertyType.UShort;
+                return PropertyType.Ushort;
             }
             if (type == typeof(Int16))
             {
@@ -84,7 +84,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
             }
             if (type == typeof(sbyte))
             {
-                return PropertyType.SByteArray;
+                return PropertyType.SbyteArray;
             }
             if (type == typeof(Boolean))
             {
@@ -111,7 +111,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
             }
             if (type == typeof(UInt16))
             {
-                return PropertyType.UShortArray;
+                return PropertyType.UshortArray;
             }
             if (type == typeof(Int16))
             {
@@ -140,7 +140,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
             }
             if (type == typeof(sbyte))
             {
-                return PropertyType.SByte;
+                return PropertyType.Sbyte;
             }
             if (type == typeof(Int32))
             {
@@ -156,7 +156,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
             }
             if (type == typeof(UInt16))
             {
-                return PropertyType.UShort;
+                return PropertyType.Ushort;
             }
             if (type == typeof(Int16))
             {
@@ -189,7 +189,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
             }
             if (type == typeof(sbyte))
             {
-                return PropertyType.SByteArray;
+                return PropertyType.SbyteArray;
             }
             if (type == typeof(Int32))
             {
@@ -205,7 +205,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
             }
             if (type == typeof(UInt16))
             {
-                return PropertyType.UShortArray;
+                return PropertyType.UshortArray;
             }
             if (type == typeof(Int16))
             {

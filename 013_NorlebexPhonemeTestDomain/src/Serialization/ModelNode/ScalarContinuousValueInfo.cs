@@ -84,7 +84,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
         public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
             // Set before any throw because out parameters must be assigned on every normal return.
-            keyCompatibility = KeyCompatibility.FullCompatibility;
+            keyCompatibility = KeyCompatibility.Full;
             if (propertyId == null)
             {
                 throw new ArgumentException(@"Property id is missing.", @"propertyId");

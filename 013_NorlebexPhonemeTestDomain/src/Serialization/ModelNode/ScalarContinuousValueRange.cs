@@ -177,7 +177,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IModelNode CreateChild(string propertyName, int? propertyId, IKey key, out KeyCompatibility keyCompatibility)
         {
-            keyCompatibility = KeyCompatibility.FullCompatibility;
+            keyCompatibility = KeyCompatibility.Full;
             if (propertyId == null)
             {
                 throw new ArgumentException(@"Property id is missing.", @"propertyId");

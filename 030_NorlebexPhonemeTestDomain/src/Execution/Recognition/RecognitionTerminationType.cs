@@ -16,6 +16,9 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
         MaxAtUpperLimit,     // MaxOutput = termination reason usually set by algorithm whenever we reached maximum allowed output
         AtLowerLimit,       // AtLowerLimit termination reason - not used anymore - remains for backward capability
         AtUpperLimit,       // AtUpperLimit termination reason - not used anymore - remains for backward capability
-        BelowLowerLimit     // BelowLowerLimit termination reason - not used anymore - remains for backward capability
+        BelowLowerLimit,    // BelowLowerLimit termination reason - not used anymore - remains for backward capability
+        DetectedForSure,    // answers "11": recognized at once, the detection threshold is taken as the result
+        NotEnoughLogatomesCorrect,     // answer patterns 011, 010, 001, 1001, 1010 => no valid result, last level is taken
+        NotEnoughBaseLogatomesCorrect  // answer pattern 1011 => no valid result, last level is taken
     }
 }
