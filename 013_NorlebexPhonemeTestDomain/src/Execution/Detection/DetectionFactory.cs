@@ -245,12 +245,8 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
                                     itemsIntro.Add(item);
                                 }
 
-                                // After this line, item always holds the mute item, so the later
-                                // duplicate check looks at the mute item's type.
-                                item = GetMuteItem();
-                         
                                 if(mode != 0)
-                                     itemsIntro.Add(item);
+                                     itemsIntro.Add(GetMuteItem());
                             }
                             
                             // we only add the phoneme, if it's not in the list

@@ -44,7 +44,8 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
         private DetectionPhoneme CreateDetectionPhonemesInternalEntry(IKey key) => new DetectionPhoneme();
 
 
-        internal DetectionSequence() { }
+        // A loaded sequence has no algorithm state; it continues as a simple sequence.
+        internal DetectionSequence() { _detectionAlgorithm = new DetectionAlgorithm(); }
 
         public override void ReadXml(XmlReader r)
         {

@@ -8,6 +8,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
         public DetectionAlgorithm()
         {
             this._isSimpleSequence = true;
+            this._algorithmParameters = new Dictionary<PhonemeType, DetectionAlgorithmParameter>();
         }
 
         public DetectionAlgorithm(

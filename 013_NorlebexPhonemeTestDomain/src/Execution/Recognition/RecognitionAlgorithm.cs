@@ -41,6 +41,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
         public RecognitionAlgorithm()
         {
             _isSimpleSequence = true;
+            _algorithmParameters = new Dictionary<LogatomeType, RecognitionAlgorithmParameter>();
         }
 
         public RecognitionAlgorithm(int initialStepSize, int minStepSize, double stepUpAfterWrongAnswer, double stepDownAfterCorrectAnswer, int equalAnswersUntilStepSizeDoubles,

@@ -30,8 +30,10 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
         /// IsExact's setter, NumberOfReversalsDone and the trial methods throw on an instance built
         /// this way.
         /// </summary>
+        // A loaded sequence has no algorithm state; it continues as a simple sequence.
         internal RecognitionSequence()
         {
+            _recognitionAlgorithm = new RecognitionAlgorithm();
         }
 
         public override void ReadXml(System.Xml.XmlReader r)
