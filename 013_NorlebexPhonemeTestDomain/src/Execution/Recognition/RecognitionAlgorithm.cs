@@ -89,7 +89,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
 
             // Early termination for short test
             if (_isSimpleSequence || (current.VolumeLevel != null && (current.LevelType == RecognitionVolumeLevelType.RelativeToThreshold || current.LevelType == RecognitionVolumeLevelType.Random ||
-                current.LevelType == RecognitionVolumeLevelType.TestFixed || current.LevelType == RecognitionVolumeLevelType.Auto)))
+                current.LevelType == RecognitionVolumeLevelType.Fixed || current.LevelType == RecognitionVolumeLevelType.Auto)))
             {
                 // Once every test type has terminated, or FinishSequence was called, the remaining
                 // items lose their level.
