@@ -181,9 +181,9 @@ namespace PhonemeTest.Domain.Tests
             patient.Id = 7;
             patient.Add(envelope);
             var export = domain.Resolve<ISessionResultExportService>();
-            Assert.Throws<ArgumentNullException>(() => export.Export(null, Path.GetTempFileName(), false));
-
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+            Assert.Throws<ArgumentNullException>(() => export.Export(null, path, false));
+
             export.Export(envelope, path, true);
             var rows = File.ReadAllLines(path).Select(l => l.Split(';')).ToList();
             File.Delete(path);
