@@ -44,7 +44,8 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
         private DetectionPhoneme CreateDetectionPhonemesInternalEntry(IKey key) => new DetectionPhoneme();
 
 
-        internal DetectionSequence() { }
+        // A loaded sequence has no algorithm state; it continues as a simple sequence.
+        internal DetectionSequence() { _detectionAlgorithm = new DetectionAlgorithm(); }
 
         public override void ReadXml(XmlReader r)
         {
@@ -66,7 +67,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
         [GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")]
         public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector)
         {
-            yield return new NamedProperty(__numberOfStimuliForResultPropertyName, 2, PropertyType.Int32, _numberOfStimuliForResult);
+            yield return new NamedProperty(__numberOfStimuliForResultPropertyName, 2, PropertyType.Int, _numberOfStimuliForResult);
             yield return new NamedProperty(__detectionItemsInternalPropertyName, 0, PropertyType.NodeArray, DetectionItemsInternal);
             yield return new NamedProperty(__detectionPhonemesInternalPropertyName, 1, PropertyType.NodeArray, DetectionPhonemesInternal);
         }
