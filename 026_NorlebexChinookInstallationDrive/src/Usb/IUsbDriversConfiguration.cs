@@ -1,0 +1,7 @@
+namespace Norlebex.Chinook.Installation.Drivers.Usb
+{
+    public interface IUsbDriversConfiguration
+    {
+        IUsbDriverFileInfo[] SupportedUsbDriverFiles { get; }
+    }
+}
