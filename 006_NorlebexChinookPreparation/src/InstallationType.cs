@@ -1,6 +1,7 @@
 using System;
 using Microsoft.Deployment.WindowsInstaller;
 using System.Windows.Forms;
+using Norlebex.Chinook.Installation.Noah;
 
 namespace Norlebex.Chinook.Preparation
 {
@@ -63,7 +64,7 @@ namespace Norlebex.Chinook.Preparation
                         // Only when Noah 4 is absent is the Noah 3 version read. A failed read
                         // returns Success with the reset flags, so the install goes on as
                         // standalone.
-                        if (!versionAccess.TryGetNoahVersionThreadApartmentAware(ref noahVersionVerInt))
+                        if (!versionAccess.TryGetNoahVersionThreadApartmentAware(out noahVersionVerInt))
                         {
                             session.Log(Label + "Most likely Noah is not installed (...or not working properly)");
                             return ActionResult.Success;

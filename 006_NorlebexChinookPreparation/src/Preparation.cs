@@ -78,11 +78,11 @@ namespace Norlebex.Chinook.Preparation
                     session.Log(@"@@@@ Custom Action CA_Preparation: Dialog shows information: " + message);
                     MessageHelper.ShowMessage(session, false, message, System.Windows.Forms.MessageBoxIcon.Asterisk);
                     // A failed preset leaves INSTALLATIONKEY as it was and lets setup go on.
-                    return ActionResult.Skip;
+                    return ActionResult.NotExecuted;
                 }
                 catch
                 {
-                    return ActionResult.Skip; // on logging or messaging failure skip installation
+                    return ActionResult.NotExecuted; // on logging or messaging failure let the installation go on
                 }
             }
             #endregion
@@ -162,12 +162,12 @@ namespace Norlebex.Chinook.Preparation
                     string message = LocalizationHelper.GetLocalizedString(session, false, "STR_VERIFYDISTRIBUTORSETTINGS_FAILED", "The verification of the installation key was not successful.\nThe installation continues with the default settings.");
                     session.Log(@"@@@@ Custom Action CA_Preparation: Dialog shows information: " + message);
                     MessageHelper.ShowMessage(session, false, message, System.Windows.Forms.MessageBoxIcon.Asterisk);
-                    return ActionResult.Skip;
+                    return ActionResult.NotExecuted;
                 }
                 catch
                 {
                     // This inner catch fails the install, unlike the other actions, where the same
-                    // case returns Skip.
+                    // case returns NotExecuted.
                     return ActionResult.Failure; // on logging or messaging failure fail installation
                 }
             }
@@ -366,7 +366,7 @@ namespace Norlebex.Chinook.Preparation
                     string message = LocalizationHelper.GetLocalizedString(session, false, "STR_EXTRACTFINALSUBDIR_NO_ROLLBACK", "Failed to determine the data directory of the application.\nPlease reboot the PC and retry.\n\nIn case the problem persists, please contact your\nlocal fitting software support person.", session["Manufacturer"]);
                     session.Log(Label + "Dialog shows warning: " + message);
                     MessageHelper.ShowMessage(session, false, message, MessageBoxIcon.Warning);
-                    return ActionResult.Skip;
+                    return ActionResult.NotExecuted;
                 }
 
                 session["UniqueInstallSubDir"] = FinalSubDir;
@@ -383,11 +383,11 @@ namespace Norlebex.Chinook.Preparation
                     string message = LocalizationHelper.GetLocalizedString(session, false, "STR_GETUNIQUEINSTALLSUBDIR_FAILED", "Failed to determine the data directory of the application.\nThe installation continues.");
                     session.Log(Label + "Dialog shows warning: " + message);
                     MessageHelper.ShowMessage(session, false, message, MessageBoxIcon.Warning);
-                    return ActionResult.Skip;
+                    return ActionResult.NotExecuted;
                 }
                 catch
                 {
-                    return ActionResult.Skip; // on logging or messaging failure skip installation
+                    return ActionResult.NotExecuted; // on logging or messaging failure let the installation go on
                 }
             }
             #endregion
@@ -452,7 +452,7 @@ namespace Norlebex.Chinook.Preparation
                                 {
                                     session.Log(@"@@@@ Custom Action CA_Preparation: Installation rollback is turned off");
                                     session["VerifyInstallDirResult"] = "OK";
-                                    return ActionResult.Skip;
+                                    return ActionResult.NotExecuted;
                                 }
                                 return ActionResult.Failure;
                             }
@@ -494,13 +494,13 @@ namespace Norlebex.Chinook.Preparation
                     {
                         session.Log(@"@@@@ Custom Action CA_Preparation: Installation rollback is turned off");
                         session["VerifyInstallDirResult"] = "OK";
-                        return ActionResult.Skip;
+                        return ActionResult.NotExecuted;
                     }
                     return ActionResult.Failure;
                 }
                 catch
                 {
-                    return ActionResult.Skip; // on logging or messaging failure skip installation
+                    return ActionResult.NotExecuted; // on logging or messaging failure let the installation go on
                 }
             }
             #endregion
@@ -530,7 +530,7 @@ namespace Norlebex.Chinook.Preparation
                         if (CAROLLBACKOFF == "1")
                         {
                             session.Log(@"@@@@ Custom Action CA_Preparation: Installation rollback is turned off");
-                            return ActionResult.Skip;
+                            return ActionResult.NotExecuted;
                         }
                         return ActionResult.Failure;
                     case "UniqueSubDirUsed":
@@ -541,7 +541,7 @@ namespace Norlebex.Chinook.Preparation
                         if (CAROLLBACKOFF == "1")
                         {
                             session.Log(@"@@@@ Custom Action CA_Preparation: Installation rollback is turned off");
-                            return ActionResult.Skip;
+                            return ActionResult.NotExecuted;
                         }
                         return ActionResult.Failure;
                 }
@@ -559,11 +559,11 @@ namespace Norlebex.Chinook.Preparation
                     string message = LocalizationHelper.GetLocalizedString(session, false, "STR_ENFORCEINSTALLDIRREQUIREMENTS_FAILED", "An exception occured while trying to ensure the InstallDir mets the requirements.\nThe installation continues.");
                     session.Log(@"@@@@ Custom Action CA_Preparation: Dialog shows warning: " + message);
                     MessageHelper.ShowMessage(session, false, message, MessageBoxIcon.Warning);
-                    return ActionResult.Skip;
+                    return ActionResult.NotExecuted;
                 }
                 catch
                 {
-                    return ActionResult.Skip; // on logging or messaging failure skip installation
+                    return ActionResult.NotExecuted; // on logging or messaging failure let the installation go on
                 }
             }
             #endregion

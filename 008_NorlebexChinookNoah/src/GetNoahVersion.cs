@@ -59,7 +59,7 @@ namespace Norlebex.Chinook.Noah
                         // If the version cannot be read, this returns Success before NVM and
                         // NoahVersion are written, so both properties keep whatever values they
                         // had before this action ran.
-                        if (noahVersionAccess.TryGetNoahVersionThreadApartmentAware(ref version) == false)
+                        if (noahVersionAccess.TryGetNoahVersionThreadApartmentAware(out version) == false)
                         {
                             session.Log("@@@@ Custom Action CA_Noah: Most likely Noah is not installed (...or not working properly)");
                             return ActionResult.Success;

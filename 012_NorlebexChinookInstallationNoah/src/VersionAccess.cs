@@ -1,7 +1,6 @@
-using Version = Interop.Telvara.Version;
-
 namespace Norlebex.Chinook.Installation.Noah
 {
+    using Version = Interop.Telvara.Version;
     using System;
     using System.Globalization;
     using System.Runtime.InteropServices;

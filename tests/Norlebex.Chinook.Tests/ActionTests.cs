@@ -1,0 +1,41 @@
+using System.IO;
+using Microsoft.Deployment.WindowsInstaller;
+using Norlebex.Chinook.Auxiliaries;
+using Norlebex.Chinook.Installation.Drivers.CustomActions;
+using Xunit;
+
+namespace Norlebex.Chinook.Tests
+{
+    // One entry point of each action family, on a session built as the runner builds it. No display
+    // is needed: these paths show no status text and, with UILevel 2, no message box.
+    public class ActionTests
+    {
+        private static Session CreateSession(params string[] arguments)
+        {
+            return CustomActionRunner.Program.CreateSession(arguments);
+        }
+
+        [Fact]
+        public void AuxiliariesDeleteXmlsDeletesTheXmlFilesAndLetsSetupGoOnWhenTheFolderIsMissing()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            File.WriteAllText(Path.Combine(folder, "AppVersion.xml"), "<AppVersion />");
+            File.WriteAllText(Path.Combine(folder, "keep.txt"), "");
+
+            Assert.Equal(ActionResult.Success, Patch.DeleteXMLs(CreateSession("--deferred", "fileLocation=" + folder)));
+            Assert.Equal(new[] { Path.Combine(folder, "keep.txt") }, Directory.GetFiles(folder));
+
+            Assert.Equal(ActionResult.NotExecuted, Patch.DeleteXMLs(CreateSession("--deferred", "fileLocation=" + Path.Combine(folder, "missing"))));
+        }
+
+        [Fact]
+        public void DriversInstallUsbDriversFailsBeforeInstallingWithoutTheInstallationDirectory()
+        {
+            Session session = CreateSession("--deferred", "UILevel=2");
+
+            Assert.Equal(ActionResult.Failure, ActionTable.InstallUsbDrivers(session));
+            Assert.Contains("Error:Installation directory not specified. Key: InstallDir", session.LogLines);
+            Assert.DoesNotContain(session.LogLines, line => line.StartsWith("Debug:Execute action"));
+        }
+    }
+}
