@@ -2,6 +2,8 @@ using System.IO;
 using Microsoft.Deployment.WindowsInstaller;
 using Norlebex.Chinook.Auxiliaries;
 using Norlebex.Chinook.Installation.Drivers.CustomActions;
+using Norlebex.Chinook.Noah;
+using Norlebex.Chinook.Preparation;
 using Xunit;
 
 namespace Norlebex.Chinook.Tests
@@ -26,6 +28,30 @@ namespace Norlebex.Chinook.Tests
             Assert.Equal(new[] { Path.Combine(folder, "keep.txt") }, Directory.GetFiles(folder));
 
             Assert.Equal(ActionResult.NotExecuted, Patch.DeleteXMLs(CreateSession("--deferred", "fileLocation=" + Path.Combine(folder, "missing"))));
+        }
+
+        [Fact]
+        public void PreparationGetUniqueInstallSubDirTakesTheLastFolderAndLetsSetupGoOnWithoutOne()
+        {
+            Session session = CreateSession(@"INSTALLDIR=C:\Program Files\Elroto\Target\", "UILevel=2");
+            Assert.Equal(ActionResult.Success, InstallDir.GetUniqueInstallSubDir(session));
+            Assert.Equal("Target", session["UniqueInstallSubDir"]);
+
+            Session withoutFolder = CreateSession(@"INSTALLDIR=\", "UILevel=2");
+            Assert.Equal(ActionResult.NotExecuted, InstallDir.GetUniqueInstallSubDir(withoutFolder));
+            Assert.Empty(withoutFolder.SetProperties);
+        }
+
+        [Fact]
+        public void NoahGetVersionReadsTheNoah3ServerWhenNoah4IsNotFlaggedAsInstalled()
+        {
+            Interop.Telvara.Version.NoahServer.Version = new System.Version(3, 7, 1, 0);
+            // N4_INSTALLED holds a registry DWORD as "#1"; a bare "1" is not taken for Noah 4.
+            Session session = CreateSession("N4_INSTALLED=1", "N4_VERSION=4.12");
+
+            Assert.Equal(ActionResult.Success, GetNoahVersion.NoahGetVersion(session));
+            Assert.Equal("3", session["NVM"]);
+            Assert.Equal("(3.7.1.0)", session["NoahVersion"]);
         }
 
         [Fact]
