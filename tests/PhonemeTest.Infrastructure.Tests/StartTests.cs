@@ -1,15 +1,41 @@
 using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
+using Norlebex.Core.IoC;
+using Norlebex.Core.Presentation.Localization;
 using System.Windows.Threading;
 using Norlebex.Core.Presentation.Threading;
 using Norlebex.Core.Settings;
+using Norlebex.PhonemeTest.Domain.Execution.Detection;
+using Norlebex.PhonemeTest.ApplicationServices.Patient;
+using Norlebex.PhonemeTest.ApplicationServices.Settings;
+using Norlebex.PhonemeTest.Domain.Session;
 using Norlebex.PhonemeTest.Infrastructure;
+using Norlebex.PhonemeTest.Infrastructure.Config;
 using Norlebex.PhonemeTest.Infrastructure.Hosting.Internal;
+using Norlebex.PhonemeTest.Infrastructure.Log;
+using Norlebex.PhonemeTest.UserInterface.Infrastructure;
 using Xunit;
 
 namespace PhonemeTest.Infrastructure.Tests
 {
     public class StartTests
     {
+        [Fact]
+        public void StandaloneCompositionResolvesTheApplicationServicesAndDomainFactories()
+        {
+            using (var core = Core.Create(new IntegrationContext(IntegrationMode.RunningStandalone)))
+            using (var containerManager = Compose(core))
+            {
+                Assert.NotNull(containerManager.Resolve<IPatientManagementService>());
+                Assert.NotNull(containerManager.Resolve<IGlobalSettings>());
+                Assert.NotNull(containerManager.Resolve<IPatientFactory>());
+                Assert.NotNull(containerManager.Resolve<ISessionFactory>());
+                Assert.NotNull(containerManager.Resolve<IDetectionFactory>());
+            }
+        }
+
         [Fact]
         public void SecondStartIsRefusedWhileTheFirstRuns()
         {
@@ -29,15 +55,42 @@ namespace PhonemeTest.Infrastructure.Tests
         {
             var exportPath = "/export/" + Guid.NewGuid();
             using (var core = Core.Create(new IntegrationContext(IntegrationMode.RunningStandalone)))
+            using (var containerManager = Compose(core))
             {
-                core.AppSettingsControl.AppSettingsHandler.SetStringValues("GlobalConfiguration.ApplicationExportPath", exportPath);
+                containerManager.Resolve<IGlobalSettings>().ApplicationExportPath = exportPath;
                 core.SaveAppSettings();
             }
 
             using (var core = Core.Create(new IntegrationContext(IntegrationMode.RunningStandalone)))
+            using (var containerManager = Compose(core))
             {
-                Assert.Equal(exportPath, core.AppSettingsControl.AppSettingsHandler.GetStringValue("GlobalConfiguration.ApplicationExportPath", null));
+                Assert.Equal(exportPath, containerManager.Resolve<IGlobalSettings>().ApplicationExportPath);
             }
+        }
+
+        private static ContainerManager Compose(Core core)
+        {
+            return ContainerManager.CreateContainer(new CoreWithoutUserInterface(core), new DispatcherAdapter(Dispatcher.CurrentDispatcher));
+        }
+
+        /// <summary>
+        /// The core as built from the shipped files, less the UserInterface configurator section: its Configure
+        /// needs WPF (PresentationFramework: Selector, ItemsControl, ContentControl), which Mono does not have.
+        /// </summary>
+        private sealed class CoreWithoutUserInterface : ICore, IConfigurationSectionsProvider
+        {
+            private readonly ICore _core;
+            public CoreWithoutUserInterface(ICore core) { _core = core; }
+            public IEnumerable<ConfigurationSection> ConfigurationSections => _core.ConfigurationSectionsProvider.ConfigurationSections.Where(section => !(section is IContainerConfigurator));
+            public IConfigurationSectionsProvider ConfigurationSectionsProvider => this;
+            public IInfrastructureEnvironment Environment => _core.Environment;
+            public IProductEnvironment ProductEnvironment => _core.ProductEnvironment;
+            public IIntegrationContext IntegrationContext => _core.IntegrationContext;
+            public IAppSettingsControl AppSettingsControl => _core.AppSettingsControl;
+            public ILogManager LogManager => _core.LogManager;
+            public ITranslationManager TranslationManager => _core.TranslationManager;
+            public void SaveAppSettings() => _core.SaveAppSettings();
+            public IDependencyInjectionContainer CreateContainer() => _core.CreateContainer();
         }
     }
 }

@@ -1,8 +1,10 @@
 using System.Collections.Specialized;
 using System.Configuration;
+using Norlebex.NoahIntegration.EntryPoints;
+using Norlebex.PhonemeTest.Infrastructure.Hosting;
 using Xunit;
 
-namespace Norlebex.NoahIntegration.EntryPoints.Tests
+namespace PhonemeTest.Infrastructure.Tests
 {
     public class EntryPointFactoryLoaderTests
     {
@@ -11,7 +13,7 @@ namespace Norlebex.NoahIntegration.EntryPoints.Tests
         {
             var factory = ConfigurationBasedEntryPointFactoryLoader.LoadEntryPointFromConfiguration();
 
-            Assert.IsType<TestFactory>(factory);
+            Assert.IsType<EntryPointFactory>(factory);
         }
 
         [Fact]
@@ -21,11 +23,5 @@ namespace Norlebex.NoahIntegration.EntryPoints.Tests
 
             Assert.Equal("The required configuration value with key 'EntryPointFactoryType' is not set.", error.Message);
         }
-    }
-
-    public class TestFactory : IEntryPointFactory
-    {
-        public Noah.INoah3EntryPoint CreateNoah3EntryPoint() { return null; }
-        public Standalone.IStandaloneEntryPoint CreateStandaloneEntryPoint() { return null; }
     }
 }
