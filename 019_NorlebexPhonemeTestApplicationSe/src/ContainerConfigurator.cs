@@ -1,4 +1,4 @@
-using DatabaseConfiguration;
+using static Norlebex.PhonemeTest.ApplicationServices.DatabaseConfiguration;
 using Norlebex.PhonemeTest.ApplicationServices.Infrastructure;
 using Norlebex.PhonemeTest.ApplicationServices.Settings;
 using Norlebex.PhonemeTest.ApplicationServices.TestExecution;
@@ -67,7 +67,6 @@ namespace Norlebex.PhonemeTest.ApplicationServices
                 container.RegisterSingleton<IAudiogramRepository, NoahAudiogramRepository>();
 
                 // Noah Model Communication Services
-                container.RegisterSingleton<INoahModuleSever, Noah3ModuleSever>();
                 container.RegisterSingleton<INoahFactory, Noah3Factory>();
                 container.RegisterSingleton<INoahFactory, Noah3Factory>();
                 container.RegisterSingleton<ISaveSessionActionStrategy, SaveSessionActionStrategy>();
@@ -97,16 +96,16 @@ namespace Norlebex.PhonemeTest.ApplicationServices
             // Sound system
             container.RegisterSingleton<IConfigurationService, ConfigurationService>();
             container.RegisterSingleton<ISoundPlayerService, SoundPlayerService>();
-            container.RegisterSingleton<ISoundMixerService, SoundMixerService>();
-            // Both mixer interfaces are registered separately; whether they yield one shared
-            // instance depends on the container, unlike the concrete-then-interface pattern used
-            // for SessionManagementService.
-            container.RegisterSingleton<ISoundMixerServiceInternal, SoundMixerService>();
+            // Both mixer interfaces map to the one SoundMixerService singleton, as for
+            // SessionManagementService.
+            container.RegisterSingleton<SoundMixerService>();
+            container.RegisterType<ISoundMixerService, SoundMixerService>();
+            container.RegisterType<ISoundMixerServiceInternal, SoundMixerService>();
 
-            // AuricalDevice is registered under two interfaces in separate calls, so each
-            // interface may get its own singleton instance.
-            container.RegisterSingleton<IAuricalAccessService, AuricalDevice>();
-            container.RegisterSingleton<IAuricalDevice, AuricalDevice>();
+            // Both interfaces map to the one AuricalDevice singleton.
+            container.RegisterSingleton<AuricalDevice>();
+            container.RegisterType<IAuricalAccessService, AuricalDevice>();
+            container.RegisterType<IAuricalDevice, AuricalDevice>();
             container.RegisterSingleton<IAuricalService, AuricalService>();
             container.RegisterSingleton<IAuricalSettings, AuricalSettings>();
             container.RegisterSingleton<IGlobalSettings, GlobalSettings>();
@@ -141,13 +140,15 @@ namespace Norlebex.PhonemeTest.ApplicationServices
             {
                 container.RegisterSingleton<IApplicationInitialization, StandaloneApplicationInitializationService>();
             }
-            // The exit and exception services are each registered under two interfaces; each
-            // registration is a separate singleton mapping.
-            container.RegisterSingleton<IApplicationExit, ApplicationExitService>();
-            container.RegisterSingleton<IExceptionHandling, ExceptionHandlingService>();
+            // The exit and exception services are each registered under two interfaces, both
+            // mapping to one singleton.
+            container.RegisterSingleton<ApplicationExitService>();
+            container.RegisterType<IApplicationExit, ApplicationExitService>();
+            container.RegisterSingleton<ExceptionHandlingService>();
+            container.RegisterType<IExceptionHandling, ExceptionHandlingService>();
 
-            container.RegisterSingleton<IExceptionHandlingService, ExceptionHandlingService>();
-            container.RegisterSingleton<IApplicationExitService, ApplicationExitService>();
+            container.RegisterType<IExceptionHandlingService, ExceptionHandlingService>();
+            container.RegisterType<IApplicationExitService, ApplicationExitService>();
             container.RegisterSingleton<ISaveLogfilesService, SaveLogfilesService>();
 
             // Remote interface

@@ -189,11 +189,11 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Analytics
         /// Evaluated anew on each access, so trackers added to the provider later are included.
         /// </summary>
         private IEnumerable<IAnalyticsTracker> TrackersWithApplicationSessionLifetime =>
-            _analyticsProvider.AvailableTrackers.Where(t => t.SessionLifetime == AnalyticsSessionLifetime.Application);
+            _analyticsProvider.AvailableTrackers.Where(t => t.SessionLifetime == AnalyticsSessionLifetime.ApplicationSession);
 
         private IEnumerable<IAnalyticsTracker> TrackersWithTestSessionLifetime =>
 
-            _analyticsProvider.AvailableTrackers.Where(t => t.SessionLifetime == AnalyticsSessionLifetime.Test);
+            _analyticsProvider.AvailableTrackers.Where(t => t.SessionLifetime == AnalyticsSessionLifetime.TestSession);
 
         #endregion
     }

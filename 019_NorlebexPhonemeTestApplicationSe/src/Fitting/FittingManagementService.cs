@@ -61,8 +61,8 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Fitting
             // A patient change rebuilds immediately, without the delay used for repository
             // changes.
             _patientManagementService.CurrentPatientChanged += (sender, args) => Update();
-            _fittingRepository.Changed += (sender, args) => _dispatcher.DispatchActionOnce(_dispatchRecord, DispatchReason.RaisePropertyChanged, ScheduleUpdate);
-            _audiogramRepository.Changed += (sender, args) => _dispatcher.DispatchActionOnce(_dispatchRecord, DispatchReason.RaisePropertyChanged, ScheduleUpdate);
+            _fittingRepository.Changed += (sender, args) => _dispatcher.DispatchActionOnce(_dispatchRecord, DispatchReason.DataChange, ScheduleUpdate);
+            _audiogramRepository.Changed += (sender, args) => _dispatcher.DispatchActionOnce(_dispatchRecord, DispatchReason.DataChange, ScheduleUpdate);
         }
 
         /// <summary>
@@ -103,7 +103,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Fitting
                     // Sleeps on a worker thread, then marshals Update back through the dispatcher
                     // because the bound collections must be changed on that thread.
                     System.Threading.Thread.Sleep(UpdateTimeout);
-                    _dispatcher.DispatchAction(DispatchReason.UpdateFromWebService, Update);
+                    _dispatcher.DispatchAction(DispatchReason.DataChange, Update);
                 });
         }
 

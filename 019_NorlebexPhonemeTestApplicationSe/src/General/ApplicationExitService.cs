@@ -162,12 +162,12 @@ namespace Norlebex.PhonemeTest.ApplicationServices.General
                     WorkflowResult result = _applicationExitWorkflow.Initialize(false).Run();
                     switch (result)
                     {
-                        case WorkflowResult.Ok: // Close application
+                        case WorkflowResult.Successful: // Close application
                             _logService.Debug("Close workflow has been finished. Closing can proceed.");
                             CloseApplicationWorkflowFinished.Notify(this, EventArgs.Empty);
                             return true;
 
-                        case WorkflowResult.Cancel: // Do not close application
+                        case WorkflowResult.Canceled: // Do not close application
                         default:
                             _logService.Debug("Close workflow has been canceled. Closing cannot proceed.");
                             return false;
@@ -186,7 +186,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.General
                         .Initialize(exception)
                         .Run();
 
-                    if (result == WorkflowResult.Cancel)
+                    if (result == WorkflowResult.Canceled)
                     {
                         // The user wants to continue the present workflow by clicking on Continue 
                         // in the ExceptionHandlingWorkFlow

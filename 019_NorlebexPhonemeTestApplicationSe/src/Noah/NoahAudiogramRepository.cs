@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Norlebex.Core;
 using Norlebex.NoahIntegration.Module;
@@ -38,6 +39,16 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah
         public bool CanProvideAudiograms()
         {
             return true;
+        }
+
+        /// <summary>
+        /// The patientId is not used: the server scopes actions to the current patient.
+        /// </summary>
+        public IEnumerable<IAudiogramGroup> FindAll(int patientId)
+        {
+            return _moduleSever.CurrentPatient.Sessions.ActionQuery()
+                .DataTypeCodes(NoahDataTypeCode.Audiogram).All()
+                .GroupBy(action => action.ActionGroup).Select(CreateAudiogramGroup).ToArray();
         }
 
         private void ModuleSeverOnActionNotify(object sender, ActionNotifyEventArgs actionNotifyEventArgs)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Norlebex.Core;
 using Norlebex.NoahIntegration.Module;
@@ -33,6 +34,16 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah
             return true;
         }
 
+        /// <summary>
+        /// The patientId is not used: the server scopes actions to the current patient.
+        /// </summary>
+        public IEnumerable<IFittingGroup> FindAll(int patientId)
+        {
+            return _moduleSever.CurrentPatient.Sessions.ActionQuery()
+                .DataTypeCodes(NoahDataTypeCode.HIFitting_L, NoahDataTypeCode.HIFitting_R).All()
+                .GroupBy(action => action.ActionGroup).Select(CreateFittingGroup).ToArray();
+        }
+
         private void ModuleSeverOnActionNotify(object sender, ActionNotifyEventArgs actionNotifyEventArgs)
         {
             Changed.Notify(this, EventArgs.Empty);
@@ -46,8 +57,8 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah
         {
             // Either side may be missing, so a group can hold only a left or only a right fitting.
             // The missing side stays null.
-            INoahAction leftFittingAction = group.FirstOrDefault(action => action.DataType.Code == NoahDataTypeCode.FittingLeft);
-            INoahAction rightFittingAction = group.FirstOrDefault(action => action.DataType.Code == NoahDataTypeCode.FittingRight);
+            INoahAction leftFittingAction = group.FirstOrDefault(action => action.DataType.Code == NoahDataTypeCode.HIFitting_L);
+            INoahAction rightFittingAction = group.FirstOrDefault(action => action.DataType.Code == NoahDataTypeCode.HIFitting_R);
             // First throws on an empty group, so callers must pass groups that hold at least one
             // action.
             var referenceAction = group.First();
@@ -102,13 +113,13 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah
 
             if (leftFittingAction != null)
             {
-                hiSelectionLeftAction = leftFittingAction.ReferencedActions.FirstOrDefault(action => action.DataType.Code == NoahDataTypeCode.HiLeft);
+                hiSelectionLeftAction = leftFittingAction.ReferencedActions.FirstOrDefault(action => action.DataType.Code == NoahDataTypeCode.HISelection_L);
             }
 
             INoahAction hiSelectionRightAction = null;
             if (rightFittingAction != null)
             {
-                hiSelectionRightAction = rightFittingAction.ReferencedActions.FirstOrDefault(action => action.DataType.Code == NoahDataTypeCode.HiRight);
+                hiSelectionRightAction = rightFittingAction.ReferencedActions.FirstOrDefault(action => action.DataType.Code == NoahDataTypeCode.HISelection_R);
             }
 
             var hearingInstrument = new SideCollection<IHearingInstrument>

@@ -4,12 +4,12 @@ using Norlebex.NoahIntegration.Module;
 namespace Norlebex.PhonemeTest.ApplicationServices.Noah
 {
     /// <summary>
-    /// Phoneme-test sessions are stored as UserField1 actions. They are told apart from other uses
+    /// Phoneme-test sessions are stored as OtherInfo actions. They are told apart from other uses
     /// of that field by format 0 with extension 200.
     /// </summary>
     public static class PhonemeTestAction
     {
-        public const NoahDataTypeCode PhonemeTestNoahActionCode = NoahDataTypeCode.UserField1;
+        public const NoahDataTypeCode PhonemeTestNoahActionCode = NoahDataTypeCode.OtherInfo;
         public const short PhonemeTestNoahActionFormat = 0;
 
         public const short PhonemeTestNoahActionFormatExt = 200;

@@ -59,7 +59,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah
         private INoahAction CreateNewNotesAcion(INoahJournalEntry journalEntry, DateTime noahGroup)
         {
             // Created in the session action's group so the later lookup by group finds it again.
-            var notesAction = _noahFactory.CreateAction(NoahDataTypeCode.Journal, journalEntry.Format, journalEntry.FormatExt, noahGroup);
+            var notesAction = _noahFactory.CreateAction(NoahDataTypeCode.JournalEntry, journalEntry.Format, journalEntry.FormatExt, noahGroup);
             notesAction.Description = journalEntry.Description;
 
             _moduleSever.CurrentSession.Actions.AddAction(notesAction);
@@ -76,7 +76,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah
         {
             // Needs both the same group and the journal data type; other actions in the group are
             // left alone.
-            return _moduleSever.CurrentSession.Actions.FirstOrDefault(a => a.ActionGroup == sessionAction.ActionGroup && a.DataType.Code == NoahDataTypeCode.Journal);
+            return _moduleSever.CurrentSession.Actions.FirstOrDefault(a => a.ActionGroup == sessionAction.ActionGroup && a.DataType.Code == NoahDataTypeCode.JournalEntry);
         }
     }
 }

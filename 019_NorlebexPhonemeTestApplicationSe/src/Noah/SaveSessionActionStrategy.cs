@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using Norlebex.Core;
 using Norlebex.Core.Presentation.Localization;
 using Norlebex.NoahIntegration.Module;

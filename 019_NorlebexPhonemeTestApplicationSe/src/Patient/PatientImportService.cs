@@ -1,4 +1,5 @@
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using Norlebex.Core;
 using Norlebex.Core.Presentation.Commands;
 using Norlebex.Core.Presentation.Workflows;

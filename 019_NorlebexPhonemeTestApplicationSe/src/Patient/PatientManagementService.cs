@@ -199,7 +199,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient
 
             // The patient joins the realm only when the dialog ends in success; on cancel it is
             // never stored.
-            if (result.Equals(WorkflowResult.Success))
+            if (result.Equals(WorkflowResult.Successful))
             {
                 _phonemeTestRealm.Add(patient);
             }
@@ -242,7 +242,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient
                                 .Initialize(CurrentPatient)
                                 .Run();
 
-            if (result.Equals(WorkflowResult.Success))
+            if (result.Equals(WorkflowResult.Successful))
             {
                 // The realm removal happens only after a successful dialog, and the selection is
                 // cleared afterwards so the commands that need a patient become disabled.
@@ -267,7 +267,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient
                 _workflowFactory.CreateWorkflow<EditPatientWorkflow>()
                                 .Initialize(CurrentPatient)
                                 .Run();
-            if (result.Equals(WorkflowResult.Success))
+            if (result.Equals(WorkflowResult.Successful))
             {
                 // Edits are written back only on success; after a cancel any changes made in the
                 // dialog remain on the in-memory patient without being saved.

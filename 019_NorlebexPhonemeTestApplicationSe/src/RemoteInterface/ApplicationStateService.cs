@@ -49,25 +49,25 @@ namespace Norlebex.PhonemeTest.ApplicationServices.RemoteInterface
 
         private ApplicationState GetApplicationStateForRunningWorkflow(IWorkflow runningWorkflow)
         {
-            if (runningWorkflow == null) return ApplicationState.NoWorkflowRunning;
+            if (runningWorkflow == null) return ApplicationState.Idle;
 
             // Exact type matches only, so subclasses of these workflows report NoWorkflowRunning.
             if (runningWorkflow.GetType() == typeof(DetectionWorkflow))
             {
-                return ApplicationState.DetectionWorkflowRunning;
+                return ApplicationState.DetectionTestRunning;
             }
 
             if (runningWorkflow.GetType() == typeof(DistinctionWorkflow))
             {
-                return ApplicationState.DistinctionWorkflowRunning;
+                return ApplicationState.DistinctionTestRunning;
             }
 
             if (runningWorkflow.GetType() == typeof(RecognitionWorkflow))
             {
-                return ApplicationState.RecognitionWorkflowRunning;
+                return ApplicationState.RecognitionTestRunning;
             }
 
-            return ApplicationState.NoWorkflowRunning;
+            return ApplicationState.Idle;
         }
 
         #endregion
@@ -99,7 +99,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.RemoteInterface
 
         public ApplicationStateSettings()
         {
-            _applicationState = ApplicationState.NoWorkflowRunning;
+            _applicationState = ApplicationState.Idle;
         }
 
         public bool Update(ApplicationState applicationState)

@@ -89,8 +89,8 @@ namespace Norlebex.PhonemeTest.ApplicationServices.RemoteInterface
             // Playing start and finish are taken from the event status. The repeat flag holds only
             // while presentations remain below the allowed count.
             if (
-                _settings.Update(_detectionSequenceControllerService.IsSequenceRunning, detectionButtonTypes, e.StimulusPlayStatus == StimulusPlayStatus.StartedPlaying,
-                                 e.StimulusPlayStatus == StimulusPlayStatus.FinishedPlaying, isRepeatable, currentProgress, _detectionSequenceControllerService.CurrentUserReactionResult))
+                _settings.Update(_detectionSequenceControllerService.IsSequenceRunning, detectionButtonTypes, e.StimulusPlayStatus == StimulusPlayStatus.Started,
+                                 e.StimulusPlayStatus == StimulusPlayStatus.Stopped, isRepeatable, currentProgress, _detectionSequenceControllerService.CurrentUserReactionResult))
             {
                 SettingsUpdated.Notify(this, EventArgs.Empty);
             }

@@ -66,7 +66,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.RemoteInterface
                     var detectionItem = new RemoteInterfaceDetectionItem
                         {
                             DetectionButton = item,
-                            DetectionButtonTypeName = _translationManager.TranslateEnum(item),
+                            DetectionButtonTypeName = _translationManager.TranslateEnum(item, EnumTranslationType.Normal),
                             IsRemotePressed = item == detectedItem
                         };
                     _detectionItems.Add(detectionItem);

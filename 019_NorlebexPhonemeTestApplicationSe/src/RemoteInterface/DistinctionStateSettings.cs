@@ -66,7 +66,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.RemoteInterface
                     var distinctionItem = new RemoteInterfaceDistinctionItem
                         {
                             ItemType = item,
-                            ItemTypeName = _translationManager.TranslateEnum(item),
+                            ItemTypeName = _translationManager.TranslateEnum(item, EnumTranslationType.Normal),
                             IsCorrect = isCorrect,
                             IsWrong = isWrong,
                             IsRemotePressed = !isCorrect && !isWrong && item == chosenItem

@@ -104,7 +104,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.RemoteInterface
                 _recognitionSequenceControllerService.IsTraining, 
                 recognitionItems, 
                 e.StimulusPlayStatus == StimulusPlayStatus.Started, 
-                e.StimulusPlayStatus == StimulusPlayStatus.CompleteFinished, 
+                e.StimulusPlayStatus == StimulusPlayStatus.Stopped, 
                 isRepeatEnabledUpdated, 
                 progress, 
                 _recognitionSequenceControllerService.CurrentUserReactionResult,

@@ -70,7 +70,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.RemoteInterface
                     var newRecognitionItem = new RemoteInterfaceRecognitionItem
                                         {
                                             LogatomeType = recognitionItem.LogatomeType, 
-                                            LogatomeTypeName = _translationManager.TranslateEnum(recognitionItem.LogatomeType),
+                                            LogatomeTypeName = _translationManager.TranslateEnum(recognitionItem.LogatomeType, EnumTranslationType.Normal),
                                             IsCorrect = isCorrect,
                                             IsWrong = isWrong,
                                             IsRemotePressed = !isCorrect && !isWrong && (chosen.HasValue && recognitionItem.LogatomeType == chosen.Value)

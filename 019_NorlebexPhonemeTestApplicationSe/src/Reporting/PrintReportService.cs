@@ -10,10 +10,10 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Reporting
     /// </summary>
     public class PrintReportService : IPrintReportService
     {
-        private readonly GlobalSettings _globalSettings;
+        private readonly IGlobalSettings _globalSettings;
         private readonly IWorkflowFactory _workflowFactory;
 
-        public PrintReportService(IWorkflowFactory workflowFactory, GlobalSettings globalSettings)
+        public PrintReportService(IWorkflowFactory workflowFactory, IGlobalSettings globalSettings)
         {
             _globalSettings = globalSettings;
             _workflowFactory = workflowFactory.ArgumentNotNull("workflowFactory");

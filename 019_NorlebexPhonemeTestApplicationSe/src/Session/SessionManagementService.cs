@@ -163,17 +163,16 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Session
         /// <param name="sessionEnvelope">The session envelope.</param>
         public void DeleteSession(ISessionEnvelope sessionEnvelope)
         {
-            var sessionToDelete = CurrentSession;
-            // The envelope passed in is ignored. The delete always targets the current session,
-            // and the guard checks only that the session list exists.
-            if (!CanDeleteSession(CurrentSession))
+            var sessionToDelete = sessionEnvelope;
+            // The guard checks only that the session list exists.
+            if (!CanDeleteSession(sessionToDelete))
             {
                 return;
             }
 
             var deleteSessionWorkflow = _workflowFactory.CreateWorkflow<DeleteSessionWorkflow>().Initialize(sessionToDelete);
             var result = deleteSessionWorkflow.Run();
-            if (result == WorkflowResult.NormalHappyPath)
+            if (result == WorkflowResult.Successful)
             {
                 // Before removal, the next current session becomes the patient's last remaining
                 // session, or null if none is left.
@@ -223,7 +222,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Session
 
             var createSessionWorkflow = _workflowFactory.CreateWorkflow<CreateSessionWorkflow>().Initialize();
             var result = createSessionWorkflow.Run();
-            if (result == WorkflowResult.NormalHappyPath)
+            if (result == WorkflowResult.Successful)
             {
                 var newSession = _sessionFactory.CreateNewEnvelope();
                 newSession.Session = createSessionWorkflow.Session;
@@ -295,12 +294,12 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Session
             // The final save runs whatever the workflow result is, including before a cancelled
             // session is deleted.
             FinalSession();
-            if (result == ShutdownSupportedWorkflowResult.Cancelled)
+            if (result == ShutdownSupportedWorkflowResult.Canceled)
             {
                 // A cancelled test run discards the session it had just created.
                 DeleteSessionWithoutUserInteraction();
             }
-            else if (result == ShutdownSupportedWorkflowResult.ShutdownRequested)
+            else if (result == ShutdownSupportedWorkflowResult.Shutdown)
             {
                 StartShutdown();
             }

@@ -19,7 +19,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
     /// selected, chosen by the user; and global settings applied during the test. Device changes
     /// are followed by dispatched steps so the new device is active before volumes are set.
     /// </summary>
-    public class SoundMixerService : DeferredInitializedServiceBase, ISoundMixerService
+    public class SoundMixerService : DeferredInitializedServiceBase, ISoundMixerService, ISoundMixerServiceInternal
     {
         private readonly IDispatcher _dispatcher;
         private readonly ILogService _logService;
@@ -87,7 +87,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
             if (!string.IsNullOrEmpty(_globalSettings.AudioDeviceId))
             {
                 Settings.AudioDeviceId = _globalSettings.AudioDeviceId;
-                _dispatcher.DispatchAction(DispatchReason.ApplySevereUserSettings, BackupCurrentSettingsAndApplySelected);
+                _dispatcher.DispatchAction(DispatchReason.DataChange, BackupCurrentSettingsAndApplySelected);
             }
             else
             {
@@ -112,7 +112,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
             // The device is switched last, and the startup volumes go on in a later dispatch,
             // after the device change is in place.
             Settings.AudioDeviceId = _startupAudioDeviceId;
-            _dispatcher.DispatchAction(DispatchReason.ApplySevereUserSettings, RestoreStartupSettings);
+            _dispatcher.DispatchAction(DispatchReason.DataChange, RestoreStartupSettings);
         }
 
         public void PlaySound(string fileName, int attenuation, bool repeatSound)
@@ -169,7 +169,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
                     }
                 }
             }
-            _dispatcher.DispatchAction(DispatchReason.ApplySevereUserSettings, SelectedAudioDeviceById);
+            _dispatcher.DispatchAction(DispatchReason.DataChange, SelectedAudioDeviceById);
         }
 
         public override void Dispose()
@@ -276,7 +276,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
         private void OnSoundMixerSoundMixerDataChanged(object sender, EventArgs e)
         {
             // Add delay because otherwise it will not work in the client settings on windows surface
-            _dispatcher.DispatchActionOnce(_dispatchRecord, DispatchReason.ApplySevereUserSettings, UpdateSoundMixerSettings);
+            _dispatcher.DispatchActionOnce(_dispatchRecord, DispatchReason.DataChange, UpdateSoundMixerSettings);
         }
 
         private void BackupCurrentSettingsAndApplySelected()
@@ -300,7 +300,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
             }
 
             // The application settings are set in a later dispatch, after the master changes.
-            _dispatcher.DispatchAction(DispatchReason.ApplySevereUserSettings, ApplySelectedApplicationSettings);
+            _dispatcher.DispatchAction(DispatchReason.DataChange, ApplySelectedApplicationSettings);
         }
 
         private void ApplySelectedApplicationSettings()
@@ -327,7 +327,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
             if (!string.IsNullOrEmpty(_selectedAudioDeviceId))
             {
                 Settings.AudioDeviceId = _selectedAudioDeviceId;
-                _dispatcher.DispatchAction(DispatchReason.ApplySevereUserSettings, BackupCurrentSettingsAndApplySelected);
+                _dispatcher.DispatchAction(DispatchReason.DataChange, BackupCurrentSettingsAndApplySelected);
             }
             else
             {

@@ -122,6 +122,11 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
                     soundMixer => soundMixer.SetApplicationMuteOfSelectedOutputAudioDevice(value)); 
             }
         }
+
+        public int NumberOfDevices
+        {
+            get { return _numberOfDevices; }
+        }
         #endregion
 
     }

@@ -258,9 +258,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
             _playTimeoutTimer.IsEnabled = false;
             _playEmptyTimeoutTimer.IsEnabled = false;
 
-            // With Repeat.Several the sound is started again, yet PlayFinished is still raised for
+            // With Repeat.Forever the sound is started again, yet PlayFinished is still raised for
             // this pass.
-            if (this.Repeat == ApplicationServices.SoundSystem.Repeat.Several)
+            if (this.Repeat == ApplicationServices.SoundSystem.Repeat.Forever)
             {
                 //repeated play -> sound should be played again
                 _soundMixerService.PlaySound(_actFile, CalculateAttenuation(), false);
@@ -342,7 +342,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
         private bool GetIsSoundCardAvailable
         {
             // An empty or null selected device name counts as no sound card.
-            get { return !_soundMixerService.GetSelectedOuputAudioDeviceName().IsNullOrEmpty(); }
+            get { return !string.IsNullOrEmpty(_soundMixerService.GetSelectedOuputAudioDeviceName()); }
         }
 
         #endregion

@@ -7,13 +7,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
-using Norlebex.Core.Error;
 
 using Norlebex.Core.Logging;
 using Norlebex.PhonemeTest.ApplicationServices.TestExecution.Stimulus;
 using Norlebex.PhonemeTest.Domain;
 using Norlebex.PhonemeTest.Domain.Execution.Detection;
-using Norlebex.PhonemeTest.Domain.Execution.Selftest;
 using System.Collections.ObjectModel;
 using System.Windows.Threading;
 
@@ -164,7 +162,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
                     // Restarting here makes the elapsed time passed to SetUserReaction measure
                     // from the end of the full stimulus, not from the sequence start.
                     _stopwatch = Stopwatch.StartNew();
-                    NotifyPlayingStimulusStatusChanged(StimulusPlayStatus.Emit);
+                    NotifyPlayingStimulusStatusChanged(StimulusPlayStatus.Stopped);
                 }
 
                 _logService.DebugFormat("Detection: Stimulus played (self-test).");

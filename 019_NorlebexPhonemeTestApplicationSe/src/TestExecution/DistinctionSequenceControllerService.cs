@@ -207,7 +207,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
 
         public override void StimulusPlayed()
         {
-            NotifyPlayingStimulusStatusChanged(StimulusPlayStatus.Played);
+            NotifyPlayingStimulusStatusChanged(StimulusPlayStatus.Stopped);
 
             _numberOfStimuliPlayedInBlock++;
 

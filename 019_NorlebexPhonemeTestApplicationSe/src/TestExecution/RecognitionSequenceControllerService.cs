@@ -119,7 +119,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
                 // The reaction time is measured from the end of the last playback, not from the
                 // start of the item.
                 _stopwatch = Stopwatch.StartNew();
-                NotifyPlayingStimulusStatusChanged(StimulusPlayStatus.Finished);
+                NotifyPlayingStimulusStatusChanged(StimulusPlayStatus.Stopped);
             }
             _logService.DebugFormat("Recognition: Stimulus played.");
         }

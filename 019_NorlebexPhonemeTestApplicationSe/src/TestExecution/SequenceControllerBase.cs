@@ -69,13 +69,13 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
 
         /// <summary>
         /// Passing null, the default, means the sequence ended: status Stopped is reported, then
-        /// SequenceStopped. Any stimulus reports Playing.
+        /// SequenceStopped. Any stimulus reports Started.
         /// </summary>
         protected void UpdatePlayingStimulus(IStimulus stimulus = null)
         {
             PlayingStimulus = stimulus;
 
-            StimulusPlayStatus stimulusPlayStatus = stimulus == null ? StimulusPlayStatus.Stopped : StimulusPlayStatus.Playing;
+            StimulusPlayStatus stimulusPlayStatus = stimulus == null ? StimulusPlayStatus.Stopped : StimulusPlayStatus.Started;
             // The status event fires even when the stimulus is unchanged, unlike
             // PlayingStimulusChanged.
             NotifyPlayingStimulusStatusChanged(stimulusPlayStatus);

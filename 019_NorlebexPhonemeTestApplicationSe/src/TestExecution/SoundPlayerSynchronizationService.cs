@@ -52,7 +52,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
             // The dummy sound always plays at level 0 and without repeat, whatever the stimulus
             // level.
             _soundPlayerService.DbLevel = 0;
-            _soundPlayerService.Repeat = Repeat.None;
+            _soundPlayerService.Repeat = Repeat.NoRepeat;
             _soundPlayerService.PlaySound(stimulus.SoundType);
         }
         private void PlaySoundStimulus(ISoundStimulus stimulus)
@@ -63,9 +63,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
             {
                 _soundPlayerService.DbLevel = ((IStimulus)stimulus).VolumeLevel.Value;
             }
-            // Only the normal sound stimulus uses Repeat.IfNeeded; phonemes and logatomes play
+            // Only the normal sound stimulus uses Repeat.Forever; phonemes and logatomes play
             // once.
-            _soundPlayerService.Repeat = Repeat.IfNeeded;
+            _soundPlayerService.Repeat = Repeat.Forever;
             _soundPlayerService.PlaySound(stimulus.SoundType);
         }
 
@@ -76,7 +76,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
             {
                 _soundPlayerService.DbLevel = ((IStimulus)stimulus).VolumeLevel.Value;
             }
-            _soundPlayerService.Repeat = Repeat.None;
+            _soundPlayerService.Repeat = Repeat.NoRepeat;
             _soundPlayerService.PlayPhoneme(stimulus.PhonemeType);
         }
 
@@ -87,7 +87,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
             {
                 _soundPlayerService.DbLevel = ((IStimulus)stimulus).VolumeLevel.Value;
             }
-            _soundPlayerService.Repeat = Repeat.None;
+            _soundPlayerService.Repeat = Repeat.NoRepeat;
             _soundPlayerService.PlayLogatome(stimulus.LogatomeType);
         }
 

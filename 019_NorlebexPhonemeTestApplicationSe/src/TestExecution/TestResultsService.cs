@@ -118,7 +118,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
         {
             // Repeated session changes are dispatched through one record, so a burst of changes
             // can end in a single update.
-            _dispatcher.DispatchActionOnce(_dispatchRecord, DispatchReason.SessionManagementUpdate, UpdateTestResults);
+            _dispatcher.DispatchActionOnce(_dispatchRecord, DispatchReason.DataChange, UpdateTestResults);
         }
 
         private void UpdateTestResults()
@@ -194,14 +194,14 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
                         RecognitionResultPreviewItem item = recognitionItem;
                         // Copying into a local gives the lambda a stable per-iteration variable on
                         // older compilers.
-                        IDetectionPhonemeInfo detectionPhoneme = detectionPhonemeInfos.FirstOrDefault(phoneme => phoneme.Phoneme.PhonemeType == item.Type);
+                        IDetectionPhonemeInfo detectionPhoneme = detectionPhonemeInfos.FirstOrDefault(phoneme => (LogatomeType)phoneme.Phoneme.PhonemeType == item.Type);
                         int phonemeDifference = 0;
                         if (detectionPhoneme != null)
                         {
                             // Difference between the recognition threshold and the detection
                             // hearing threshold, e.g. 45 - 30 = 15. It stays 0 when the phoneme
                             // has no detection info.
-                            phonemeDifference = recognitionItem.Threshold - detectionPhoneme.Phoneme.PhonemeAudibility.HearingThresholdLevel;
+                            phonemeDifference = recognitionItem.Threshold - ((IAudiblePhoneme)detectionPhoneme.Phoneme.PhonemeAudibility).HearingThresholdLevel;
                             recognitionResults.Add(detectionPhoneme.Phoneme.PhonemeType, phonemeDifference);
                         }
 
@@ -223,7 +223,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
                         }
                         // Each preview item type gets an entry even when it has no confusions; a
                         // repeated type would throw here.
-                        confusionRecognitionResults.Add(recognitionItem.Type, confusionResults);
+                        confusionRecognitionResults.Add((PhonemeType)recognitionItem.Type, confusionResults);
                     }
                 }
 

@@ -48,6 +48,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Views
     /// </summary>
     public enum ViewType
     {
+        // No view, e.g. no test whose results are to be previewed.
+        None,
+
         SessionManagament,
 
         CalibrationInitial,

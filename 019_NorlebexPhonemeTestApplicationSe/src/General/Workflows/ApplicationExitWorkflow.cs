@@ -46,15 +46,15 @@ namespace Norlebex.PhonemeTest.ApplicationServices.General.Workflows
                 if (closeConfirmed)
                 {
                     LogService.DebugFormat("User wants to exit the application.");
-                    return WorkflowResult.Ok;
+                    return WorkflowResult.Successful;
                 }
 
                 LogService.DebugFormat("User wants to NOT exit the application.");
-                return WorkflowResult.Cancel;
+                return WorkflowResult.Canceled;
             }
 
             LogService.DebugFormat("Exit the application without user interaction.");
-            return WorkflowResult.Ok;
+            return WorkflowResult.Successful;
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.General.Workflows
             _controller.ShowMessage(_exception);
 
             LogService.DebugFormat("Exception message closed.");
-            return WorkflowResult.Ok;
+            return WorkflowResult.Successful;
         }
     }
 }

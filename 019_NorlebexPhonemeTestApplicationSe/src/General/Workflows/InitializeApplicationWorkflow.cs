@@ -29,7 +29,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.General.Workflows
         protected override WorkflowResult RunInternal()
         {
             _controller.ShowInitialViews();
-            return WorkflowResult.Ok;
+            return WorkflowResult.Successful;
         }
     }
 }

@@ -73,7 +73,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.General.Workflows
 			var saveFileResult = GetZipAndSaveLogfiles(dictionary);
 
 			// Returns null when the task is being canceled, so a canceled run yields no path.
-			return backgroundTaskUpdate.State != TaskState.Canceling && !string.IsNullOrEmpty(saveFileResult) ? saveFileResult : null;
+			return backgroundTaskUpdate.State != TaskState.CancelRequested && !string.IsNullOrEmpty(saveFileResult) ? saveFileResult : null;
 		}
 
 		private string GetZipAndSaveLogfiles(string fileSaveLocation)

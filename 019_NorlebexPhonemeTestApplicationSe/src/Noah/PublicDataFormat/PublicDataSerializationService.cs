@@ -31,7 +31,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah.PublicDataFormat
             phonemeTest.schemaVersion = SchemaVersion;
             phonemeTest.uniqueId = session.UniqueId;
             // Interim records are written during the session and Final only for the closing save.
-            phonemeTest.saveState = isFinalSave ? SaveState.Final : SaveState.Interim;
+            phonemeTest.saveState = isFinalSave ? SaveState.Final : SaveState.InProgress;
             phonemeTest.DetectionTest = new DetectionXmlBuilder(session).Build();
             phonemeTest.RecognitionTest = new RecognitionXmlBuilder(session).Build();
             phonemeTest.DistinctionTest = new DistinctionXmlBuilder(session).Build();

@@ -70,7 +70,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient.Workflows
             }
 
             LogService.DebugFormat("User wants to add the new patient");
-            return WorkflowResult.Success;
+            return WorkflowResult.Successful;
         }
     }
 }

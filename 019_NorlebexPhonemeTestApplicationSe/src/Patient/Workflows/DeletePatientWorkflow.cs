@@ -37,11 +37,11 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient.Workflows
             if (!confirmationResult)
             {
                 LogService.DebugFormat("User canceled deleting patient");
-                return WorkflowResult.Cancel;
+                return WorkflowResult.Canceled;
             }
             LogService.DebugFormat("User wants to delete the patient");
 
-            return WorkflowResult.Success;
+            return WorkflowResult.Successful;
         }
     }
 }

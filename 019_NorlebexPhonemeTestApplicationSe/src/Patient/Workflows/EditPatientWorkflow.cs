@@ -54,7 +54,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient.Workflows
             if (!editResult)
             {
                 LogService.DebugFormat("User canceled editing a patient");
-                return WorkflowResult.Cancel;
+                return WorkflowResult.Canceled;
             }
 
             LogService.DebugFormat("User wants to save the edited patient");
@@ -62,7 +62,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient.Workflows
             // stays as it was.
             _patient.PersonalData = patient.PersonalData;
 
-            return WorkflowResult.Success;
+            return WorkflowResult.Successful;
         }
     }
 }

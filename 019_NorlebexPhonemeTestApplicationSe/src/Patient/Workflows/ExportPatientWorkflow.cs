@@ -51,7 +51,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient.Workflows
             if (string.IsNullOrEmpty(savePath))
             {
                 LogService.DebugFormat("User canceled exporting patient");
-                return WorkflowResult.Cancel;
+                return WorkflowResult.Canceled;
             }
             LogService.DebugFormat("User wants to export the selected patient");
 
@@ -73,7 +73,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient.Workflows
             if (((savePath).Contains("anonymous")) && (saveAg == null))
             {
                 LogService.DebugFormat("Exporting patient failed.");
-                return WorkflowResult.Cancel;
+                return WorkflowResult.Canceled;
             }
             if (((savePath).Contains("anonymous")))
             {
@@ -123,7 +123,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient.Workflows
                 _patientManagementService.CurrentPatient.PersonalData.LastName = saveAg.PersonalData.LastName;
             }
 
-            return WorkflowResult.Success;
+            return WorkflowResult.Successful;
         }
     }
 }

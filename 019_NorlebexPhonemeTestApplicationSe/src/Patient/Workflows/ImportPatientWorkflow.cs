@@ -49,7 +49,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient.Workflows
             if (string.IsNullOrEmpty(filePath))
             {
                 LogService.DebugFormat("User canceled importing patient");
-                return WorkflowResult.Cancel;
+                return WorkflowResult.Canceled;
             }
             try
             {
@@ -67,15 +67,15 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient.Workflows
             catch (ModelFrameworkFittingAppTooOldException ex)
             {
                 _exceptionHandlingWorkflowController.ShowMessage(ex);
-                return WorkflowResult.Cancel;
+                return WorkflowResult.Canceled;
             }
             catch (ModelFrameworkDeserializationException ex)
             {
                 _exceptionHandlingWorkflowController.ShowMessage(ex);
-                return WorkflowResult.Cancel;
+                return WorkflowResult.Canceled;
             }
 
-            return WorkflowResult.Success;
+            return WorkflowResult.Successful;
         }
     }
 }

@@ -62,7 +62,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Session.Workflows
                 _session.SetAppNameAndVersion(_environment.AppName + " " + _environment.AppVersion);
             }
 
-            return WorkflowResult.Success;
+            return WorkflowResult.Successful;
         }
     }
 }

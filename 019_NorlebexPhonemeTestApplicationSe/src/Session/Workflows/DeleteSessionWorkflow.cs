@@ -44,7 +44,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Session.Workflows
 
             LogService.DebugFormat("User wants to delete the session");
 
-            return WorkflowResult.Success;
+            return WorkflowResult.Successful;
         }
     }
 }

@@ -82,7 +82,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Session.Workflows
             if (endPath > 0)
                 _globalSettings.ApplicationExportPath = savePath.Remove(endPath);
 
-            return WorkflowResult.Success;
+            return WorkflowResult.Successful;
         }
 
         private void ExportXml(string filePath)

@@ -31,7 +31,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Session.Workflows
         {
             LogService.DebugFormat("Workflow deals with loading an existing session");
 
-            return WorkflowResult.Success;
+            return WorkflowResult.Successful;
         }
     }
 }

@@ -35,10 +35,10 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem.Aurical
 
             if (_isEnabled)
             {
-                // If only one side was ever set, the other side is sent as Zero.
+                // If only one side was ever set, the other side is sent as value 0 (BoneConductor).
                 if (_auricalOutputTypeLeft != (null) || _auricalOutputTypeRight != (null))
                 {
-                   TrySetOutput(_auricalOutputTypeLeft ?? OutputTypeLeft.Zero, _auricalOutputTypeRight ?? OutputTypeRight.Zero);
+                   TrySetOutput(_auricalOutputTypeLeft ?? OutputTypeLeft.BoneConductor, _auricalOutputTypeRight ?? OutputTypeRight.BoneConductor);
                 }
                 if(_volume != null)
                 {
@@ -76,13 +76,13 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem.Aurical
                 if (enable && !(_isEnabled))
                 {
                     _auricalDevice.Mute(false);
-                    _auricalDevice.SetInput(AudiometerInput.Internal, AudiometerInput.Internal);
+                    _auricalDevice.SetInput(AudiometerInput.aiCD1, AudiometerInput.aiCD1);
                     _isEnabled = true;
                 }
                 else if (!enable && _isEnabled)
                 {
                     _auricalDevice.Mute(true);
-                    _auricalDevice.SetInput(AudiometerInput.None, AudiometerInput.None );
+                    _auricalDevice.SetInput(AudiometerInput.aiOff, AudiometerInput.aiOff );
                     _isEnabled = false;
                 }
             }

@@ -7,7 +7,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
     using General;
     using Library.Presentation.Workflows;
     using Library.Presentation.Workflows.Wizards;
-    using Session;
+    using ApplicationServices.Session;
     using Analytics;
     using Views;
     using Wizard;
@@ -56,7 +56,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             {
                 // True opens the self-test screen and false the presentation screen; nothing else
                 // picks the view.
-                var viewType = StartInSelfTestMode ? ViewType.DetectionSelfTest : ViewType.DetectionPresentation;
+                var viewType = StartInSelfTestMode ? ViewType.Detection : ViewType.DetectionProfessional;
 
                 using (_testController.CreateTestScreen<IDetectionWizard>(viewType, wizard))
                 {

@@ -83,7 +83,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
         {
             using (var wizard = _wizardFactory.CreateWizard<DistinctionWizard>().Initialize(this))
             {
-                using (_testController.CreateTestScreen<IDistinctionWizard>(ViewType.TestFrame, wizard))
+                using (_testController.CreateTestScreen<IDistinctionWizard>(ViewType.Distinction, wizard))
                 {
                     return RunEngine();
                 }

@@ -65,7 +65,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.EditC
                 workflowResult = RunEngine();
             }
 
-            if (workflowResult == WorkflowResult.Success)
+            if (workflowResult == WorkflowResult.Successful)
             {
                 // Only a successful engine run offers saving. A null or empty path means the
                 // dialog was cancelled.
@@ -76,13 +76,13 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.EditC
                     // Reloading the configuration set throws away the in-memory edits, so the next
                     // workflow starts from the stored state.
                     _sessionTemplateConfigurationService.LoadConfigurationSet();
-                    return WorkflowResult.Cancel;
+                    return WorkflowResult.Canceled;
                 }
                 else
                 {
                     base.LogService.DebugFormat("User wants to save the test configuration");    
                     _sessionTemplateConfigurationService.SaveCurrentConfigurationSet(savingPath);
-                    return WorkflowResult.Success;
+                    return WorkflowResult.Successful;
                 }
                 
             }
@@ -90,7 +90,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.EditC
             // Every non-success result also reloads, so edits never outlive the workflow unless
             // they are saved.
             _sessionTemplateConfigurationService.LoadConfigurationSet();
-            return WorkflowResult.Cancel;
+            return WorkflowResult.Canceled;
         }
 
         #endregion

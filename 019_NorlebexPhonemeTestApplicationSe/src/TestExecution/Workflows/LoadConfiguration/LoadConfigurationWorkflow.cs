@@ -65,7 +65,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.LoadC
 
             _sessionTemplateConfigurationSelectionService.RefreshConfigurations();
 
-            return WorkflowResult.OK;
+            return WorkflowResult.Successful;
         }
     }
 }

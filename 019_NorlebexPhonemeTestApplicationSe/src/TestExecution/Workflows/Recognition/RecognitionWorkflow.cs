@@ -52,7 +52,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
             // The wizard and the test screen stay alive only while RunEngine runs; both are
             // disposed in reverse order when it returns or throws.
             using (var wizard = _wizardFactory.CreateWizard<RecognitionWizard>().Initialize(this))
-            using (_testController.CreateTestScreen(ViewType.RecognitionTest, wizard))
+            using (_testController.CreateTestScreen(ViewType.Recognition, wizard))
             {
                 // The wizard is given this workflow during Initialize, before the screen is
                 // created around it, so the screen shows a wizard that is already wired up.

@@ -37,7 +37,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
             IGlobalSettings globalSettings,
             IViewsController viewsController,
             IAnalyticsSessionManager analyticsSessionManager)
-            : base(logService, sessionManagementService, testResultsService, recognitionFactory, distinctionFactory, engineContext, SessionEngineStage.Initializing, workflowFactory, globalSettings, viewsController, analyticsSessionManager)
+            : base(logService, sessionManagementService, testResultsService, recognitionFactory, distinctionFactory, engineContext, SessionEngineStage.DetectionOverview, workflowFactory, globalSettings, viewsController, analyticsSessionManager)
         {
             // The controller is stored only after the base constructor has run, so the base must
             // not call the Show overrides while it is being constructed.

@@ -50,11 +50,11 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
         {
             SessionEngineStage.RecognitionDistinctionOverview,
             SessionEngineStage.DetectionOverview,
-            SessionEngineStage.DeleteDetectionResultQuery,
-            SessionEngineStage.DeleteRecognitionResultQuery,
-            SessionEngineStage.DeleteDistinctionResultQuery,
-            SessionEngineStage.ResultsOverview,
-            SessionEngineStage.QuitSessionQuery
+            SessionEngineStage.DeleteDetection,
+            SessionEngineStage.DeleteRecognition,
+            SessionEngineStage.DeleteDistinction,
+            SessionEngineStage.ResultOverview,
+            SessionEngineStage.QuitSession
         };
 
         protected abstract void ShowOverviewStage();
@@ -148,7 +148,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
                 ShowSessionResults();
             }
             // show session results if the workflow was ended in results
-            else if (result == ShutdownSupportedWorkflowResult.EndedWithResult)
+            else if (result == ShutdownSupportedWorkflowResult.Successful)
             {
                 ShowSessionResults();
             }
@@ -167,15 +167,15 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
                     return ProcessDetectionOverviewStage();
                 case SessionEngineStage.RecognitionDistinctionOverview:
                     return ProcessRecognitionDistinctionOverviewStage();
-                case SessionEngineStage.DeleteDetectionResultQuery:
+                case SessionEngineStage.DeleteDetection:
                     return ProcessDeleteDetectionStage();
-                case SessionEngineStage.DeleteRecognitionResultQuery:
+                case SessionEngineStage.DeleteRecognition:
                     return ProcessDeleteRecognitionStage();
-                case SessionEngineStage.DeleteDistinctionResultQuery:
+                case SessionEngineStage.DeleteDistinction:
                     return ProcessDeleteDistinctionStage();
-                case SessionEngineStage.ResultsOverview:
+                case SessionEngineStage.ResultOverview:
                     return ProcessResultOverviewStage();
-                case SessionEngineStage.QuitSessionQuery:
+                case SessionEngineStage.QuitSession:
                     return ProcessQuitSessionStage();
                 default:
                     return ThrowInvalidStage(CurrentStage);
@@ -376,7 +376,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
                     ShutdownSupportedWorkflowResult workflowStatus =
                         _workflowFactory.CreateWorkflow<Detection.DetectionWorkflow>().Initialize(_detectionOverviewInfo.StartInSelfTestMode).Run();
 
-                    if (workflowStatus == ShutdownSupportedWorkflowResult.EndedWithResult)
+                    if (workflowStatus == ShutdownSupportedWorkflowResult.Successful)
                     {
                         _detectionOverviewInfo.IsTestCompleted = true;
                         _sessionManagementService.SaveSession();
@@ -390,7 +390,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
 
                         if (_detectionOverviewInfo.StartInSelfTestMode)
                         {
-                            _lastViewRelevantTestForResults = ViewType.ResultDetection;
+                            _lastViewRelevantTestForResults = ViewType.Detection;
                         }
 
                         return MoveToStage(SessionEngineStage.RecognitionDistinctionOverview);
@@ -401,16 +401,16 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
                     return MoveToStage(SessionEngineStage.DetectionOverview);
 
                 case SessionEngineUserAction.DeleteDetectionResult:
-                    return MoveToStage(SessionEngineStage.DeleteDetectionResultQuery);
+                    return MoveToStage(SessionEngineStage.DeleteDetection);
 
                 case SessionEngineUserAction.Shutdown:
                     IsSaveSessionEnabled = true;
                     SessionNotes = _sessionManagementService.CurrentSession.Session.TestConditions.Settings;
-                    _viewsController.ShowOverlay(OverlayType.SaveAndExitSessionOverlay, this);
-                    return MoveToStage(SessionEngineStage.QuitSessionQuery);
+                    _viewsController.ShowOverlay(OverlayType.QuitSession, this);
+                    return MoveToStage(SessionEngineStage.QuitSession);
             }
 
-            return FinishWorkflow(ShutdownSupportedWorkflowResult.Cancelled);
+            return FinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
         }
 
         private ProcessResult ProcessRecognitionDistinctionOverviewStage()
@@ -419,7 +419,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
 
             if (_lastViewRelevantTestForResults != ViewType.None && _globalSettings.ShowPreviewResultsAfterTest)
             {
-                _viewsController.ShowTestResultsOverlay(OverlayType.ResultsPreviewOverlay, _lastViewRelevantTestForResults);
+                _viewsController.ShowTestResultsOverlay(OverlayType.TestResultsPreview, _lastViewRelevantTestForResults);
             }
             _lastViewRelevantTestForResults = ViewType.None;
 
@@ -447,7 +447,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
 
                     if (_recognitionOverviewInfo.IsTestCompleted)
                     {
-                        _lastViewRelevantTestForResults = ViewType.ResultRecognition;
+                        _lastViewRelevantTestForResults = ViewType.Recognition;
                     }
 
                     return MoveToStage(SessionEngineStage.RecognitionDistinctionOverview);
@@ -465,28 +465,28 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
 
                     if (_distinctionOverviewInfo.IsTestCompleted)
                     {
-                        _lastViewRelevantTestForResults = ViewType.ResultDistinction;
+                        _lastViewRelevantTestForResults = ViewType.Distinction;
                     }
 
                     return MoveToStage(SessionEngineStage.RecognitionDistinctionOverview);
 
                 case SessionEngineUserAction.DeleteDetectionResult:
-                    return MoveToStage(SessionEngineStage.DeleteDetectionResultQuery);
+                    return MoveToStage(SessionEngineStage.DeleteDetection);
 
                 case SessionEngineUserAction.DeleteRecognitionResult:
-                    return MoveToStage(SessionEngineStage.DeleteRecognitionResultQuery);
+                    return MoveToStage(SessionEngineStage.DeleteRecognition);
 
                 case SessionEngineUserAction.DeleteDistinctionResult:
-                    return MoveToStage(SessionEngineStage.DeleteDistinctionResultQuery);
+                    return MoveToStage(SessionEngineStage.DeleteDistinction);
 
                 case SessionEngineUserAction.Shutdown:
                     IsSaveSessionEnabled = true;
                     SessionNotes = _sessionManagementService.CurrentSession.Session.TestConditions.Settings;
-                    _viewsController.ShowOverlay(OverlayType.SaveAndExitSessionOverlay, this);
-                    return MoveToStage(SessionEngineStage.QuitSessionQuery);
+                    _viewsController.ShowOverlay(OverlayType.QuitSession, this);
+                    return MoveToStage(SessionEngineStage.QuitSession);
             }
 
-            return FinishWorkflow(ShutdownSupportedWorkflowResult.Cancelled);
+            return FinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
         }
 
 
@@ -541,10 +541,10 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
                 switch (action.Value)
                 {
                     case SessionEngineUserAction.ConfirmQuitSession:
-                        return FinishWorkflow(ShutdownSupportedWorkflowResult.Cancelled);
+                        return FinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
 
                     case SessionEngineUserAction.ConfirmQuitSessionAndSave:
-                        return FinishWorkflow(ShutdownSupportedWorkflowResult.EndedWithResult);
+                        return FinishWorkflow(ShutdownSupportedWorkflowResult.Successful);
                 }
             }
 
@@ -575,7 +575,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
         public Command DeleteDetectionCommand { get; private set; }
         private void DeleteDetectionCommandExecute(object commandParameter)
         {
-            _viewsController.ShowOverlay(OverlayType.ConfirmDeleteDetectionOverlay, this);
+            _viewsController.ShowOverlay(OverlayType.DetectionDeleteResults, this);
             SetUserAction(SessionEngineUserAction.DeleteDetectionResult);
         }
 
@@ -615,7 +615,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
         public Command ShowDetectionHelpCommand { get; private set; }
         private void ShowDetectionHelpCommandExecute(object commandParameter)
         {
-            _viewsController.ShowOverlay(OverlayType.HelpDetectionOverlay, this);
+            _viewsController.ShowOverlay(OverlayType.DetectionHelp, this);
         }
 
         public Command StartRecognitionCommand { get; private set; }
@@ -651,7 +651,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
         public Command DeleteRecognitionCommand { get; private set; }
         private void DeleteRecognitionCommandExecute(object commandParameter)
         {
-            _viewsController.ShowOverlay(OverlayType.ConfirmDeleteRecognitionOverlay, this);
+            _viewsController.ShowOverlay(OverlayType.RecognitionDeleteResults, this);
             SetUserAction(SessionEngineUserAction.DeleteRecognitionResult);
         }
 
@@ -668,7 +668,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
         public Command ShowRecognitionHelpCommand { get; private set; }
         private void ShowRecognitionHelpCommandExecute(object commandParameter)
         {
-            _viewsController.ShowOverlay(OverlayType.HelpRecognitionOverlay, this);
+            _viewsController.ShowOverlay(OverlayType.RecognitionHelp, this);
         }
 
 
@@ -718,7 +718,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
             if (!DeleteDistinctionCommandCanExecute(commandParameter))
                 return;
 
-            _viewsController.ShowOverlay(OverlayType.ConfirmDeleteDistinctionOverlay, this);
+            _viewsController.ShowOverlay(OverlayType.DistinctionDeleteResults, this);
             SetUserAction(SessionEngineUserAction.DeleteDistinctionResult);
         }
         private bool DeleteDistinctionCommandCanExecute(object arg)
@@ -759,7 +759,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
         public Command ShowDistinctionHelpCommand { get; private set; }
         private void ShowDistinctionHelpCommandExecute(object commandParameter)
         {
-            _viewsController.ShowOverlay(OverlayType.HelpDistinctionOverlay, this);
+            _viewsController.ShowOverlay(OverlayType.DistinctionHelp, this);
         }
 
 
@@ -785,7 +785,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
             if (!ShowResultsPreviewCommandCanExecute(commandParameter))
                 return;
 
-            _viewsController.ShowTestResultsOverlay(OverlayType.ResultsPreviewOverlay, (ViewType)commandParameter);
+            _viewsController.ShowTestResultsOverlay(OverlayType.TestResultsPreview, (ViewType)commandParameter);
         }
         private bool ShowResultsPreviewCommandCanExecute(object commandParameter)
         {

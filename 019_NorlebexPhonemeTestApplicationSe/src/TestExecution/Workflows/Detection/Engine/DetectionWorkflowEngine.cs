@@ -228,7 +228,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
 
                 case DetectionUserAction.Cancel:
                     SetAllOnHold();
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancel);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
 
                 case DetectionUserAction.Shutdown:
                     return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Shutdown);
@@ -375,7 +375,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
                             // backup taken at initialisation. Changes made during the test are
                             // dropped.
                             _sessionManagementService.CurrentSession.Session.SetDetection(_detectionFactory.Initialize(_sessionTemplateConfigurationSelectionService.Configurations.Current.Detection, _backupDetection));
-                            return (DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancel));
+                            return (DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled));
 
                         case DetectionUserAction.Finish:
                             _sequenceController.StopPlayingSequence();
@@ -417,7 +417,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
                 _timedEventScope.Dispose();
                 _timedEventScope = null;
             }
-            return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Finish);
+            return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Successful);
         }
 
         private void UpdateSelectedSequence(bool isCompleted)

@@ -396,14 +396,14 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
         {
             // Each change in play status clears the shown pressed button and rechecks whether the
             // buttons can run, because answers are allowed only while nothing is playing.
-            Engine.SequenceInfo.UpdateIsStimulusPlaying(e.StimulusPlayStatus == StimulusPlayStatus.Playing);
+            Engine.SequenceInfo.UpdateIsStimulusPlaying(e.StimulusPlayStatus == StimulusPlayStatus.Started);
             PressedButtonType = DetectionButtonType.NeitherHeardNorRepeat;
             UpdateButtonStates();
             // In professional mode no patient answer is ever needed; the indicator simply follows
             // the play status.
             if (Engine.CurrentStage == DetectionEngineStage.ProfessionalTestRunning)
             {
-                if (e.StimulusPlayStatus == StimulusPlayStatus.Playing)
+                if (e.StimulusPlayStatus == StimulusPlayStatus.Started)
                 {
                     Engine.SequenceInfo.IsUserReactionRequired = false;
                     Engine.SequenceInfo.ShowPlayingIndicator = true;

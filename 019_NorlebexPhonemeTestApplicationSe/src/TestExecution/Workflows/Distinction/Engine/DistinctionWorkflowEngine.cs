@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Norlebex.Core;
 using Norlebex.Core.Presentation.Workflows;
 using Norlebex.Core.Logging;
@@ -328,12 +329,12 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
                 _selectedSequenceInfo = new DistinctionSequenceInfo(_distinctionFactory.InitializeTrainingSequence(session.Distinction, sequence.CarrierPhoneme, sequence.TestPhoneme));
                 // In training mode, the item count shown is the number of training items instead
                 // of test items.
-                _selectedSequenceInfo.NumberOfTestItems = _selectedSequenceInfo.TrainingItems.Count;
+                _selectedSequenceInfo.NumberOfTestItems = _selectedSequenceInfo.TrainingItems.Count();
                 return MoveToStage(DistinctionEngineStage.TrainingReady);
             }
 
             _selectedSequenceInfo = new DistinctionSequenceInfo(_distinctionFactory.InitializeTestSequence(session.Distinction, sequence.CarrierPhoneme, sequence.TestPhoneme));
-            _selectedSequenceInfo.NumberOfTestItems = _selectedSequenceInfo.TestItems.Count;
+            _selectedSequenceInfo.NumberOfTestItems = _selectedSequenceInfo.TestItems.Count();
             return MoveToStage(DistinctionEngineStage.TestReady);
         }
 
@@ -349,10 +350,10 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
 
                 case DistinctionUserAction.Cancel:
                     UpdateSelectedSequence(false);
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancelled);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
 
                 case DistinctionUserAction.Shutdown:
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.ShutdownRequested);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Shutdown);
             }
 
             return ThrowInvalidUserAction(userAction);
@@ -378,11 +379,11 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
                 case DistinctionUserAction.Cancel:
                     SetAllOnHold();
                     UpdateSelectedSequence(false);
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancelled);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
 
                 case DistinctionUserAction.Shutdown:
                     SetAllOnHold();
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.ShutdownRequested);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Shutdown);
             }
 
             return ThrowInvalidUserAction(userAction);
@@ -407,10 +408,10 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
 
                 case DistinctionUserAction.Cancel:
                     SetAllOnHold();
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancelled);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
 
                 case DistinctionUserAction.Shutdown:
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.ShutdownRequested);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Shutdown);
             }
 
             return ThrowInvalidUserAction(userAction);
@@ -443,10 +444,10 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
                 
                 case DistinctionUserAction.Cancel:
                     UpdateSelectedSequence(false);
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancelled);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
 
                 case DistinctionUserAction.Shutdown:
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.ShutdownRequested);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Shutdown);
             }
 
             return ThrowInvalidUserAction(userAction);
@@ -498,7 +499,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
                 case DistinctionUserAction.Finish:
                     SetAllOnHold();
                     UpdateSelectedSequence(false);
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancelled);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
             }
 
             return ThrowInvalidUserAction(userAction);
@@ -521,13 +522,13 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
             DistinctionUserAction? userAction = WaitForUserAction();
             switch (userAction)
             {
-                // In TestCompleted, Cancel closes the workflow with Completed rather than
-                // Cancelled, because all sequences have already been done.
+                // In TestCompleted, Cancel closes the workflow with Successful rather than
+                // Canceled, because all sequences have already been done.
                 case DistinctionUserAction.Cancel:
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Completed);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Successful);
 
                 case DistinctionUserAction.Shutdown:
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.ShutdownRequested);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Shutdown);
             }
 
             return ThrowInvalidUserAction(userAction);
@@ -544,10 +545,10 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
                     return MoveToStage(DistinctionEngineStage.SequencesReady);
 
                 case DistinctionUserAction.Cancel:
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancelled);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
 
                 case DistinctionUserAction.Shutdown:
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.ShutdownRequested);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Shutdown);
             }
 
             return ThrowInvalidUserAction(userAction);
@@ -555,7 +556,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
 
         private ProcessResult ProcessCompleted()
         {
-            return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Completed);
+            return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Successful);
         }
 
         private void UpdateSelectedSequence(bool isCompleted)

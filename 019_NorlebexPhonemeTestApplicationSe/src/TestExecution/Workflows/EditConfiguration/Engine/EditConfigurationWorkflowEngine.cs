@@ -189,7 +189,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.EditC
                     }
 
                 case EditConfigurationUserAction.Cancel:
-                    return FinishWorkflow(WorkflowResult.Cancel);
+                    return FinishWorkflow(WorkflowResult.Canceled);
 
                 // Finish skips validation and completes directly, unlike Save.
                 case EditConfigurationUserAction.Finish:
@@ -205,7 +205,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.EditC
             // configuration changes.
             _sessionTemplateConfigurationService.CurrentConfigurationSetChanged -= OnCurrentConfigurationSetChanged;
 
-            return FinishWorkflow(WorkflowResult.Success);
+            return FinishWorkflow(WorkflowResult.Successful);
         }
 
         #endregion

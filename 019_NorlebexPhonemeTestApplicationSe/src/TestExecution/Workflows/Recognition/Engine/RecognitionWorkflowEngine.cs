@@ -172,6 +172,16 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
             }
         }
 
+        public void IncreaseSpeed()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DecreaseSpeed()
+        {
+            throw new NotImplementedException();
+        }
+
         public event EventHandler SequenceStopped;
 
         public bool StartInTrainingMode { get; set; }
@@ -229,7 +239,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
             // as cancelled instead of throwing.
             if (InitializeRecognition() == false)
             {
-                return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancel);
+                return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
             }
 
             return MoveToStage(RecognitionEngineStage.SequencesReady);
@@ -302,7 +312,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
                     return MoveToStage(RecognitionEngineStage.TrainingRunning);
                 case RecognitionUserAction.Cancel:
                     SetAllOnHold();
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancel);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
                 case RecognitionUserAction.Shutdown:
                     return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Shutdown);
                 default:
@@ -330,7 +340,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
 
                 case RecognitionUserAction.Cancel:
                     _sequenceController.StopPlayingSequence();
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancel);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
                 case RecognitionUserAction.Shutdown:
                     _sequenceController.StopPlayingSequence();
                     return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Shutdown);
@@ -371,7 +381,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
 
                 case RecognitionUserAction.Cancel:
                     _sequenceController.StopPlayingSequence();
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancel);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
                 case RecognitionUserAction.Shutdown:
                     return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Shutdown);
 
@@ -401,7 +411,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
                     return MoveToStage(RecognitionEngineStage.TestRunning);
                 case RecognitionUserAction.Cancel:
                     SetAllOnHold();
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancel);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
                 case RecognitionUserAction.Shutdown:
                     return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Shutdown);
                 default:
@@ -477,7 +487,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
                     recognition.IsCompleted = false;
                     UpdateSelectedSequence(false, false);
                     recognition.TestSequence = null;
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancel);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
                 default:
                     return ThrowInvalidUserAction(nextUserAction);
             }
@@ -512,7 +522,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
 
         private ProcessResult ProcessCompleted()
         {
-            return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Finish);
+            return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Successful);
         }
 
         private void UpdateSelectedSequence(bool isCompletedShort, bool isCompletedExact)

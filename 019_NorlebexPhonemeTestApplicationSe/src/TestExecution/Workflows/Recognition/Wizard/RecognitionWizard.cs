@@ -583,7 +583,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
             _splOffsets = new Dictionary<LogatomeType, int>();
             foreach (IPhonemeInfo info in _sessionTemplateConfigurationSelectionService.Configurations.Current.Detection.Phonemes)
             {
-                _splOffsets.Add(info.PhonemeType, info.LevelSplOffset);
+                _splOffsets.Add((LogatomeType)info.PhonemeType, info.LevelSplOffset);
             }
             Notify("SplOffsets");
             _logatomesCollection.Clear();

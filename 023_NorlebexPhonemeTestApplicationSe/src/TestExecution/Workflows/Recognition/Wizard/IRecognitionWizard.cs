@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Norlebex.Core.Presentation.Collections;
 using Norlebex.Core.Presentation.Commands;
-using Norlebex.Core.Presentation.ViewModel;
 using Norlebex.PhonemeTest.Library.Presentation.Workflows.Wizards;
 using Norlebex.PhonemeTest.Domain;
 using Norlebex.PhonemeTest.Domain.Configuration.Recognition;

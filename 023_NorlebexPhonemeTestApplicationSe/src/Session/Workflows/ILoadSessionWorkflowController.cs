@@ -1,0 +1,9 @@
+namespace Norlebex.PhonemeTest.ApplicationServices.Session.Workflows
+{
+	/// <summary>
+	/// User interaction of the workflow that loads a session; it asks the user nothing.
+	/// </summary>
+	public interface ILoadSessionWorkflowController
+	{
+	}
+}
