@@ -342,7 +342,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
         private bool GetIsSoundCardAvailable
         {
             // An empty or null selected device name counts as no sound card.
-            get { return !string.IsNullOrEmpty(_soundMixerService.GetSelectedOuputAudioDeviceName()); }
+            get { return !_soundMixerService.GetSelectedOuputAudioDeviceName().IsNullOrEmpty(); }
         }
 
         #endregion

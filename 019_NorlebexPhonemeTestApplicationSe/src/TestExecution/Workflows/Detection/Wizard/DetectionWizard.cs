@@ -841,6 +841,16 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             get { return _sequenceControllerService.StimulusCounter; }
         }
 
+        public int NumberOfStimuli
+        {
+            get { return _sequenceControllerService.CurrentSequence.NumberOfStimuliForResult; }
+        }
+
+        public int ReversalsCounter
+        {
+            get { return _sequenceControllerService.CurrentSequence.NumberOfReversalsDone; }
+        }
+
         public bool? IsActualUserReactionCorrect
         {
             get { return null; }

@@ -305,6 +305,22 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
             }
         }
 
+        public int NumberOfTrainingBlocks
+        {
+            get
+            {
+                return this._sequenceControllerService.NumberOfTrainingBlocks;
+            }
+        }
+
+        public int NumberOfTestBlocks
+        {
+            get
+            {
+                return this._sequenceControllerService.NumberOfTestBlocks;
+            }
+        }
+
         public bool HasSecondScreen
         {
             get

@@ -98,9 +98,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
             {
                 return;
             }
-            // Raised as "SequenceInfo" although this class exposes the value as
-            // DistinctionSequenceInfo.
-            Notify("SequenceInfo");
+            Notify("DistinctionSequenceInfo");
 
             if (!_isListening)
             {

@@ -215,6 +215,11 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
             get { return _sequenceControllerService.StimulusCounter; }
         }
 
+        public int ReversalsCounter
+        {
+            get { return _sequenceControllerService.CurrentSequence.NumberOfReversalsDone; }
+        }
+
         public bool IsShortTestCompleted
         {
             get { return _isShortTestCompleted; }
@@ -624,8 +629,6 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
             }
             Notify("NumberOfStimuli");
             Notify("StimulusCounter");
-            // Raised even though this class has no ReversalsCounter property. It only matters to a
-            // listener that binds that name.
             Notify("ReversalsCounter");
 
             UpdateButtonStates();
