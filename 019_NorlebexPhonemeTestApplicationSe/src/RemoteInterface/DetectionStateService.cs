@@ -141,7 +141,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.RemoteInterface
         {
             // Only Yes counts as a positive reaction; every other button type is reported as
             // false.
-            _detectionSequenceControllerService.ReportUserReaction((detectionButtonType == DetectionButtonType.Yes));
+            _detectionSequenceControllerService.ReportUserReaction((detectionButtonType == DetectionButtonType.Detected));
         }
 
         public void Repeat()

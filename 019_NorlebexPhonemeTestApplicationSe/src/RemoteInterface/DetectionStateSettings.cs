@@ -58,7 +58,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.RemoteInterface
                 // Picks the single button to highlight: no result maps to Miss, and Replay takes
                 // precedence over the detected flag, so a replayed result never highlights Yes or
                 // No.
-                DetectionButtonType detectedItem = currentUserReactionResult == null ? DetectionButtonType.Miss : currentUserReactionResult.IsReplay ? DetectionButtonType.Replay : currentUserReactionResult.IsDetected ? DetectionButtonType.Yes : DetectionButtonType.No;
+                DetectionButtonType detectedItem = currentUserReactionResult == null ? DetectionButtonType.Undefined : currentUserReactionResult.IsReplay ? DetectionButtonType.Repeat : currentUserReactionResult.IsDetected ? DetectionButtonType.Detected : DetectionButtonType.NotDetected;
                 // Buttons whose type matches none of the reaction outcomes are added with
                 // IsRemotePressed false.
                 foreach (DetectionButtonType item in detectionItems)

@@ -54,7 +54,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.RemoteInterface
             {
                 _distinctionItems.Clear();
                 // A result without a chosen button highlights Miss.
-                DistinctionButtonType chosenItem = currentUserReactionResult != null && currentUserReactionResult.Chosen != null ? ((DistinctionButtonType)currentUserReactionResult.Chosen) : DistinctionButtonType.Miss;
+                DistinctionButtonType chosenItem = currentUserReactionResult != null && currentUserReactionResult.Chosen != null ? ((DistinctionButtonType)currentUserReactionResult.Chosen) : DistinctionButtonType.Undefined;
                 foreach (DistinctionButtonType item in distinctionItems)
                 {
                     // With training feedback, the expected button is marked correct even when the

@@ -92,7 +92,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Session
                     {
                         // Only items of type Logatome are compared. Other recognition item types
                         // may repeat freely.
-                        if (indexPl1 != indexRl2 && recognitionLogatomeInfo.ItemType == RecognitionItemType.Logatome && innerRecognitionLogatomeInfo.ItemType == RecognitionItemType.Logatome && recognitionLogatomeInfo.LogatomeType == innerRecognitionLogatomeInfo.LogatomeType)
+                        if (indexPl1 != indexRl2 && recognitionLogatomeInfo.ItemType == RecognitionItemType.TestStimulus && innerRecognitionLogatomeInfo.ItemType == RecognitionItemType.TestStimulus && recognitionLogatomeInfo.LogatomeType == innerRecognitionLogatomeInfo.LogatomeType)
                         {
                             return false;
                         }

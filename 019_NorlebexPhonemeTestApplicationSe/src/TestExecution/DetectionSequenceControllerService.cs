@@ -85,7 +85,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
         private int _numberOfPhonemesPerStimulusPlayed;
         private bool _isSequenceRunning;
         private bool _isSelfTest;
-        private PhonemeType _lastPlayedPhonemeType = PhonemeType.None;
+        private PhonemeType _lastPlayedPhonemeType = PhonemeType.Empty;
 
         #endregion
 
@@ -292,7 +292,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
             // An item with PhonemeType None presents silence. A "yes" to silence discards every
             // stored result for the last real phoneme type and raises MuteAnsweredWithYes; the
             // item itself is not answered and the answer timer is not restarted.
-            if (currentItem.IsToBePresented && currentItem.PhonemeType == PhonemeType.None)
+            if (currentItem.IsToBePresented && currentItem.PhonemeType == PhonemeType.Empty)
             {
                 if (isDetected)
                 {
@@ -316,7 +316,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
 
             // Silence items never change the remembered type, so a later false "yes" still resets
             // the last real phoneme.
-            if (currentItem.PhonemeType != PhonemeType.None)
+            if (currentItem.PhonemeType != PhonemeType.Empty)
             {
                 _lastPlayedPhonemeType = currentItem.PhonemeType;
             }

@@ -275,7 +275,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
             // Progress shown to the user advances only once an answer has been given.
             _blocksCounter = _blocksCounterInternal;
 
-            var correctItemType = DistinctionButtonType.None;
+            var correctItemType = DistinctionButtonType.Undefined;
 
             // Consumes exactly one block of results. The button index equals the item's position
             // in the block, so the target's position is the correct button. The reaction time is
@@ -286,7 +286,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
 
                 if (_resultsSequence.Current != null)
                 {
-                    if (_resultsSequence.Current.ItemType == DistinctionItemType.Target)
+                    if (_resultsSequence.Current.ItemType == DistinctionItemType.TestStimulus)
                     {
                         correctItemType = (DistinctionButtonType)i;
                     }
@@ -583,7 +583,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
                 {
                     var item = _resultsSequence.Current;
 
-                    if ((item != null) && (item.ItemType == DistinctionItemType.Target))
+                    if ((item != null) && (item.ItemType == DistinctionItemType.TestStimulus))
                         item.SetUserReaction(0);
                 }
             }

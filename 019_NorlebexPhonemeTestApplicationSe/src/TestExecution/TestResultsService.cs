@@ -434,7 +434,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
         private bool IsHighFrequPhoneme(PhonemeType testPhoneme)
         {
             // Phoneme variants are compared by their base phoneme.
-            return testPhoneme.GetBasePhoneme() == PhonemeType.SH || testPhoneme.GetBasePhoneme() == PhonemeType.S;
+            return testPhoneme.GetBasePhoneme() == PhonemeType.Sch || testPhoneme.GetBasePhoneme() == PhonemeType.S;
         }
 
         private bool IsVowelPhoneme(PhonemeType testPhoneme)

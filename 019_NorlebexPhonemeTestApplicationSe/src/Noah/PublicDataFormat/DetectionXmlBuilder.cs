@@ -38,8 +38,8 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah.PublicDataFormat
                 Phoneme = ExportConverter.ConvertPhoneme(phoneme.PhonemeType),
                 ThresholdSpl = GetDetectionThreshold(phoneme) + phoneme.LevelSplOffset,
                 Termination = phoneme.PhonemeAudibility.IsAudible
-                    ? DetectionTerminationType.AudibleTermination
-                    : DetectionTerminationType.InaudibleTermination,
+                    ? DetectionTerminationType.Audible
+                    : DetectionTerminationType.Inaudible,
             };
         }
 

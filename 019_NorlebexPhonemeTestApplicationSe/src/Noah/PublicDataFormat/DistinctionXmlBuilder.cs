@@ -52,8 +52,8 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah.PublicDataFormat
                 {
                     CarrierPhoneme = ExportConverter.ConvertPhoneme(distinctionSequence.CarrierPhoneme),
                     TestPhoneme = ExportConverter.ConvertPhoneme(distinctionSequence.TestPhoneme),
-                    Successes = distinctionSequence.Test.Items.Count(item => item.UserReaction != null && item.ItemType == DistinctionItemType.Test),
-                    Failures = distinctionSequence.Test.Items.Count(item => item.UserReaction == null && item.ItemType == DistinctionItemType.Test)
+                    Successes = distinctionSequence.Test.Items.Count(item => item.UserReaction != null && item.ItemType == DistinctionItemType.TestStimulus),
+                    Failures = distinctionSequence.Test.Items.Count(item => item.UserReaction == null && item.ItemType == DistinctionItemType.TestStimulus)
                 };
 
         }

@@ -19,9 +19,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah.PublicDataFormat
 
         public static LogatomType ConvertLogatome(Domain.LogatomeType logatom)
         {
-            // Unclear is mapped directly instead of by name, so it does not depend on the two
-            // enums sharing that member name.
-            if (logatom == Domain.LogatomeType.Unclear)
+            // A_a is exported as Unclear; it is mapped directly because the export schema has no
+            // member of that name.
+            if (logatom == Domain.LogatomeType.A_a)
             {
                 return LogatomType.Unclear;
             }
@@ -45,14 +45,14 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah.PublicDataFormat
                 return RecognitionTerminationType.TurningPoint;
                 case Domain.Execution.Recognition.RecognitionTerminationType.TurningPointShort:
                 return RecognitionTerminationType.TurningPointShort;
-                case Domain.Execution.Recognition.RecognitionTerminationType.TerminationWhileMaxAtLowerLimit:
+                case Domain.Execution.Recognition.RecognitionTerminationType.MaxAtLowerLimit:
                 // Every termination at the lower limit, including spread at both limits, exports
                 // as MaxAtLowerLimit.
-                case Domain.Execution.Recognition.RecognitionTerminationType.TerminationWhileSpreadAtLowerLimit:
-                case Domain.Execution.Recognition.RecognitionTerminationType.TerminationWhileSpreadAtUpperAndLowerLimit:
+                case Domain.Execution.Recognition.RecognitionTerminationType.AtLowerLimit:
+                case Domain.Execution.Recognition.RecognitionTerminationType.BelowLowerLimit:
                 return RecognitionTerminationType.MaxAtLowerLimit;
-                case Domain.Execution.Recognition.RecognitionTerminationType.TerminationWhileMaxAtUpperLimit:
-                case Domain.Execution.Recognition.RecognitionTerminationType.TerminationWhileSpreadAtUpperLimit:
+                case Domain.Execution.Recognition.RecognitionTerminationType.MaxAtUpperLimit:
+                case Domain.Execution.Recognition.RecognitionTerminationType.AtUpperLimit:
                 return RecognitionTerminationType.MaxAtUpperLimit;
                 default:
                 // Any domain reason with no mapping throws, and this aborts the whole export.

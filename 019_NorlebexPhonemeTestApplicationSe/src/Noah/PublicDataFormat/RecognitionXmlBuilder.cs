@@ -46,12 +46,12 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah.PublicDataFormat
             // Distinct yields one measurement per logatome however often it was played.
             return _session.Recognition.TestSequence.RecognitionItems
                 .Where(item =>
-                       item.LevelType == RecognitionVolumeLevelType.Test ||
-                       item.LevelType == RecognitionVolumeLevelType.TestCarrierLeft ||
-                       item.LevelType == RecognitionVolumeLevelType.TestCarrierRight ||
-                       item.LevelType == RecognitionVolumeLevelType.TestReference ||
-                       item.LevelType == RecognitionVolumeLevelType.TestReverseReference ||
-                       item.LevelType == RecognitionVolumeLevelType.Training).Select(item => item.LogatomeType)
+                       item.LevelType == RecognitionVolumeLevelType.Auto ||
+                       item.LevelType == RecognitionVolumeLevelType.TestFixed ||
+                       item.LevelType == RecognitionVolumeLevelType.TestRelativeToLowestThreshold ||
+                       item.LevelType == RecognitionVolumeLevelType.TestRelativeToThreshold ||
+                       item.LevelType == RecognitionVolumeLevelType.TestRelativeToHighestThreshold ||
+                       item.LevelType == RecognitionVolumeLevelType.TestRandom).Select(item => item.LogatomeType)
                 .Distinct()
                 .Select(CreateRecognitionMeasurement)
                 .ToArray();

@@ -231,7 +231,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
             {
                 // Entries of any other item type in the Test list are neither counted nor left to
                 // test.
-                if (distinctionItem.ItemType == DistinctionItemType.TestItem)
+                if (distinctionItem.ItemType == DistinctionItemType.TestStimulus)
                 {
                     // An item counts toward the percentage as soon as it has any reaction; items
                     // without one count as still to test.

@@ -268,7 +268,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
                         {
                             foreach (var logatomeInfo in logatomeInfos)
                             {
-                                if (logatomeInfo.ItemType == RecognitionItemType.Logatome)
+                                if (logatomeInfo.ItemType == RecognitionItemType.TestStimulus)
                                 {
                                     if (_sessionManagementService.CurrentSession.Session.Detection.Phonemes != null)
                                     {
@@ -866,7 +866,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
                             return false;
                             
                         // hard coded for hi frequencied phonemes 
-                        if ((phonemeInfo.Phoneme.PhonemeType == PhonemeType.X || phonemeInfo.Phoneme.PhonemeType == PhonemeType.S))
+                        if ((phonemeInfo.Phoneme.PhonemeType == PhonemeType.Sch || phonemeInfo.Phoneme.PhonemeType == PhonemeType.S))
                         {
                             if (phonemeInfo.Phoneme.PhonemeAudibility.IsAccepted && !phonemeInfo.Phoneme.PhonemeAudibility.IsAudible)
                                 hiFreqAvailable = false;
@@ -899,7 +899,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
                             return false;
 
                         // hard coded for vowels
-                        if (phonemeInfo.Phoneme.PhonemeType == PhonemeType.Ueu || phonemeInfo.Phoneme.PhonemeType == PhonemeType.Oh)
+                        if (phonemeInfo.Phoneme.PhonemeType == PhonemeType.UE || phonemeInfo.Phoneme.PhonemeType == PhonemeType.O)
                         {
                             if (phonemeInfo.Phoneme.PhonemeAudibility.IsAccepted && !phonemeInfo.Phoneme.PhonemeAudibility.IsAudible)
                                 vowelAvailable = false;

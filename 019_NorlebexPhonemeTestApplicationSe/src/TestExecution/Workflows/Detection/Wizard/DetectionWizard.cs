@@ -45,7 +45,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
         private bool _isPlayingOnce;
         private IPhonemeInfoDataPoint _selectedPhonemeInfo;
         private bool _isTestCompleted;
-        private DetectionButtonType _pressedButtonType = DetectionButtonType.NeitherHeardNorRepeat;
+        private DetectionButtonType _pressedButtonType = DetectionButtonType.Undefined;
         private ListCollectionView<IPresentedDetectionItem> _presentedItems;
 
         private bool _isFollowUpPresentation; 
@@ -359,20 +359,20 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
                     {
                         if (_sequenceControllerService.CurrentUserReactionResult.IsReplay)
                         {
-                            PressedButtonType = DetectionButtonType.Replay;
+                            PressedButtonType = DetectionButtonType.Repeat;
                         }
                         else if (_sequenceControllerService.CurrentUserReactionResult.IsDetected)
                         {
-                            PressedButtonType = DetectionButtonType.Heard;
+                            PressedButtonType = DetectionButtonType.Detected;
                         }
                         else if (!_sequenceControllerService.CurrentUserReactionResult.IsDetected)
                         {
-                            PressedButtonType = DetectionButtonType.NotHeard;
+                            PressedButtonType = DetectionButtonType.NotDetected;
                         }
                     }
                     else
                     {
-                        PressedButtonType = DetectionButtonType.NeitherHeardNorRepeat;
+                        PressedButtonType = DetectionButtonType.Undefined;
                     }
 
                     Notify(() => PresentedItems);
@@ -397,7 +397,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             // Each change in play status clears the shown pressed button and rechecks whether the
             // buttons can run, because answers are allowed only while nothing is playing.
             Engine.SequenceInfo.UpdateIsStimulusPlaying(e.StimulusPlayStatus == StimulusPlayStatus.Started);
-            PressedButtonType = DetectionButtonType.NeitherHeardNorRepeat;
+            PressedButtonType = DetectionButtonType.Undefined;
             UpdateButtonStates();
             // In professional mode no patient answer is ever needed; the indicator simply follows
             // the play status.

@@ -94,10 +94,10 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
         {
             get
             {
-                // Phonemes of type SPsanfT2 are left out of the list given to the screen.
+                // Phonemes of type Empty are left out of the list given to the screen.
                 return
                     this.Wizard.SequenceInfo.Detection.TestSequence.DetectionPhonemes.Where(
-                        phoneme => phoneme.PhonemeType != PhonemeType.SPsanfT2);
+                        phoneme => phoneme.PhonemeType != PhonemeType.Empty);
             }
         }
 

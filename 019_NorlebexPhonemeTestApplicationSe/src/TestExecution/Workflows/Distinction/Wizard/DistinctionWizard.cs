@@ -45,7 +45,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
 
         private IList<IDistinctionSequenceBlockItem> _distinctionSequenceBlockItems;
 
-        private DistinctionButtonType _pressedButtonType = DistinctionButtonType.None;
+        private DistinctionButtonType _pressedButtonType = DistinctionButtonType.Undefined;
 
         private bool _isUserReactionRequired;
 
@@ -192,7 +192,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
                         if (this._sequenceControllerService.CurrentUserReactionResult.Chosen.HasValue)
                         {
                             return
-                                this._sequenceControllerService.CurrentUserReactionResult.Chosen != DistinctionButtonType.NoAnswer
+                                this._sequenceControllerService.CurrentUserReactionResult.Chosen != DistinctionButtonType.Undefined
                                     ? (bool?)(this._sequenceControllerService.CurrentUserReactionResult.Chosen == this._sequenceControllerService.CurrentUserReactionResult.Expected)
                                     : null;
                         }
@@ -638,15 +638,14 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
 
         private void OnPlayingStimulusChanged(object sender, EventArgs e)
         {
-            // Pauses are not listed, but the view is still notified. The cast assumes that every
-            // playing stimulus is a distinction phoneme stimulus.
+            // The domain's distinction items (carrier and test stimulus) all sound, so every played
+            // item with a level is listed. The cast assumes that every playing stimulus is a
+            // distinction phoneme stimulus.
             if (this._sequenceControllerService != null && this._sequenceControllerService.PlayingStimulus != null)
             {
                
                 if (this._sequenceControllerService.PlayingStimulus.VolumeLevel != null)
                 {
-                    if (((IDistinctionPhonemeStimulus)this._sequenceControllerService.PlayingStimulus).ItemType !=
-                        DistinctionItemType.Pause)
                     {
                         var item = new PresentedDistincionItem
                                        {
@@ -666,10 +665,6 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
 
                         this._presentedItems.MoveCurrentToLast();
 
-                        this.Notify("PresentedItems");
-                    }
-                    else
-                    {
                         this.Notify("PresentedItems");
                     }
                 }
@@ -737,7 +732,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
                 }
                 else
                 {
-                    this.PressedButtonType = DistinctionButtonType.None;
+                    this.PressedButtonType = DistinctionButtonType.Undefined;
                 }
 
                 this._list.Add(current);
@@ -757,7 +752,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
         private void OnPlayingStimulusStatusChanged(object sender, StimulusPlayStatusChangedEventArgs e)
         {
             // The pressed-button highlight is cleared whenever a stimulus starts or stops.
-            PressedButtonType = DistinctionButtonType.None;
+            PressedButtonType = DistinctionButtonType.Undefined;
 
             var distinctionSequenceControllerService = (IDistinctionSequenceControllerService)sender;
 

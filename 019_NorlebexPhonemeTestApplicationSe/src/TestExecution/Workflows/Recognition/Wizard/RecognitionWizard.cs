@@ -49,7 +49,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
 
         private bool _isInstructorExpanderOpen;
         private bool _isInputDataExpanderOpen;
-        private RecognitionButtonType _pressedButtonType = RecognitionButtonType.Default;
+        private RecognitionButtonType _pressedButtonType = RecognitionButtonType.Undefined;
 
         /// <summary>
         /// The logatomes collection.
@@ -244,10 +244,10 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
                                _sequenceControllerService.CurrentUserReactionResult.Expected;
                     }
                     // No choice without a replay means "not understood", which counts as correct
-                    // only when the expected item is Unknown. Otherwise the result is null,
+                    // only when the expected item is A_a. Otherwise the result is null,
                     // meaning no verdict.
                     if (_sequenceControllerService.CurrentUserReactionResult.Expected ==
-                        LogatomeType.Unknown)
+                        LogatomeType.A_a)
                     {
                         return true;
                     }
@@ -430,9 +430,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
                 return;
             }
             Engine.SequenceInfo.UpdateIsUserReactionRequired(false);
-            // "Not understood" is reported as LogatomeType.Unknown, which
+            // "Not understood" is reported as LogatomeType.A_a, which
             // IsActualUserReactionCorrect relies on.
-            _sequenceControllerService.ReportUserReaction(LogatomeType.Unknown);
+            _sequenceControllerService.ReportUserReaction(LogatomeType.A_a);
             UpdateButtonStates();
         }
 
@@ -594,9 +594,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
             _logatomesCollection.Clear();
             foreach (IRecognitionLogatomeInfo info in _sessionTemplateConfigurationSelectionService.Configurations.Current.Recognition.TestConfiguration.SequenceTemplate.Logatomes)
             {
-                // Only items of type Stimulus are offered as selectable test logatomes, and other
+                // Only items of type TestStimulus are offered as selectable test logatomes, and other
                 // template items are skipped.
-                if (info.ItemType == RecognitionItemType.Stimulus)
+                if (info.ItemType == RecognitionItemType.TestStimulus)
                 {
                     _logatomesCollection.Add(info);
                 }
@@ -705,16 +705,16 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
                         }
                         else if(_sequenceControllerService.CurrentUserReactionResult.IsReplay)
                         {
-                            PressedButtonType = RecognitionButtonType.Repeated;
+                            PressedButtonType = RecognitionButtonType.Repeat;
                         }
                         else
                         {
-                            PressedButtonType = RecognitionButtonType.Default;
+                            PressedButtonType = RecognitionButtonType.Undefined;
                         }
                     }
                     else
                     {
-                        PressedButtonType = RecognitionButtonType.Default;
+                        PressedButtonType = RecognitionButtonType.Undefined;
                     }
                     Notify("PresentedItems");
                 }
@@ -744,7 +744,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
             // Playback state gates all answer commands, so they are re-evaluated on every start
             // and stop. The pressed-button highlight also resets.
             Engine.SequenceInfo.UpdateIsStimulusPlaying(e.StimulusPlayStatus == StimulusPlayStatus.Started);
-            PressedButtonType = RecognitionButtonType.Default;
+            PressedButtonType = RecognitionButtonType.Undefined;
             UpdateButtonStates();
         }
 

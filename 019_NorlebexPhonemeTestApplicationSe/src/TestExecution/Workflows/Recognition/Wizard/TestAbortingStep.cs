@@ -31,7 +31,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
         /// Syllables of the test sequence, without the speech reception threshold stimulus; the
         /// list is evaluated again on every read.
         /// </summary>
-        public IEnumerable<IRecognitionLogatome> SequenceLogatoms { get { return Wizard.SequenceInfo.Recognition.TestSequence.RecognitionLogatomes.Where((logatom) => logatom.LogatomeType != LogatomeType.SpeechReceptionThresholdStimulus); } }
+        public IEnumerable<IRecognitionLogatome> SequenceLogatoms { get { return Wizard.SequenceInfo.Recognition.TestSequence.RecognitionLogatomes.Where((logatom) => logatom.LogatomeType != LogatomeType.A_a); } }
 
         private void Cancel(object parameter)
         {

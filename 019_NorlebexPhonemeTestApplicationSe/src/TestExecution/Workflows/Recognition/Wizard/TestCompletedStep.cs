@@ -31,9 +31,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
 
 		public IEnumerable<IRecognitionLogatome> SequenceLogatoms
 		{
-			// Entries of type NoLogatome are left out, so only real syllables of the test sequence
+			// Entries of type A_a are left out, so only real syllables of the test sequence
 			// are listed.
-			get { return Wizard.SequenceInfo.Recognition.TestSequence.RecognitionLogatomes.Where(logatom => logatom.LogatomeType != LogatomeType.NoLogatome); }
+			get { return Wizard.SequenceInfo.Recognition.TestSequence.RecognitionLogatomes.Where(logatom => logatom.LogatomeType != LogatomeType.A_a); }
 		}
 
 		#endregion

@@ -32,7 +32,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
         /// Lists the test sequence syllables, without the speech reception threshold stimulus; the
         /// filter runs again on every read.
         /// </summary>
-        public IEnumerable<Domain.Execution.Recognition.IRecognitionLogatome> SequenceLogatoms { get { return Wizard.SequenceInfo.Recognition.TestSequence.RecognitionLogatomes.Where((logatom) => logatom.LogatomeType != LogatomeType.SpeechReceptionThresholdStimulus); } }
+        public IEnumerable<Domain.Execution.Recognition.IRecognitionLogatome> SequenceLogatoms { get { return Wizard.SequenceInfo.Recognition.TestSequence.RecognitionLogatomes.Where((logatom) => logatom.LogatomeType != LogatomeType.A_a); } }
 
         private void Cancel(object parameter)
         {

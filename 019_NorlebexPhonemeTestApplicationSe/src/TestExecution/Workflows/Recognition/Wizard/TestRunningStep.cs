@@ -43,7 +43,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
 
 		public IEnumerable<IRecognitionLogatome> SequenceLogatoms
 		{
-			get { return Wizard.SequenceInfo.Recognition.TestSequence.RecognitionLogatomes.Where(logatom => logatom.LogatomeType != LogatomeType.NoLogatome); }
+			get { return Wizard.SequenceInfo.Recognition.TestSequence.RecognitionLogatomes.Where(logatom => logatom.LogatomeType != LogatomeType.A_a); }
 		}
 
 		#endregion

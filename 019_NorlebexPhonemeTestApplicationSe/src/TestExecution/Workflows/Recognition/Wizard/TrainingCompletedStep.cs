@@ -44,16 +44,16 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
 
 		public IRecognitionLogatome UnknownLogatom
 		{
-			// SingleOrDefault gives null when the training sequence has no NoLogatome entry and
+			// SingleOrDefault gives null when the training sequence has no A_a entry and
 			// throws when it has more than one.
-			get { return Wizard.SequenceInfo.Recognition.TrainingSequence.RecognitionLogatomes.SingleOrDefault(logatom => logatom.LogatomeType == LogatomeType.NoLogatome); }
+			get { return Wizard.SequenceInfo.Recognition.TrainingSequence.RecognitionLogatomes.SingleOrDefault(logatom => logatom.LogatomeType == LogatomeType.A_a); }
 		}
 
 		public IEnumerable<IRecognitionLogatome> SequenceLogatoms
 		{
-			// Lists the training syllables without the NoLogatome entry, which UnknownLogatom
+			// Lists the training syllables without the A_a entry, which UnknownLogatom
 			// exposes separately.
-			get { return Wizard.SequenceInfo.Recognition.TrainingSequence.RecognitionLogatomes.Where(logatom => logatom.LogatomeType != LogatomeType.NoLogatome); }
+			get { return Wizard.SequenceInfo.Recognition.TrainingSequence.RecognitionLogatomes.Where(logatom => logatom.LogatomeType != LogatomeType.A_a); }
 		}
 
 		#endregion

@@ -33,12 +33,12 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
         /// SingleOrDefault returns null when the training sequence has no threshold stimulus, and
         /// throws if it has more than one.
         /// </summary>
-        public IRecognitionLogatome UnknownLogatom { get { return Wizard.SequenceInfo.Recognition.TrainingSequence.RecognitionLogatomes.SingleOrDefault((logatom) => logatom.LogatomeType == LogatomeType.SpeechReceptionThresholdStimulus); } }
+        public IRecognitionLogatome UnknownLogatom { get { return Wizard.SequenceInfo.Recognition.TrainingSequence.RecognitionLogatomes.SingleOrDefault((logatom) => logatom.LogatomeType == LogatomeType.A_a); } }
 
         /// <summary>
         /// The complement of UnknownLogatom: every training syllable except the threshold stimulus.
         /// </summary>
-        public IEnumerable<Domain.Execution.Recognition.IRecognitionLogatome> SequenceLogatoms { get { return Wizard.SequenceInfo.Recognition.TrainingSequence.RecognitionLogatomes.Where((logatom) => logatom.LogatomeType != LogatomeType.SpeechReceptionThresholdStimulus); } }
+        public IEnumerable<Domain.Execution.Recognition.IRecognitionLogatome> SequenceLogatoms { get { return Wizard.SequenceInfo.Recognition.TrainingSequence.RecognitionLogatomes.Where((logatom) => logatom.LogatomeType != LogatomeType.A_a); } }
 
         private void Cancel(object parameter)
         {

@@ -50,14 +50,14 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
 
 		public IRecognitionLogatome UnknownLogatom
 		{
-			// Null when no NoLogatome entry exists; throws when the training sequence holds more
+			// Null when no A_a entry exists; throws when the training sequence holds more
 			// than one.
-			get { return Wizard.SequenceInfo.Recognition.TrainingSequence.RecognitionLogatomes.SingleOrDefault(logatom => logatom.LogatomeType == LogatomeType.NoLogatome); }
+			get { return Wizard.SequenceInfo.Recognition.TrainingSequence.RecognitionLogatomes.SingleOrDefault(logatom => logatom.LogatomeType == LogatomeType.A_a); }
 		}
 
 		public IEnumerable<IRecognitionLogatome> SequenceLogatoms
 		{
-			get { return Wizard.SequenceInfo.Recognition.TrainingSequence.RecognitionLogatomes.Where(logatom => logatom.LogatomeType != LogatomeType.NoLogatome); }
+			get { return Wizard.SequenceInfo.Recognition.TrainingSequence.RecognitionLogatomes.Where(logatom => logatom.LogatomeType != LogatomeType.A_a); }
 		}
 
 		#endregion

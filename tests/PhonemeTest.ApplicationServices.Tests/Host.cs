@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Windows.Threading;
+using Norlebex.Core.Logging;
+using Norlebex.Core.Presentation.Infrastructure;
+using Norlebex.Core.Presentation.Localization;
+using Norlebex.Core.Presentation.Threading;
+using Norlebex.PhonemeTest.ApplicationServices.Analytics;
+using Norlebex.PhonemeTest.ApplicationServices.Infrastructure;
+
+namespace PhonemeTest.ApplicationServices.Tests
+{
+    // What the host (034) and the user interface (028) give the services in the program, in test
+    // form: folders under a temp root, settings in memory, the dispatcher of the test thread, and
+    // user-interface controllers as recorded proxies or small classes in the tests. The two
+    // configurators are loaded from Program.config as the host loads its config sections.
+    public sealed class Host : IDisposable
+    {
+        public readonly Container Container = new Container();
+        public readonly Calls<ILogService> Log = new Calls<ILogService>();
+        public readonly Calls<IApplicationSettings> Settings = new Calls<IApplicationSettings>();
+        public readonly Folders Environment = new Folders();
+
+        public Host(bool isRunningInNoah = false)
+        {
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Patients.sdf"), Path.Combine(Environment.DataFolder, "Patients.sdf"));
+            Settings.Values["MaxSystemOutput"] = 92;
+            Settings.Values["Language"] = System.Globalization.CultureInfo.GetCultureInfo("en-US");
+            Settings.Values["SupportedLanguages"] = new System.Globalization.CultureInfo[0];
+            Container.RegisterSingletonInstance(Log.Object);
+            Container.RegisterSingletonInstance<IEnvironment>(Environment);
+            Container.RegisterSingletonInstance<Norlebex.PhonemeTest.Domain.Infrastructure.IEnvironment>(Environment);
+            Container.RegisterSingletonInstance(Settings.Object);
+            Container.RegisterSingletonInstance<IDispatcher>(new TestDispatcher());
+            Container.RegisterSingletonInstance(new Calls<ITranslationManager>().Object);
+            Container.RegisterSingletonInstance<IAnalyticsProvider>(new NoAnalytics());
+            ServiceInfrastructureHelper.RegisterBackgroundTasksService<BackgroundLog>(Container);
+            ServiceInfrastructureHelper.RegisterWorkflowInfrastructure(Container);
+
+            var config = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Program.config") }, ConfigurationUserLevel.None);
+            ((Norlebex.PhonemeTest.Domain.Infrastructure.IContainerConfigurator)config.GetSection("Domain")).Configure(Container);
+            ((IContainerConfigurator)config.GetSection("ApplicationServices")).Configure(Container, isRunningInNoah);
+        }
+
+        public T Get<T>() { return Container.Resolve<T>(); }
+
+        public void Use<T>(T controller) { Container.RegisterSingletonInstance(controller); }
+
+        // Runs what the services queued on the dispatcher, as the program's message loop would.
+        public static void DoEvents()
+        {
+            var frame = new DispatcherFrame();
+            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.SystemIdle, new Action(() => frame.Continue = false));
+            Dispatcher.PushFrame(frame);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Environment.Root, true);
+        }
+    }
+
+    public sealed class Folders : IEnvironment, Norlebex.PhonemeTest.Domain.Infrastructure.IEnvironment
+    {
+        public readonly string Root = Path.Combine(Path.GetTempPath(), "ppt-" + Guid.NewGuid().ToString("N"));
+
+        public Folders()
+        {
+            foreach (var folder in new[] { ExportFolder, ConfigFolder, DataFolder, SoundFilesDirectory, LoggingFolder, SettingsFolder }) Directory.CreateDirectory(folder);
+        }
+
+        public string AppName { get { return "PhonemeTest"; } }
+        public string AppVersion { get { return "1.0.0.0"; } }
+        public string ExportFolder { get { return Path.Combine(Root, "Export"); } }
+        public string ConfigFolder { get { return Path.Combine(Root, "Config"); } }
+        public string DataFolder { get { return Path.Combine(Root, "Data"); } }
+        public string TestConfigFileName { get { return "TestConfiguration.config"; } }
+        public string PatientsDataFileName { get { return "Patients.sdf"; } }
+        public string SoundFilesDirectory { get { return Path.Combine(Root, "Soundfiles"); } }
+        public string AnalyticsDataFolder { get { return Path.Combine(Root, "Analytics"); } }
+        public bool IsInternalInstallation { get { return false; } }
+        public string LoggingFolder { get { return Path.Combine(Root, "Log"); } }
+        public string SettingsFolder { get { return Path.Combine(Root, "Settings"); } }
+    }
+
+    // The dispatcher of the test thread; queues through the BeginInvoke overload Mono's WindowsBase has.
+    sealed class TestDispatcher : IDispatcher
+    {
+        readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
+        public void BeginInvoke(Delegate method, DispatcherPriority priority, params object[] args) { _dispatcher.BeginInvoke(priority, new Action(() => method.DynamicInvoke(args))); }
+        public object Invoke(Delegate method, DispatcherPriority priority, params object[] args) { return method.DynamicInvoke(args); }
+        public object Invoke(Delegate method, TimeSpan timeout, DispatcherPriority priority, params object[] args) { return method.DynamicInvoke(args); }
+        public void PushFrame(DispatcherFrame dispatcherFrame) { Dispatcher.PushFrame(dispatcherFrame); }
+        public bool CheckAccess() { return _dispatcher.CheckAccess(); }
+    }
+
+    sealed class BackgroundLog : IBackgroundTasksLogService
+    {
+        public void DebugFormat(string format, params object[] args) { }
+        public void Debug(object message) { }
+        public void Error(object message, Exception t) { }
+    }
+
+    sealed class NoAnalytics : IAnalyticsProvider
+    {
+        public IAnalyticsTracker GetTracker(AnalyticsTrackerType trackerType) { return null; }
+        public IEnumerable<IAnalyticsTracker> AvailableTrackers { get { return new IAnalyticsTracker[0]; } }
+    }
+
+    // An interface implemented by recording its calls: property setters store, getters read back
+    // (default when never set), other calls return the default value.
+    public sealed class Calls<T> : RealProxy
+    {
+        public readonly List<IMethodCallMessage> Made = new List<IMethodCallMessage>();
+        public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+
+        public Calls() : base(typeof(T)) { }
+
+        public T Object { get { return (T)GetTransparentProxy(); } }
+
+        public IEnumerable<object[]> Of(string method) { return Made.Where(m => m.MethodName == method).Select(m => m.Args); }
+
+        public override IMessage Invoke(IMessage msg)
+        {
+            var call = (IMethodCallMessage)msg;
+            Made.Add(call);
+            var method = (System.Reflection.MethodInfo)call.MethodBase;
+            object result = null;
+            if (call.MethodName.StartsWith("set_")) Values[call.MethodName.Substring(4)] = call.Args[0];
+            else if (call.MethodName.StartsWith("get_") && Values.TryGetValue(call.MethodName.Substring(4), out result)) { }
+            else if (method.ReturnType.IsValueType && method.ReturnType != typeof(void)) result = Activator.CreateInstance(method.ReturnType);
+            return new ReturnMessage(result, null, 0, null, call);
+        }
+    }
+}
