@@ -54,7 +54,8 @@ namespace PhonemeTest.ApplicationServices.Tests
         public void RegisterSingleton<TFrom, TTo>(Action<TTo> initialize) where TTo : TFrom { Singleton(typeof(TFrom), typeof(TTo), o => initialize((TTo)o)); }
         public void RegisterSingleton<TFrom, TTo>(string name, Action<TTo> initialize) where TTo : TFrom { throw new NotSupportedException(); }
         public void RegisterType<TFrom, TTo>() where TTo : TFrom { _map[typeof(TFrom)] = () => Resolve(typeof(TTo)); }
-        public void RegisterSingletonInstance<TTo>(TTo instance) { _map[typeof(TTo)] = () => instance; }
+        public void RegisterSingletonInstance<TTo>(TTo instance) { RegisterSingletonInstanceOf(typeof(TTo), instance); }
+        public void RegisterSingletonInstanceOf(Type type, object instance) { _map[type] = () => instance; }
         public IChildDependencyInjectionContainer CreateChildContainer() { throw new NotSupportedException(); }
     }
 }

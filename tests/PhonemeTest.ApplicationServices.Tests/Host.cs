@@ -7,10 +7,17 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Windows.Threading;
 using Norlebex.Core.Logging;
+using Norlebex.ModelFramework.Infrastructure;
 using Norlebex.Core.Presentation.Infrastructure;
 using Norlebex.Core.Presentation.Localization;
 using Norlebex.Core.Presentation.Threading;
 using Norlebex.PhonemeTest.ApplicationServices.Analytics;
+using Norlebex.PhonemeTest.ApplicationServices.General;
+using Norlebex.PhonemeTest.ApplicationServices.Fitting;
+using Norlebex.PhonemeTest.Domain.Audiogram;
+using Norlebex.PhonemeTest.Domain.Fitting;
+using Norlebex.Core.Presentation.Collections;
+using Norlebex.PhonemeTest.ApplicationServices.Views;
 using Norlebex.PhonemeTest.ApplicationServices.Infrastructure;
 
 namespace PhonemeTest.ApplicationServices.Tests
@@ -25,6 +32,9 @@ namespace PhonemeTest.ApplicationServices.Tests
         public readonly Calls<ILogService> Log = new Calls<ILogService>();
         public readonly Calls<IApplicationSettings> Settings = new Calls<IApplicationSettings>();
         public readonly Folders Environment = new Folders();
+        public readonly Calls<ITranslationManager> Translations = new Calls<ITranslationManager>();
+        public readonly Calls<IHostingEnvironment> Shell = new Calls<IHostingEnvironment>();
+        public readonly Calls<IViewsController> Views = new Calls<IViewsController>();
 
         public Host(bool isRunningInNoah = false)
         {
@@ -37,14 +47,25 @@ namespace PhonemeTest.ApplicationServices.Tests
             Container.RegisterSingletonInstance<Norlebex.PhonemeTest.Domain.Infrastructure.IEnvironment>(Environment);
             Container.RegisterSingletonInstance(Settings.Object);
             Container.RegisterSingletonInstance<IDispatcher>(new TestDispatcher());
-            Container.RegisterSingletonInstance(new Calls<ITranslationManager>().Object);
+            Translations.Values["Language"] = Settings.Values["Language"];
+            Container.RegisterSingletonInstance(Translations.Object);
+            Container.RegisterSingletonInstance(Views.Object);
             Container.RegisterSingletonInstance<IAnalyticsProvider>(new NoAnalytics());
+            Container.RegisterSingletonInstance<IAppIdentification>(new App());
             ServiceInfrastructureHelper.RegisterBackgroundTasksService<BackgroundLog>(Container);
             ServiceInfrastructureHelper.RegisterWorkflowInfrastructure(Container);
 
             var config = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Program.config") }, ConfigurationUserLevel.None);
             ((Norlebex.PhonemeTest.Domain.Infrastructure.IContainerConfigurator)config.GetSection("Domain")).Configure(Container);
             ((IContainerConfigurator)config.GetSection("ApplicationServices")).Configure(Container, isRunningInNoah);
+            // HostingEnvironment reaches WPF's Application.Current and FittingManagementService
+            // keeps WPF collection views, which Mono does not have; standalone, the fitting
+            // service offers no fittings or audiograms.
+            Container.RegisterSingletonInstance(Shell.Object);
+            var fittings = new Calls<IFittingManagementService>();
+            fittings.Values["FittingGroups"] = new Calls<ICollectionView<IFittingGroup>>().Object;
+            fittings.Values["AudiogramGroups"] = new Calls<ICollectionView<IAudiogramGroup>>().Object;
+            Container.RegisterSingletonInstance(fittings.Object);
         }
 
         public T Get<T>() { return Container.Resolve<T>(); }
@@ -104,6 +125,13 @@ namespace PhonemeTest.ApplicationServices.Tests
         public void DebugFormat(string format, params object[] args) { }
         public void Debug(object message) { }
         public void Error(object message, Exception t) { }
+    }
+
+    sealed class App : IAppIdentification
+    {
+        public Version AppVersion { get { return new Version(1, 0); } }
+        public byte AppFamilyCode { get { return 1; } }
+        public string AppFamilyName { get { return "PhonemeTest"; } }
     }
 
     sealed class NoAnalytics : IAnalyticsProvider

@@ -1,3 +1,4 @@
+using Norlebex.PhonemeTest.ApplicationServices.Common;
 using System;
 using Norlebex.Core;
 using System.Collections.ObjectModel;
@@ -26,7 +27,7 @@ using Norlebex.PhonemeTest.Library.Presentation.Workflows.Wizards;
 
 namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Session
 {
-    public abstract class SessionWorkflowEngine : WizardWorkflowEngineBase<ShutdownSupportedWorkflowResult, SessionEngineStage, SessionEngineUserAction>, ISessionWizard
+    public abstract class SessionWorkflowEngine : WizardWorkflowEngineBase<ShutdownSupportedWorkflowResult, SessionEngineStage, SessionEngineUserAction>, ISessionWizard, IShutdownSupportedWorkflow
     {
         private readonly IWorkflowFactory _workflowFactory;
         private readonly ISessionManagementService _sessionManagementService;

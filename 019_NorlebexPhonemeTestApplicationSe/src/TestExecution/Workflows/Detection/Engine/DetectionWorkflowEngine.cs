@@ -18,7 +18,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
     /// TestAborting, TestMuteAnsweredYes or TestCompleted. Clinician path: ProfessionalTestRunning.
     /// Both paths end in Completed or a direct finish.
     /// </summary>
-    public abstract class DetectionWorkflowEngine : WorkflowEngineBase<ShutdownSupportedWorkflowResult, DetectionEngineStage, DetectionUserAction>, IDetectionWorkflowEngine
+    public abstract class DetectionWorkflowEngine : WorkflowEngineBase<ShutdownSupportedWorkflowResult, DetectionEngineStage, DetectionUserAction>, IDetectionWorkflowEngine, IShutdownSupportedWorkflow
     {
         private readonly IDetectionFactory _detectionFactory;
         private readonly IDetectionSequenceControllerService _sequenceController;

@@ -1,3 +1,4 @@
+using Norlebex.PhonemeTest.ApplicationServices.Common;
 using System;
 using System.Linq;
 using Norlebex.Core;
@@ -19,7 +20,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
     /// <summary>
     /// Engine of the distinction workflow containing all the processing.
     /// </summary>
-    public abstract class DistinctionWorkflowEngine : WorkflowEngineBase<ShutdownSupportedWorkflowResult, DistinctionEngineStage, DistinctionUserAction>, IDistinctionWorkflowEngine
+    public abstract class DistinctionWorkflowEngine : WorkflowEngineBase<ShutdownSupportedWorkflowResult, DistinctionEngineStage, DistinctionUserAction>, IDistinctionWorkflowEngine, IShutdownSupportedWorkflow
     {
         /// <summary>
         /// NOTE: Services providing a workflow are not released.

@@ -1,3 +1,4 @@
+using Norlebex.PhonemeTest.ApplicationServices.Common;
 using System;
 using Norlebex.Core;
 using Norlebex.Core.Logging;
@@ -17,7 +18,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
     /// </summary>
     public abstract class RecognitionWorkflowEngine
         : WorkflowEngineBase<ShutdownSupportedWorkflowResult, RecognitionEngineStage, RecognitionUserAction>,
-        IRecognitionWorkflowEngine
+        IRecognitionWorkflowEngine, IShutdownSupportedWorkflow
     {
         private readonly IRecognitionFactory _recognitionFactory;
         private readonly IRecognitionSequenceControllerService _sequenceController;

@@ -1,0 +1,130 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Threading;
+using Norlebex.PhonemeTest.ApplicationServices.Common;
+using Norlebex.PhonemeTest.ApplicationServices.General.Workflows;
+using Norlebex.PhonemeTest.ApplicationServices.Patient.Workflows;
+using Norlebex.PhonemeTest.ApplicationServices.Session;
+using Norlebex.PhonemeTest.ApplicationServices.Session.Workflows;
+using Norlebex.PhonemeTest.ApplicationServices.Patient;
+using Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Session;
+using Norlebex.PhonemeTest.Domain.Session;
+using Xunit;
+
+namespace PhonemeTest.ApplicationServices.Tests
+{
+    // The dialogs of the user interface as a user answers them.
+    public class Dialogs : IAddPatientWorkflowController, IEditPatientWorkflowController, IDeletePatientWorkflowController,
+        IExportPatientWorkflowController, IImportPatientWorkflowController, IDeleteSessionWorkflowController, IExportSessionWorkflowController, ISessionController
+    {
+        public bool Confirm = true;
+        public string File;
+        public bool EditNewPatient(IPatient patient) { patient.PersonalData.LastName = "Fernandez"; patient.PersonalData.FirstName = "Ana"; return Confirm; }
+        public bool EditPatient(IPatient patient) { patient.PersonalData.City = "Aarhus"; return Confirm; }
+        public bool AskUserForDeleteConfirmation(IPatient patient) { return Confirm; }
+        public bool AskUserForDeleteConfirmation(ISessionEnvelope sessionEnvelope) { return Confirm; }
+        public string BrowseForExportingPatient(string filePath, string fileName) { return File = Path.Combine(filePath, fileName); }
+        public string BrowseForImportingPatient(string filePath) { return File; }
+        public string BrowseForExportingSession(string filePath, string fileName) { return File == null ? null : Path.Combine(filePath, File); }
+
+        // The user quits the session at once and keeps it, as the quit dialog offers.
+        public void ShowOverviewScreen(ISessionWizard wizard)
+        {
+            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => ((IShutdownSupportedWorkflow)wizard).TryShutdownWorkflow()));
+            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => wizard.ConfirmQuitSessionCommand.Execute(null)));
+        }
+
+        public void ShowSessionManagement() { }
+        public void ShowSessionResults() { }
+    }
+
+    public class PatientAndSessionTests
+    {
+        static Host Host(Dialogs dialogs, Calls<IExceptionHandlingWorkflowController> errors)
+        {
+            var host = new Host();
+            foreach (var type in typeof(Dialogs).GetInterfaces()) host.Container.RegisterSingletonInstanceOf(type, dialogs);
+            host.Use(errors.Object);
+            return host;
+        }
+
+        [Fact]
+        public void PatientIsAddedEditedExportedDeletedAndImportedBack()
+        {
+            var dialogs = new Dialogs();
+            var errors = new Calls<IExceptionHandlingWorkflowController>();
+            using (var host = Host(dialogs, errors))
+            {
+                var service = host.Get<IPatientManagementService>();
+                var repository = host.Get<IPatientRepository>();
+                service.CreatePatientCommand.Execute(null);
+                var patient = service.CurrentPatient;
+                Assert.Equal("Fernandez", repository.FindAll().Single().PersonalData.LastName);
+
+                service.EditPatientCommand.Execute(null);
+                Assert.Equal("Aarhus", repository.Find(patient.Id).PersonalData.City);
+
+                service.ExportPatientCommand.Execute(null);
+                dialogs.File += ".pptest";
+                Assert.True(File.Exists(dialogs.File));
+
+                dialogs.Confirm = false;
+                service.DeletePatientCommand.Execute(null);
+                Assert.Single(repository.FindAll());
+                dialogs.Confirm = true;
+                service.DeletePatientCommand.Execute(null);
+                Assert.Empty(repository.FindAll());
+                Assert.Empty(service.Patients);
+
+                service.ImportPatientCommand.Execute(null);
+                var imported = repository.FindAll().Single();
+                Assert.Equal(new[] { "Ana", "Fernandez", "Aarhus" }, new[] { imported.PersonalData.FirstName, imported.PersonalData.LastName, imported.PersonalData.City });
+                Assert.NotEqual(patient.Id, imported.Id);
+
+                // A file that holds no patient is reported and imports nothing.
+                File.WriteAllText(dialogs.File, "no patient");
+                service.ImportPatientCommand.Execute(null);
+                Assert.Single(errors.Of("ShowMessage"));
+                Assert.Single(service.Patients);
+            }
+        }
+
+        [Fact]
+        public void SessionIsCreatedFromTheDefaultConfigurationStartedExportedAndDeleted()
+        {
+            var dialogs = new Dialogs();
+            using (var host = Host(dialogs, new Calls<IExceptionHandlingWorkflowController>()))
+            {
+                var patients = host.Get<IPatientManagementService>();
+                var sessions = host.Get<ISessionManagementService>();
+                Assert.False(sessions.CreateAndStartSessionCommand.CanExecute(null));
+                patients.CreatePatientCommand.Execute(null);
+
+                sessions.CreateAndStartSessionCommand.Execute(null);
+                var envelope = sessions.CurrentSession;
+                Assert.Equal("Default", envelope.Session.Configuration.Name);
+                Assert.Equal("PhonemeTest 1.0.0.0", envelope.Session.AppNameAndVersion);
+                var stored = host.Get<ISessionRepository>().FindAll(patients.CurrentPatient.Id).Single();
+                Assert.Equal(envelope.Id, stored.Id);
+                Assert.Equal("Default", host.Get<ISessionRepository>().Find(stored.Id).Configuration.Name);
+
+                foreach (var file in new[] { "session.csv", "session.xml" })
+                {
+                    dialogs.File = file;
+                    sessions.ExportSessionCommand.Execute(envelope);
+                }
+                Assert.Contains("Default", File.ReadAllText(Path.Combine(host.Environment.ExportFolder, "session.csv")));
+                Assert.Contains("http://www.norlebex.com/PhonemeTest", File.ReadAllText(Path.Combine(host.Environment.ExportFolder, "session.xml")));
+
+                dialogs.Confirm = false;
+                sessions.DeleteSessionCommand.Execute(envelope);
+                Assert.Single(sessions.Sessions);
+                dialogs.Confirm = true;
+                sessions.DeleteSessionCommand.Execute(envelope);
+                Assert.Empty(sessions.Sessions);
+                Assert.Empty(host.Get<ISessionRepository>().FindAll(patients.CurrentPatient.Id));
+            }
+        }
+    }
+}
