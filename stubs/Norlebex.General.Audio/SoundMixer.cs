@@ -2,7 +2,7 @@
 // sound device (not in the repository, not served). Device stand-in: one output device; master and
 // application volume and mute are kept in memory and a change raises SoundMixerDataChanged;
 // PlaySound logs the file and attenuation and raises PlayFinished after the wav file's duration
-// (a repeated sound plays on until StopSound). No sound is made.
+// (a repeated sound plays on until StopSound), on the thread that created the mixer. No sound is made.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +23,7 @@ namespace Norlebex.General.Audio
 		private bool _applicationMute;
 		private Timer _playTimer;
 		private int _playId;
+		private readonly SynchronizationContext _context = SynchronizationContext.Current;
 
 		public SoundMixer(ILogService logService)
 		{
@@ -150,6 +151,19 @@ namespace Norlebex.General.Audio
 				_playTimer.Dispose();
 				_playTimer = null;
 			}
+			// Reported on the thread that created the mixer, as a device's completion message is.
+			if (_context != null)
+			{
+				_context.Post(_ => RaisePlayFinished(), null);
+			}
+			else
+			{
+				RaisePlayFinished();
+			}
+		}
+
+		private void RaisePlayFinished()
+		{
 			var handler = PlayFinished;
 			if (handler != null)
 			{

@@ -38,6 +38,7 @@ namespace PhonemeTest.ApplicationServices.Tests
 
         public Host(bool isRunningInNoah = false)
         {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new DispatcherContext());
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Patients.sdf"), Path.Combine(Environment.DataFolder, "Patients.sdf"));
             Settings.Values["MaxSystemOutput"] = 92;
             Settings.Values["Language"] = System.Globalization.CultureInfo.GetCultureInfo("en-US");
@@ -120,6 +121,13 @@ namespace PhonemeTest.ApplicationServices.Tests
         public bool CheckAccess() { return _dispatcher.CheckAccess(); }
     }
 
+    // The synchronization context of a WPF thread (Mono's WindowsBase lacks DispatcherSynchronizationContext).
+    sealed class DispatcherContext : System.Threading.SynchronizationContext
+    {
+        readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
+        public override void Post(System.Threading.SendOrPostCallback d, object state) { _dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => d(state))); }
+    }
+
     sealed class BackgroundLog : IBackgroundTasksLogService
     {
         public void DebugFormat(string format, params object[] args) { }
@@ -141,9 +149,12 @@ namespace PhonemeTest.ApplicationServices.Tests
     }
 
     // An interface implemented by recording its calls: property setters store, getters read back
-    // (default when never set), other calls return the default value.
-    public sealed class Calls<T> : RealProxy
+    // (default when never set), other calls return the default value. It casts to any interface.
+    public sealed class Calls<T> : RealProxy, System.Runtime.Remoting.IRemotingTypeInfo
     {
+        public string TypeName { get; set; }
+        public bool CanCastTo(Type fromType, object o) { return fromType.IsInterface; }
+
         public readonly List<IMethodCallMessage> Made = new List<IMethodCallMessage>();
         public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
 

@@ -289,7 +289,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
                 throw new InvalidOperationException("Reporting user reaction is only possible while a Detection item is presented to the user.");
             }
 
-            // An item with PhonemeType None presents silence. A "yes" to silence discards every
+            // An item with PhonemeType Empty presents silence. A "yes" to silence discards every
             // stored result for the last real phoneme type and raises MuteAnsweredWithYes; the
             // item itself is not answered and the answer timer is not restarted.
             if (currentItem.IsToBePresented && currentItem.PhonemeType == PhonemeType.Empty)
