@@ -108,6 +108,7 @@ namespace PhonemeTest.ApplicationServices.Tests
                 var stored = host.Get<ISessionRepository>().FindAll(patients.CurrentPatient.Id).Single();
                 Assert.Equal(envelope.Id, stored.Id);
                 Assert.Equal("Default", host.Get<ISessionRepository>().Find(stored.Id).Configuration.Name);
+                Assert.Throws<ArgumentException>(() => host.Get<ISessionRepository>().Find(stored.Id + 1));
 
                 foreach (var file in new[] { "session.csv", "session.xml" })
                 {
