@@ -2655,7 +2655,7 @@ namespace Interop.Telvara.Office
         /// </summary>
         public void Dispose()
         {
-            Finalize();
+            ReleaseConnection();
             // Keeps the garbage collector from calling the finalizer again after the cleanup above
             // has already run.
             GC.SuppressFinalize(this);

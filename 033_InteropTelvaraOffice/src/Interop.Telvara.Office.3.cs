@@ -260,6 +260,13 @@ namespace Interop.Telvara.Office
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x19)]
         void SafeToCloseEx([In] int SuccessCode, [In, Out] ref bool pResult, [In, Out] ref bool pUserInformed);
+        /// <summary>
+        /// A module is identified by its manufacturer's code and its own (local) code; a super
+        /// module lists its submodules. The DispIds are not in the decompiled source.
+        /// </summary>
+        Manufacturer Manufacturer { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)][return: MarshalAs(UnmanagedType.Interface)] get; }
+        short Code { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)] get; }
+        Modules SubModules { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)][return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 
     [ComImport, TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable), Guid("16270969-75EC-11D1-A4D8-00C04FC2A4C0")]
@@ -346,5 +353,9 @@ namespace Interop.Telvara.Office
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x19)]
         void EnableEtonaDeclined([In, MarshalAs(UnmanagedType.BStr)] string Description);
+        /// <summary>
+        /// The modules installed in the office system. Its DispId is not in the decompiled source.
+        /// </summary>
+        Modules Modules { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)][return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 }

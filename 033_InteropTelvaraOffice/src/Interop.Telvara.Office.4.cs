@@ -55,6 +55,7 @@ namespace Interop.Telvara.Office
         public virtual extern void ActivateOfficeUnBoundAction([MarshalAs(UnmanagedType.Interface)] UnBoundAction pUnBoundAction);
         [DispId(0x19), MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void EnableEtonaDeclined([MarshalAs(UnmanagedType.BStr), In] string Description);
+        public virtual extern Modules Modules { [MethodImpl(MethodImplOptions.InternalCall)][return: MarshalAs(UnmanagedType.Interface)] get; }
         /// <summary>
         /// The members from here down have no DispId and belong to the event and helper interfaces
         /// this class implements. Their order and parameters must match those interface

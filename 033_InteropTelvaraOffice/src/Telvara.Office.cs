@@ -141,6 +141,9 @@ namespace Interop.Telvara.Office
 		[DispId(25)]
 		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
 		extern public virtual void SafeToCloseEx([In] int SuccessCode, [In, Out] ref bool pResult, [In, Out] ref bool pUserInformed);
+		extern public virtual Manufacturer Manufacturer { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)][return: MarshalAs(UnmanagedType.Interface)] get; }
+		extern public virtual short Code { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)] get; }
+		extern public virtual Modules SubModules { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)][return: MarshalAs(UnmanagedType.Interface)] get; }
 	} 
 
 	#endregion

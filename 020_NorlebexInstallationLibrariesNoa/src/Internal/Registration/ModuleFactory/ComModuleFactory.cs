@@ -66,9 +66,9 @@ namespace Norlebex.Installation.Libraries.Noah.Internal.Registration.ModuleFacto
             comModule.CanMake = GetCanMakeCollection(parameters.CanMakes);
             comModule.CanShow = GetCanShowCollection(parameters.CanShows);
 
-            // Submodules are attached only when this condition holds; otherwise the super module
+            // Submodules are attached when the configuration lists any; otherwise the super module
             // is registered without any.
-            if (parameters.SubmoduleIds.Count > 1)
+            if (parameters.SubmoduleIds.Count > 0)
             {
                 AddSubModules(comModule, parameters.ManufacturerId, parameters.SubmoduleIds);
             }
@@ -95,7 +95,7 @@ namespace Norlebex.Installation.Libraries.Noah.Internal.Registration.ModuleFacto
         private ModuleCategory GetModuleCategory(ModuleInstServer installationServer, string moduleCategoryName)
         {
             var moduleCategories = installationServer.ModuleCategories;
-            for (int i = 1; i < moduleCategories.Count; i++)
+            for (int i = 1; i <= moduleCategories.Count; i++)
             {
                 var cat = moduleCategories[i];
                 if (cat.Name == moduleCategoryName)
