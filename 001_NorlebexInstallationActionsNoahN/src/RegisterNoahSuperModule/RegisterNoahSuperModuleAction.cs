@@ -98,7 +98,7 @@ namespace Norlebex.Installation.Actions.Noah.NoahActions.RegisterNoahSuperModule
 
                 // Must be set before SuperModuleRegistrationParameters copies InputParameters.
                 InputParameters.SuperLogoDllPath = logoPath;
-                InputParameters.ModuleName = GetModuleName();
+                InputParameters.SuperModuleName = GetModuleName();
 
                 ISuperModuleRegistrationParameters superRegistrationParameters = new SuperModuleRegistrationParameters(InputParameters);
                 registrationAdapter.RegisterSuperModule(InputParameters.SuperModuleId, superRegistrationParameters);
@@ -123,10 +123,10 @@ namespace Norlebex.Installation.Actions.Noah.NoahActions.RegisterNoahSuperModule
             // unlike the module action.
             if (!string.IsNullOrWhiteSpace(Version))
             {
-                return string.Format(CultureInfo.InvariantCulture, "{0} {1}", InputParameters.ModuleName, Version);
+                return string.Format(CultureInfo.InvariantCulture, "{0} {1}", InputParameters.SuperModuleName, Version);
             }
 
-            return InputParameters.ModuleName;
+            return InputParameters.SuperModuleName;
         }
 
         /// <summary>

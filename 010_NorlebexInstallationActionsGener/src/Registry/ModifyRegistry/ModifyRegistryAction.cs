@@ -85,11 +85,15 @@ namespace Norlebex.Installation.Actions.General.Registry.ModifyRegistry
         private ActionResult DeleteFromRegistry(IActionContext context)
         {
             LogDeletingValues(context);
-            IRegistryModifier registryModifier = new RegistryModifier();
-            // Path.Combine joins the parts with a backslash, so the key removed is
-            // FullRegistryPath\KeyName. For example, "Software\App" and "Opt" give
-            // "Software\App\Opt".
-            registryModifier.DeleteRegistryKey(Path.Combine(FullRegistryPath, KeyName));
+            // Removes the value KeyName from the LocalMachine key that "Save" writes to; a missing
+            // key or value leaves nothing to delete.
+            using (RegistryKey registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(FullRegistryPath, true))
+            {
+                if (registryKey != null)
+                {
+                    registryKey.DeleteValue(KeyName, false);
+                }
+            }
             return ActionResult.Success;
         }
 
