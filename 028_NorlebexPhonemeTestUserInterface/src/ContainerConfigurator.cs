@@ -53,11 +53,13 @@ namespace Norlebex.PhonemeTest.UserInterface
 
             // Patient management
             container.RegisterSingleton<PatientManagementWorkflowsController>();
-            // Same pattern as the session workflows: the three patient workflows map to one
-            // singleton controller.
+            // Same pattern as the session workflows: the patient workflows map to one singleton
+            // controller.
             container.RegisterType<IDeletePatientWorkflowController, PatientManagementWorkflowsController>();
             container.RegisterType<IExportPatientWorkflowController, PatientManagementWorkflowsController>();
             container.RegisterType<IImportPatientWorkflowController, PatientManagementWorkflowsController>();
+            container.RegisterType<IAddPatientWorkflowController, PatientManagementWorkflowsController>();
+            container.RegisterType<IEditPatientWorkflowController, PatientManagementWorkflowsController>();
 
             // Test execution
             container.RegisterSingleton<ConfigurationWorkflowsController>();

@@ -20,7 +20,6 @@ using Norlebex.PhonemeTest.UserInterface.Infrastructure;
 using Norlebex.PhonemeTest.UserInterface.InitialInstruction;
 using Norlebex.PhonemeTest.UserInterface.NoahNewSession;
 using Norlebex.PhonemeTest.UserInterface.PatientManagement;
-using Norlebex.PhonemeTest.UserInterface.RequiredInterface.Infrastructure;
 using Norlebex.PhonemeTest.UserInterface.Session;
 using Norlebex.PhonemeTest.UserInterface.SecondScreenTablet;
 using Norlebex.PhonemeTest.UserInterface.TestConditions;
@@ -79,7 +78,7 @@ namespace Norlebex.PhonemeTest.UserInterface
 			}
 			else
 			{
-				ShowView(ViewType.InitialInstruction);
+				ShowView(ViewType.InstructionInitial);
 			}
 		}
 
@@ -155,7 +154,7 @@ namespace Norlebex.PhonemeTest.UserInterface
 
 			switch (view)
 			{
-				case ViewType.MainMenu:
+				case ViewType.SessionManagament:
 					if (_environment.IsRunningInNoah)
 					{
 						_analyticsSessionManager.ActualScreenChanged("NoahNewSession");
@@ -170,7 +169,7 @@ namespace Norlebex.PhonemeTest.UserInterface
 					IsSessionManagementActive = true;
 
 					break;
-				case ViewType.InitialInstruction:
+				case ViewType.InstructionInitial:
 					
 					_analyticsSessionManager.ActualScreenChanged("InstructionInitial");
 					
@@ -190,7 +189,7 @@ namespace Norlebex.PhonemeTest.UserInterface
 					ActivateView(_container.Resolve<CalibrationSettingsView>(), "region://MainShell/MainContent");
 
 					break;
-				case ViewType.CalibrationOverlay:
+				case ViewType.Calibration:
 					
 					_analyticsSessionManager.ActualScreenChanged("Calibration");
 					
@@ -338,7 +337,7 @@ namespace Norlebex.PhonemeTest.UserInterface
 		{
 			switch (type)
 			{
-				case OverlayType.ConfusionMatrix:
+				case OverlayType.ConfustionMatrix:
 					var confusionMatrixView = _container.Resolve<ConfusionMatrixView>();
 					confusionMatrixView.DataContext = dataContext;
 					ShowOverlay(confusionMatrixView);
@@ -373,12 +372,12 @@ namespace Norlebex.PhonemeTest.UserInterface
 					recognitionDeleteResultsView.DataContext = dataContext;
 					ShowOverlay(recognitionDeleteResultsView);
 					break;
-				case OverlayType.TestOverviewEditNotes:
+				case OverlayType.EditNotes:
 					var editNotesView = _container.Resolve<TestOverviewEditNotesView>();
 					editNotesView.DataContext = dataContext;
 					ShowOverlay(editNotesView);
 					break;
-				case OverlayType.TestOverviewQuitSession:
+				case OverlayType.QuitSession:
 					var quitSessionView = _container.Resolve<TestOverviewQuitSessionView>();
 					quitSessionView.DataContext = dataContext;
 					ShowOverlay(quitSessionView);
@@ -406,14 +405,14 @@ namespace Norlebex.PhonemeTest.UserInterface
 		{
 			// Spectral check details open over calibration and must keep calibrated sound on;
 			// every other overlay switches it off.
-			if (type != OverlayType.SpectralCheckDetails)
+			if (type != OverlayType.Calibration)
 			{
 				IsCalibratedSoundActive = false; // Deactivate calibrated sound
 			}
 
 			switch (type)
 			{
-				case OverlayType.SpectralCheckDetails:
+				case OverlayType.Calibration:
 					ShowOverlay(_container.Resolve<SpectralCheckDetailsView>());
 					break;
 
@@ -421,7 +420,7 @@ namespace Norlebex.PhonemeTest.UserInterface
 					ShowOverlay(_container.Resolve<TestConditionsView>());
 					break;
 
-				case OverlayType.NoahNewSession:
+				case OverlayType.TestConditionsNoah:
 
 					ShowOverlay(_container.Resolve<NoahNewSessionView>());
 
@@ -432,7 +431,7 @@ namespace Norlebex.PhonemeTest.UserInterface
 					ShowOverlay(_container.Resolve<AboutView>());
 					break;
 
-				case OverlayType.SessionQuitNotAllowed:
+				case OverlayType.SessionQuitNotAllowedView:
 
 					// Remember state so sound can be played again correctly when returning to session management (settings changed again)
 					_wasInitialSoundCalibrationActive = true;
@@ -444,7 +443,7 @@ namespace Norlebex.PhonemeTest.UserInterface
 					ShowOverlay(_container.Resolve<EulaView>());
 					break;
 
-				case OverlayType.EmptyView:
+				case OverlayType.Empty:
 
 					ShowOverlay(_container.Resolve<EmptyView>());
 					break;

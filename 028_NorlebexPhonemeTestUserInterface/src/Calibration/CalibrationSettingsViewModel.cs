@@ -10,7 +10,6 @@ using Norlebex.Core.Presentation.Commands;
 using Norlebex.PhonemeTest.ApplicationServices;
 using Norlebex.PhonemeTest.ApplicationServices.Analytics;
 using Norlebex.PhonemeTest.ApplicationServices.Common;
-using Norlebex.PhonemeTest.ApplicationServices.General.Services;
 using Norlebex.PhonemeTest.ApplicationServices.General.Workflows;
 using Norlebex.PhonemeTest.ApplicationServices.Settings;
 using Norlebex.PhonemeTest.ApplicationServices.SoundSystem;
@@ -195,7 +194,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Calibration
             // opened.
             HasBroadbandCalibrationSeen = true;
             RestoreSoundSystemSetting();
-            _viewsController.ShowView(ViewType.Workspace);
+            _viewsController.ShowView(ViewType.SessionManagament);
         }
 
         public IGlobalSettings GlobalSettings
@@ -384,7 +383,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Calibration
             _sequenceController.StopPlayingSequence();
             IsSoundPlaying = false;
             SaveSettings();
-            _viewsController.ShowView(ViewType.Workspace);
+            _viewsController.ShowView(ViewType.SessionManagament);
         }
 
         private void SaveSettings()
@@ -524,7 +523,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Calibration
                 _sequenceController.StopPlayingSequence();
                 IsSoundPlaying = false;
             }
-            _viewsController.ShowOverlay(OverlayType.SpectralCheck);
+            _viewsController.ShowOverlay(OverlayType.Calibration);
         }
 
         private void CloseCommandExecute(object obj)

@@ -352,7 +352,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Foundation
             SessionNotes = _sessionManagementService.CurrentSession.Session.TestConditions.Settings;
             // Passes this view model as the overlay's context so the overlay can bind to
             // SessionNotes and the confirm and cancel commands.
-            _viewsController.ShowOverlay(OverlayType.TestConditions, this);
+            _viewsController.ShowOverlay(OverlayType.EditNotes, this);
         }
 
         private void ConfirmEditNotesCommandExecute(object commandParameter)
@@ -379,7 +379,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Foundation
 
             if (_viewsController.IsTestResultsActive)
             {
-                _viewsController.ShowView(ViewType.RunningSession);
+                _viewsController.ShowView(ViewType.SessionManagament);
             }
             else if (_viewsController.IsRunningSessionActive)
             {
@@ -404,18 +404,18 @@ namespace Norlebex.PhonemeTest.UserInterface.Foundation
         {
             if (!StatusBarMeasurementClickCommandCanExecute(obj)) return;
 
-            // When running in Noah this only returns from test results to the running session; it
-            // never offers new-session options.
+            // When running in Noah this only returns from test results to the Noah new-session
+            // screen; it never offers the standalone new-session overlay.
             if (_environment.IsRunningInNoah)
             {
                 if (_viewsController.IsTestResultsActive)
                 {
-                    _viewsController.ShowView(ViewType.RunningSession);
+                    _viewsController.ShowView(ViewType.SessionManagament);
                 }
             }
             else if (_sessionManagementService != null && _patientManagementService.CurrentPatient != null)
             {
-                _viewsController.ShowOverlay(OverlayType.NewSessionOptions);
+                _viewsController.ShowOverlay(OverlayType.TestConditions);
             }
         }
 

@@ -61,8 +61,8 @@ namespace Norlebex.PhonemeTest.UserInterface.InitialInstruction
 
         private void ContinueCommandExecute(object obj)
         {
-            // Moves to the phoneme test whatever the "seen" checkbox holds.
-            _viewsController.ShowView(ViewType.PhonemeTest);
+            // Moves on to the calibration whatever the "seen" checkbox holds.
+            _viewsController.ShowView(ViewType.CalibrationInitial);
         }
     }
 }

@@ -161,11 +161,11 @@ namespace Norlebex.PhonemeTest.UserInterface.PatientManagement
         {
             if (_environment.IsRunningInNoah)
             {
-                _viewsController.ShowOverlay(OverlayType.NoahWaitingView);
+                _viewsController.ShowOverlay(OverlayType.TestConditionsNoah);
             }
             else
             {
-                _viewsController.ShowOverlay(OverlayType.CreateNewSessionView);
+                _viewsController.ShowOverlay(OverlayType.TestConditions);
             }
         }
 

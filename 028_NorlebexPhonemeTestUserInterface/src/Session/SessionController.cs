@@ -25,12 +25,12 @@ namespace Norlebex.PhonemeTest.UserInterface.Session
 
         public void ShowSessionManagement()
         {
-            _viewsController.ShowView(ViewType.SessionManagement);
+            _viewsController.ShowView(ViewType.SessionManagament);
         }
 
         public void ShowSessionResults()
         {
-            _viewsController.ShowView(ViewType.SessionResults);
+            _viewsController.ShowView(ViewType.TestResults);
         }
     }
 }

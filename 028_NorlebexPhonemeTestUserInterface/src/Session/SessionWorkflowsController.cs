@@ -72,6 +72,29 @@ namespace Norlebex.PhonemeTest.UserInterface.Session
         }
 
 
+        // Implements ICreateSessionWorkflowController
+        public bool EditNewSession(ISessionEnvelope sessionEnvelope)
+        {
+            // Same format as the delete confirmation: {0} is the creation date, {1} the hearing
+            // aid or the translated "Unaided".
+            var message = _translationManager.Translate("PhonemeTest.UserInterface.PatientManagement.Workflows.NewSession.Confirmation");
+
+            _viewsController.ShowOverlay(OverlayType.Empty);
+
+            var confirmationResult = _windowService.ShowSimpleDialog(
+                _translationManager.Translate("PhonemeTest.UserInterface.PatientManagement.Workflows.NewSession.Title"),
+                Format.Invariant(
+                    message,
+                    Format.ToInvariantString(sessionEnvelope.CreationDate, CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern),
+                    sessionEnvelope.Session.TestConditions.IsAided
+                        ? sessionEnvelope.Session.TestConditions.HearingAid
+                        : _translationManager.Translate("PhonemeTest.UserInterface.Wizard.TestConditions.Unaided")),
+                DialogWindowButton.OkCancel);
+
+            _viewsController.HideOverlay();
+            return confirmationResult == DialogWindowResult.Ok;
+        }
+
         // Implements IDeleteSessionWorkflowController
         public bool AskUserForDeleteConfirmation(ISessionEnvelope sessionEnvelope)
         {
@@ -82,7 +105,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Session
 
             // The blocking overlay sits behind the modal dialog and is removed once the dialog
             // returns.
-            _viewsController.ShowOverlay(OverlayType.BlockingBehind);
+            _viewsController.ShowOverlay(OverlayType.Empty);
            
             var confirmationResult = _windowService.ShowSimpleDialog(
                 _translationManager.Translate("PhonemeTest.UserInterface.PatientManagement.Workflows.DeleteSession.Title"),

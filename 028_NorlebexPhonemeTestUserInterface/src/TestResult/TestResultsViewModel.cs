@@ -56,7 +56,7 @@ namespace Norlebex.PhonemeTest.UserInterface.TestResult
 		    // which WPF resolves by reflection.
 		    TestResults.SortDescriptions.Add(new SortDescription("SessionCreationDate", ListSortDirection.Descending));
 
-			FinishCommand = new Command(x => _viewsController.ShowView(ViewType.SessionManagement));
+			FinishCommand = new Command(x => _viewsController.ShowView(ViewType.SessionManagament));
 			SelectFirstSessionCommand = new Command<ITestResultInfo>(SelectFirstSession);
 			SelectSecondSessionCommand = new Command<ITestResultInfo>(SelectSecondSession);
 			// The command takes the language picked in the UI and wraps it with the first session
@@ -125,7 +125,7 @@ namespace Norlebex.PhonemeTest.UserInterface.TestResult
 
         private void ShowConfusionMatrixCommandExecute(object obj)
         {
-            _viewsController.ShowOverlay(OverlayType.ConfusionMatrix, new ConfusionMatrixViewModel(_viewsController, SelectedFirstTestResult, SelectedSecondTestResult));
+            _viewsController.ShowOverlay(OverlayType.ConfustionMatrix, new ConfusionMatrixViewModel(_viewsController, SelectedFirstTestResult, SelectedSecondTestResult));
         }
 
         private void OpenListForCompareCommandExecute(object obj)
@@ -136,7 +136,7 @@ namespace Norlebex.PhonemeTest.UserInterface.TestResult
 
 		public event PropertyChangedEventHandler PropertyChanged;
 
-		[NotifyPropertyChangedInvocator]
+		[NotifyPropertyChangedInvocator("propertyName")]
 		protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
 		{
 			var handler = PropertyChanged;

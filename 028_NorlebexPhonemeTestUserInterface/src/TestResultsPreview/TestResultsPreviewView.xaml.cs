@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using Norlebex.PhonemeTest.Library.Presentation.Controls.Graph.Custom;
-using Norlebex.PhonemeTest.UserInterface.Targeting;
 
 namespace Norlebex.PhonemeTest.UserInterface.TestResultsPreview
 {

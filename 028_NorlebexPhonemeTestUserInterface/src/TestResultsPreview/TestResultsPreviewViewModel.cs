@@ -45,13 +45,13 @@ namespace Norlebex.PhonemeTest.UserInterface.TestResultsPreview
             // IsNothingHighlighted.
             switch (_viewsController.RelevantTestForResults)
             {
-                case ViewType.DetectionTest:
+                case ViewType.Detection:
                         IsDetectionHighlighted = true;
                     break;
-                case ViewType.DistinctionTest:
+                case ViewType.Distinction:
                         IsDistinctionHighlighted = true;
                     break;
-                case ViewType.RecognitionTest:
+                case ViewType.Recognition:
                         IsRecognitionHighlighted = true;
                     break;
                 default:
@@ -75,7 +75,7 @@ namespace Norlebex.PhonemeTest.UserInterface.TestResultsPreview
         {
             // A null second result makes the matrix show a single session with nothing to compare
             // it to.
-            _viewsController.ShowOverlay(OverlayType.ConfusionMatrix, new ConfusionMatrixViewModel(_viewsController, SelectedTestResult, null));
+            _viewsController.ShowOverlay(OverlayType.ConfustionMatrix, new ConfusionMatrixViewModel(_viewsController, SelectedTestResult, null));
         }
 
         public Command CancelCommand { get; private set; }

@@ -34,9 +34,9 @@ namespace Norlebex.PhonemeTest.UserInterface.ValueConverters
             // Session management is active only on its own tab. Any test tab is active while a
             // session runs. The calibrated sound tab is active only when none of the three states
             // holds.
-            if ((((ViewType)ObjectToCompareTo == ViewType.SessionManagement) && viewsController.IsSessionManagementActive)
-                 || (((ViewType)ObjectToCompareTo != ViewType.CalibratedSound) && ((ViewType)ObjectToCompareTo != ViewType.SessionManagement) && viewsController.IsRunningSessionActive)
-                 || (((ViewType)ObjectToCompareTo == ViewType.CalibratedSound) && !viewsController.IsCalibratedSoundActive && !viewsController.IsSessionManagementActive && !viewsController.IsRunningSessionActive))
+            if ((((ViewType)ObjectToCompareTo == ViewType.SessionManagament) && viewsController.IsSessionManagementActive)
+                 || (((ViewType)ObjectToCompareTo != ViewType.TestResults) && ((ViewType)ObjectToCompareTo != ViewType.SessionManagament) && viewsController.IsRunningSessionActive)
+                 || (((ViewType)ObjectToCompareTo == ViewType.TestResults) && !viewsController.IsCalibratedSoundActive && !viewsController.IsSessionManagementActive && !viewsController.IsRunningSessionActive))
             {
 				return true;
 			}

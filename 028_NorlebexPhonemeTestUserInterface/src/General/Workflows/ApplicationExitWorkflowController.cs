@@ -26,7 +26,7 @@ namespace Norlebex.PhonemeTest.UserInterface.General.Workflows
         public bool ShowUserInteractionDialogShutdownApplication()
         {
             // The overlay is shown first so the main window is covered while the dialog blocks.
-            _viewsController.ShowOverlay(OverlayType.SimpleDialog);
+            _viewsController.ShowOverlay(OverlayType.Empty);
             var result = _windowService.ShowSimpleDialog(
                 _translationManager.Translate("PhonemeTest.Launcher.Shutdown.NotAllowed.Title"),
                 _translationManager.Translate("PhonemeTest.Launcher.Shutdown.NotAllowed.Explanation"),
@@ -40,7 +40,7 @@ namespace Norlebex.PhonemeTest.UserInterface.General.Workflows
 
         public bool ShowUserInteractionDialogAbortTest()
         {
-            _viewsController.ShowOverlay(OverlayType.SimpleDialog);
+            _viewsController.ShowOverlay(OverlayType.Empty);
             var result = _windowService.ShowSimpleDialog(
                 _translationManager.Translate("PhonemeTest.UserInterface.TestExecution.Workflows.NotAllowedAbortTestTitle"),
                 _translationManager.Translate("PhonemeTest.UserInterface.TestExecution.Workflows.NotAllowedAbortTestExplanation"),

@@ -48,7 +48,7 @@ namespace Norlebex.PhonemeTest.UserInterface.General.Workflows
                 ? exception.InnerException.Message
                 : string.Empty;
             // The overlay dims the screen only for as long as the modal dialog blocks this call.
-            _viewsController.ShowOverlay(OverlayType.DialogMessage);
+            _viewsController.ShowOverlay(OverlayType.Empty);
             _windowService.ShowSimpleDialog(
                 _translationManager.Translate("PhonemeTest.UserInterface.General.Workflows.ExceptionTitle"),
                 Format.Invariant(message, exceptionInnerMessage, exceptionMessage), DialogWindowButton.Ok);
@@ -73,7 +73,7 @@ namespace Norlebex.PhonemeTest.UserInterface.General.Workflows
             // Here info is a translation key, and its translated text takes the inner message's
             // place as argument 0.
             var exceptionInfo = _translationManager.Translate(info);
-            _viewsController.ShowOverlay(OverlayType.DialogMessage);
+            _viewsController.ShowOverlay(OverlayType.Empty);
             _windowService.ShowSimpleDialog(
                 _translationManager.Translate("PhonemeTest.UserInterface.General.Workflows.ExceptionTitle"),
                 Format.Invariant(message, exceptionInfo, exceptionMessage), DialogWindowButton.Ok);

@@ -37,7 +37,7 @@ namespace Norlebex.PhonemeTest.UserInterface.General.Workflows
             _isMessageDialogActive = true;
 
             _secondScreenInfoService.Info.IsSecondScreenShown = false;
-            _viewsController.ShowOverlay(OverlayType.DialogMessage);
+            _viewsController.ShowOverlay(OverlayType.Empty);
             // The message is a translation key; the title is a fixed key that callers cannot
             // change.
             _windowService.ShowSimpleDialog(_translationManager.Translate("PhonemeTest.UserInterface.General.Workflows.MessageTitle"),
@@ -55,7 +55,7 @@ namespace Norlebex.PhonemeTest.UserInterface.General.Workflows
             _isMessageDialogActive = true;
 
             _secondScreenInfoService.Info.IsSecondScreenShown = false;
-            _viewsController.ShowOverlay(OverlayType.DialogMessage);
+            _viewsController.ShowOverlay(OverlayType.Empty);
             // Here both title and message are translation keys; the overlay and second-screen
             // rules match the single-argument overload.
             _windowService.ShowSimpleDialog(_translationManager.Translate(title), _translationManager.Translate(message), DialogWindowButton.Ok);

@@ -1,10 +1,12 @@
 using System.IO;
 using Microsoft.Win32;
 using Norlebex.Core;
+using Norlebex.Core.Presentation.Commands;
 using Norlebex.Core.Presentation.Localization;
 using Norlebex.PhonemeTest.ApplicationServices.Patient.Workflows;
 using Norlebex.PhonemeTest.ApplicationServices.Views;
 using Norlebex.PhonemeTest.Domain.Session;
+using Norlebex.PhonemeTest.UserInterface.Infrastructure;
 using Norlebex.PhonemeTest.UserInterface.Window;
 
 namespace Norlebex.PhonemeTest.UserInterface.PatientManagement.Workflows
@@ -12,20 +14,65 @@ namespace Norlebex.PhonemeTest.UserInterface.PatientManagement.Workflows
     /// <summary>
     /// The class responsible for calls to workflows related to the Patient management
     /// </summary>
-    public class PatientManagementWorkflowsController : IDeletePatientWorkflowController, IExportPatientWorkflowController, IImportPatientWorkflowController
+    public class PatientManagementWorkflowsController : IDeletePatientWorkflowController, IExportPatientWorkflowController, IImportPatientWorkflowController, IAddPatientWorkflowController, IEditPatientWorkflowController
     {
         private readonly IWindowService _windowService;
         private readonly ITranslationManager _translationManager;
         private readonly IViewsController _viewsController;
+        private readonly IContainer _container;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="PatientManagementWorkflowsController"/> class.
         /// </summary>        
-        public PatientManagementWorkflowsController(IWindowService windowService, IViewsController viewsController, ITranslationManager translationManager)
+        public PatientManagementWorkflowsController(IWindowService windowService, IViewsController viewsController, ITranslationManager translationManager, IContainer container)
         {            
             _windowService = Guard.ArgumentNotNull(windowService, "windowService");
             _viewsController = Guard.ArgumentNotNull(viewsController, "viewsController");
             _translationManager = Guard.ArgumentNotNull(translationManager, "translationManager");
+            _container = Guard.ArgumentNotNull(container, "container");
+        }
+
+        /// <summary>
+        /// Lets the user fill in the new patient in the patient dialog.
+        /// </summary>
+        /// <returns>True when the user saved the patient, false when he cancelled</returns>
+        public bool EditNewPatient(IPatient patient)
+        {
+            var viewModel = _container.Resolve<EditPatientViewModel>();
+            viewModel.IsNewPatient = true;
+            return ShowEditPatientDialog(viewModel, patient);
+        }
+
+        /// <summary>
+        /// Lets the user change the given patient (the workflow's copy) in the patient dialog.
+        /// </summary>
+        /// <returns>True when the user saved the changes, false when he cancelled</returns>
+        public bool EditPatient(IPatient patient)
+        {
+            return ShowEditPatientDialog(_container.Resolve<EditPatientViewModel>(), patient);
+        }
+
+        /// <summary>
+        /// Shows the patient view in a modal dialog. Save and Cancel only close the dialog here:
+        /// the calling workflow stores the patient, so the view model's own saving is replaced.
+        /// </summary>
+        private bool ShowEditPatientDialog(EditPatientViewModel viewModel, IPatient patient)
+        {
+            var window = _windowService.CreateDialogWindow();
+            viewModel.SaveCommand = new Command(x => window.CloseCommand.Execute(DialogWindowResult.Ok), x => patient.IsValid);
+            viewModel.CancelCommand = new Command(x => window.CloseCommand.Execute(DialogWindowResult.Cancel));
+            viewModel.Patient = patient;
+
+            window.SizeToContent = System.Windows.SizeToContent.WidthAndHeight;
+            window.ResizeMode = System.Windows.ResizeMode.NoResize;
+            window.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
+            window.ShowInTaskbar = false;
+            window.Content = new EditPatientView(viewModel);
+
+            _viewsController.ShowOverlay(OverlayType.Empty);
+            var dialogResult = window.ShowDialog();
+            _viewsController.HideOverlay();
+            return dialogResult == DialogWindowResult.Ok;
         }
 
         /// <summary>
@@ -40,7 +87,7 @@ namespace Norlebex.PhonemeTest.UserInterface.PatientManagement.Workflows
             // The translated text is a format string that takes first name then last name.
             var translation = _translationManager.Translate("PhonemeTest.UserInterface.PatientManagement.Workflows.DeletePatient.Confirmation");
             // An overlay is shown while the modal dialog is open and hidden again right after.
-            _viewsController.ShowOverlay(OverlayType.InputSearchDlg);
+            _viewsController.ShowOverlay(OverlayType.Empty);
             var dialogResult = _windowService.ShowSimpleDialog(_translationManager.Translate("PhonemeTest.UserInterface.PatientManagement.Workflows.DeletePatient.Title"),
                                             Format.Invariant(translation, patient.PersonalData.FirstName, patient.PersonalData.LastName),
                                             DialogWindowButton.YesNo);

@@ -10,6 +10,7 @@ using Norlebex.PhonemeTest.ApplicationServices.TestExecution;
 using Norlebex.PhonemeTest.Domain;
 using Norlebex.PhonemeTest.Domain.Configuration;
 using Norlebex.PhonemeTest.Domain.Execution.Recognition;
+using Norlebex.PhonemeTest.Library.Presentation.Localization;
 
 namespace Norlebex.PhonemeTest.UserInterface.Reporting.ConfusionMatrix
 {

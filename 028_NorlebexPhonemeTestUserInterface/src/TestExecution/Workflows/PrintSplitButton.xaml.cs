@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using Norlebex.Core.Presentation.Localization;
+using Norlebex.PhonemeTest.Library.Presentation.Localization;
 using Norlebex.PhonemeTest.UserInterface.Controls;
 using Norlebex.PhonemeTest.UserInterface.PatientManagement;
 
