@@ -549,7 +549,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Calibration
             // remaining check sounds. If no quick check sound exists, _istsSound is null.
             _broadbandSound = AvailableSounds.First();
             AvailableSounds.Remove(_broadbandSound);
-            _istsSound = AvailableSounds.Find(sound => sound.SoundType == SoundType.QuickCheck);
+            _istsSound = AvailableSounds.Find(sound => sound.SoundType == SoundType.ISTS);
             AvailableSounds.Remove(_istsSound);
         }
 

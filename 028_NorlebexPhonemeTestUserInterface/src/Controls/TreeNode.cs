@@ -71,6 +71,14 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
         }
 
         /// <summary>
+        /// The node's place among its siblings, counted from 1 (0 for the root).
+        /// </summary>
+        public int Position
+        {
+            get { return _parent == null ? 0 : _parent._children.IndexOf(this) + 1; }
+        }
+
+        /// <summary>
         /// Expanding or collapsing goes through the tree, which adds or drops the rows below.
         /// </summary>
         public bool IsExpanded

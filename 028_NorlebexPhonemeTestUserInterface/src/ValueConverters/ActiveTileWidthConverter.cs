@@ -28,7 +28,7 @@ namespace Norlebex.PhonemeTest.UserInterface.ValueConverters
         public object Convert(object currentStage, Type targetType, object parameter, CultureInfo culture)
         {
             // A value that is not a SessionEngineStage throws an invalid cast here.
-            if ((SessionEngineStage) currentStage == SessionEngineStage.ResultScreen)
+            if ((SessionEngineStage) currentStage == SessionEngineStage.ResultOverview)
             {
                 // On the result screen all tiles get the same fixed pixel width, whichever stage
                 // is passed as the parameter.

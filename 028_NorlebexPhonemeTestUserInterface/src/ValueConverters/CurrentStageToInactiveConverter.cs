@@ -9,7 +9,7 @@ namespace Norlebex.PhonemeTest.UserInterface.ValueConverters
 {
     /// <summary>
     /// Reports whether a stage tile should appear inactive; at present this is only the Recognition
-    /// tile while unaided thresholds are being measured.
+    /// tile while the detection thresholds are being measured.
     /// </summary>
     public class CurrentStageToInactiveConverter : ValueConverterMarkupExtensionBase, IValueConverter
     {
@@ -19,9 +19,9 @@ namespace Norlebex.PhonemeTest.UserInterface.ValueConverters
             var inactivateStage = (SessionEngineStage)parameter;
 
             // Both value and parameter must be SessionEngineStage, or the casts above throw.
-            if (inactivateStage == SessionEngineStage.Recognition)
+            if (inactivateStage == SessionEngineStage.RecognitionDistinctionOverview)
             {
-                return currentStage == SessionEngineStage.UnaidedThresholds;
+                return currentStage == SessionEngineStage.DetectionOverview;
             }
             return false;
         }

@@ -26,7 +26,7 @@ namespace Norlebex.PhonemeTest.UserInterface.ValueConverters
         {
             // The pairing with ActiveTileWidthConverter matters: fixed-width tiles would hug the
             // left edge without centring.
-            return (SessionEngineStage)currentStage == SessionEngineStage.ResultScreen ? HorizontalAlignment.Center : HorizontalAlignment.Stretch;
+            return (SessionEngineStage)currentStage == SessionEngineStage.ResultOverview ? HorizontalAlignment.Center : HorizontalAlignment.Stretch;
         }
          
         /// <summary>

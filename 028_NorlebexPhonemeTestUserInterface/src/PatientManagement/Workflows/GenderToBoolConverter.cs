@@ -46,10 +46,10 @@ namespace Norlebex.PhonemeTest.UserInterface.PatientManagement.Workflows
                 throw new InvalidOperationException("Only convertion to Gender supported");
             }
             // true gives this button's gender and false gives the other of Male/Female. A non-bool
-            // value gives Gender.Reserved.
+            // value gives Gender.Undefined.
             return value is bool
                 ? ((bool)value == true ? OriginGender : (OriginGender == Gender.Male ? Gender.Female : Gender.Male))
-                : Gender.Reserved;
+                : Gender.Undefined;
         }
     }
 }

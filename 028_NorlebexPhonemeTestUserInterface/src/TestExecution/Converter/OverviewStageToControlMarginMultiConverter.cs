@@ -57,7 +57,7 @@ namespace Norlebex.PhonemeTest.UserInterface.TestExecution.Converter
                 case "Detection":
                     switch (backEndStage)
                     {
-                        case SessionEngineStage.DemoCenter:
+                        case SessionEngineStage.DetectionOverview:
                             // Negative values let the panel reach past its layout slot, pulling it
                             // over its neighbours.
                             return new Thickness(0, -80, -60, -80);
@@ -82,7 +82,7 @@ namespace Norlebex.PhonemeTest.UserInterface.TestExecution.Converter
                 case "Distinction":
                     switch (backEndStage)
                     {
-                        case SessionEngineStage.DemoCenter:
+                        case SessionEngineStage.DetectionOverview:
                             return new Thickness(60, 0, -30, 0);
                         default:
                             if (!hasDistinctionSequence && !hasRecognitionSequence)
@@ -110,7 +110,7 @@ namespace Norlebex.PhonemeTest.UserInterface.TestExecution.Converter
                 case "Recognition":
                     switch (backEndStage)
                     {
-                        case SessionEngineStage.DemoCenter:
+                        case SessionEngineStage.DetectionOverview:
                             return new Thickness(30, 0, 0, 0);
                         default:
                             if (!hasDistinctionSequence && !hasRecognitionSequence)

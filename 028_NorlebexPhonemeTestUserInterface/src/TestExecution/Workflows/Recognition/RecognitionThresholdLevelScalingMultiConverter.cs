@@ -24,7 +24,7 @@ namespace Norlebex.PhonemeTest.UserInterface.TestExecution.Workflows.Recognition
 		        var items = sequence.Recognition.ResultPreviewItems;
 		        // SingleOrDefault throws if a sequence has two preview items of the same phoneme
 		        // type. When several sequences match, the last match wins.
-		        var result = items.SingleOrDefault(x => x.PhonemeType.Equals(phonemeType));
+		        var result = items.SingleOrDefault(x => x.Type == (Domain.LogatomeType)phonemeType);
 		        if (result != null) values[0] = result.Threshold;
 		    }
 
