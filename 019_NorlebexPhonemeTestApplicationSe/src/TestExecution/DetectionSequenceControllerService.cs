@@ -7,13 +7,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
-using Norlebex.Core.Error;
 
 using Norlebex.Core.Logging;
 using Norlebex.PhonemeTest.ApplicationServices.TestExecution.Stimulus;
 using Norlebex.PhonemeTest.Domain;
 using Norlebex.PhonemeTest.Domain.Execution.Detection;
-using Norlebex.PhonemeTest.Domain.Execution.Selftest;
 using System.Collections.ObjectModel;
 using System.Windows.Threading;
 
@@ -87,7 +85,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
         private int _numberOfPhonemesPerStimulusPlayed;
         private bool _isSequenceRunning;
         private bool _isSelfTest;
-        private PhonemeType _lastPlayedPhonemeType = PhonemeType.None;
+        private PhonemeType _lastPlayedPhonemeType = PhonemeType.Empty;
 
         #endregion
 
@@ -164,7 +162,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
                     // Restarting here makes the elapsed time passed to SetUserReaction measure
                     // from the end of the full stimulus, not from the sequence start.
                     _stopwatch = Stopwatch.StartNew();
-                    NotifyPlayingStimulusStatusChanged(StimulusPlayStatus.Emit);
+                    NotifyPlayingStimulusStatusChanged(StimulusPlayStatus.Stopped);
                 }
 
                 _logService.DebugFormat("Detection: Stimulus played (self-test).");
@@ -291,10 +289,10 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
                 throw new InvalidOperationException("Reporting user reaction is only possible while a Detection item is presented to the user.");
             }
 
-            // An item with PhonemeType None presents silence. A "yes" to silence discards every
+            // An item with PhonemeType Empty presents silence. A "yes" to silence discards every
             // stored result for the last real phoneme type and raises MuteAnsweredWithYes; the
             // item itself is not answered and the answer timer is not restarted.
-            if (currentItem.IsToBePresented && currentItem.PhonemeType == PhonemeType.None)
+            if (currentItem.IsToBePresented && currentItem.PhonemeType == PhonemeType.Empty)
             {
                 if (isDetected)
                 {
@@ -318,7 +316,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
 
             // Silence items never change the remembered type, so a later false "yes" still resets
             // the last real phoneme.
-            if (currentItem.PhonemeType != PhonemeType.None)
+            if (currentItem.PhonemeType != PhonemeType.Empty)
             {
                 _lastPlayedPhonemeType = currentItem.PhonemeType;
             }
