@@ -44,6 +44,7 @@ namespace Norlebex.PhonemeTest.Domain
         A_U,
         A_UE,
         A_a,
-        AScha1
+        AScha1,
+        Other
     }
 }

@@ -40,6 +40,8 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem.Aurical
         PowerAmpBuildIn = 5,
         PowerAmpFreeField = 6,
         IPSI = 10,
+        Left1or2,
+        Left2,
     }
 
     /// <summary>
@@ -54,5 +56,6 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem.Aurical
         RightMEInsertPhone = 4,
         TeleCoil = 5,
         IPSI = 10,
+        Right2,
     }
 }
