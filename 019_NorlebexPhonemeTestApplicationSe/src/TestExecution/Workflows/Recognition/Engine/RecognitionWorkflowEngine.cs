@@ -1,3 +1,4 @@
+using Norlebex.PhonemeTest.ApplicationServices.Common;
 using System;
 using Norlebex.Core;
 using Norlebex.Core.Logging;
@@ -17,7 +18,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
     /// </summary>
     public abstract class RecognitionWorkflowEngine
         : WorkflowEngineBase<ShutdownSupportedWorkflowResult, RecognitionEngineStage, RecognitionUserAction>,
-        IRecognitionWorkflowEngine
+        IRecognitionWorkflowEngine, IShutdownSupportedWorkflow
     {
         private readonly IRecognitionFactory _recognitionFactory;
         private readonly IRecognitionSequenceControllerService _sequenceController;
@@ -172,6 +173,16 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
             }
         }
 
+        public void IncreaseSpeed()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DecreaseSpeed()
+        {
+            throw new NotImplementedException();
+        }
+
         public event EventHandler SequenceStopped;
 
         public bool StartInTrainingMode { get; set; }
@@ -229,7 +240,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
             // as cancelled instead of throwing.
             if (InitializeRecognition() == false)
             {
-                return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancel);
+                return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
             }
 
             return MoveToStage(RecognitionEngineStage.SequencesReady);
@@ -302,7 +313,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
                     return MoveToStage(RecognitionEngineStage.TrainingRunning);
                 case RecognitionUserAction.Cancel:
                     SetAllOnHold();
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancel);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
                 case RecognitionUserAction.Shutdown:
                     return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Shutdown);
                 default:
@@ -330,7 +341,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
 
                 case RecognitionUserAction.Cancel:
                     _sequenceController.StopPlayingSequence();
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancel);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
                 case RecognitionUserAction.Shutdown:
                     _sequenceController.StopPlayingSequence();
                     return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Shutdown);
@@ -371,7 +382,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
 
                 case RecognitionUserAction.Cancel:
                     _sequenceController.StopPlayingSequence();
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancel);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
                 case RecognitionUserAction.Shutdown:
                     return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Shutdown);
 
@@ -401,7 +412,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
                     return MoveToStage(RecognitionEngineStage.TestRunning);
                 case RecognitionUserAction.Cancel:
                     SetAllOnHold();
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancel);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
                 case RecognitionUserAction.Shutdown:
                     return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Shutdown);
                 default:
@@ -477,7 +488,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
                     recognition.IsCompleted = false;
                     UpdateSelectedSequence(false, false);
                     recognition.TestSequence = null;
-                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Cancel);
+                    return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Canceled);
                 default:
                     return ThrowInvalidUserAction(nextUserAction);
             }
@@ -512,7 +523,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
 
         private ProcessResult ProcessCompleted()
         {
-            return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Finish);
+            return DoFinishWorkflow(ShutdownSupportedWorkflowResult.Successful);
         }
 
         private void UpdateSelectedSequence(bool isCompletedShort, bool isCompletedExact)

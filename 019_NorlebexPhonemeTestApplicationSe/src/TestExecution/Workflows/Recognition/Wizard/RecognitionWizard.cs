@@ -49,7 +49,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
 
         private bool _isInstructorExpanderOpen;
         private bool _isInputDataExpanderOpen;
-        private RecognitionButtonType _pressedButtonType = RecognitionButtonType.Default;
+        private RecognitionButtonType _pressedButtonType = RecognitionButtonType.Undefined;
 
         /// <summary>
         /// The logatomes collection.
@@ -215,6 +215,11 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
             get { return _sequenceControllerService.StimulusCounter; }
         }
 
+        public int ReversalsCounter
+        {
+            get { return _sequenceControllerService.CurrentSequence.NumberOfReversalsDone; }
+        }
+
         public bool IsShortTestCompleted
         {
             get { return _isShortTestCompleted; }
@@ -239,10 +244,10 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
                                _sequenceControllerService.CurrentUserReactionResult.Expected;
                     }
                     // No choice without a replay means "not understood", which counts as correct
-                    // only when the expected item is Unknown. Otherwise the result is null,
+                    // only when the expected item is A_a. Otherwise the result is null,
                     // meaning no verdict.
                     if (_sequenceControllerService.CurrentUserReactionResult.Expected ==
-                        LogatomeType.Unknown)
+                        LogatomeType.A_a)
                     {
                         return true;
                     }
@@ -425,9 +430,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
                 return;
             }
             Engine.SequenceInfo.UpdateIsUserReactionRequired(false);
-            // "Not understood" is reported as LogatomeType.Unknown, which
+            // "Not understood" is reported as LogatomeType.A_a, which
             // IsActualUserReactionCorrect relies on.
-            _sequenceControllerService.ReportUserReaction(LogatomeType.Unknown);
+            _sequenceControllerService.ReportUserReaction(LogatomeType.A_a);
             UpdateButtonStates();
         }
 
@@ -583,15 +588,15 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
             _splOffsets = new Dictionary<LogatomeType, int>();
             foreach (IPhonemeInfo info in _sessionTemplateConfigurationSelectionService.Configurations.Current.Detection.Phonemes)
             {
-                _splOffsets.Add(info.PhonemeType, info.LevelSplOffset);
+                _splOffsets.Add((LogatomeType)info.PhonemeType, info.LevelSplOffset);
             }
             Notify("SplOffsets");
             _logatomesCollection.Clear();
             foreach (IRecognitionLogatomeInfo info in _sessionTemplateConfigurationSelectionService.Configurations.Current.Recognition.TestConfiguration.SequenceTemplate.Logatomes)
             {
-                // Only items of type Stimulus are offered as selectable test logatomes, and other
+                // Only items of type TestStimulus are offered as selectable test logatomes, and other
                 // template items are skipped.
-                if (info.ItemType == RecognitionItemType.Stimulus)
+                if (info.ItemType == RecognitionItemType.TestStimulus)
                 {
                     _logatomesCollection.Add(info);
                 }
@@ -624,8 +629,6 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
             }
             Notify("NumberOfStimuli");
             Notify("StimulusCounter");
-            // Raised even though this class has no ReversalsCounter property. It only matters to a
-            // listener that binds that name.
             Notify("ReversalsCounter");
 
             UpdateButtonStates();
@@ -702,16 +705,16 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
                         }
                         else if(_sequenceControllerService.CurrentUserReactionResult.IsReplay)
                         {
-                            PressedButtonType = RecognitionButtonType.Repeated;
+                            PressedButtonType = RecognitionButtonType.Repeat;
                         }
                         else
                         {
-                            PressedButtonType = RecognitionButtonType.Default;
+                            PressedButtonType = RecognitionButtonType.Undefined;
                         }
                     }
                     else
                     {
-                        PressedButtonType = RecognitionButtonType.Default;
+                        PressedButtonType = RecognitionButtonType.Undefined;
                     }
                     Notify("PresentedItems");
                 }
@@ -741,7 +744,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
             // Playback state gates all answer commands, so they are re-evaluated on every start
             // and stop. The pressed-button highlight also resets.
             Engine.SequenceInfo.UpdateIsStimulusPlaying(e.StimulusPlayStatus == StimulusPlayStatus.Started);
-            PressedButtonType = RecognitionButtonType.Default;
+            PressedButtonType = RecognitionButtonType.Undefined;
             UpdateButtonStates();
         }
 
