@@ -2,14 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
+using System.Windows.Threading;
 using Norlebex.Core.IoC;
 using Norlebex.Core.Presentation.Localization;
-using System.Windows.Threading;
 using Norlebex.Core.Presentation.Threading;
 using Norlebex.Core.Settings;
-using Norlebex.PhonemeTest.Domain.Execution.Detection;
+using Norlebex.PhonemeTest.ApplicationServices.Analytics;
 using Norlebex.PhonemeTest.ApplicationServices.Patient;
 using Norlebex.PhonemeTest.ApplicationServices.Settings;
+using Norlebex.PhonemeTest.Domain.Execution.Detection;
 using Norlebex.PhonemeTest.Domain.Session;
 using Norlebex.PhonemeTest.Infrastructure;
 using Norlebex.PhonemeTest.Infrastructure.Config;
@@ -33,6 +34,7 @@ namespace PhonemeTest.Infrastructure.Tests
                 Assert.NotNull(containerManager.Resolve<IPatientFactory>());
                 Assert.NotNull(containerManager.Resolve<ISessionFactory>());
                 Assert.NotNull(containerManager.Resolve<IDetectionFactory>());
+                Assert.Empty(containerManager.Resolve<IAnalyticsProvider>().AvailableTrackers);
             }
         }
 
@@ -74,14 +76,15 @@ namespace PhonemeTest.Infrastructure.Tests
         }
 
         /// <summary>
-        /// The core as built from the shipped files, less the UserInterface configurator section: its Configure
-        /// needs WPF (PresentationFramework: Selector, ItemsControl, ContentControl), which Mono does not have.
+        /// The core as built from the shipped files, with the UserInterface configurator section replaced by one
+        /// that registers nothing: its Configure needs WPF (PresentationFramework: Selector, ItemsControl,
+        /// ContentControl), which Mono does not have. The UserInterface connector still prepares the container.
         /// </summary>
         private sealed class CoreWithoutUserInterface : ICore, IConfigurationSectionsProvider
         {
             private readonly ICore _core;
             public CoreWithoutUserInterface(ICore core) { _core = core; }
-            public IEnumerable<ConfigurationSection> ConfigurationSections => _core.ConfigurationSectionsProvider.ConfigurationSections.Where(section => !(section is IContainerConfigurator));
+            public IEnumerable<ConfigurationSection> ConfigurationSections => _core.ConfigurationSectionsProvider.ConfigurationSections.Select(section => section is IContainerConfigurator ? new WpfFreeContainerConfigurator() : section);
             public IConfigurationSectionsProvider ConfigurationSectionsProvider => this;
             public IInfrastructureEnvironment Environment => _core.Environment;
             public IProductEnvironment ProductEnvironment => _core.ProductEnvironment;
@@ -91,6 +94,11 @@ namespace PhonemeTest.Infrastructure.Tests
             public ITranslationManager TranslationManager => _core.TranslationManager;
             public void SaveAppSettings() => _core.SaveAppSettings();
             public IDependencyInjectionContainer CreateContainer() => _core.CreateContainer();
+        }
+
+        private sealed class WpfFreeContainerConfigurator : ConfigurationSection, IContainerConfigurator
+        {
+            public void Configure(bool isRunningInNoah, IContainerRegistration container) { }
         }
     }
 }
