@@ -42,7 +42,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Connectors.ApplicationServices
             {
                 // Precedence: the user's stored choice, then the installation language, then the
                 // current UI culture.
-                var cultureName = _appSettingsControl.AppSettingsHandler.GetStringValue("GlobalConfiguration.Language", null);
+                var cultureName = _appSettingsControl.AppSettingsHandler.GetStringValue("Localization.Language", null);
 
 				if (string.IsNullOrEmpty(cultureName))
 				{
@@ -69,7 +69,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Connectors.ApplicationServices
             {
                 // Stores the culture name, for example "en-US". A null value throws
                 // NullReferenceException here.
-                _appSettingsControl.AppSettingsHandler.SetStringValues("GlobalConfiguration.Language", value.Name);
+                _appSettingsControl.AppSettingsHandler.SetStringValues("Localization.Language", value.Name);
             }
         }
 
