@@ -49,6 +49,7 @@ namespace PhonemeTest.ApplicationServices.Tests
             Container.RegisterSingletonInstance(Settings.Object);
             Container.RegisterSingletonInstance<IDispatcher>(new TestDispatcher());
             Translations.Values["Language"] = Settings.Values["Language"];
+            Translations.Values["Translate"] = "Phoneme Test";
             Container.RegisterSingletonInstance(Translations.Object);
             Container.RegisterSingletonInstance(Views.Object);
             Container.RegisterSingletonInstance<IAnalyticsProvider>(new NoAnalytics());
@@ -149,7 +150,8 @@ namespace PhonemeTest.ApplicationServices.Tests
     }
 
     // An interface implemented by recording its calls: property setters store, getters read back
-    // (default when never set), other calls return the default value. It casts to any interface.
+    // (default when never set), other calls return the value stored under the method's name, else
+    // the default value. It casts to any interface.
     public sealed class Calls<T> : RealProxy, System.Runtime.Remoting.IRemotingTypeInfo
     {
         public string TypeName { get; set; }
@@ -172,6 +174,7 @@ namespace PhonemeTest.ApplicationServices.Tests
             object result = null;
             if (call.MethodName.StartsWith("set_")) Values[call.MethodName.Substring(4)] = call.Args[0];
             else if (call.MethodName.StartsWith("get_") && Values.TryGetValue(call.MethodName.Substring(4), out result)) { }
+            else if (Values.TryGetValue(call.MethodName, out result)) { }
             else if (method.ReturnType.IsValueType && method.ReturnType != typeof(void)) result = Activator.CreateInstance(method.ReturnType);
             return new ReturnMessage(result, null, 0, null, call);
         }

@@ -127,5 +127,30 @@ namespace PhonemeTest.ApplicationServices.Tests
                 Assert.Empty(host.Get<ISessionRepository>().FindAll(patients.CurrentPatient.Id));
             }
         }
+
+        [Fact]
+        public void TwoSessionsAreStoredWithTheirDataTheLastIsSelectedWithThePatientAndBothGoWithIt()
+        {
+            using (var host = Host(new Dialogs(), new Calls<IExceptionHandlingWorkflowController>()))
+            {
+                var patients = host.Get<IPatientManagementService>();
+                var sessions = host.Get<ISessionManagementService>();
+                patients.CreatePatientCommand.Execute(null);
+                var stored = new[] { 1, 2 }.Select(_ => { sessions.CreateAndStartSessionCommand.Execute(null); return sessions.CurrentSession; }).ToArray();
+
+                // The patient as the database gives it, made current, opens its last session.
+                var id = patients.CurrentPatient.Id;
+                patients.CurrentPatient = host.Get<IPatientRepository>().Find(id);
+                Assert.Equal(stored.Select(e => e.Id), patients.CurrentPatient.SessionEnvelopes.Select(e => e.Id));
+                Assert.Equal(stored[1].Id, sessions.CurrentSession.Id);
+                var repository = host.Get<ISessionRepository>();
+                Assert.Equal(stored.Select(e => e.Session.UniqueId), stored.Select(e => repository.Find(e.Id).UniqueId));
+
+                host.Get<IPatientRepository>().Delete(patients.CurrentPatient);
+                Assert.Null(host.Get<IPatientRepository>().Find(id));
+                Assert.Empty(repository.FindAll(id));
+                Assert.Throws<ArgumentException>(() => repository.Find(stored[1].Id));
+            }
+        }
     }
 }

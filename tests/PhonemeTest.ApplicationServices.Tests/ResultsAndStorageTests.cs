@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using Interop.Telvara.ModuleServer;
 using Norlebex.NoahIntegration.Module;
 using Norlebex.NoahIntegration.Module.Telvara;
 using Norlebex.PhonemeTest.Domain.Fitting;
 using Norlebex.PhonemeTest.Domain.Serialization.Model;
+using Norlebex.PhonemeTest.ApplicationServices.Infrastructure.Hosting;
+using Norlebex.PhonemeTest.ApplicationServices.General.Workflows;
 using Norlebex.PhonemeTest.ApplicationServices.Patient;
 using Norlebex.PhonemeTest.ApplicationServices.Session;
 using Norlebex.PhonemeTest.ApplicationServices.TestExecution;
@@ -14,6 +18,8 @@ using Norlebex.PhonemeTest.Domain.Execution.Detection;
 using Norlebex.PhonemeTest.Domain.Execution.Recognition;
 using Norlebex.PhonemeTest.Domain.Session;
 using Xunit;
+using PhonemeTestXml = Norlebex.PhonemeTest.ApplicationServices.Noah.PublicDataFormat.PhonemeTest;
+using SaveState = Norlebex.PhonemeTest.ApplicationServices.Noah.PublicDataFormat.SaveState;
 
 namespace PhonemeTest.ApplicationServices.Tests
 {
@@ -100,7 +106,7 @@ namespace PhonemeTest.ApplicationServices.Tests
         }
     
         [Fact]
-        public void InNoahThePatientsPhonemeTestActionsAreItsSessionsAndItsFittingActionsFormGroups()
+        public void InNoahTheCurrentClientIsThePatientItsFinishedSessionIsAnActionAndItsFittingActionsFormGroups()
         {
             NoahHost.Reset();
             NoahHost.Modules.Add(new Module(0x0500FA, "Phoneme Test"));
@@ -114,16 +120,27 @@ namespace PhonemeTest.ApplicationServices.Tests
             {
                 var server = new Noah3ModuleSever(null);
                 host.Use<INoahModuleSever>(server);
-                var session = host.Get<ISessionFactory>().CreateNew(host.Get<ISessionTemplateConfigurationService>().CurrentConfigurationSet.SessionTemplateConfigurations[0]);
-                var factory = new Noah3Factory();
-                var stored = factory.CreateAction(NoahDataTypeCode.OtherInfo, 0, 200, DateTime.Now);
-                var foreign = factory.CreateAction(NoahDataTypeCode.OtherInfo, 1, 0, DateTime.Now);
-                foreach (var action in new[] { stored, foreign }) server.CurrentSession.Actions.AddAction(action);
-                stored.WritePrivateData(stream => host.Get<ISessionSerializationService>().Serialize(session, stream));
+                var dialogs = new Dialogs();
+                foreach (var type in typeof(Dialogs).GetInterfaces()) host.Container.RegisterSingletonInstanceOf(type, dialogs);
+                host.Use(new Calls<IInitializeApplicationWorkflowController>().Object);
+                host.Get<IApplicationInitialization>().Initialize(false);
+                var patient = host.Get<IPatientManagementService>().CurrentPatient;
+                Assert.Equal(new object[] { client.ID, "Ada", "Berg", client.BirthDate }, new object[] { patient.Id, patient.PersonalData.FirstName, patient.PersonalData.LastName, patient.PersonalData.DateOfBirth });
+
+                // The user runs a session and quits it; it is saved, then saved as final, to one action.
+                var foreign = new Noah3Factory().CreateAction(NoahDataTypeCode.OtherInfo, 1, 0, DateTime.Now);
+                server.CurrentSession.Actions.AddAction(foreign);
                 foreign.WritePrivateData(stream => stream.WriteByte(1));
+                host.Get<ISessionManagementService>().CreateAndStartSessionCommand.Execute(null);
+                var envelope = host.Get<ISessionManagementService>().CurrentSession;
+                var stored = server.CurrentSession.Actions.Single(a => a.Id != foreign.Id);
+                Assert.Equal(envelope.Id, stored.Id);
+                var xml = (PhonemeTestXml)new XmlSerializer(typeof(PhonemeTestXml)).Deserialize(new MemoryStream(stored.PublicData));
+                Assert.Equal(SaveState.Final, xml.saveState);
+                Assert.Equal(envelope.Session.UniqueId, xml.uniqueId);
 
                 var sessions = host.Get<ISessionRepository>();
-                Assert.Equal(new[] { stored.Id }, sessions.FindAll(0).Select(e => e.Id));
+                Assert.Equal(new[] { stored.Id }, sessions.FindAll(patient.Id).Select(e => e.Id));
                 Assert.Equal("Default", sessions.Find(stored.Id).Configuration.Name);
                 var fitting = host.Get<IFittingRepository>().FindAll(0).Single();
                 Assert.Equal(group, fitting.Group);
