@@ -113,8 +113,8 @@ namespace Norlebex.PhonemeTest.RemoteInterface.Server.Common
                 TestAbortingHelp = translationManager.Translate("PhonemeTest.UserInterface.TestExecution.Workflows.TestAbortingInstructionEsc") + " " + translationManager.Translate("PhonemeTest.UserInterface.TestExecution.Workflows.TestAbortingInstructionEnter"),
                 TestCompletedHelp = translationManager.Translate("PhonemeTest.UserInterface.TestExecution.Workflows.TestAbortingInstructionEnter"),
                 TestIntroductionTitle = translationManager.Translate("PhonemeTest.UserInterface.TestExecution.Workflows.RecognitionHelpTitle"),
-                TestIntroduction1 = translationManager.Translate("PhonemeTest.UserInterface.TestExecution.Workflows.Recognition.Instruction1") + " A" + translationManager.TranslateEnum(LogatomeType.AoAS) + "A ",
-                TestIntroduction2 = translationManager.Translate("PhonemeTest.UserInterface.TestExecution.Workflows.Recognition.Instruction2") + ": A" + translationManager.TranslateEnum(LogatomeType.AoAS) + "A" + " = " + translationManager.TranslateEnum(LogatomeType.AoAS),
+                TestIntroduction1 = translationManager.Translate("PhonemeTest.UserInterface.TestExecution.Workflows.Recognition.Instruction1") + " A" + translationManager.TranslateEnum(LogatomeType.ASa) + "A ",
+                TestIntroduction2 = translationManager.Translate("PhonemeTest.UserInterface.TestExecution.Workflows.Recognition.Instruction2") + ": A" + translationManager.TranslateEnum(LogatomeType.ASa) + "A" + " = " + translationManager.TranslateEnum(LogatomeType.ASa),
                 TestIntroduction3 = translationManager.Translate("PhonemeTest.UserInterface.TestExecution.Workflows.Recognition.Instruction4"),
                 TestIntroduction4 = translationManager.Translate("PhonemeTest.UserInterface.TestExecution.Workflows.Recognition.Instruction3"),
                 HandOverControl = translationManager.Translate("PhonemeTest.UserInterface.TestExecution.Workflows.HandOverMouse")

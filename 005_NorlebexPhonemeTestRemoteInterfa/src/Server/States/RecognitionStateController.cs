@@ -39,7 +39,7 @@ namespace Norlebex.PhonemeTest.RemoteInterface.Server.States
         [Route("notRecognized")]
         public void GetNotRecognized()
         {
-            _helper.ReportUserReaction(new RecognitionItem() { LogatomeType = LogatomeType.None });
+            _helper.ReportUserReaction(new RecognitionItem() { LogatomeType = LogatomeType.A_a });
         }
 
         [HttpGet]
