@@ -19,14 +19,14 @@ using Norlebex.Core.Presentation.Infrastructure;
 using Norlebex.Core.Presentation.Localization;
 using Norlebex.Core.Presentation.Threading;
 using Norlebex.ModelFramework.Infrastructure;
-using Norlebex.PhonemeTest.ApplicationServices.Infrastructure;
+using Norlebex.Core.Presentation.Collections;
 using Norlebex.PhonemeTest.ApplicationServices.Analytics;
 using Norlebex.PhonemeTest.ApplicationServices.Fitting;
 using Norlebex.PhonemeTest.ApplicationServices.General;
+using Norlebex.PhonemeTest.ApplicationServices.Infrastructure;
+using Norlebex.PhonemeTest.ApplicationServices.Views;
 using Norlebex.PhonemeTest.Domain.Audiogram;
 using Norlebex.PhonemeTest.Domain.Fitting;
-using Norlebex.Core.Presentation.Collections;
-using Norlebex.PhonemeTest.ApplicationServices.Views;
 using Xunit;
 using AS = Norlebex.PhonemeTest.ApplicationServices.Infrastructure;
 using D = Norlebex.PhonemeTest.Domain.Infrastructure;
@@ -42,7 +42,6 @@ namespace PhonemeTest.RemoteInterface.Tests
     public sealed class Host : IDisposable
     {
         public readonly IDependencyInjectionContainer Container = DependencyInjectionContainerFactory.CreateDependencyInjectionContainer();
-        public readonly Calls<ILogService> Log = new Calls<ILogService>();
         public readonly Folders Environment = new Folders();
         readonly HttpClient _client = new HttpClient();
 
@@ -63,7 +62,7 @@ namespace PhonemeTest.RemoteInterface.Tests
             var translations = new Calls<ITranslationManager>();
             translations.Values["Language"] = settings.Values["Language"];
 
-            Container.RegisterSingletonInstance(Log.Object);
+            Container.RegisterSingletonInstance(new Calls<ILogService>().Object);
             Container.RegisterSingletonInstance(settings.Object);
             Container.RegisterSingletonInstance(translations.Object);
             Container.RegisterSingletonInstance<IDispatcher>(new TestDispatcher());
