@@ -98,8 +98,11 @@ namespace Microsoft.Practices.Unity
 
         public IUnityContainer RegisterInstance(Type type, string name, object instance, LifetimeManager lifetimeManager)
         {
+            var key = new NamedTypeBuildKey(type, name);
             lifetimeManager.SetValue(instance);
-            SetLifetime(new NamedTypeBuildKey(type, name), lifetimeManager);
+            // The instance replaces an earlier type mapping of the same key.
+            _policies.Set(new BuildKeyMappingPolicy(key), key);
+            SetLifetime(key, lifetimeManager);
             AddRegistration(new ContainerRegistration(type, name, lifetimeManager));
             return this;
         }
