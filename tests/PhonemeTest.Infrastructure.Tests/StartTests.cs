@@ -13,6 +13,7 @@ using Norlebex.PhonemeTest.ApplicationServices.Settings;
 using Norlebex.PhonemeTest.Domain.Execution.Detection;
 using Norlebex.PhonemeTest.Domain.Session;
 using Norlebex.PhonemeTest.Infrastructure;
+using Norlebex.PhonemeTest.Infrastructure.Analytics.Tracker;
 using Norlebex.PhonemeTest.Infrastructure.Config;
 using Norlebex.PhonemeTest.Infrastructure.Hosting.Internal;
 using Norlebex.PhonemeTest.Infrastructure.Log;
@@ -35,6 +36,18 @@ namespace PhonemeTest.Infrastructure.Tests
                 Assert.NotNull(containerManager.Resolve<ISessionFactory>());
                 Assert.NotNull(containerManager.Resolve<IDetectionFactory>());
                 Assert.Empty(containerManager.Resolve<IAnalyticsProvider>().AvailableTrackers);
+            }
+        }
+
+        [Fact]
+        public void WithStatisticsNotAllowedTheNullTrackerIsHandedOutAndATimedTestHasNoScope()
+        {
+            using (var core = Core.Create(new IntegrationContext(IntegrationMode.RunningStandalone)))
+            using (var containerManager = Compose(core))
+            {
+                containerManager.Resolve<IGlobalSettings>().AnonymousStatisticsAllowed = false;
+                Assert.IsType<NullAnalyticsTracker>(containerManager.Resolve<IAnalyticsProvider>().GetTracker(AnalyticsTrackerType.TestSession));
+                Assert.Null(containerManager.Resolve<IAnalyticsSessionManager>().TestStarted("Detection", "Exact", false));
             }
         }
 
