@@ -75,52 +75,40 @@ namespace Norlebex.PhonemeTest.UserInterface.Session
         // Implements ICreateSessionWorkflowController
         public bool EditNewSession(ISessionEnvelope sessionEnvelope)
         {
-            // Same format as the delete confirmation: {0} is the creation date, {1} the hearing
-            // aid or the translated "Unaided".
-            var message = _translationManager.Translate("PhonemeTest.UserInterface.PatientManagement.Workflows.NewSession.Confirmation");
-
-            _viewsController.ShowOverlay(OverlayType.Empty);
-
-            var confirmationResult = _windowService.ShowSimpleDialog(
-                _translationManager.Translate("PhonemeTest.UserInterface.PatientManagement.Workflows.NewSession.Title"),
-                Format.Invariant(
-                    message,
-                    Format.ToInvariantString(sessionEnvelope.CreationDate, CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern),
-                    sessionEnvelope.Session.TestConditions.IsAided
-                        ? sessionEnvelope.Session.TestConditions.HearingAid
-                        : _translationManager.Translate("PhonemeTest.UserInterface.Wizard.TestConditions.Unaided")),
-                DialogWindowButton.OkCancel);
-
-            _viewsController.HideOverlay();
-            return confirmationResult == DialogWindowResult.Ok;
+            return ShowSessionDialog("NewSession", sessionEnvelope, DialogWindowButton.OkCancel) == DialogWindowResult.Ok;
         }
 
         // Implements IDeleteSessionWorkflowController
         public bool AskUserForDeleteConfirmation(ISessionEnvelope sessionEnvelope)
         {
+            // Only an explicit Yes confirms the deletion. No and closing the dialog both count as
+            // refusal.
+            return ShowSessionDialog("DeleteSession", sessionEnvelope, DialogWindowButton.YesNo) == DialogWindowResult.Yes;
+        }
+
+        private DialogWindowResult? ShowSessionDialog(string workflowName, ISessionEnvelope sessionEnvelope, DialogWindowButton buttons)
+        {
             // The translated text is a format string. {0} is the creation date in the current
             // culture's short pattern. {1} is the hearing-aid name, or the translated "Unaided"
             // when the test was unaided.
-            var message = _translationManager.Translate("PhonemeTest.UserInterface.PatientManagement.Workflows.DeleteSession.Confirmation");
+            var message = _translationManager.Translate("PhonemeTest.UserInterface.PatientManagement.Workflows." + workflowName + ".Confirmation");
 
             // The blocking overlay sits behind the modal dialog and is removed once the dialog
             // returns.
             _viewsController.ShowOverlay(OverlayType.Empty);
            
             var confirmationResult = _windowService.ShowSimpleDialog(
-                _translationManager.Translate("PhonemeTest.UserInterface.PatientManagement.Workflows.DeleteSession.Title"),
+                _translationManager.Translate("PhonemeTest.UserInterface.PatientManagement.Workflows." + workflowName + ".Title"),
                 Format.Invariant(
                     message,
                     Format.ToInvariantString(sessionEnvelope.CreationDate, CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern),
                     sessionEnvelope.Session.TestConditions.IsAided
                         ? sessionEnvelope.Session.TestConditions.HearingAid
                         : _translationManager.Translate("PhonemeTest.UserInterface.Wizard.TestConditions.Unaided")),
-                DialogWindowButton.YesNo);
+                buttons);
 
             _viewsController.HideOverlay();
-            // Only an explicit Yes confirms the deletion. No and closing the dialog both count as
-            // refusal.
-            return confirmationResult == DialogWindowResult.Yes;
+            return confirmationResult;
         }
     }
 }
