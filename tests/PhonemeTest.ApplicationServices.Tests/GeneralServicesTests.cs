@@ -11,6 +11,7 @@ using Norlebex.PhonemeTest.ApplicationServices.Infrastructure.Hosting;
 using Norlebex.PhonemeTest.ApplicationServices.Session;
 using Norlebex.PhonemeTest.ApplicationServices.Settings;
 using Xunit;
+using PhonemeTest.TestSupport;
 
 namespace PhonemeTest.ApplicationServices.Tests
 {

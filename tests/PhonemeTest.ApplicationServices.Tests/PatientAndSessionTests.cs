@@ -11,6 +11,7 @@ using Norlebex.PhonemeTest.ApplicationServices.Patient;
 using Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Session;
 using Norlebex.PhonemeTest.Domain.Session;
 using Xunit;
+using PhonemeTest.TestSupport;
 
 namespace PhonemeTest.ApplicationServices.Tests
 {

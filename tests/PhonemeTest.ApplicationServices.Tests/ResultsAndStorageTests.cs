@@ -20,6 +20,7 @@ using Norlebex.PhonemeTest.Domain.Session;
 using Xunit;
 using PhonemeTestXml = Norlebex.PhonemeTest.ApplicationServices.Noah.PublicDataFormat.PhonemeTest;
 using SaveState = Norlebex.PhonemeTest.ApplicationServices.Noah.PublicDataFormat.SaveState;
+using PhonemeTest.TestSupport;
 
 namespace PhonemeTest.ApplicationServices.Tests
 {

@@ -13,6 +13,7 @@ using Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detection
 using Norlebex.PhonemeTest.Domain;
 using Norlebex.PhonemeTest.Domain.Execution.Detection;
 using Xunit;
+using PhonemeTest.TestSupport;
 
 namespace PhonemeTest.ApplicationServices.Tests
 {

@@ -15,6 +15,7 @@ using Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detection
 using Norlebex.PhonemeTest.Domain;
 using Norlebex.PhonemeTest.Domain.Execution.Detection;
 using Xunit;
+using PhonemeTest.TestSupport;
 
 namespace PhonemeTest.RemoteInterface.Tests
 {
