@@ -1,7 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Windows.Threading;
 using Norlebex.Core.Presentation.Workflows;
 using Norlebex.PhonemeTest.ApplicationServices.RemoteInterface;
@@ -12,6 +12,7 @@ using Norlebex.PhonemeTest.ApplicationServices.TestExecution.Stimulus;
 using Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detection.Engine;
 using Norlebex.PhonemeTest.Domain;
 using Norlebex.PhonemeTest.Domain.Execution.Detection;
+using Norlebex.PhonemeTest.Domain.SoundSystem;
 using Xunit;
 using PhonemeTest.TestSupport;
 
@@ -19,18 +20,6 @@ namespace PhonemeTest.ApplicationServices.Tests
 {
     public class SoundAndRemoteTests
     {
-        // 0.1 s of silence, 8 kHz mono 8 bit, under every phoneme's name, as the Soundfiles folder holds them.
-        static void WriteSoundFiles(string folder)
-        {
-            var wav = new MemoryStream();
-            var writer = new BinaryWriter(wav);
-            writer.Write(Encoding.ASCII.GetBytes("RIFF")); writer.Write(36 + 800); writer.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
-            writer.Write(16); writer.Write((short)1); writer.Write((short)1); writer.Write(8000); writer.Write(8000); writer.Write((short)1); writer.Write((short)8);
-            writer.Write(Encoding.ASCII.GetBytes("data")); writer.Write(800); writer.Write(new byte[800]);
-            foreach (var name in Enum.GetNames(typeof(PhonemeType)))
-                foreach (var suffix in new[] { "", "_soft" }) File.WriteAllBytes(Path.Combine(folder, name + suffix + ".wav"), wav.ToArray());
-        }
-
         // Runs the test thread's dispatcher until the condition holds, as the program's message loop would.
         static void Until(Func<bool> condition)
         {
@@ -52,12 +41,12 @@ namespace PhonemeTest.ApplicationServices.Tests
             return host.Log.Of("Debug").Select(a => a[0].ToString()).Where(m => m.StartsWith("PlaySound")).ToArray();
         }
 
+        // The shipped sound files (034's Soundfiles\) are 50 ms of silence.
         [Fact]
-        public void PhonemeAtALevelIsPlayedFromItsFileWithTheComputedAttenuation()
+        public void PhonemeAtALevelAndACalibrationSoundArePlayedFromTheShippedFilesWithTheComputedAttenuation()
         {
             using (var host = new Host())
             {
-                WriteSoundFiles(host.Environment.SoundFilesDirectory);
                 host.Get<ISoundMixerService>().TryToInitializeExplicit();
                 var player = host.Get<ISoundPlayerService>();
                 var finished = 0;
@@ -70,14 +59,24 @@ namespace PhonemeTest.ApplicationServices.Tests
                 player.PlayPhoneme(PhonemeType.S);
                 Until(() => finished == 2);
                 var folder = host.Environment.SoundFilesDirectory;
-                Assert.Equal(new[] { "PlaySound '" + Path.Combine(folder, "M.wav") + "' attenuation -3200 repeat False duration 100 ms",
-                                     "PlaySound '" + Path.Combine(folder, "S_soft.wav") + "' attenuation -700 repeat False duration 100 ms" }, Played(host));
+                Assert.Equal(new[] { "PlaySound '" + Path.Combine(folder, "M.wav") + "' attenuation -3200 repeat False duration 50 ms",
+                                     "PlaySound '" + Path.Combine(folder, "S_soft.wav") + "' attenuation -700 repeat False duration 50 ms" }, Played(host));
 
                 // Level 0 plays nothing, yet the play still finishes.
                 player.DbLevel = 0;
                 player.PlayPhoneme(PhonemeType.M);
                 Until(() => finished == 3);
                 Assert.Equal(2, Played(host).Length);
+
+                // The calibration screen's broadband sound at the maximum output, started as its play button does.
+                var calibration = host.Get<ISoundSystemCalibrationSequenceControllerService>();
+                calibration.SelectStimulus(host.Get<ISoundSystemCalibrationFactory>().CreateNew(92).Sounds.First());
+                var watch = Stopwatch.StartNew();
+                calibration.StartPlayingSequence();
+                Until(() => finished == 4);
+                Assert.True(watch.ElapsedMilliseconds >= 50);
+                Assert.Equal("PlaySound '" + Path.Combine(folder, "wn70dBA.wav") + "' attenuation 0 repeat False duration 50 ms", Played(host)[2]);
+                calibration.StopPlayingSequence();
             }
         }
 
@@ -86,7 +85,6 @@ namespace PhonemeTest.ApplicationServices.Tests
         {
             using (var host = new Host())
             {
-                WriteSoundFiles(host.Environment.SoundFilesDirectory);
                 host.Get<ISoundMixerService>().TryToInitializeExplicit();
                 var configuration = host.Get<ISessionTemplateConfigurationService>().CurrentConfigurationSet.SessionTemplateConfigurations[0].Detection;
                 var factory = host.Get<IDetectionFactory>();
@@ -107,11 +105,16 @@ namespace PhonemeTest.ApplicationServices.Tests
                 state.ReportUserReaction(DetectionButtonType.Detected);
                 Assert.Null(controller.CurrentUserReactionResult);
 
+                var finished = 0;
+                host.Get<ISoundPlayerService>().PlayFinished += (s, e) => finished++;
+                var watch = Stopwatch.StartNew();
                 controller.StartSequence(detection.TestSequence);
                 Assert.True(state.Settings.IsSequenceRunning);
-                Until(() => Played(host).Length == 1 && state.Settings.IsUserAnswerRequired);
+                Until(() => finished == 1 && state.Settings.IsUserAnswerRequired);
+                Assert.True(watch.ElapsedMilliseconds >= 50);
                 var stimulus = (IDetectionPhonemeStimulus)controller.PlayingStimulus;
-                Assert.Contains(Path.Combine(host.Environment.SoundFilesDirectory, stimulus.PhonemeType + (stimulus.VolumeLevel > 45 ? "" : "_soft") + ".wav"), Played(host)[0]);
+                Assert.StartsWith("PlaySound '" + Path.Combine(host.Environment.SoundFilesDirectory, stimulus.PhonemeType + (stimulus.VolumeLevel > 45 ? "" : "_soft") + ".wav") + "'", Played(host).Single());
+                Assert.EndsWith("duration 50 ms", Played(host)[0]);
 
                 state.ReportUserReaction(DetectionButtonType.Detected);
                 Assert.True(controller.CurrentUserReactionResult.IsDetected);

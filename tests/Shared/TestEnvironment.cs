@@ -28,7 +28,8 @@ namespace PhonemeTest.TestSupport
         public string DataFolder { get { return Path.Combine(Root, "Data"); } }
         public string TestConfigFileName { get { return "TestConfiguration.config"; } }
         public string PatientsDataFileName { get { return "Patients.sdf"; } }
-        public string SoundFilesDirectory { get { return Path.Combine(Root, "Soundfiles"); } }
+        // As in the program, the sound files lie in the program's folder (034's shipped Soundfiles\).
+        public string SoundFilesDirectory { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Soundfiles"); } }
         public string AnalyticsDataFolder { get { return Path.Combine(Root, "Analytics"); } }
         public bool IsInternalInstallation { get { return false; } }
         public string LoggingFolder { get { return Path.Combine(Root, "Log"); } }
