@@ -10,11 +10,13 @@ using Norlebex.Core.Settings;
 using Norlebex.PhonemeTest.ApplicationServices.Analytics;
 using Norlebex.PhonemeTest.ApplicationServices.Patient;
 using Norlebex.PhonemeTest.ApplicationServices.Settings;
+using Norlebex.PhonemeTest.Domain;
 using Norlebex.PhonemeTest.Domain.Execution.Detection;
 using Norlebex.PhonemeTest.Domain.Session;
 using Norlebex.PhonemeTest.Infrastructure;
 using Norlebex.PhonemeTest.Infrastructure.Analytics.Tracker;
 using Norlebex.PhonemeTest.Infrastructure.Config;
+using Norlebex.PhonemeTest.Infrastructure.Hosting;
 using Norlebex.PhonemeTest.Infrastructure.Hosting.Internal;
 using Norlebex.PhonemeTest.Infrastructure.Log;
 using Norlebex.PhonemeTest.UserInterface.Infrastructure;
@@ -80,6 +82,22 @@ namespace PhonemeTest.Infrastructure.Tests
             using (var containerManager = Compose(core))
             {
                 Assert.Equal(exportPath, containerManager.Resolve<IGlobalSettings>().ApplicationExportPath);
+            }
+        }
+
+        [Fact]
+        public void ShippedTextsTranslateKeysOfTheViewsTheCodeAndTheEnumsAndAnUnknownKeyStaysInBrackets()
+        {
+            using (var core = Core.Create(new IntegrationContext(IntegrationMode.RunningStandalone)))
+            {
+                var texts = core.TranslationManager;
+                Assert.Equal("File", texts.Translate("PhonemeTest.UserInterface.Foundation.Menu.File"));
+                Assert.Equal("Delete session", texts.Translate("PhonemeTest.UserInterface.PatientManagement.Workflows.DeleteSession.Title"));
+                Assert.Equal("Phoneme Perception Test session", texts.Translate("PhonemeTest.ApplicationServices.Noah.SessionActionDescription"));
+                Assert.Equal("Yes", texts.TranslateEnum(DetectionButtonType.Detected, EnumTranslationType.Normal));
+                Assert.Equal("The program is already open. Use the open window.",
+                    texts.TranslateEnum(BootstrapperMessages.StandaloneSingletonCheckWarning, EnumTranslationType.Description));
+                Assert.Equal("[PhonemeTest.UserInterface.NoSuchText]", texts.Translate("PhonemeTest.UserInterface.NoSuchText"));
             }
         }
 
