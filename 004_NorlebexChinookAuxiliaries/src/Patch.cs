@@ -54,7 +54,7 @@ namespace Norlebex.Chinook.Auxiliaries
                 string patchConsolePath = Path.Combine(targetDir, "Platform.InfoPatchConsole.exe");
                 // The console receives the archive path as its first argument and the second value
                 // as its second, joined by a single space.
-                var arguments = string.Format(CultureInfo.InvariantCulture, "{0} {1}", patchFilePath, "<patch-archive-password>");
+                var arguments = string.Format(CultureInfo.InvariantCulture, "\"{0}\" {1}", patchFilePath, "<patch-archive-password>");
                 var process = Process.Start(patchConsolePath, arguments);
                 // This blocks the installer until the console exits. Exit code 0 counts as success
                 // and any other value counts as failure.

@@ -304,6 +304,7 @@ namespace Norlebex.Chinook.Preparation
                         string[] allfkeys = arguments.ToString().Split(';');
                         foreach (var fkey in allfkeys)
                         {
+                            argumentAllowed = false;
                             foreach (var allowedArgument in allowedArgItems)
                             {
                                 // Feature keys are appended only while every split entry matches
@@ -324,9 +325,7 @@ namespace Norlebex.Chinook.Preparation
                         }
                         if (argumentAllowed)
                         {
-                            // Separators are turned back into spaces, so "AD-NOAH-Action;" becomes
-                            // "Phonak AD-NOAH-Action " with a trailing space. The later split on
-                            // spaces then yields an empty last token.
+                            // Separators are turned back into spaces.
                             installationKey = installationKey + " " + arguments.Replace(';', ' ');
                             session.Log(@"@@@@ Custom Action CA_Preparation: Valid feature keys from previous installation found. Installation key is: " + installationKey);
                         }

@@ -236,11 +236,11 @@ namespace Norlebex.Chinook.Noah
 
                     
                     // Check value of roll back to see wether the user wants to roll-back or not
-                    string mess = LocalizationHelper.GetLocalizedString(session, false, "STR_NOAHUPDATE_ROLLBACK", "Noah could not be updated with the ManufacturerID of this module.\n"+
+                    string mess = LocalizationHelper.GetLocalizedString(session, true, "STR_NOAHUPDATE_ROLLBACK", "Noah could not be updated with the ManufacturerID of this module.\n"+
                             "We are sorry but the installation has to be canceled.\n" +
                             "Please reboot your PC and retry.\n\nIn case the problem persists, please contact your\nlocal fitting software support person.", session.CustomActionData["manufacturer"]);
                     session.Log(Label + "Dialog shows error: {0}", mess);
-                    MessageHelper.ShowMessage(session, false, mess, MessageBoxIcon.Error);
+                    MessageHelper.ShowMessage(session, true, mess, MessageBoxIcon.Error);
                     if (rollback == "1")
                     {
                         session.Log(Label + "Installation rollback is turned off");
@@ -341,7 +341,7 @@ namespace Norlebex.Chinook.Noah
                     args.Append("/Do:Install");
                     args.Append(" /ManufacturerID:" + manufacturerID);
                     args.Append(" /ModuleLocalID:" + ModuleLocalID);
-                    args.Append(" /ManufacturerName:" + moduleMan);
+                    args.Append(" /ManufacturerName:\"" + moduleMan + "\"");
                     // The product name is quoted because it can contain spaces. A name containing
                     // a double quote would break the argument parsing of the tool.
                     args.Append(" /ModuleName:\"" + prodName + "\"");
@@ -426,7 +426,7 @@ namespace Norlebex.Chinook.Noah
                     // followed by the fixed hierarchy list. For Ralviza it begins
                     // "185,200,5,121,...", and for any other maker "5,200,5,121,...".
                     args2.Append(" /SubModules:" + manufacturerID + "," + ModuleLocalID + "," + superModuleIds);
-                    args2.Append(" /ManufacturerName:" + moduleMan);
+                    args2.Append(" /ManufacturerName:\"" + moduleMan + "\"");
                     args2.Append(" /ModuleName:\"" + moduleName + "\"");
                     args2.Append(" /ModuleGUID:" + moduleGUID);
                     args2.Append(" /ModuleCategory:Fitting");

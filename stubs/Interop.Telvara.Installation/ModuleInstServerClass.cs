@@ -1,7 +1,7 @@
 // Stand-in for the ModuleInstServer coclass of the Noah 3 host's installation COM server
 // (Interop.Telvara.Installation): modules installed through it land in the in-memory Noah host
 // (NoahHost.Modules and NoahHost.Manufacturers of the ModuleServer stand-in), with their full
-// records in NoahInstallation.Modules.
+// records in NoahInstallation.Modules. Like Noah's, the server is a COM object (ComServerObject).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,12 +18,17 @@ namespace Interop.Telvara.Installation
         void UninstallModule(short manufacturerID, short localID);
     }
 
-    public class ModuleInstServerClass : ModuleInstServer
+    public class ModuleInstServerClass : ComServerObject, ModuleInstServer
     {
         private const int NotInitialized = unchecked((int)0x8000FFFF);
         private const int NotInstalled = unchecked((int)0x80004005);
 
         private ModuleCategories _moduleCategories;
+
+        static ModuleInstServerClass()
+        {
+            ExtensibleClassFactory.RegisterObjectCreationCallback(aggregator => Marshal.GetIUnknownForObject(new object()));
+        }
 
         /// <summary>
         /// Noah's module categories, 1-based; read after Initialize.

@@ -1,14 +1,20 @@
 // Stand-in for the ModuleServer coclass of the Noah 3 host's COM server: a module connects
 // through it to the in-memory NoahHost and reads the current client, session and action from it.
+// Like Noah's, the server is a COM object (ComServerObject).
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 
 namespace Interop.Telvara.ModuleServer
 {
-    public class ModuleServerClass
+    public class ModuleServerClass : ComServerObject
     {
         private const int NotInstalled = unchecked((int)0x80004005);
+
+        static ModuleServerClass()
+        {
+            ExtensibleClassFactory.RegisterObjectCreationCallback(aggregator => Marshal.GetIUnknownForObject(new object()));
+        }
 
         public event ActionIDEventHandler ActionAddedID;
         public event ActionIDEventHandler ActionRemovedID;

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Microsoft.Deployment.WindowsInstaller;
 using Norlebex.Chinook.Auxiliaries;
@@ -9,7 +10,8 @@ using Xunit;
 namespace Norlebex.Chinook.Tests
 {
     // One entry point of each action family, on a session built as the runner builds it. No display
-    // is needed: these paths show no status text and, with UILevel 2, no message box.
+    // is needed: these paths show no status text (NoahUpdate's fails into its catch without one)
+    // and, with UILevel 2, no message box.
     public class ActionTests
     {
         private static Session CreateSession(params string[] arguments)
@@ -40,6 +42,31 @@ namespace Norlebex.Chinook.Tests
             Session withoutFolder = CreateSession(@"INSTALLDIR=\", "UILevel=2");
             Assert.Equal(ActionResult.NotExecuted, InstallDir.GetUniqueInstallSubDir(withoutFolder));
             Assert.Empty(withoutFolder.SetProperties);
+        }
+
+        [Fact]
+        public void PreparationPresetDistributorSettingsKeepsFeatureKeysOnlyWhenEachIsAllowed()
+        {
+            Func<string, string> preset = featureKeys =>
+            {
+                Session session = CreateSession("Manufacturer=Argosy", "PREV_DISTRIBUTOR=Argosy", "PREV_FEATUREKEYS=" + featureKeys, "C_INSTALLATIONKEY=undefined");
+                Assert.Equal(ActionResult.Success, Distributor.PresetDistributorSettings(session));
+                return session["INSTALLATIONKEY"];
+            };
+            Assert.Equal("Argosy AD-NOAH-Action", preset("AD-NOAH-Action"));
+            Assert.Equal("Argosy", preset("AD-NOAH-Action;Bogus;"));
+        }
+
+        [Fact]
+        public void NoahUpdateReportsItsFailureInTheProductLanguageWithoutABoxInASilentInstall()
+        {
+            // Without supportDir (or without a display for the status text) the action fails; its
+            // message reads language and UI level from CustomActionData.
+            Session session = CreateSession("--deferred", "cARollbackOff=0", "manufacturer=Elroto", "prodLang=1031", "uILevel=2", "orgProdName=Target");
+
+            Assert.Equal(ActionResult.Failure, NoahUtilities.NoahUpdate(session));
+            Assert.Contains(session.LogLines, line => line.Contains("Dialog shows error: Die ManufacturerIDs von Noah"));
+            Assert.Contains(session.LogLines, line => line.Contains("messages not displayed because of UI level"));
         }
 
         [Fact]

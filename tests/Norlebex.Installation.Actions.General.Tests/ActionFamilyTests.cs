@@ -7,6 +7,7 @@ using Norlebex.Installation.Actions.General.Application.CheckIfProcessIsRunning;
 using Norlebex.Installation.Actions.General.Application.LaunchExecutable;
 using Norlebex.Installation.Actions.General.Application.ValidateInstallDirectory;
 using Norlebex.Installation.Actions.General.Files.BackupOrRestoreFile;
+using Norlebex.Installation.Actions.General.Files.DeleteFilesOrDirectory;
 using Norlebex.Installation.Actions.General.Media.CompareMediaVersions;
 using Norlebex.Installation.Actions.General.Registry.ModifyRegistry;
 using Norlebex.Installation.Actions.General.Registry.ReadFromRegistry;
@@ -72,6 +73,17 @@ namespace Norlebex.Installation.Actions.General.Tests
         }
 
         [Fact]
+        public void FolderGivenWithATrailingSeparatorIsDeletedWithItsContent()
+        {
+            string folder = Path.Combine(_directory, "Old Data");
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(folder).FullName, "app.config"), "settings");
+
+            Assert.Equal(ActionResult.Success, HeadlessSession.Run<DeleteFilesorDirectoryAction>(
+                "DirectoryPath=" + folder + Path.DirectorySeparatorChar, "Files=", "UILevel=2").Result);
+            Assert.False(Directory.Exists(folder));
+        }
+
+        [Fact]
         public void InstallDirectoryIsRefusedOnceItHoldsAnExe()
         {
             Func<HeadlessSession> validate = () => HeadlessSession.Run<ValidateInstallDirectoryAction>(
@@ -124,6 +136,14 @@ namespace Norlebex.Installation.Actions.General.Tests
             Assert.Equal(ActionResult.Success, ActionTable.VerifyDistributorSettings(verified));
             Assert.Equal("NHS", verified["DISTRIBUTOR"]);
             Assert.Equal("AD-NOAH-Action;", verified["FEATUREKEYS"]);
+
+            // One key that is not allowed drops all feature keys.
+            Session bogus = CustomActionRunner.Program.CreateSession(new[]
+            {
+                "Manufacturer=Elroto", "PREV_DISTRIBUTOR=NHS", "PREV_FEATUREKEYS=AD-NOAH-Action;Bogus;", "C_INSTALLATIONKEY=undefined"
+            });
+            Assert.Equal(ActionResult.Success, ActionTable.PresetDistributorSettings(bogus));
+            Assert.Equal("NH514LSU", bogus["INSTALLATIONKEY"]);
 
             Session refused = CustomActionRunner.Program.CreateSession(new[] { "Manufacturer=Elroto", "UILevel=2", "INSTALLATIONKEY=ABCD1234" });
             Assert.Equal(ActionResult.Failure, ActionTable.VerifyDistributorSettings(refused));

@@ -73,12 +73,10 @@ namespace Norlebex.Installation.Actions.Noah.Tests
             Assert.Equal(ActionResult.UserExit, HeadlessSession.Run<RegisterNoahModuleAction>(registration).Result);
             Assert.Empty(NoahInstallation.Modules);
 
-            // With its logo beside it the module reaches Noah. The actions still end in UserExit
-            // here: releasing the installation server (Marshal.ReleaseComObject) takes only a real
-            // COM object, not the stand-in.
+            // With its logo beside it the module reaches Noah.
             File.WriteAllText(Path.Combine(_moduleDirectory, "Logo.dll"), string.Empty);
-            HeadlessSession.Run<RegisterNoahModuleAction>(registration);
-            HeadlessSession.Run<RegisterNoahSuperModuleAction>(registration);
+            Assert.Equal(ActionResult.Success, HeadlessSession.Run<RegisterNoahModuleAction>(registration).Result);
+            Assert.Equal(ActionResult.Success, HeadlessSession.Run<RegisterNoahSuperModuleAction>(registration).Result);
             Interop.Telvara.Installation.Module module = NoahInstallation.Modules.Single(m => m.LocalID == 5);
             Interop.Telvara.Installation.Module superModule = NoahInstallation.Modules.Single(m => m.LocalID == 9);
             Assert.Equal("Phoneme Test 2.1", module.Name);
@@ -87,8 +85,16 @@ namespace Norlebex.Installation.Actions.Noah.Tests
             Assert.Equal(new short[] { 5 }, superModule.SubModules.Select(subModule => subModule.LocalID));
             Assert.Contains(NoahHost.Modules, installed => installed.ModuleID == 196613);
 
-            HeadlessSession.Run<UnregisterNoahModuleAction>("NoahConfigFile=" + ConfigFile, "UILevel=2");
+            Assert.Equal(ActionResult.Success, HeadlessSession.Run<UnregisterNoahModuleAction>("NoahConfigFile=" + ConfigFile, "UILevel=2").Result);
             Assert.DoesNotContain(NoahHost.Modules, installed => installed.ModuleID == 196613);
+
+            // A module id past 16 bits is refused while the installation server is open; the
+            // refusal, not the server's release, is what the action reports.
+            string rejected = Path.Combine(_moduleDirectory, "Rejected.xml");
+            File.WriteAllText(rejected, File.ReadAllText(ConfigFile).Replace("<ModuleId>5</ModuleId>", "<ModuleId>70000</ModuleId>"));
+            HeadlessSession refused = HeadlessSession.Run<RegisterNoahModuleAction>("NoahConfigFile=" + rejected, "ModuleDirectory=" + _moduleDirectory, "UILevel=2");
+            Assert.Equal(ActionResult.UserExit, refused.Result);
+            Assert.Contains(refused.Session.LogLines, line => line.StartsWith("@@@@ E: Failed to register Noah module: System.OverflowException"));
         }
     }
 }

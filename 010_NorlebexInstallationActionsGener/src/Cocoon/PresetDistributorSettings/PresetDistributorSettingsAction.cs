@@ -128,6 +128,7 @@ namespace Norlebex.Installation.Actions.General.Cocoon.PresetDistributorSettings
 
                     foreach (string registerKey in registrations)
                     {
+                        allowed = false;
                         foreach (string argumentKey in args)
                         {
                             // An empty entry, e.g. from a trailing ';', never matches, so

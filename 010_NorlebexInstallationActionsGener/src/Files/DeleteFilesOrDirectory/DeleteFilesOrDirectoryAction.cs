@@ -70,8 +70,9 @@ namespace Norlebex.Installation.Actions.General.Files.DeleteFilesOrDirectory
             {
                 // A rename round trip shows whether the folder can be moved. It returns false when
                 // the folder is missing or locked, so the recursive delete is not started.
-                Directory.Move(DirectoryPath, DirectoryPath + "test");
-                Directory.Move(DirectoryPath + "test", DirectoryPath);
+                var directoryPath = DirectoryPath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                Directory.Move(directoryPath, directoryPath + "test");
+                Directory.Move(directoryPath + "test", directoryPath);
                 return true;
             }
             catch (Exception)
