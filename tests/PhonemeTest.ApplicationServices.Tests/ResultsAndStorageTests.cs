@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Threading;
 using System.Xml.Serialization;
 using Interop.Telvara.ModuleServer;
 using Norlebex.NoahIntegration.Module;
@@ -13,8 +14,10 @@ using Norlebex.PhonemeTest.ApplicationServices.General.Workflows;
 using Norlebex.PhonemeTest.ApplicationServices.Patient;
 using Norlebex.PhonemeTest.ApplicationServices.Session;
 using Norlebex.PhonemeTest.ApplicationServices.TestExecution;
+using Norlebex.PhonemeTest.ApplicationServices.TestExecution.Stimulus;
 using Norlebex.PhonemeTest.Domain;
 using Norlebex.PhonemeTest.Domain.Execution.Detection;
+using Norlebex.PhonemeTest.Domain.Execution.Distinction;
 using Norlebex.PhonemeTest.Domain.Execution.Recognition;
 using Norlebex.PhonemeTest.Domain.Session;
 using Xunit;
@@ -106,6 +109,50 @@ namespace PhonemeTest.ApplicationServices.Tests
             }
         }
     
+        // The controller plays each test sequence block by block (no sound card: the player
+        // finishes each stimulus after its dummy time); the listener picks the test phoneme he
+        // heard in the block. The results then give every sequence 100 % correct. The thread waits
+        // in a dispatcher frame, not in a busy loop: Mono's DispatcherTimer ticks twice when late.
+        [Fact]
+        public void DistinctionListenerWhoAlwaysPicksTheTestPhonemeScoresEverySequenceFully()
+        {
+            using (var host = new Host())
+            {
+                var envelope = StartedSession(host);
+                RunTests(host, envelope.Session);
+                var distinction = host.Get<IDistinctionFactory>().Initialize(envelope.Session.Detection, envelope.Session.Detection.Phonemes, envelope.Session.Configuration.Distinction);
+                envelope.Session.SetDistinction(distinction);
+                var controller = host.Get<IDistinctionSequenceControllerService>();
+                var heard = new List<PhonemeType>();
+                DispatcherFrame frame = null;
+                IDistinctionSequence sequence = null;
+                controller.PlayingStimulusChanged += (s, e) => { if (controller.PlayingStimulus != null) heard.Add(((IDistinctionPhonemeStimulus)controller.PlayingStimulus).PhonemeType); };
+                controller.PlayingBlockFinished += (s, e) =>
+                {
+                    var pick = heard.IndexOf(sequence.TestPhoneme);
+                    heard.Clear();
+                    controller.ReportUserReaction((DistinctionButtonType)Math.Max(pick, 0));
+                };
+                controller.SequenceStopped += (s, e) => frame.Continue = false;
+                Assert.NotEmpty(distinction.Sequences);
+                foreach (var next in distinction.Sequences)
+                {
+                    sequence = next;
+                    controller.NumberOfStimuliPerBlock = sequence.NumberOfStimuliPerBlock;
+                    controller.NumberOfCorrectAnswersForFastAbort = sequence.NumberOfCorrectAnswersForFastAbort;
+                    frame = new DispatcherFrame();
+                    controller.StartSequence(controller.CreateDistinctionSequenceInfo(sequence).TestItems, false, true);
+                    var timeout = new DispatcherTimer(TimeSpan.FromSeconds(20), DispatcherPriority.Normal, (s, e) => frame.Continue = false, Dispatcher.CurrentDispatcher) { IsEnabled = true };
+                    Dispatcher.PushFrame(frame);
+                    timeout.IsEnabled = false;
+                    sequence.IsCompleted = true;
+                }
+                host.Get<ISessionManagementService>().CurrentSession = envelope;
+                Host.DoEvents();
+                Assert.Equal(distinction.Sequences.Select(_ => 100), host.Get<ITestResultsService>().CurrentTestResult.DistinctionSequenceInfos.Select(i => i.CorrectPercent));
+            }
+        }
+
         [Fact]
         public void InNoahTheCurrentClientIsThePatientItsFinishedSessionIsAnActionAndItsFittingActionsFormGroups()
         {
