@@ -21,11 +21,12 @@ namespace PhonemeTest.ApplicationServices.Tests
     {
         public bool Confirm = true;
         public string File;
+        public string Extension;
         public bool EditNewPatient(IPatient patient) { patient.PersonalData.LastName = "Fernandez"; patient.PersonalData.FirstName = "Ana"; return Confirm; }
         public bool EditPatient(IPatient patient) { patient.PersonalData.City = "Aarhus"; return Confirm; }
         public bool AskUserForDeleteConfirmation(IPatient patient) { return Confirm; }
         public bool AskUserForDeleteConfirmation(ISessionEnvelope sessionEnvelope) { return Confirm; }
-        public string BrowseForExportingPatient(string filePath, string fileName) { return File = Path.Combine(filePath, fileName); }
+        public string BrowseForExportingPatient(string filePath, string fileName) { return File = Path.Combine(filePath, fileName) + Extension; }
         public string BrowseForImportingPatient(string filePath) { return File; }
         public string BrowseForExportingSession(string filePath, string fileName) { return File == null ? null : Path.Combine(filePath, File); }
 
@@ -66,6 +67,12 @@ namespace PhonemeTest.ApplicationServices.Tests
                 service.EditPatientCommand.Execute(null);
                 Assert.Equal("Aarhus", repository.Find(patient.Id).PersonalData.City);
 
+                // The anonymous export's file name carries "Client" in place of the names.
+                dialogs.Extension = ".anonymous_pptest";
+                service.ExportPatientCommand.Execute(null);
+                var anonymous = Directory.GetFiles(host.Environment.ExportFolder, "*.anonymous_pptest").Single();
+                Assert.Equal(DateTime.Today.ToString("yyyyMMdd") + "-Client-" + patient.Id + ".anonymous_pptest", Path.GetFileName(anonymous));
+                dialogs.Extension = null;
                 service.ExportPatientCommand.Execute(null);
                 dialogs.File += ".pptest";
                 Assert.True(File.Exists(dialogs.File));

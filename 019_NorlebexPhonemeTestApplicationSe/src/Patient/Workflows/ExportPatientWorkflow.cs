@@ -92,9 +92,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient.Workflows
                 string anonymousName = string.Format(CultureInfo.InvariantCulture, "Anonymized{0:D4}{1:D2}{2:D2}", _patientManagementService.CurrentPatient.PersonalData.DateOfBirth.Year, _patientManagementService.CurrentPatient.PersonalData.DateOfBirth.Month,
                          _patientManagementService.CurrentPatient.PersonalData.DateOfBirth.Day);
                 _patientManagementService.CurrentPatient.PersonalData.LastName = anonymousName;
-                // FirstName is already empty at this point, so the text replaced is "-" followed
-                // by the new anonymized last name.
-                savePath = savePath.Replace(_patientManagementService.CurrentPatient.PersonalData.FirstName + "-" + _patientManagementService.CurrentPatient.PersonalData.LastName, "Client");
+                // The names are blanked by now, so the clone gives the "<LastName>-<FirstName>" that
+                // the offered file name holds.
+                savePath = savePath.Replace(saveAg.PersonalData.LastName + "-" + saveAg.PersonalData.FirstName, "Client");
             }
             // Any path already containing "pptest" anywhere, not only as its extension, is left
             // without a suffix.
