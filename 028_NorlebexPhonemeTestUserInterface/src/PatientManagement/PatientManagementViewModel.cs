@@ -362,8 +362,9 @@ namespace Norlebex.PhonemeTest.UserInterface.PatientManagement
             }
             // Case-insensitive substring match on first or last name; with search "mü", a last
             // name "Müller" matches because both sides are lowered with the invariant culture.
+            // A patient added in this run without a first name holds null there, not "".
             var searchText = _searchText.ToLower(CultureInfo.InvariantCulture);
-            return patient.PersonalData.FirstName.ToLower(CultureInfo.InvariantCulture).Contains(searchText)
+            return (patient.PersonalData.FirstName ?? string.Empty).ToLower(CultureInfo.InvariantCulture).Contains(searchText)
                 || patient.PersonalData.LastName.ToLower(CultureInfo.InvariantCulture).Contains(searchText);
         }
 

@@ -9,6 +9,15 @@ namespace Norlebex.PhonemeTest.UserInterface.TestExecution.Controls
   /// </summary>
   public class DistinctionResultControl : System.Windows.Controls.ContentControl
   {
+    /// <summary>
+    /// The template is the default style under this type's own key in Themes/Generic.xaml.
+    /// </summary>
+    static DistinctionResultControl()
+    {
+      DefaultStyleKeyProperty.OverrideMetadata(typeof(DistinctionResultControl),
+        new FrameworkPropertyMetadata(typeof(DistinctionResultControl)));
+    }
+
     #region Properties
 
     /// <summary>

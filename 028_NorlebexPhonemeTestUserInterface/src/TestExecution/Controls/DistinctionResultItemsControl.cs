@@ -9,6 +9,15 @@ namespace Norlebex.PhonemeTest.UserInterface.TestExecution.Controls
   /// </summary>
   public class DistinctionResultItemsControl : System.Windows.Controls.ContentControl
   {
+    /// <summary>
+    /// The template is the default style under this type's own key in Themes/Generic.xaml.
+    /// </summary>
+    static DistinctionResultItemsControl()
+    {
+      DefaultStyleKeyProperty.OverrideMetadata(typeof(DistinctionResultItemsControl),
+        new FrameworkPropertyMetadata(typeof(DistinctionResultItemsControl)));
+    }
+
     public static readonly DependencyProperty TestResultsProperty =
       DependencyProperty.Register("TestResults", typeof(ITestResultInfo), typeof(DistinctionResultItemsControl),
         new PropertyMetadata(null));
