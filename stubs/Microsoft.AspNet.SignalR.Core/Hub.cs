@@ -1,6 +1,7 @@
 // Stand-in for Microsoft.AspNet.SignalR.Hub of SignalR 2.0 (Microsoft.AspNet.SignalR.Core, not
-// served; a push server): hubs are made and registered by their owners, no client ever connects,
-// and calls on Clients.All go nowhere.
+// served; a push server): hubs are made and registered by their owners, clients connect through
+// the transport that MapSignalR maps (OnConnected, OnDisconnected), and calls on Clients.All go
+// nowhere.
 using System.Dynamic;
 using System.Threading.Tasks;
 using Microsoft.AspNet.SignalR.Hubs;

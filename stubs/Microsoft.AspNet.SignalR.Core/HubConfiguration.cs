@@ -1,10 +1,12 @@
 // Stand-in for the configuration types of SignalR 2.0 (Microsoft.AspNet.SignalR.Core, not served):
 // GlobalHost.Configuration, HubConfiguration and its dependency resolver, which keeps the hub
-// factories registered with it; and the MapSignalR extension, which maps nothing.
+// factories registered with it; and the MapSignalR extension, which maps the connect transport to
+// /signalr.
 using System;
 using System.Collections.Generic;
 using Microsoft.AspNet.SignalR;
 using Microsoft.AspNet.SignalR.Configuration;
+using Microsoft.AspNet.SignalR.Transports;
 
 namespace Microsoft.AspNet.SignalR
 {
@@ -47,6 +49,21 @@ namespace Microsoft.AspNet.SignalR
 		{
 			_activators[serviceType] = activator;
 		}
+
+		/// <summary>
+		/// The registered hub of the given name (the class name, in any case, as clients name hubs), or null.
+		/// </summary>
+		internal Hub ResolveHub(string name)
+		{
+			foreach (var activator in _activators)
+			{
+				if (typeof(Hub).IsAssignableFrom(activator.Key) && string.Equals(activator.Key.Name, name, StringComparison.OrdinalIgnoreCase))
+				{
+					return (Hub)activator.Value();
+				}
+			}
+			return null;
+		}
 	}
 }
 
@@ -73,7 +90,7 @@ namespace Owin
 	{
 		public static IAppBuilder MapSignalR(this IAppBuilder builder, HubConfiguration configuration)
 		{
-			return builder;
+			return ServerSentEventsTransport.Map(builder, "/signalr", (DefaultDependencyResolver)configuration.Resolver);
 		}
 	}
 }

@@ -24,7 +24,9 @@ using Norlebex.PhonemeTest.ApplicationServices.Analytics;
 using Norlebex.PhonemeTest.ApplicationServices.Fitting;
 using Norlebex.PhonemeTest.ApplicationServices.General;
 using Norlebex.PhonemeTest.ApplicationServices.Infrastructure;
+using Norlebex.PhonemeTest.ApplicationServices.Session;
 using Norlebex.PhonemeTest.ApplicationServices.Views;
+using Norlebex.PhonemeTest.Domain.Configuration;
 using Norlebex.PhonemeTest.Domain.Audiogram;
 using Norlebex.PhonemeTest.Domain.Fitting;
 using Xunit;
@@ -78,14 +80,21 @@ namespace PhonemeTest.RemoteInterface.Tests
             var adapter = new Adapter(Container);
             Container.RegisterSingletonInstance<RI.IContainer>(adapter);
             adapter.RegisterWorkflowInfrastructure();
+            adapter.RegisterBackgroundTasksService<BackgroundLog>();
             var config = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Program.config") }, ConfigurationUserLevel.None);
             ((D.IContainerConfigurator)config.GetSection("Domain")).Configure(adapter);
             ((AS.IContainerConfigurator)config.GetSection("ApplicationServices")).Configure(adapter, false);
             ((RI.IContainerConfigurator)config.GetSection("RemoteInterface")).Configure(adapter);
             // 019's HostingEnvironment reaches WPF's Application.Current and its FittingManagementService
-            // keeps WPF collection views, which Mono does not have: the host has no shell and no fittings.
+            // and SessionTemplateConfigurationSelectionService keep WPF collection views, which Mono does
+            // not have: the host has no shell and no fittings, and the selected configuration is the default.
             Container.RegisterSingleton<IHostingEnvironment, NoShell>();
             Container.RegisterSingleton<IFittingManagementService, NoFittings>();
+            var configurations = new Calls<ICollectionView<ISessionTemplateConfiguration>>();
+            configurations.Values["Current"] = Get<ISessionTemplateConfigurationService>().CurrentConfigurationSet.SessionTemplateConfigurations[0];
+            var selection = new Calls<ISessionTemplateConfigurationSelectionService>();
+            selection.Values["Configurations"] = configurations.Object;
+            Container.RegisterSingletonInstance(selection.Object);
 
             // Mono has no WPF: the first IsAssignableFrom on a type built on WPF (017's PropertyChangeNotifier,
             // 031's graph controls ...) throws TypeLoadException, later ones answer false. Web API's controller
@@ -102,6 +111,8 @@ namespace PhonemeTest.RemoteInterface.Tests
         }
 
         public T Get<T>() { return Container.Resolve<T>(); }
+
+        public Uri Address { get { return _client.BaseAddress; } }
 
         // Sends a request as the tablet does, while the application thread runs its dispatcher.
         public HttpResponseMessage Send(HttpMethod method, string path, HttpContent content = null)
@@ -147,6 +158,13 @@ namespace PhonemeTest.RemoteInterface.Tests
         public IntPtr Owner { get { return IntPtr.Zero; } }
         public void RequestClose() { }
         public void ScheduleActionForExecuteAfterShutdown(Action action) { }
+    }
+
+    sealed class BackgroundLog : IBackgroundTasksLogService
+    {
+        public void DebugFormat(string format, params object[] args) { }
+        public void Debug(object message) { }
+        public void Error(object message, Exception t) { }
     }
 
     sealed class NoFittings : IFittingManagementService
