@@ -207,21 +207,14 @@ namespace PhonemeTest.RemoteInterface.Tests
             public void ShowSessionResults() { }
         }
 
-        // Silent wav files for the phonemes, and the sound mixer set up.
+        // The sound mixer set up; the sounds are the shipped Soundfiles\.
         static void Sounds(Host host)
         {
-            var wav = new MemoryStream();
-            var writer = new BinaryWriter(wav);
-            writer.Write(Encoding.ASCII.GetBytes("RIFF")); writer.Write(36 + 800); writer.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
-            writer.Write(16); writer.Write((short)1); writer.Write((short)1); writer.Write(8000); writer.Write(8000); writer.Write((short)1); writer.Write((short)8);
-            writer.Write(Encoding.ASCII.GetBytes("data")); writer.Write(800); writer.Write(new byte[800]);
-            foreach (var name in Enum.GetNames(typeof(PhonemeType)))
-                foreach (var suffix in new[] { "", "_soft" }) File.WriteAllBytes(Path.Combine(host.Environment.SoundFilesDirectory, name + suffix + ".wav"), wav.ToArray());
             host.Get<ISoundMixerService>().TryToInitializeExplicit();
         }
 
         // A detection test of the default configuration, started in the sequence controller with its
-        // sound played from silent wav files; the detection workflow (its wizard keeps WPF collection
+        // sound played from the shipped (silent) wav files; the detection workflow (its wizard keeps WPF collection
         // views) is stood in for by an engine registered as running, as the workflow registers itself.
         static IDetectionSequence StartDetection(Host host)
         {

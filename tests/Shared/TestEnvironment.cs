@@ -18,7 +18,7 @@ namespace PhonemeTest.TestSupport
 
         public Folders()
         {
-            foreach (var folder in new[] { ExportFolder, ConfigFolder, DataFolder, SoundFilesDirectory, LoggingFolder, SettingsFolder }) Directory.CreateDirectory(folder);
+            foreach (var folder in new[] { ExportFolder, ConfigFolder, DataFolder, LoggingFolder, SettingsFolder }) Directory.CreateDirectory(folder);
         }
 
         public string AppName { get { return "PhonemeTest"; } }
