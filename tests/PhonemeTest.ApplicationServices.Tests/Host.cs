@@ -100,13 +100,6 @@ namespace PhonemeTest.ApplicationServices.Tests
         public bool CheckAccess() { return _dispatcher.CheckAccess(); }
     }
 
-    sealed class BackgroundLog : IBackgroundTasksLogService
-    {
-        public void DebugFormat(string format, params object[] args) { }
-        public void Debug(object message) { }
-        public void Error(object message, Exception t) { }
-    }
-
     sealed class NoAnalytics : IAnalyticsProvider
     {
         public IAnalyticsTracker GetTracker(AnalyticsTrackerType trackerType) { return null; }

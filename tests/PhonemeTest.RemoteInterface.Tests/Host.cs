@@ -160,13 +160,6 @@ namespace PhonemeTest.RemoteInterface.Tests
         public void ScheduleActionForExecuteAfterShutdown(Action action) { }
     }
 
-    sealed class BackgroundLog : IBackgroundTasksLogService
-    {
-        public void DebugFormat(string format, params object[] args) { }
-        public void Debug(object message) { }
-        public void Error(object message, Exception t) { }
-    }
-
     sealed class NoFittings : IFittingManagementService
     {
         public ICollectionView<IFittingGroup> FittingGroups { get; } = new Calls<ICollectionView<IFittingGroup>>().Object;

@@ -87,7 +87,7 @@ namespace PhonemeTest.RemoteInterface.Tests
         {
             using (var host = new Host())
             {
-                Sounds(host);
+                host.Get<ISoundMixerService>().TryToInitializeExplicit();
                 var screens = new Screens();
                 host.Container.RegisterSingletonInstance<ISessionController>(screens);
                 host.Container.RegisterSingletonInstance<IAddPatientWorkflowController>(screens);
@@ -207,18 +207,12 @@ namespace PhonemeTest.RemoteInterface.Tests
             public void ShowSessionResults() { }
         }
 
-        // The sound mixer set up; the sounds are the shipped Soundfiles\.
-        static void Sounds(Host host)
-        {
-            host.Get<ISoundMixerService>().TryToInitializeExplicit();
-        }
-
         // A detection test of the default configuration, started in the sequence controller with its
         // sound played from the shipped (silent) wav files; the detection workflow (its wizard keeps WPF collection
         // views) is stood in for by an engine registered as running, as the workflow registers itself.
         static IDetectionSequence StartDetection(Host host)
         {
-            Sounds(host);
+            host.Get<ISoundMixerService>().TryToInitializeExplicit();
             var configuration = host.Get<ISessionTemplateConfigurationService>().CurrentConfigurationSet.SessionTemplateConfigurations[0].Detection;
             var factory = host.Get<IDetectionFactory>();
             var detection = factory.CreateNew(configuration);

@@ -43,6 +43,13 @@ namespace PhonemeTest.TestSupport
         public override void Post(SendOrPostCallback d, object state) { _dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => d(state))); }
     }
 
+    sealed class BackgroundLog : Norlebex.Core.Presentation.Threading.IBackgroundTasksLogService
+    {
+        public void DebugFormat(string format, params object[] args) { }
+        public void Debug(object message) { }
+        public void Error(object message, Exception t) { }
+    }
+
     sealed class App : IAppIdentification
     {
         public Version AppVersion { get { return new Version(1, 0); } }
