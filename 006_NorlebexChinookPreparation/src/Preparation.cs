@@ -299,9 +299,9 @@ namespace Norlebex.Chinook.Preparation
                         var allowedArg = allowedInstallationArguments.ToString();
                         var allowedArgItems = allowedArg.Split(';');
 
-                        // A stored value such as "AD-NOAH-Action;" splits into the argument and a
-                        // trailing empty string. An empty string matches no allowed argument.
-                        string[] allfkeys = arguments.ToString().Split(';');
+                        // A stored value such as "AD-NOAH-Action;" splits into the argument alone:
+                        // the empty entry after the trailing ';' is left out.
+                        string[] allfkeys = arguments.ToString().Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                         foreach (var fkey in allfkeys)
                         {
                             argumentAllowed = false;

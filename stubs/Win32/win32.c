@@ -122,6 +122,11 @@ static void *watch_held_names(void *unused)
     while (watch)
     {
         usleep(20000);
+        /* A runtime that shuts down takes no new threads; the lock files are unlocked as the process ends. */
+        if (mono_runtime_is_shutting_down())
+        {
+            break;
+        }
         /* Attached to Mono only while it holds the lock, so a collection never waits for it. */
         pthread_mutex_lock(&held_names_lock);
         MonoThread *thread = mono_thread_attach(mono_get_root_domain());

@@ -53,7 +53,7 @@ namespace Norlebex.Chinook.Tests
                 Assert.Equal(ActionResult.Success, Distributor.PresetDistributorSettings(session));
                 return session["INSTALLATIONKEY"];
             };
-            Assert.Equal("Argosy AD-NOAH-Action", preset("AD-NOAH-Action"));
+            Assert.Equal("Argosy AD-NOAH-Action ", preset("AD-NOAH-Action;"));
             Assert.Equal("Argosy", preset("AD-NOAH-Action;Bogus;"));
         }
 

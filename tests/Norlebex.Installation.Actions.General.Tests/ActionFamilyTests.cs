@@ -128,7 +128,7 @@ namespace Norlebex.Installation.Actions.General.Tests
         {
             Session preset = CustomActionRunner.Program.CreateSession(new[]
             {
-                "Manufacturer=Elroto", "PREV_DISTRIBUTOR=NHS", "PREV_FEATUREKEYS=AD-NOAH-Action", "C_INSTALLATIONKEY=undefined"
+                "Manufacturer=Elroto", "PREV_DISTRIBUTOR=NHS", "PREV_FEATUREKEYS=AD-NOAH-Action;", "C_INSTALLATIONKEY=undefined"
             });
             Assert.Equal(ActionResult.Success, ActionTable.PresetDistributorSettings(preset));
 

@@ -124,15 +124,14 @@ namespace Norlebex.Installation.Actions.General.Cocoon.PresetDistributorSettings
                     string[] args = AllowedInstallationArguments.Split(new char[] {';'});
                     // A null arguments value throws here, and Execute's catch turns that into
                     // NotExecuted.
-                    String[] registrations = arguments.Split(new char[] {';'});
+                    String[] registrations = arguments.Split(new char[] {';'}, StringSplitOptions.RemoveEmptyEntries);
 
                     foreach (string registerKey in registrations)
                     {
                         allowed = false;
                         foreach (string argumentKey in args)
                         {
-                            // An empty entry, e.g. from a trailing ';', never matches, so
-                            // "AD-NOAH-Action;" is rejected.
+                            // Empty entries, e.g. from the trailing ';' of the stored form, are left out of the split.
                             if (registerKey.TrimEnd(new char[] {';'}) == argumentKey)
                             {
                                 allowed = true;
