@@ -123,7 +123,7 @@ namespace Norlebex.Installation.Actions.General.Cocoon.PresetDistributorSettings
                     var allowed = false;
                     string[] args = AllowedInstallationArguments.Split(new char[] {';'});
                     // A null arguments value throws here, and Execute's catch turns that into
-                    // NotExecuted.
+                    // NotExecuted. Empty entries, e.g. from the trailing ';' of the stored form, are left out.
                     String[] registrations = arguments.Split(new char[] {';'}, StringSplitOptions.RemoveEmptyEntries);
 
                     foreach (string registerKey in registrations)
@@ -131,7 +131,6 @@ namespace Norlebex.Installation.Actions.General.Cocoon.PresetDistributorSettings
                         allowed = false;
                         foreach (string argumentKey in args)
                         {
-                            // Empty entries, e.g. from the trailing ';' of the stored form, are left out of the split.
                             if (registerKey.TrimEnd(new char[] {';'}) == argumentKey)
                             {
                                 allowed = true;
