@@ -83,7 +83,7 @@ namespace Norlebex.Installation.Actions.Noah.NoahActions.CheckNoahIsValid
 
         /// <summary>
         /// Detects the platform version and sets the output flags. A missing install is not an
-        /// error, and setup continues; only an exception returns UserExit after a warning.
+        /// error, and setup continues; an exception shows a warning and setup still continues.
         /// </summary>
         public ActionResult Execute(IActionContext context)
         {
@@ -134,9 +134,9 @@ namespace Norlebex.Installation.Actions.Noah.NoahActions.CheckNoahIsValid
                 context.ErrorFormat("NoahGetVersion failed with exception: {0}", exception);
                 context.ErrorFormat("Dialog shows warning: {0}", LocalizationIds.MessagePresetInstallationFailed);
                 context.ShowMessage(LocalizationIds.MessagePresetInstallationFailed, MessageIconType.Warning);
-                // The message text says the installation continues, but UserExit is what the
+                // The message text says the installation continues, and Success is what the
                 // installer receives.
-                return ActionResult.UserExit;
+                return ActionResult.Success;
             }
         }
 
