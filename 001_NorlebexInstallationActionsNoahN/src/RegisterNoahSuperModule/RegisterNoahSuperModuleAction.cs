@@ -68,7 +68,7 @@ namespace Norlebex.Installation.Actions.Noah.NoahActions.RegisterNoahSuperModule
                     context.Status(LocalizationIds.StatusRegisterSuperModuleFailed);
                     context.ErrorFormat("Dialog shows error: {0}", LocalizationIds.MessageRegistrationFailed, OrgProductName, Manufacturer);
                     context.ShowMessage(LocalizationIds.MessageRegistrationFailed, MessageIconType.Warning, OrgProductName, Manufacturer);
-                    return ActionResult.UserExit;
+                    return ActionResult.Success;
                 }
 
                 InputParameters = NoahAccessFactory.Deserialize(registrationParametersFile);
@@ -79,7 +79,7 @@ namespace Norlebex.Installation.Actions.Noah.NoahActions.RegisterNoahSuperModule
                     context.Status(LocalizationIds.StatusRegisterSuperModuleFailed);
                     context.ErrorFormat("Dialog shows error: {0}", LocalizationIds.MessageRegistrationFailed, OrgProductName, Manufacturer);
                     context.ShowMessage(LocalizationIds.MessageRegistrationFailed, MessageIconType.Warning, OrgProductName, Manufacturer);
-                    return ActionResult.UserExit;
+                    return ActionResult.Success;
                 }
 
                 string logoPath;
@@ -92,7 +92,7 @@ namespace Norlebex.Installation.Actions.Noah.NoahActions.RegisterNoahSuperModule
                     context.Status(LocalizationIds.StatusRegisterSuperModuleFailed);
                     context.ErrorFormat("Dialog shows error: {0}", LocalizationIds.MessageRegistrationFailed, OrgProductName, Manufacturer);
                     context.ShowMessage(LocalizationIds.MessageRegistrationFailed, MessageIconType.Warning, OrgProductName, Manufacturer);
-                    return ActionResult.UserExit;
+                    return ActionResult.Success;
                 }
                 var registrationAdapter = NoahAccessFactory.CreateNoahRegistrationAdapter();
 
@@ -113,7 +113,7 @@ namespace Norlebex.Installation.Actions.Noah.NoahActions.RegisterNoahSuperModule
                 context.Status(LocalizationIds.StatusRegisterSuperModuleFailed);
                 context.ErrorFormat("Dialog shows error: {0}", LocalizationIds.MessageRegistrationFailed, OrgProductName, Manufacturer);
                 context.ShowMessage(LocalizationIds.MessageRegistrationFailed, MessageIconType.Warning, OrgProductName, Manufacturer);
-                return ActionResult.UserExit;
+                return ActionResult.Success;
             }
         }
 
