@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Security.AccessControl;
+using System.Security.Principal;
 using Microsoft.Deployment.WindowsInstaller;
 using Norlebex.Chinook.Helpers;
 
@@ -20,7 +21,7 @@ namespace Norlebex.Chinook.Auxiliaries
                 var fSecurity = new DirectoryInfo(fileName2);
                 var controlSecurity = fSecurity.GetAccessControl();
 
-                controlSecurity.AddAccessRule(new FileSystemAccessRule(@"everyone", FileSystemRights.FullControl,
+                controlSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl,
                     InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
                         PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
 
