@@ -458,7 +458,7 @@ namespace Norlebex.Chinook.Preparation
 
                             // A match only counts as a clash when the chosen INSTALLDIR already
                             // holds an .exe at its top level. A matching name alone passes.
-                            if (UniqueInstallSubDir == FinalSubDir)
+                            if (UniqueInstallSubDir == FinalSubDir && Directory.Exists(InstallDir))
                             {
                                 session.Log(@"@@@@ Custom Action CA_Preparation: UniqueInstallSubDir (" + UniqueInstallSubDir + ") found in registry. Checking ProgramDir for an existing application executable...");
                                 var dirsWithExes = Directory.GetFiles(InstallDir, "*.exe", SearchOption.TopDirectoryOnly);
