@@ -2607,7 +2607,7 @@ partial class Module1
                             // If the larger growth runs out of memory, a smaller reallocation is
                             // tried. If that also fails, the outer catch leaves the list as it was
                             // and the function returns -1.
-                            System.IntPtr newSize = new System.IntPtr((*(int*)__pexit_list_size) * 4 + 8);
+                            System.IntPtr newSize = new System.IntPtr((*(int*)__pexit_list_size) * 4 + 16);
                             System.IntPtr oldBlock = new System.IntPtr((void*)begin);
                             System.IntPtr newBlock = Marshal.ReAllocHGlobal(oldBlock, newSize);
                             end = (delegate*<void>*)(((byte*)end) + (((byte*)newBlock.ToPointer()) - ((byte*)begin)));
