@@ -100,11 +100,12 @@ namespace Norlebex.Installation.Actions.General.Application.GetInstallationDistr
                         string[] arguments = allowedInstallationArguments.Split(new char[] {';'});
                         // A null previousAttributes throws here and the action ends as
                         // NotExecuted.
-                        string[] register = previousAttributes.Split(new char[] {';'});
+                        string[] register = previousAttributes.Split(new char[] {';'}, StringSplitOptions.RemoveEmptyEntries);
                         // All previous feature keys must be allowed; the first one that is not
                         // stops the scan, leaving allowed false.
                         foreach (string registerKey in register)
                         {
+                            allowed = false;
                             foreach (string argumentKey in arguments)
                             {
                                 if (registerKey.TrimEnd(new char[] {';'}) == argumentKey)
