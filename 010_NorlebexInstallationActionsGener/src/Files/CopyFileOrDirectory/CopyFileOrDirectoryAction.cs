@@ -125,10 +125,11 @@ namespace Norlebex.Installation.Actions.General.Files.CopyFileOrDirectory
 
                 if (fileName != null)
                 {
-                    // Only the file name is kept, so a recursive copy flattens every file into
-                    // TargetLocation; files with the same name in different subfolders overwrite
-                    // one another, and the last one copied wins.
-                    var targetFileName = Path.Combine(TargetLocation, fileName);
+                    // The path relative to SourceLocation is kept, so a recursive copy reproduces
+                    // the subfolder structure below TargetLocation.
+                    var relativePath = sourceFilePath.Substring(SourceLocation.Length).TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                    var targetFileName = Path.Combine(TargetLocation, relativePath);
+                    Directory.CreateDirectory(Path.GetDirectoryName(targetFileName));
                     CopyFileInternal(sourceFilePath, targetFileName);
                 }
             }
