@@ -91,10 +91,9 @@ namespace Norlebex.Installation.Actions.General.Media.CompareMediaVersions
             var defaultVersion = new Version(0, 0, 0);
 
             // The Version(string) constructor throws on null, empty or badly formed text. These
-            // inputs are declared not required, so a missing property ends the whole action in the
-            // catch and returns Failure.
-            var required = new Version(requiredVersion);
-            var current = new Version(currentVersion);
+            // inputs are declared not required, so a missing property is taken as the default version.
+            var required = string.IsNullOrEmpty(requiredVersion) ? defaultVersion : new Version(requiredVersion);
+            var current = string.IsNullOrEmpty(currentVersion) ? defaultVersion : new Version(currentVersion);
 
             context.InfoFormat("Required version = {0} <=> Current version = {1}", requiredVersion, currentVersion);
 
