@@ -273,6 +273,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
         public object Clone()
         {
             DetectionAlgorithmConfiguration c = (DetectionAlgorithmConfiguration)MemberwiseClone();
+            c.PropertyChanged = null;
             return c;
         }
         #endregion
