@@ -421,11 +421,12 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
                 }
             }
 
-            if (found)
+            if (found && TestConfiguration.SequenceTemplate.Phonemes.Remove(phoneme))
             {
-                TestConfiguration.SequenceTemplate.Phonemes.Remove(phoneme);
                 return;
             }
+
+            found = false;
 
             foreach (IDetectionPhonemeInfo currentPhoneme in TestConfiguration.SequenceTemplate.IntroPhonemes)
             {
@@ -506,6 +507,11 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
             }
 
             retVal._testConfiguration = (IDetectionSequenceConfiguration)retVal._testConfiguration.CloneOrNull();
+            retVal.PropertyChanged = null;
+            if (retVal.LevelThresholdDefaultWrapper != null)
+            {
+                retVal.LevelThresholdDefaultWrapper = new ScalarContinuousValueRangeWrapper<DetectionConfiguration>(retVal, __levelThresholdDefaultPropertyName);
+            }
 
             return retVal;
         }
