@@ -27,6 +27,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
         }
 
         public DetectionPhonemeInfo(PhonemeType phonemeType, IScalarContinuousValueInfo<int> levelInfo, int numberOfPresentations)
+            : this()
         {
                 _phonemeType = phonemeType;
                 _levelInfo = levelInfo;
@@ -98,6 +99,8 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
         public object Clone()
         {
             var c = (DetectionPhonemeInfo)MemberwiseClone();
+            c.PropertyChanged = null;
+            c.LevelInfoWrapper = new ScalarContinuousValueInfoWrapper<DetectionPhonemeInfo>(c, __levelInfoPropertyName);
             return c;
         }
 
@@ -192,6 +195,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
             }
             catch
             {
+                throw;
             }
         }
 
