@@ -76,6 +76,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
         public object Clone()
         {
             var c = (DetectionSequenceConfiguration)MemberwiseClone();
+            c.PropertyChanged = null;
             c._sequenceTemplate = (IDetectionSequenceTemplate) c._sequenceTemplate.CloneOrNull();
             c._algorithmConfiguration = (IDetectionAlgorithmConfiguration) c._algorithmConfiguration.CloneOrNull();
             return c;
@@ -179,6 +180,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
             }
             catch
             {
+                throw;
             }
         }
 
