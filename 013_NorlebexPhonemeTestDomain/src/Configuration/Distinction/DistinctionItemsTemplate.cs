@@ -85,6 +85,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction
             UInt16 testPhonemePosition,
             UInt16 testPhonemeMinimalSpacing,
             UInt16 numberOfSequencePresentation)
+            : this()
         {
             _randomizeSequence = randomizeSequence;
             _carrierPhonemeLevelOffsetRange = carrierPhonemeLevelOffsetRange;
@@ -240,6 +241,9 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction
         public object Clone()
         {
             DistinctionItemsTemplate clone = (DistinctionItemsTemplate)this.MemberwiseClone();
+            clone.PropertyChanged = null;
+            clone.CarrierPhonemeLevelOffsetRangeWrapper = new ScalarContinuousValueRangeWrapper<DistinctionItemsTemplate>(clone, __carrierPhonemeLevelOffsetRangePropertyName);
+            clone.TestPhonemeLevelOffsetRangeWrapper = new ScalarContinuousValueRangeWrapper<DistinctionItemsTemplate>(clone, __testPhonemeLevelOffsetRangePropertyName);
             return clone;
         }
 
