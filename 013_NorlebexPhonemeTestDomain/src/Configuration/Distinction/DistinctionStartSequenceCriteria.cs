@@ -74,6 +74,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction
       public object Clone()
       {
          var clone = (DistinctionStartSequenceCriteria) MemberwiseClone();
+         clone.PropertyChanged = null;
          return clone;
       }
 
