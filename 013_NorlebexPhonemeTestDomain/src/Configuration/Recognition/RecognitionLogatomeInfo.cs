@@ -95,7 +95,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition {
 		OffsetInfoWrapper = new ScalarContinuousValueInfoWrapper<RecognitionLogatomeInfo>(this, __offsetInfoPropertyName);
     }
 
-    public RecognitionLogatomeInfo(LogatomeType logatomeType, IScalarContinuousValueInfo<Int32> levelInfo, IScalarContinuousValueInfo<Int32> offsetInfo, RecognitionItemType itemType, RecognitionVolumeLevelType volumeLevelType, Int32 numberOfPresentations) {
+    public RecognitionLogatomeInfo(LogatomeType logatomeType, IScalarContinuousValueInfo<Int32> levelInfo, IScalarContinuousValueInfo<Int32> offsetInfo, RecognitionItemType itemType, RecognitionVolumeLevelType volumeLevelType, Int32 numberOfPresentations) : this() {
       _logatomeType = logatomeType;
       _levelInfo = levelInfo;
       _offsetInfo = offsetInfo;
@@ -155,6 +155,9 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition {
 
     public Object Clone() {
       var clone = (RecognitionLogatomeInfo)MemberwiseClone();
+      clone.PropertyChanged = null;
+      clone.LevelInfoWrapper = new ScalarContinuousValueInfoWrapper<RecognitionLogatomeInfo>(clone, __levelInfoPropertyName);
+      clone.OffsetInfoWrapper = new ScalarContinuousValueInfoWrapper<RecognitionLogatomeInfo>(clone, __offsetInfoPropertyName);
       return clone;
     }
     #line hidden
