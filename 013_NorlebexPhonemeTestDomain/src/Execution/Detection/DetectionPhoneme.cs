@@ -54,7 +54,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
 
 		public int CompareTo(PhonemeType other)
 		{
-			return string.Compare(ToString(), other.ToString(), System.StringComparison.InvariantCulture);
+			return string.Compare(_phonemeType.ToString(), other.ToString(), System.StringComparison.InvariantCulture);
 		}
 
 		#endregion
