@@ -144,7 +144,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
         private bool IsSequenceContainingTestStimuli()
         {
             var isSequenceContainingTestStimuli = false;
-            if (_recognitionConfiguration.TestConfiguration != null)
+            if (_recognitionConfiguration.TestConfiguration != null && _removeList != null)
             {
                 IRecognitionSequenceTemplate sequenceTemplate = _recognitionConfiguration.TestConfiguration.SequenceTemplate;
 
