@@ -109,7 +109,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
 
 		public int CompareTo(LogatomeType other)
 		{
-			return (string.Compare(ToString(), other.ToString(), StringComparison.InvariantCulture));
+			return (string.Compare(_logatomeType.ToString(), other.ToString(), StringComparison.InvariantCulture));
 		}
 
 		internal RecognitionLogatome() { }
