@@ -415,7 +415,11 @@ namespace Norlebex.PhonemeTest.Domain
 				return false;
 			}
 
-			var audiblePhoneme = (AudiblePhoneme)this.PhonemeAudibility;
+			var audiblePhoneme = this.PhonemeAudibility as AudiblePhoneme;
+			if (audiblePhoneme == null)
+			{
+				return false;
+			}
 
 			int level = audiblePhoneme.HearingThresholdLevel + levelDelta;
 			bool forced;
@@ -474,6 +478,7 @@ namespace Norlebex.PhonemeTest.Domain
 		public object Clone()
 		{
 			Phoneme clone = (Phoneme)this.MemberwiseClone();
+			clone.PropertyChanged = null;
 
 			return clone;
 		}
