@@ -222,6 +222,7 @@ namespace Norlebex.PhonemeTest.Domain
         }
 
         public PhonemeInfo(PhonemeType phonemeType, IScalarContinuousValueInfo<int> levelInfo, int levelSplOffset, IScalarContinuousValueInfo<int> loudLevelInfo, IScalarContinuousValueInfo<int> moderateLevelInfo, IScalarContinuousValueInfo<int> softLevelInfo, bool isFixedLevel, IScalarContinuousValueInfo<int> expectedThresholdUnaidedMildLevelInfo, IScalarContinuousValueInfo<int> expectedThresholdUnaidedModerateLevelInfo, IScalarContinuousValueInfo<int> expectedThresholdUnaidedSevereLevelInfo, IScalarContinuousValueInfo<int> expectedThresholdAidedMildLevelInfo, IScalarContinuousValueInfo<int> expectedThresholdAidedModerateLevelInfo, IScalarContinuousValueInfo<int> expectedThresholdAidedSevereLevelInfo)
+            : this()
         {
             _phonemeType = phonemeType;
             _levelInfo = levelInfo;
@@ -267,6 +268,16 @@ namespace Norlebex.PhonemeTest.Domain
         public object Clone()
         {
             PhonemeInfo other = (PhonemeInfo)MemberwiseClone();
+            other.LevelInfoWrapper = new ScalarContinuousValueInfoWrapper<PhonemeInfo>(other, __levelInfoPropertyName);
+            other.SoftLevelInfoWrapper = new ScalarContinuousValueInfoWrapper<PhonemeInfo>(other, __softLevelInfoPropertyName);
+            other.ModerateLevelInfoWrapper = new ScalarContinuousValueInfoWrapper<PhonemeInfo>(other, __moderateLevelInfoPropertyName);
+            other.LoudLevelInfoWrapper = new ScalarContinuousValueInfoWrapper<PhonemeInfo>(other, __loudLevelInfoPropertyName);
+            other.ExpectedThresholdUnaidedMildLevelInfoWrapper = new ScalarContinuousValueInfoWrapper<PhonemeInfo>(other, __expectedThresholdUnaidedMildLevelInfoPropertyName);
+            other.ExpectedThresholdUnaidedModerateLevelInfoWrapper = new ScalarContinuousValueInfoWrapper<PhonemeInfo>(other, __expectedThresholdUnaidedModerateLevelInfoPropertyName);
+            other.ExpectedThresholdUnaidedSevereLevelInfoWrapper = new ScalarContinuousValueInfoWrapper<PhonemeInfo>(other, __expectedThresholdUnaidedSevereLevelInfoPropertyName);
+            other.ExpectedThresholdAidedMildLevelInfoWrapper = new ScalarContinuousValueInfoWrapper<PhonemeInfo>(other, __expectedThresholdAidedMildLevelInfoPropertyName);
+            other.ExpectedThresholdAidedModerateLevelInfoWrapper = new ScalarContinuousValueInfoWrapper<PhonemeInfo>(other, __expectedThresholdAidedModerateLevelInfoPropertyName);
+            other.ExpectedThresholdAidedSevereLevelInfoWrapper = new ScalarContinuousValueInfoWrapper<PhonemeInfo>(other, __expectedThresholdAidedSevereLevelInfoPropertyName);
             return other;
         }
 
