@@ -218,7 +218,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Model
 			reader.ReadStartElement(xmlElementName);
 			// A non-nil empty element gives an empty string, while a nil element gives null, so
 			// the two cases stay distinct.
-			value = !isNullValue ? (string)reader.ReadContentAsString() : default(string);
+			value = !isNullValue ? (isEmptyElement ? string.Empty : (string)reader.ReadContentAsString()) : default(string);
 
 			if (!isEmptyElement)
 			{
@@ -262,12 +262,33 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Model
 
 
 		/// <summary>
-		/// Unlike the other readers, this one ignores nil, so a value written as null makes the
-		/// ValueInfo read fail.
+		/// A nil-marked element sets the value to null; otherwise a nested ValueInfo element is
+		/// expected.
 		/// </summary>
 		public static void ReadValueInfoProperty<TValue>(this XmlReader r, string xmlElementName, ref IScalarContinuousValueInfo<TValue> value) where TValue : struct, IComparable<TValue>
 		{
+			bool isEmptyElement = r.IsEmptyElement;
+			bool isNullValue = false;
+			if (r.HasAttributes)
+			{
+				if (!bool.TryParse(r.GetAttribute("nil", "http://www.w3.org/2001/XMLSchema-instance"), out isNullValue))
+				{
+					isNullValue = false;
+				}
+			}
+
 			r.ReadStartElement(xmlElementName);
+			if (isNullValue)
+			{
+				if (!isEmptyElement)
+				{
+					r.ReadEndElement();
+				}
+
+				value = null;
+				return;
+			}
+
 			r.ReadStartElement("ValueInfo");
 
 			Nullable<TValue> minValue, maxValue;
