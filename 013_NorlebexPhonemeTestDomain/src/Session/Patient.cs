@@ -2,6 +2,7 @@ using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml;
@@ -99,7 +100,7 @@ namespace Norlebex.PhonemeTest.Domain.Session
                     _creationDate = ValueExtractor.GetValue<System.DateTime>(namedProperty);
                     break;
                 case 1:
-                    _personalData = ValueExtractor.GetNode<IPersonalData>(namedProperty);
+                    this.PersonalData = ValueExtractor.GetNode<IPersonalData>(namedProperty);
                     break;
                 case 2:
                     this.SequencesInternal = ValueExtractor.GetNodeArray<ISessionEnvelope>(namedProperty);
@@ -226,6 +227,10 @@ namespace Norlebex.PhonemeTest.Domain.Session
             set
             {
                 _sessionEnvelopes = value != null ? new ObservableCollection<ISessionEnvelope>(value) : null;
+                if (_sessionEnvelopes != null)
+                {
+                    _sessionEnvelopes.CollectionChanged += OnSessionEnvelopesCollectionChanged;
+                }
             }
         }
 
@@ -370,10 +375,12 @@ namespace Norlebex.PhonemeTest.Domain.Session
         public object Clone()
         {
             var clone = (Patient)MemberwiseClone();
+            clone.PropertyChanged = null;
             clone._id = -1;
             clone._creationDate = DateTime.Now;
             clone.PersonalData = (IPersonalData) clone.PersonalData.CloneOrNull();
             clone._sessionEnvelopes = new ObservableCollection<ISessionEnvelope>();
+            clone._sessionEnvelopes.CollectionChanged += clone.OnSessionEnvelopesCollectionChanged;
             clone.UpdateValidity();
             return clone;
         }
@@ -392,6 +399,14 @@ namespace Norlebex.PhonemeTest.Domain.Session
         private void OnPersonalDataChanged(object sender, PropertyChangedEventArgs e)
         {
             UpdateValidity();
+        }
+
+        /// <summary>
+        /// Called when the session envelope collection changed.
+        /// </summary>
+        private void OnSessionEnvelopesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            PropertyChanged.Notify(this, "HasSessionEnvelopes");
         }
 
         /// <summary>
@@ -468,6 +483,10 @@ namespace Norlebex.PhonemeTest.Domain.Session
             r.ReadPrimitiveValueProperty(/*{{generatedcode*/__creationDatePropertyName/*}}generatedcode*/, /*{{generatedcode*/ref _creationDate /*}}generatedcode*/);
 
             // properties holding nodes
+            if (_personalData != null)
+            {
+                _personalData.PropertyChanged -= OnPersonalDataChanged;
+            }
             r.ReadObjectProperty(/*{{generatedcode*/__personalDataPropertyName/*}}generatedcode*/, /*{{generatedcode*/ref _personalData/*}}generatedcode*/, (type) =>
             {
                 return new PersonalData();
@@ -479,6 +498,17 @@ namespace Norlebex.PhonemeTest.Domain.Session
                     {
                         return new SessionEnvelope();
                     });
+
+            if (_personalData != null)
+            {
+                _personalData.PropertyChanged += OnPersonalDataChanged;
+            }
+            UpdateValidity();
+            if (_sessionEnvelopes != null)
+            {
+                _sessionEnvelopes.CollectionChanged -= OnSessionEnvelopesCollectionChanged;
+                _sessionEnvelopes.CollectionChanged += OnSessionEnvelopesCollectionChanged;
+            }
         }
 
         /// <summary>
