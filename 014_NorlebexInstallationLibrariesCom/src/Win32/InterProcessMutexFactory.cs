@@ -36,7 +36,7 @@ namespace Norlebex.Installation.Libraries.Common.Win32
             {
                 // An existing mutex is opened first; opening it never makes this caller the
                 // creator.
-                var mutexHandle = UnsafeNativeMethods.OpenMutex((UInt32)NativeMethods.SyncObjectAccess.MUTEX_MODIFY_STATE, false, name);
+                var mutexHandle = UnsafeNativeMethods.OpenMutex((UInt32)(NativeMethods.SyncObjectAccess.MUTEX_MODIFY_STATE | NativeMethods.SyncObjectAccess.SYNCHRONIZE), false, name);
                 createdNew = false;
                 if (mutexHandle == IntPtr.Zero)
                 {
@@ -86,7 +86,7 @@ namespace Norlebex.Installation.Libraries.Common.Win32
                     {
                         // Covers a race where another process made the mutex between the first
                         // open and the create.
-                        mutexHandle = UnsafeNativeMethods.OpenMutex((UInt32)NativeMethods.SyncObjectAccess.MUTEX_MODIFY_STATE, false, name);
+                        mutexHandle = UnsafeNativeMethods.OpenMutex((UInt32)(NativeMethods.SyncObjectAccess.MUTEX_MODIFY_STATE | NativeMethods.SyncObjectAccess.SYNCHRONIZE), false, name);
                         createdNew = false;
 
                         if (mutexHandle == IntPtr.Zero)

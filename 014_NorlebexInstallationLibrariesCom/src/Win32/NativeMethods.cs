@@ -27,7 +27,7 @@ namespace Norlebex.Installation.Libraries.Common.Win32
         }
 
         /// <summary>
-        /// Access rights passed to OpenMutex; only MUTEX_MODIFY_STATE is used here.
+        /// Access rights passed to OpenMutex; SYNCHRONIZE and MUTEX_MODIFY_STATE are used here.
         /// </summary>
         [Flags]
         public enum SyncObjectAccess : uint
