@@ -60,14 +60,16 @@ namespace Norlebex.Core.Presentation.ValueConverters.ExpressionConverter
             }
             else if (CurrentChar == '[')
             {
-                // Reads up to ']'; an unclosed bracket keeps reading '\0' past the end and never
-                // stops.
+                // Reads up to ']'; an unclosed bracket throws.
                 var startIndex = ++_index;
-                do
+                while (CurrentChar != ']')
                 {
+                    if (_index >= _expression.Length)
+                    {
+                        throw new ArgumentException();
+                    }
                     _index++;
                 }
-                while (CurrentChar != ']');
                 // Index must fit an unsigned 16-bit value, so "[70000]" or "[-1]" throws at Parse.
                 var index = UInt16.Parse(_expression.Substring(startIndex, _index - startIndex), CultureInfo.InvariantCulture);
                 _currentToken = new PlaceholderToken(index);
