@@ -35,8 +35,8 @@ namespace Norlebex.Core.Presentation.ValueConverters
             var isValueEqualToObjectToCompareTo = false;
             if (value is Enum)
             {
-                // Unboxing to uint throws unless the enum's underlying type is uint.
-                _targetValue = (uint)value;
+                // The underlying value is widened first so any integral underlying type is accepted.
+                _targetValue = unchecked((uint)System.Convert.ToInt64(value, CultureInfo.InvariantCulture));
                 // With a zero flag every value matches, since x & 0 == 0.
                 isValueEqualToObjectToCompareTo = HasFlag(_targetValue, EnumValueToCompareTo);
             }
