@@ -22,7 +22,7 @@ namespace Norlebex.Core.Presentation.ValueConverters
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            targetType.CheckIsType(typeof(Visibility));
+            typeof(Visibility).CheckIsType(targetType);
 
             // A new inner converter is built per call, so the parsed formula is not reused across
             // calls.
