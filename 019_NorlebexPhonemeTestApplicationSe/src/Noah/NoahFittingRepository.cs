@@ -155,8 +155,8 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah
         /// <summary>
         /// Strips a run of one repeated trailing character, such as padding, but only when the name
         /// is longer than 6 characters and its last 5 characters are identical. For example,
-        /// "ABCXXXXX" becomes "ABC". The cut is made at the first occurrence of that character
-        /// anywhere in the name, so "AXBCXXXXX" becomes "A". Names of 6 characters or fewer are
+        /// "ABCXXXXX" becomes "ABC". Only the trailing run of that character is removed, so
+        /// "AXBCXXXXX" becomes "AXBC". Names of 6 characters or fewer are
         /// returned unchanged.
         /// </summary>
         private string GetValidatedTypeName(string typeName)
@@ -175,7 +175,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah
                 }
                 if (equal)
                 {
-                    validatedTypeName = typeName.Substring(0, typeName.IndexOf(repeatingChar, StringComparison.Ordinal));
+                    validatedTypeName = typeName.TrimEnd(repeatingChar[0]);
                 }
             }
             return validatedTypeName;
