@@ -49,15 +49,15 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient.Factory
             AddParameter(parameters, Data, DbType.Binary, data);
 
             // Inserts when no single row exists for this session, otherwise updates.
-            if (GetDataObject(sessionId) == null)
+            var existing = GetDataObject(sessionId);
+            if (existing == null)
             {
                 InsertObject(parameters);
             }
             else
             {
-                // The session id is passed where the row key is expected, so the update only
-                // reaches the intended row when the row id equals the session id.
-                UpdateObject(sessionId, parameters);
+                // The update is keyed by the row id of the session's existing data row.
+                UpdateObject(existing.Id, parameters);
             }
         }
 
