@@ -210,17 +210,17 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient
         {
             // The field is reset first so that, when transactions are not supported, the method
             // returns null instead of an earlier transaction.
-            _dataTransactionTest = null;
             using (InitAndLock())
             {
+                _dataTransactionTest = null;
                 if (_transactionConfiguration.IsTransactionSupported)
                 {
                     // Unlike session saves, only the patient factory is enrolled in this
                     // transaction.
                     _dataTransactionTest = DataTransaction.CreateTransaction(_dbConnection, _patientFactory);
                 }
+                return _dataTransactionTest;
             }
-            return _dataTransactionTest;
         }
 
         /// <summary>
@@ -269,8 +269,8 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient
                 catch
                 {
                     // On failed initialization the lock is released before rethrowing. The
-                    // connection field may already be set, though, so the next call will not try
-                    // to initialize again.
+                    // connection field is cleared, so the next call tries to initialize again.
+                    _dbConnection = null;
                     lockObject.Dispose();
                     throw;
                 }
