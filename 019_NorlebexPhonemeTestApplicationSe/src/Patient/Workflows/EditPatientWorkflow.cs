@@ -41,9 +41,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient.Workflows
 
             bool editResult = _controller.EditPatient(patient);
 
-            // Validity is checked on the original, not the edited copy. A confirmed edit of an
+            // Validity is checked on the edited copy, not the original. A confirmed edit of an
             // invalid model throws instead of saving.
-            if (!_patient.IsValid)
+            if (!patient.IsValid)
             {
                 if (editResult)
                 {
