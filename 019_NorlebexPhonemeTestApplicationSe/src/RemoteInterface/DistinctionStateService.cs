@@ -161,7 +161,8 @@ namespace Norlebex.PhonemeTest.ApplicationServices.RemoteInterface
             // Repeat stays available while fewer presentations have been made than allowed; for
             // example 1 of 2 allowed enables it, and 2 of 2 disables it. This reads the engine
             // field, which is null when no distinction workflow is registered.
-            bool isRepeatEnabled = _distinctionSequenceControllerService.NumberOfPresentations
+            bool isRepeatEnabled = _distinctionWorkflowEngine != null
+                                   && _distinctionSequenceControllerService.NumberOfPresentations
                                    < _distinctionWorkflowEngine.Distinction.NumberOfPresentationsAllowed;
 
             if (_settings.Update(_distinctionSequenceControllerService.IsSequenceRunning,
