@@ -97,9 +97,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.RemoteInterface
             var progress = GetCurrentProgress();
             var recognitionItems = GetRecognitionItems();
             // Repeat stays enabled while presentations remain. For example, with 2 allowed and 1
-            // done, 1 < 2 is true. This reads _recognitionWorkflowEngine without a null check, so
-            // it depends on an engine being registered.
-            var isRepeatEnabledUpdated = _recognitionSequenceControllerService.NumberOfPresentations < _recognitionWorkflowEngine.SequenceInfo.Recognition.NumberOfPresentationsAllowed;
+            // done, 1 < 2 is true. Without a registered engine, repeat is disabled.
+            var isRepeatEnabledUpdated = _recognitionWorkflowEngine != null &&
+                _recognitionSequenceControllerService.NumberOfPresentations < _recognitionWorkflowEngine.SequenceInfo.Recognition.NumberOfPresentationsAllowed;
             if (_settings.Update(_recognitionSequenceControllerService.IsSequenceRunning, 
                 _recognitionSequenceControllerService.IsTraining, 
                 recognitionItems, 
