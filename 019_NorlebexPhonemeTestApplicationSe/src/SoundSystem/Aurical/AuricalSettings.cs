@@ -207,8 +207,11 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem.Aurical
                 }
                 if (_isEnabled)
                 {
-                    // Re-applies stored enabled state, volume and outputs to the new service.
-                    ReadAuricalSettings();
+                    // Re-applies the wanted enabled state and the stored volume and outputs to the new service.
+                    IsEnabled = _isEnabled;
+                    AuricalVolume = _config.AuricalVolume;
+                    AuricalOutputTypeLeft = _config.AuricalOutputTypeLeft;
+                    AuricalOutputTypeRight = _config.AuricalOutputTypeRight;
                 }
                 AuricalAvailableEvent.Notify(this, EventArgs.Empty);
             }
