@@ -176,9 +176,13 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
         {
             if (_soundMixer != null)
             {
-                // Restores startup values before unsubscribing and disposing; the restore itself
-                // is only dispatched.
+                // Restores startup values before unsubscribing and disposing; the startup values
+                // are applied at once because a dispatched step would run after the mixer is gone.
                 RestoreSettings();
+                if (!double.IsNaN(_startupMasterVolume))
+                {
+                    RestoreStartupSettings();
+                }
                 _soundMixer.SoundMixerDataChanged -= OnSoundMixerSoundMixerDataChanged;
                 _soundMixer.Dispose();
             }
