@@ -266,6 +266,10 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
                 _soundMixerService.PlaySound(_actFile, CalculateAttenuation(), false);
                 _logService.DebugFormat("Play again");
             }
+            else
+            {
+                _actFile = string.Empty;
+            }
 
             PlayFinished.Notify(this, EventArgs.Empty);
         }
@@ -292,7 +296,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
 
             }
             
-                if (!string.IsNullOrEmpty(_actFile))
+                if (!string.IsNullOrEmpty(_actFile) && !_playEmptyTimeoutTimer.IsEnabled)
                 {
                     _soundMixerService.PlaySound(_actFile, CalculateAttenuation(), false);
                 }
@@ -334,6 +338,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
             // Ends a simulated or silent play the same way a real one ends.
             _isReplay = false;
             _playEmptyTimeoutTimer.IsEnabled = false;
+            _actFile = string.Empty;
             PlayFinished.Notify(this, EventArgs.Empty);
 
             _logService.DebugFormat("Stop Timeout for playing empty/dummy");
