@@ -554,8 +554,8 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
         private bool GetNextStimulus(out IStimulus stimulus)
         {
             // Advances past items until one is to be presented or the items run out. The returned
-            // flag reports only whether the enumerator moved, so true can come with a null
-            // stimulus when the current item has no volume level.
+            // flag reports only whether the enumerator moved; items without a volume level are
+            // skipped.
             stimulus = null;
             bool foundNextStimulus;
             do
@@ -580,7 +580,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
                 }
 
 
-            } while (foundNextStimulus && stimulus != null && (stimulus.VolumeLevel == null || !stimulus.IsToBePresented));
+            } while (foundNextStimulus && (stimulus == null || stimulus.VolumeLevel == null || !stimulus.IsToBePresented));
 
             return foundNextStimulus;
         }
