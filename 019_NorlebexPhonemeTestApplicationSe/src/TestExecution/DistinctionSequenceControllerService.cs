@@ -105,8 +105,14 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
         /// start sequence is resumed.
         /// </summary>
         private int _blocksCounterInitializer;
+        /// <summary>
+        /// Internal block counter value at which the current enumerators started.
+        /// </summary>
+        private int _sequenceStartBlock;
 
         private bool _isPaused;
+
+        private bool _isCommentPending;
 
         private bool _isTrainingWithFeedback;
 
@@ -156,6 +162,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
                 _blocksCounter = _blocksCounterInitializer;
                 _blocksCounterInternal = _blocksCounterInitializer;
             }
+            _sequenceStartBlock = _blocksCounterInternal;
 
             CurrentUserReactionResult = null;
 
@@ -196,6 +203,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
 
             _playTimer.IsEnabled = false;
             _commentTimer.IsEnabled = false;
+            _isCommentPending = false;
 
             _playingSequence = null;
             _resultsSequence = null;
@@ -350,9 +358,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
 
             // Undoes the increment made when the block finished. The enumerator is then skipped
             // forward to the start of that block, relative to where this sequence began. For
-            // example, initializer 2 and internal 4 skip (4 - 2) × 3 = 6 items in blocks of 3.
+            // example, start block 2 and internal 4 skip (4 - 2) × 3 = 6 items in blocks of 3.
             _blocksCounterInternal--;
-            for (var i = 0; i < (_blocksCounterInternal - _blocksCounterInitializer) * _numberOfStimuliPerBlock; i++)
+            for (var i = 0; i < (_blocksCounterInternal - _sequenceStartBlock) * _numberOfStimuliPerBlock; i++)
             {
                 _playingSequence.MoveNext();
             }
@@ -491,6 +499,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
 
         private void ContinuePlayingSequence()
         {
+            _sequenceStartBlock = _blocksCounterInternal;
             CurrentUserReactionResult = null;
 
             _numberOfCorrectAnswersInSequence = 0;
@@ -520,15 +529,26 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
         {
             _isPaused = true;
             _playTimer.IsEnabled = false;
+            if (_commentTimer.IsEnabled)
+            {
+                _commentTimer.IsEnabled = false;
+                _isCommentPending = true;
+            }
             _logService.DebugFormat("Distinction: Pause sequence.");
         }
 
         public void ResumeSequence()
         {
             _isPaused = false;
+            if (_isCommentPending)
+            {
+                _isCommentPending = false;
+                _commentTimer.IsEnabled = true;
+                _logService.DebugFormat("Distinction: Resume sequence.");
+            }
             // Resumes only when no answer is awaited. A stopped stopwatch means playback was
             // mid-block; a running one means the user still has to answer.
-            if (_stopwatch != null && !_stopwatch.IsRunning)
+            else if (_stopwatch != null && !_stopwatch.IsRunning)
             {
                 _playTimer.Interval = TimeSpan.FromMilliseconds(AnswerToNextOutputDelay);
                 _playTimer.IsEnabled = true;
@@ -591,7 +611,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
             if (movedNext && !comment)
             {
                 if ((_playingSequence.Current != null) 
-                    && _playingSequence.Current.VolumeLevel.HasValue)
+                    && _playingSequence.Current.VolumeLevel.HasValue && _numberOfPresentations == 1)
                     _playingSequence.Current.VolumeLevel = _playingSequence.Current.VolumeLevel + VolumeLevelOffset;
                 DistinctionPhonemeStimulus stimulus = new DistinctionPhonemeStimulus(_playingSequence.Current);
                 UpdatePlayingStimulus(stimulus);
