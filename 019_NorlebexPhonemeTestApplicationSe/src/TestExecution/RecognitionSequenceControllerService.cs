@@ -54,6 +54,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
         private int _numberOfLogatomesPerStimulus;
         private int _numberOfLogatomesPerStimulusPlayed;
         private bool _isSequenceRunning;
+        private IStimulus _playedStimulus;
 
         public RecognitionSequenceControllerService([LogServiceName] ILogService logService)
         {
@@ -395,6 +396,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
             if (GetNextStimulus(out stimulus))
             {
                 _logService.DebugFormat("Recognition: Update stimulus ({0}).", stimulus.VolumeLevel);
+                _playedStimulus = stimulus;
                 UpdatePlayingStimulus(stimulus);
                 _logService.DebugFormat("Recognition: Start play stimulus.");
             }
@@ -407,8 +409,8 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
         }
 
         /// <summary>
-        /// Returns false only when the enumerator is exhausted; it can return true with a null
-        /// stimulus when the current item is null or has no volume level.
+        /// Returns false only when the enumerator is exhausted; items that are null or have no
+        /// volume level are skipped.
         /// </summary>
         private bool GetNextStimulus(out IStimulus stimulus)
         {
@@ -430,7 +432,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
                         stimulus = new RecognitionLogatomeStimulus(_currentSequence, _actualSequence.Current);
                     }
                 }
-            } while ((result) && (stimulus != null) && (!stimulus.VolumeLevel.HasValue || !stimulus.IsToBePresented));
+            } while ((result) && ((stimulus == null) || !stimulus.VolumeLevel.HasValue || !stimulus.IsToBePresented));
 
             return result;
         }
@@ -526,7 +528,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
         {
             if (_actualSequence != null)
             {
-                var stimulus = new RecognitionLogatomeStimulus(_actualSequence.Current);
+                var stimulus = _playedStimulus;
                 // The result is marked as a replay so the previous answer is not shown during the
                 // repeat.
                 CurrentUserReactionResult = new RecognitionUserReactionResult(null, null, true);
