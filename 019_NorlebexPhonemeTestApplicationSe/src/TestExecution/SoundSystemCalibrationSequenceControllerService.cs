@@ -105,6 +105,14 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
         /// </summary>
         public void StartPlayingSequence()
         {
+            // A pending dummy play ends here, so its timer cannot stop this sequence and the start
+            // raises its own change event.
+            if (_dummyStimulusPlayTimer.IsEnabled)
+            {
+                _dummyStimulusPlayTimer.IsEnabled = false;
+                _playingStimulus = null;
+            }
+
             PlayingStimulus = _selectedStimulus;
             PlayingSound = _selectedSound;
 
