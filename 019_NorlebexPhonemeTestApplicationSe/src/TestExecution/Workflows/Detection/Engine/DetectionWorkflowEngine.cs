@@ -35,6 +35,8 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
 
         private ITimedEventScope _timedEventScope;
 
+        private readonly EventHandler _sequenceStoppedRelay;
+
         protected DetectionWorkflowEngine(IDetectionFactory detectionFactory, ISessionManagementService sessionManagementService, IDetectionSequenceControllerService sequenceController, [LogServiceName] ILogService logService, IWorkflowWithBackgroundTaskContext engineContext, ITestControllerManagement testController, DetectionEngineStage initialStage, ISessionTemplateConfigurationSelectionService sessionTemplateConfigurationSelectionService, IViewsController viewsController, IApplicationExitService applicationExitService, IAnalyticsSessionManager analyticsSessionManager)
             : base(logService, engineContext, initialStage)
         {
@@ -50,7 +52,8 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
 
             // Relays the controller's SequenceStopped as this engine's own event, with this engine
             // as sender.
-            _sequenceController.SequenceStopped += (s, e) => this.SequenceStopped.Notify(this, EventArgs.Empty);
+            _sequenceStoppedRelay = (s, e) => this.SequenceStopped.Notify(this, EventArgs.Empty);
+            _sequenceController.SequenceStopped += _sequenceStoppedRelay;
 
             // Closing the application cancels the workflow while it is in a waiting stage. See
             // OnApplicationExitServiceStartingCloseApplicationWorkflow.
@@ -457,7 +460,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
         /// </summary>
         private ProcessResult DoFinishWorkflow(ShutdownSupportedWorkflowResult result)
         {
-            _sequenceController.SequenceStopped -= SequenceStopped;
+            _sequenceController.SequenceStopped -= _sequenceStoppedRelay;
             _applicationExitService.StartingCloseApplicationWorkflow -= OnApplicationExitServiceStartingCloseApplicationWorkflow;
             if (_timedEventScope != null)
             {
