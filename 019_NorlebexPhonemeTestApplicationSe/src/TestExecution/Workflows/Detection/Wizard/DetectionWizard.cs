@@ -165,7 +165,10 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             {
                 // The controller selection is updated before the field, and the field is assigned
                 // last.
-                _sequenceControllerService.SelectStimulus(value.DetectionPhoemeInfo.Phoneme);
+                if (value != null)
+                {
+                    _sequenceControllerService.SelectStimulus(value.DetectionPhoemeInfo.Phoneme);
+                }
                 UpdateCommands();
                 ChangeAndNotify(ref _selectedPhonemeInfo, value);
                 
@@ -255,8 +258,8 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
                         });
                     }
                     // Setting the selection calls SelectStimulus on the selected phoneme. The
-                    // setter reads value.DetectionPhoemeInfo, so it must not be given null when no
-                    // phoneme is left after filtering.
+                    // setter skips that call when given null, which happens when no phoneme is
+                    // left after filtering.
                     SelectedPhonemeInfo = Phonemes.FirstOrDefault();
 
                     if (hasUnacceptedPhoneme)
@@ -273,8 +276,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
 
                     UpdateIsTestCompleted(false);
                     // Only the status handler is attached in professional mode; the self-test
-                    // handlers are attached only in the TestRunning stage. Entering a stage twice
-                    // subscribes its handlers again, so they fire twice.
+                    // handlers are attached only in the TestRunning stage. Each handler is
+                    // detached before it is attached, so entering a stage again leaves it attached once.
+                    _sequenceControllerService.PlayingStimulusStatusChanged -= OnPlayingStimulusStatusChanged;
                     _sequenceControllerService.PlayingStimulusStatusChanged += OnPlayingStimulusStatusChanged;
                     break;
                 }
@@ -290,13 +294,18 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
                         });
                     }
 
-                    // These subscriptions are removed only in Dispose. SequenceStopped is already
-                    // attached in the constructor, so adding it here makes OnSequenceStopped run
-                    // twice for each stop.
+                    // These subscriptions are removed only in Dispose. Each handler is detached
+                    // before it is attached, so re-entering the stage, or SequenceStopped already
+                    // attached in the constructor, leaves each attached once.
+                    _sequenceControllerService.PlayingStimulusChanged -= OnPlayingStimulusChanged;
                     _sequenceControllerService.PlayingStimulusChanged += OnPlayingStimulusChanged;
+                    _sequenceControllerService.PlayingStimulusStatusChanged -= OnPlayingStimulusStatusChanged;
                     _sequenceControllerService.PlayingStimulusStatusChanged += OnPlayingStimulusStatusChanged;
+                    _sequenceControllerService.CurrentUserReactionResultChanged -= OnCurrentUserReactionChanged;
                     _sequenceControllerService.CurrentUserReactionResultChanged += OnCurrentUserReactionChanged;
+                    _sequenceControllerService.SequenceStopped -= OnSequenceStopped;
                     _sequenceControllerService.SequenceStopped += OnSequenceStopped;
+                    _sequenceControllerService.CurrentSequenceChanged -= OnCurrentSequenceChanged;
                     _sequenceControllerService.CurrentSequenceChanged += OnCurrentSequenceChanged;
 
                     _sequenceControllerService.AnswerToNextOutputDelay = Engine.SequenceInfo.Detection.AnswerToNextOutputDelay;
@@ -327,6 +336,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             _phonemesList.Clear();
             _isFollowUpPresentation = false;
             _isShortTestCompleted = false;
+            Notify(() => IsShortTestCompleted);
         }
         private PresentedDetectionItem CreateNewPresentedDetectionItem()
         {
