@@ -577,11 +577,10 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
 
             foreach (var sequence in envelope.Session.Distinction.Sequences)
             {
-                // When isCompleted is false, every sequence in the session is reset to not
-                // completed, not just the selected one. When it is true, only the sequence
-                // matching both phonemes is marked and its results are updated.
-                if (!isCompleted || (sequence.TestPhoneme == selectedSequenceInfo.TestPhoneme &&
-                    sequence.CarrierPhoneme == selectedSequenceInfo.CarrierPhoneme))
+                // Only the sequence matching both phonemes is marked, and its results are updated
+                // when isCompleted is true.
+                if (sequence.TestPhoneme == selectedSequenceInfo.TestPhoneme &&
+                    sequence.CarrierPhoneme == selectedSequenceInfo.CarrierPhoneme)
                 {
                     sequence.IsCompleted = isCompleted;
 
