@@ -562,14 +562,19 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
         private void OnCurrentStageChanged(object sender, EventArgs e)
         {
             // All setup happens when the engine reaches SequencesReady, including event
-            // subscription. Reaching that stage again adds the handlers a second time, because
-            // they are never removed before they are added.
+            // subscription. Handlers are removed before they are added, so reaching that stage
+            // again leaves each handler subscribed once.
             if (Engine.CurrentStage != RecognitionEngineStage.SequencesReady)
             {
                 return;
             }
             _isNoTestAvailable = !Engine.SequenceInfo.Recognition.IsCreationOfTestSequencePossible;
             Notify("IsNoTestAvailable");
+            _sequenceControllerService.PlayingStimulusChanged -= OnPlayingStimulusChanged;
+            _sequenceControllerService.PlayingStimulusStatusChanged -= OnPlayingStimulusStatusChanged;
+            _sequenceControllerService.CurrentUserReactionResultChanged -= OnCurrentUserReactionChanged;
+            _sequenceControllerService.SequenceStopped -= OnSequenceStopped;
+            _sequenceControllerService.CurrentSequenceChanged -= OnCurrentSequenceChanged;
             _sequenceControllerService.PlayingStimulusChanged += OnPlayingStimulusChanged;
             _sequenceControllerService.PlayingStimulusStatusChanged += OnPlayingStimulusStatusChanged;
             _sequenceControllerService.CurrentUserReactionResultChanged += OnCurrentUserReactionChanged;
@@ -756,6 +761,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
             _logatomesList.Clear();
             _isFollowUpPresentation = false;
             _isShortTestCompleted = false;
+            Notify("IsShortTestCompleted");
         }
 
         private void UpdateIsTestCompleted()
