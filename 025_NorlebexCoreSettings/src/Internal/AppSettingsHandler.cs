@@ -351,9 +351,9 @@ namespace Norlebex.Core.Settings.Internal
         {
             T[] values;
             bool success = TryGetValues(key, out values);
-            // Only the first value is taken; an empty value array throws here.
-            returnValue = values != null ? values[0] : default(T);
-            return success;
+            // Only the first value is taken; an empty value array counts as failure.
+            returnValue = values != null && values.Length > 0 ? values[0] : default(T);
+            return success && values.Length > 0;
         }
 
         /// <summary>
