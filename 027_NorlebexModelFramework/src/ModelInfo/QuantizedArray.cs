@@ -110,8 +110,7 @@ namespace Norlebex.ModelFramework.ModelInfo
 		/// <returns>A byte buffer.</returns>
 		public byte[] ToBuffer()
 		{
-			// The buffer is built on first use and then reused. The mutating members shown never
-			// reset it, so after any change this can return bytes for the old values.
+			// The buffer is built on first use and then reused until a mutating member resets it.
 			if (_buffer == null)
 			{
 				_buffer = _quantizer.ToBuffer(_values);
@@ -127,6 +126,7 @@ namespace Norlebex.ModelFramework.ModelInfo
 		{
 			// With the same length, entries are overwritten in place. Otherwise the list is
 			// rebuilt, and Add quantizes each value a second time.
+			_buffer = null;
 			if (nonQuantizedValues.Count == _values.Count)
 			{
 				// Do not delete and recreate all entries but overwrite them
@@ -178,9 +178,8 @@ namespace Norlebex.ModelFramework.ModelInfo
 					index = i;
 					return true;
 				}
-				// This tests for exactly -1, so comparers that return any other negative number
-				// never set the fallback index.
-				if (_values[i].CompareTo(item) == -1)
+				// Any negative comparison result sets the fallback index.
+				if (_values[i].CompareTo(item) < 0)
 				{
 					index = i;
 				}
@@ -210,9 +209,17 @@ namespace Norlebex.ModelFramework.ModelInfo
 		/// </summary>
 		public override int GetHashCode()
 		{
-			// The hash uses the list reference, so two arrays that compare equal usually hash
-			// differently.
-			return _values.GetHashCode();
+			// The hash uses the quantizer type and the items, so two arrays that compare equal
+			// hash alike.
+			unchecked
+			{
+				int hash = QuantizerType.GetHashCode();
+				foreach (var item in _values)
+				{
+					hash = hash * 31 + item.GetHashCode();
+				}
+				return hash;
+			}
 		}
 
 		#region IQuantizedObject
@@ -249,6 +256,7 @@ namespace Norlebex.ModelFramework.ModelInfo
 				// The list is replaced with quantized copies of the given items, and an empty list
 				// is accepted.
 				_values = GetQuantizedValues(valueAsList);
+				_buffer = null;
 			}
 		}
 
@@ -285,6 +293,7 @@ namespace Norlebex.ModelFramework.ModelInfo
 		{
 			item = _quantizer.Quantize(item);
 			_values.Insert(index, item);
+			_buffer = null;
 		}
 
 		/// <summary>
@@ -294,6 +303,7 @@ namespace Norlebex.ModelFramework.ModelInfo
 		public void RemoveAt(int index)
 		{
 			_values.RemoveAt(index);
+			_buffer = null;
 		}
 
 		/// <summary>
@@ -306,7 +316,7 @@ namespace Norlebex.ModelFramework.ModelInfo
 			get { return _values[index]; }
 			// Every write path quantizes first, which keeps the list made up of quantized values
 			// only.
-			set { _values[index] = _quantizer.Quantize(value); }
+			set { _values[index] = _quantizer.Quantize(value); _buffer = null; }
 		}
 		#endregion IList
 
@@ -320,6 +330,7 @@ namespace Norlebex.ModelFramework.ModelInfo
 		{
 			item = _quantizer.Quantize(item);
 			_values.Add(item);
+			_buffer = null;
 		}
 
 		/// <summary>
@@ -328,6 +339,7 @@ namespace Norlebex.ModelFramework.ModelInfo
 		public void Clear()
 		{
 			_values.Clear();
+			_buffer = null;
 		}
 
 		/// <summary>
