@@ -142,9 +142,9 @@ namespace Norlebex.ModelFramework.ModelInfo
 		/// <filterpriority>2</filterpriority>
 		public override int GetHashCode()
 		{
-			// This hash is based on the struct's fields, so it is not derived from Equals, which
-			// compares only the quantizer type and value.
-			return base.GetHashCode();
+			// This hash is based on the quantizer type and value, the same parts that Equals compares.
+			int typeHash = _quantizer == null ? 0 : this.QuantizerType.GetHashCode();
+			return (typeHash * 397) ^ _value.GetHashCode();
 		}
 
 		#endregion Equality
