@@ -156,6 +156,7 @@ namespace Norlebex.ModelFramework.Services
                     {
                         foreach (var namedParam in @params)
                         {
+                            AssertEnumIsMarkedModelRelevant(namedParam, sourceContext);
                             SerializeParamNodeContents(modelNode, namedParam, isDenseSerialization, stream, sourceContext);
                         }
                     }
