@@ -445,7 +445,10 @@ namespace Norlebex.ModelFramework.Services
                 stream.Read(payloadBytes, 0, payloadBytes.Length);
 
                 // Compute hash.
-                ret = _sha.ComputeHash(payloadBytes);
+                lock (Lock)
+                {
+                    ret = _sha.ComputeHash(payloadBytes);
+                }
                 // The hash must have exactly the placeholder's length, or the overwrite in
                 // FinalizeBinarySerializeHeader would shift the payload.
                 if (ret.Length != EmptySha1Hash.Length)
