@@ -72,7 +72,7 @@ namespace Norlebex.ModelFramework.Services
                 return new bool[0];
             }
             byte[] blob = new byte[((arrayLength - 1) / 8) + 1];
-            stream.Read(blob, 0, blob.Length);
+            ReadFully(stream, blob);
             bool[] flags = new bool[arrayLength];
             for (int flagIndex = 0; flagIndex < flags.Length; flagIndex++)
             {
@@ -122,7 +122,7 @@ namespace Norlebex.ModelFramework.Services
         public static byte[] ByteArrayValueFromStream(Stream stream, int length)
         {
             byte[] byteValues = new byte[length];
-            stream.Read(byteValues, 0, length);
+            ReadFully(stream, byteValues);
             return byteValues;
         }
 
@@ -691,6 +691,20 @@ namespace Norlebex.ModelFramework.Services
             if (stream.CanSeek && requiredBytes > stream.Length - stream.Position)
             {
                 throw new ArgumentException("Encoded length exceeds the remaining data in the stream.");
+            }
+        }
+
+        private static void ReadFully(Stream stream, byte[] buffer)
+        {
+            int offset = 0;
+            while (offset < buffer.Length)
+            {
+                int read = stream.Read(buffer, offset, buffer.Length - offset);
+                if (read <= 0)
+                {
+                    throw new Exception("ReadFully failed. Unexpected end of stream.");
+                }
+                offset += read;
             }
         }
 
