@@ -268,9 +268,9 @@ namespace Norlebex.ModelFramework.Services.Internal
       bool isSourceParamQuantized = sourceProperty.PropertyType.IsQuantizedArray();
       if (isSourceParamQuantized && value != null)
       {
-        // This reads sourceProperty.Value, not the cloned value, so for quantized arrays the data
-        // passed on comes from the source object itself.
-        var quantizedValue = sourceProperty.Value as IQuantizedObject;
+        // This reads the value obtained above, so for quantized arrays the data passed on is the
+        // copy when one was taken.
+        var quantizedValue = value as IQuantizedObject;
         if (quantizedValue != null)
         {
           value = quantizedValue.Data;
