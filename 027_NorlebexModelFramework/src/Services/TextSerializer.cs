@@ -1329,9 +1329,9 @@ namespace Norlebex.ModelFramework.Services
 
         private static TItem[] DeserializeArrayPropertyValue<TItem>(string value, PropertyType propertyType)
         {
-            // Empty entries are removed by the split, so "" gives a zero-length array. Consecutive
-            // separators do not produce empty items.
-            var elements = value.Split(ArrayValueSeparators, StringSplitOptions.RemoveEmptyEntries);
+            // "" gives a zero-length array. String arrays keep empty items between separators;
+            // for other arrays consecutive separators do not produce empty items.
+            var elements = value.Length == 0 ? new string[0] : value.Split(ArrayValueSeparators, propertyType == PropertyType.StringArray ? StringSplitOptions.None : StringSplitOptions.RemoveEmptyEntries);
             var retValue = new TItem[elements.Length];
             for (var i = 0; i < elements.Length; i++)
             {
