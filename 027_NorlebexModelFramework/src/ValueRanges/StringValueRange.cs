@@ -249,10 +249,11 @@ namespace Norlebex.ModelFramework.ValueRanges
 			}
 
 			IStringValueRange otherRangeS = (IStringValueRange)otherRange;
-			// Only length limits are compared; patterns are ignored, so a range with a pattern can
-			// be reported as containing one without it.
+			// Length limits are compared; a range with a pattern is only taken to contain a range
+			// with the identical pattern.
 			if (otherRangeS.MinLength < this.MinLength ||
-				otherRangeS.MaxLength > this.MaxLength)
+				otherRangeS.MaxLength > this.MaxLength ||
+				(this.Pattern != null && this.Pattern != otherRangeS.Pattern))
 			{
 				return false;
 			}
