@@ -31,6 +31,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Calibration
         private readonly IGlobalSettings _globalSettings;
         private readonly bool _initialUseAuricalOutputDevice;
         private readonly bool _initialUseSurroundSoundSystem;
+        private readonly bool _initialHasBroadbandCalibrationSeen;
         private readonly ISoundSystemCalibrationSequenceControllerService _sequenceController;
         private readonly ISoundMixerService _soundMixerService;
         private readonly DataRefresh _soundMixerServiceInitializationDataRefresh;
@@ -148,6 +149,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Calibration
             // so Save and Continue stay disabled until the broadband sound is played again.
             var soundSystemNotCalibratable = globalSettings.ApplicationVolume < 1.0d || _globalSettings.MasterVolume < 0.0001; // when volume or audioSessionVolume is too low the system is not calibratable
             HasBroadbandCalibrationSeen = globalSettings.HasBroadbandCalibrationSeen && !soundSystemNotCalibratable;
+            _initialHasBroadbandCalibrationSeen = HasBroadbandCalibrationSeen;
             // The spectral check is treated as already seen, so it never blocks Save or Continue.
             HasSpectralCheckSeen = true;
 
@@ -189,10 +191,9 @@ namespace Norlebex.PhonemeTest.UserInterface.Calibration
         {
             _sequenceController.StopPlayingSequence();
             IsSoundPlaying = false;
-            // Marking the calibration seen on Cancel keeps the stored flag true while the device,
-            // surround and mixer settings are rolled back to their values from when the screen
-            // opened.
-            HasBroadbandCalibrationSeen = true;
+            // On Cancel the stored flag, the device, surround and mixer settings are rolled back
+            // to their values from when the screen opened.
+            _globalSettings.HasBroadbandCalibrationSeen = _initialHasBroadbandCalibrationSeen;
             RestoreSoundSystemSetting();
             _viewsController.ShowView(ViewType.SessionManagament);
         }
@@ -242,7 +243,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Calibration
                 // The initial value is part of the test so that checking and then unchecking the
                 // box still pushes false to the settings and rolls the device back, instead of
                 // skipping the update because the current value is false.
-                if (_useAuricalOutputDevice || _initialUseAuricalOutputDevice) // initial needed to make sure that if uses clicked the check and then uncheck that the operation is rolled back in the right way
+                if (_useAuricalOutputDevice || _initialUseAuricalOutputDevice || _enableAuricalRequested) // initial needed to make sure that if uses clicked the check and then uncheck that the operation is rolled back in the right way
                 {
                     // The flag outlives this setter: if the mixer is not initialized yet, the
                     // initialization handler reads it later and calls EnableAurical, which then
@@ -289,7 +290,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Calibration
                 _hasBroadbandCalibrationSeen = value;
                 PropertyChangedEventHandlerExtensions.Notify(PropertyChanged, this, "HasBroadbandCalibrationSeen");
                 // The flag is mirrored into the global settings at once, not only on Save, so
-                // Cancel sets it to true before restoring the other settings.
+                // Cancel writes back its value from when the screen opened.
                 _globalSettings.HasBroadbandCalibrationSeen = _hasBroadbandCalibrationSeen;
                 ContinueCommand.RaiseCanExecuteChanged();
                 SaveCommand.RaiseCanExecuteChanged();
