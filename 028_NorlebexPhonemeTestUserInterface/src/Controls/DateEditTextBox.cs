@@ -21,6 +21,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
             // Captures the current culture once the control is initialized. Setting DateFormatInfo
             // later reformats the text.
             DateFormatInfo = CultureInfo.CurrentCulture.DateTimeFormat;
+            UpdateDateText(Date);
 
             // handledEventsToo is true, so these handlers run even after the base TextBox has
             // handled the event.
@@ -150,7 +151,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
 
         /// <summary>
         /// Clipboard commands are blocked, because pasted text would get past the digit filter in
-        /// OnPreviewTextInput. Matching is done on the command's Text, not on the command instance.
+        /// OnPreviewTextInput. Matching is done on the command instance, not on the command's Text.
         /// </summary>
         private static void OnPreviewExecuted(object sender, RoutedEventArgs e)
         {
@@ -163,9 +164,9 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
                 return;
 
             // Handle Copy, Cut and Paste commands
-            if (command.Text == "Copy" ||
-                command.Text == "Cut" ||
-                command.Text == "Paste")
+            if (command == ApplicationCommands.Copy ||
+                command == ApplicationCommands.Cut ||
+                command == ApplicationCommands.Paste)
             {
                 e.Handled = true;
             }
