@@ -50,8 +50,12 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
         /// </value>
         public string HintBrush
         {
-            get { return (string)GetValue(HintBrushProperty); }
-            set { SetValue(HintBrushProperty, value); }
+            get
+            {
+                object brush = GetValue(HintBrushProperty);
+                return brush == null ? null : brush.ToString();
+            }
+            set { SetValue(HintBrushProperty, value == null ? null : new BrushConverter().ConvertFromString(value)); }
         }
         
         #endregion HintBrushProperty
