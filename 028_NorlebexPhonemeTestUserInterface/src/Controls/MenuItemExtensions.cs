@@ -114,7 +114,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
         private static void MenuItemOnUnchecked(object sender, RoutedEventArgs e)
         {
             // uncheck is not allowed, instead check the item to keep it checked
-            bool allowUnchecked = ElementToGroupNames.Any(item => item.Key.IsChecked);
+            bool allowUnchecked = ElementToGroupNames.Any(item => item.Key.IsChecked && item.Value == GetGroupName((MenuItem)e.OriginalSource));
 
             if (!allowUnchecked)
             {
