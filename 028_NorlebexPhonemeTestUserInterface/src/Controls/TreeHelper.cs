@@ -18,8 +18,14 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
             if (expression == null)
             {
                 var children = LogicalTreeHelper.GetChildren(element);
-                foreach (FrameworkElement child in children)
+                foreach (var item in children)
                 {
+                    var child = item as FrameworkElement;
+                    if (child == null)
+                    {
+                        continue;
+                    }
+
                     expression = FindBindingExpression(child, dependencyProperty);
                     if (expression != null)
                     {
