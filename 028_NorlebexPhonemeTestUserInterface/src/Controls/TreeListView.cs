@@ -191,8 +191,8 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
                 parent.Children.Add(node);
             }
 
-            // A hidden parent receives the child node but no row.
-            if (parent.IsVisible)
+            // A hidden or collapsed parent receives the child node but no row.
+            if (parent.IsVisible && parent.IsExpanded)
             {
                 int pos;
                 // The new row goes after the previous sibling and that sibling's visible
@@ -240,7 +240,10 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
             parent.RemoveChildAt(index);
             var node = new TreeNode(this, tag);
             parent.Children.Insert(index, node);
-            _rows.Insert(pos, node);
+            if (pos >= 0)
+            {
+                _rows.Insert(pos, node);
+            }
 
             node.HasChildren = HasChildren(node);
             if (expanded)
@@ -307,7 +310,10 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
                     node.Children.Add(childNode);
                 }
 
-                _rows.InsertRange(nodeIndex + 1, node.Children.ToArray());
+                if (node.IsExpanded && (nodeIndex >= 0 || node == _root))
+                {
+                    _rows.InsertRange(nodeIndex + 1, node.Children.ToArray());
+                }
             }
         }
 
