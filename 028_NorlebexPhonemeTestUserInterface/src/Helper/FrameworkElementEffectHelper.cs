@@ -419,10 +419,14 @@ namespace Norlebex.PhonemeTest.UserInterface.Helper
         {
             // Retrieve repeat count
             int repeatCount = GetTriggerEffectCount(frameworkElement);
-            // A count of zero adds no children. The fade-in storyboard then stays empty, leaving
-            // the element at scale 0 with no animation.
+            // A count of zero adds no pulse. The fade-in storyboard then uses the plain fade-in
+            // animation instead.
             if (repeatCount == 0)
             {
+                if (addFadeInEffect)
+                {
+                    storyboard.AddFadeInAnimation(frameworkElement);
+                }
                 return;
             }
 
