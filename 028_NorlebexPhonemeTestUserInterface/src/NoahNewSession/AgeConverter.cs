@@ -20,8 +20,8 @@ namespace Norlebex.PhonemeTest.UserInterface.NoahNewSession
         
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            // A missing context or date gives null. Only values[1] is checked against UnsetValue.
-            if (values[0] == null || values[1] == null || values[1] == System.Windows.DependencyProperty.UnsetValue)
+            // A missing context or date gives null. Both values are checked against UnsetValue.
+            if (values[0] == null || values[0] == System.Windows.DependencyProperty.UnsetValue || values[1] == null || values[1] == System.Windows.DependencyProperty.UnsetValue)
             {
                 return null;
             }
