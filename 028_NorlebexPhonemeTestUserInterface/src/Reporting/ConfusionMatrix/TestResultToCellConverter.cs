@@ -34,8 +34,8 @@ namespace Norlebex.PhonemeTest.UserInterface.Reporting.ConfusionMatrix
         {
             // The multi-binding must supply the test result first and the translation context
             // second.
-            var testResult = (ITestResultInfo) values[0];
-            var translationContext = (ITranslationContext) values[1];
+            var testResult = values[0] as ITestResultInfo;
+            var translationContext = values[1] as ITranslationContext;
             // Returning null leaves the grid empty when there is no result, no recognition
             // sequence or no translation context.
             if( testResult == null || !testResult.RecognitionSequenceInfos.Any() || translationContext == null )
