@@ -56,8 +56,8 @@ namespace Norlebex.PhonemeTest.UserInterface.Reporting.Controls
         private bool _hasTemplateSet;
         private bool _hasPanelSet;
         /// <summary>
-        /// Set when ItemsSource is assigned null. It blocks generation until EmptySourceTemplate is
-        /// assigned, which clears it.
+        /// Set when ItemsSource is assigned null. It blocks generation until EmptySourceTemplate or a
+        /// non-null ItemsSource is assigned, which clears it.
         /// </summary>
         private bool _waitForEmptySourceTemplate;
         /// <summary>
@@ -124,10 +124,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Reporting.Controls
         {
             _hasSourceSet = true;
 
-            if (ItemsSource == null)
-            {
-                _waitForEmptySourceTemplate = true;
-            }
+            _waitForEmptySourceTemplate = ItemsSource == null;
 
             TryGeneratingContent();
         }
@@ -218,9 +215,9 @@ namespace Norlebex.PhonemeTest.UserInterface.Reporting.Controls
             // the panel element may be a place host (e.g. Paragraph or Block).
             panelElement = FindPanelHost(panelElement);
 
-            // ItemsSource must implement IList here, because its Count decides between item
+            // Whether ItemsSource yields any item decides between item
             // generation and the empty case.
-            if (((IList) ItemsSource).Count > 0)
+            if (ItemsSource.GetEnumerator().MoveNext())
             {
                 foreach (var item in ItemsSource)
                 {
