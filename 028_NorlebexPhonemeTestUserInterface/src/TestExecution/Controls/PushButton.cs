@@ -23,6 +23,12 @@ namespace Norlebex.PhonemeTest.UserInterface.TestExecution.Controls
       // Each instance registers its own value-changed handler on IsPressed through the descriptor.
       var descriptor = DependencyPropertyDescriptor.FromProperty(ButtonBase.IsPressedProperty, typeof(PushButton));
       descriptor.AddValueChanged(this, OnIsPressedChanged);
+      Loaded += (s, e) =>
+      {
+        descriptor.RemoveValueChanged(this, OnIsPressedChanged);
+        descriptor.AddValueChanged(this, OnIsPressedChanged);
+      };
+      Unloaded += (s, e) => descriptor.RemoveValueChanged(this, OnIsPressedChanged);
     }
 
     private void OnIsPressedChanged(object sender, System.EventArgs e)
