@@ -38,7 +38,7 @@ namespace Norlebex.PhonemeTest.UserInterface.TestExecution.Converter
 
             var phonemeinfo = (ObservableCollection<IPhonemeInfoDataPoint>)values[0];
             var extremeOffsets = (Dictionary<PhonemeType, int>)values[1];
-            ITranslationContext translationContext = (ITranslationContext) values[2];
+            ITranslationContext translationContext = values[2] as ITranslationContext;
             var dataPoints = new ObservableCollection<PhonemeDataPoint>();
 
             if (phonemeinfo == null || extremeOffsets == null || translationContext == null)
