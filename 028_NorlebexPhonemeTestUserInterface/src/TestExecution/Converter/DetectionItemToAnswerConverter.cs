@@ -33,9 +33,9 @@ namespace Norlebex.PhonemeTest.UserInterface.TestExecution.Converter
 				return string.Empty;
 			}
 
-			// A direct cast, so anything other than an ITranslationContext or null in the second
-			// slot throws InvalidCastException.
-			var test = (ITranslationContext)values[1];
+			// The "as" cast yields null for anything other than an ITranslationContext in the second
+			// slot, and the method then returns an empty string.
+			var test = values[1] as ITranslationContext;
 
 			// A nullable IsDetected means the item has no answer yet, and it is shown as empty
 			// text.
