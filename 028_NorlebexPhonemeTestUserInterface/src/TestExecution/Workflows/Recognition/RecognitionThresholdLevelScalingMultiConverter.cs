@@ -17,14 +17,16 @@ namespace Norlebex.PhonemeTest.UserInterface.TestExecution.Workflows.Recognition
 		{
             // Binding order: index 3 is the phoneme type and index 5 is the recognition sequence
             // list. A binding with fewer values throws here.
-            var recognitionPreviewOutputTypes = (System.Collections.Generic.List<IRecognitionSequenceInfo>)values[5];
-            var phonemeType = (Domain.PhonemeType)values[3];
+            // Without the sequences or a phoneme type (taken as PhonemeType or LogatomeType, like the
+            // wrapped converter does) values[0] is passed on unchanged.
+            var recognitionPreviewOutputTypes = values[5] as System.Collections.Generic.List<IRecognitionSequenceInfo> ?? new System.Collections.Generic.List<IRecognitionSequenceInfo>();
+            var phonemeType = values[3] is Domain.PhonemeType || values[3] is Domain.LogatomeType ? (Domain.PhonemeType?)(Domain.PhonemeType)values[3] : null;
 		    foreach (var sequence in recognitionPreviewOutputTypes)
 		    {
 		        var items = sequence.Recognition.ResultPreviewItems;
 		        // SingleOrDefault throws if a sequence has two preview items of the same phoneme
 		        // type. When several sequences match, the last match wins.
-		        var result = items.SingleOrDefault(x => x.Type == (Domain.LogatomeType)phonemeType);
+		        var result = items.SingleOrDefault(x => x.Type == (Domain.LogatomeType?)phonemeType);
 		        if (result != null) values[0] = result.Threshold;
 		    }
 
