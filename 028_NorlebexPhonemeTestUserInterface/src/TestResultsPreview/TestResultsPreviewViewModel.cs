@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using Norlebex.PhonemeTest.ApplicationServices.TestExecution;
 using Norlebex.Core;
@@ -13,7 +14,7 @@ namespace Norlebex.PhonemeTest.UserInterface.TestResultsPreview
     /// Read-only view model for the results preview overlay. Exactly one of the four highlight
     /// flags is set, chosen once from the controller's relevant test when it is built.
     /// </summary>
-    public class TestResultsPreviewViewModel : ITestResultsPreviewViewModel
+    public class TestResultsPreviewViewModel : ITestResultsPreviewViewModel, INotifyPropertyChanged
     {
         private readonly IViewsController _viewsController;
         private readonly ITestResultsService _testResultsService;
@@ -28,8 +29,8 @@ namespace Norlebex.PhonemeTest.UserInterface.TestResultsPreview
             // never removed.
             testResultsService.CurrentTestResultChanged += OnCurrentTestResultChanged;
 
-            // The selected result is refreshed on change, but no property change is raised, so a
-            // bound view keeps showing the value it first read.
+            // The selected result is refreshed on change, and a property change is raised so a
+            // bound view shows the new value.
             SelectedTestResult = testResultsService.CurrentTestResult;
 
             CancelCommand = new Command(CancelCommandExecute);
@@ -64,6 +65,11 @@ namespace Norlebex.PhonemeTest.UserInterface.TestResultsPreview
         private void OnCurrentTestResultChanged(object sender, EventArgs<ITestResultInfo> e)
         {
             SelectedTestResult = _testResultsService.CurrentTestResult;
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs("SelectedTestResult"));
+            }
         }
 
         private void CancelCommandExecute(object obj)
@@ -77,6 +83,8 @@ namespace Norlebex.PhonemeTest.UserInterface.TestResultsPreview
             // it to.
             _viewsController.ShowOverlay(OverlayType.ConfustionMatrix, new ConfusionMatrixViewModel(_viewsController, SelectedTestResult, null));
         }
+
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public Command CancelCommand { get; private set; }
         public Command ShowConfusionMatrixCommand { get; private set; }
