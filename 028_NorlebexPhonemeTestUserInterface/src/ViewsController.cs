@@ -472,7 +472,7 @@ namespace Norlebex.PhonemeTest.UserInterface
 
 			if (overlayViews.Contains(_currentVisibleOverlay))
 			{
-				_regionManager.Regions["region://Overlay/Content"].Deactivate(_currentVisibleOverlay);
+				_regionManager.Regions["region://Overlay/Content"].Remove(_currentVisibleOverlay);
 			}
 
 			IsOverlayVisible = false;
@@ -498,7 +498,7 @@ namespace Norlebex.PhonemeTest.UserInterface
 
 			if (overlayViews.Contains(_currentVisibleOverlay))
 			{
-				_regionManager.Regions["region://Overlay/Content"].Deactivate(_currentVisibleOverlay);
+				_regionManager.Regions["region://Overlay/Content"].Remove(_currentVisibleOverlay);
 			}
 
 			IsOverlayVisible = false;
