@@ -73,7 +73,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             var yAlignment = DependencyPropertyDescriptor.FromProperty(VerticalAlignmentProperty, typeof(FrameworkElement));
             yAlignment.AddValueChanged(this, RecalcPropertyChanged);
 
-            var padding = DependencyPropertyDescriptor.FromProperty(PaddingProperty, typeof(FrameworkElement));
+            var padding = DependencyPropertyDescriptor.FromProperty(PaddingProperty, typeof(Control));
             padding.AddValueChanged(this, RecalcPropertyChanged);
         }
 
