@@ -138,10 +138,18 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
                 return;
 
             if (e.OldValue != null)
+            {
                 ((ObservableCollection<DataPoint>) e.OldValue).CollectionChanged -= me.DataPointsCollectionChanged;
+                foreach (DataPoint point in (ObservableCollection<DataPoint>) e.OldValue)
+                    point.PropertyChanged -= me.OnDataPointChanged;
+            }
 
             if (e.NewValue != null)
+            {
                 ((ObservableCollection<DataPoint>) e.NewValue).CollectionChanged += me.DataPointsCollectionChanged;
+                foreach (DataPoint point in (ObservableCollection<DataPoint>) e.NewValue)
+                    point.PropertyChanged += me.OnDataPointChanged;
+            }
 
             GraphControl owner = LogicalTreeHelper.GetParent(sender) as GraphControl;
             if (owner != null)
@@ -355,6 +363,8 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             {
                 var x = graphControl.XAxis.GetPositionByValue(lowerPoint.XInternal);
                 var y = graphControl.YAxis.GetPositionByValue(lowerPoint.YInternal);
+                if (graphControl.GetPositionByValue(lowerPoint).Y == DataPoint.Missing)
+                    y = double.NaN;
 
                 // When several points map to the same x position, only the first one in collection
                 // order is kept.
@@ -368,6 +378,8 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             {
                 var x = graphControl.XAxis.GetPositionByValue(upperPoint.XInternal);
                 var y = graphControl.YAxis.GetPositionByValue(upperPoint.YInternal);
+                if (graphControl.GetPositionByValue(upperPoint).Y == DataPoint.Missing)
+                    y = double.NaN;
 
                 if (!upperPoints.ContainsKey(x))
                 {
@@ -376,11 +388,16 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             }
 
             var allPositions = lowerPoints.Keys.Union(upperPoints.Keys).Distinct();
+            if (!allPositions.Any())
+                return;
 
             // x moves one device unit at a time, so the cost grows with the on-screen width of the
             // band. The last column, at the maximum x, is not drawn.
             for (double x = allPositions.Min(); x < allPositions.Max(); x++)
             {
+                if (double.IsNaN(InterpolateValue(x, upperPoints)) || double.IsNaN(InterpolateValue(x, lowerPoints)))
+                    continue;
+
                 // The guidelines snap each column's edges to device pixels, which keeps thin seams
                 // from showing between neighbouring rectangles.
                 GuidelineSet guidelines = new GuidelineSet();
