@@ -196,23 +196,20 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             IEnumerable<double> xValues = this.DataPoints.Select(p => p.XInternal).Distinct();
             double barWidth = this.BarWidth;
             // Without an explicit width, the width comes from the pixel gap between the first two
-            // points minus spacing, e.g. positions 100 and 160 with spacing 10 give 50.
+            // distinct X values minus spacing, e.g. positions 100 and 160 with spacing 10 give 50.
             if (double.IsNaN(barWidth))
             {
-                if (this.DataPoints.Count > 1)
+                List<double> firstXValues = xValues.Take(2).ToList();
+                if (firstXValues.Count > 1)
                 {
-                    DataPoint firstPoint = this.DataPoints[0];
-                    DataPoint secondPoint = this.DataPoints[1];
-
-                    var firstX = graphControl.XAxis.GetPositionByValue(firstPoint.XInternal);
-                    var secondX = graphControl.XAxis.GetPositionByValue(secondPoint.XInternal);
-                    // This assumes the first two points have different X values; two points at the
-                    // same X give a width of minus the spacing.
+                    var firstX = graphControl.XAxis.GetPositionByValue(firstXValues[0]);
+                    var secondX = graphControl.XAxis.GetPositionByValue(firstXValues[1]);
+                    // Uses the first two distinct X values, so grouped points do not collapse the gap.
                     barWidth = secondX - firstX - this.SpacingWidth;
                 }
                 else
                 {
-                    // With one point the bar spans the whole client area except the spacing.
+                    // With one X value the bar spans the whole client area except the spacing.
                     barWidth = clientArea.Width - this.SpacingWidth;
                 }
             }
