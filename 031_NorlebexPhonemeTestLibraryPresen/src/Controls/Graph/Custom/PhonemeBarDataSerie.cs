@@ -311,14 +311,14 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph.Custom
             context.DrawingContext.DrawRoundedRectangle(inaudibleBarBrush, _barPen, barRect,
                                                         new CornerRadius(0));
 
-            DrawInaudibleIndicator(graphControl, context, yPositionTopBar);
+            DrawInaudibleIndicator(graphControl, context, context.YMax.Value);
         }
 
         private void DrawInaudibleIndicator(GraphControl graphControl, PhonemeBarDrawingContext context, double yMax)
         {
-            // The argument mixes a screen position with the axis minimum and passes the result
-            // back through GetPositionByValue as a data value. The icon's vertical placement
-            // depends on this mix.
+            // The argument is a data value; it is averaged with the axis minimum and the result
+            // is converted to a screen position through GetPositionByValue. The icon's vertical
+            // placement depends on this average.
             double yInaudibleIconCenter = graphControl.YAxis.GetPositionByValue((yMax + graphControl.YAxis.Min) / 2);
             // The icon centre is shifted up by half a bar width from the computed position.
             Point inaudibleIconPoint = new Point(context.XPosition + (BarWidth / 2), yInaudibleIconCenter - BarWidth / 2);
