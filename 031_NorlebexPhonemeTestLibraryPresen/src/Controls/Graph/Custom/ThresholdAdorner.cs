@@ -100,8 +100,8 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph.Custom
                 var maxPos = zeroPos - (zeroPos - graphControl.YAxis.GetPositionByValue(maxValue));
 
                 // 10 px is trimmed from each side of a column, so columns narrower than 20 px give
-                // a negative width.
-                var width = phonemeWidth - BarPadding*2;
+                // a zero width.
+                var width = System.Math.Max(0, phonemeWidth - BarPadding*2);
                 // Screen y grows downward, so height is positive only when minValue plots below
                 // maxValue.
                 var height = minPos - maxPos;
