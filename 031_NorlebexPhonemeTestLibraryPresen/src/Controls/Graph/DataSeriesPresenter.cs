@@ -75,7 +75,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
                     double opacity = highlightEffect && serie.IsHighlightable && 
                                      !serie.IsHighlighted && !serie.IsMouseOver ? 0.2 : 1.0;
 
-                    // Opacity moves 0.2 per tick toward its target and stops once within 0.2, so a
+                    // Opacity moves 0.2 per tick toward its target and snaps to it once within 0.2, so a
                     // full fade takes about four ticks, near 80 ms.
                     if (serie.OpacityResolved - opacity > 0.2)
                     {
@@ -86,6 +86,10 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
                     {
                         serie.OpacityResolved += 0.2;
                         this._animationCallbackContext.IsCallbackExecutionRequired = true;
+                    }
+                    else
+                    {
+                        serie.OpacityResolved = opacity;
                     }
                 }
             }
