@@ -128,6 +128,11 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
                     tickNumber = 1;
                 }
 
+                if (tickNumber > this._ticks.Count)
+                {
+                    tickNumber = this._ticks.Count;
+                }
+
                 if (coerceToAxisRange)
                 {
                     return this.CoerceToAxisRange(this._ticks[this._ticks.Count - tickNumber].Value);
