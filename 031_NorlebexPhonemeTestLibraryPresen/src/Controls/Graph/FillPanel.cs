@@ -11,13 +11,13 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
     public class FillPanel : Panel
     {
         /// <summary>
-        /// Every child gets the same rect, which is the final size minus this panel's own Margin,
+        /// Every child gets the same rect, which is the final size,
         /// so children overlap and fill the whole area.
         /// </summary>
         protected override Size ArrangeOverride(Size finalSize)
         {
-            var rect = new Rect(Margin.Left, Margin.Top, finalSize.Width - (Margin.Left + Margin.Right),
-                finalSize.Height - (Margin.Top + Margin.Bottom));
+            var rect = new Rect(0, 0, finalSize.Width,
+                finalSize.Height);
             foreach (UIElement element in InternalChildren)
             {
                 element.Arrange(rect);
@@ -26,7 +26,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         }
 
         /// <summary>
-        /// Children are not measured here. Only their existing DesiredSize is read, and the result
+        /// Each child is measured with the available size, and the result
         /// is the largest width and the largest height.
         /// </summary>
         protected override Size MeasureOverride(Size availableSize)
@@ -34,6 +34,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             var result = new Size();
             foreach (UIElement element in InternalChildren)
             {
+                element.Measure(availableSize);
                 result.Height = Math.Max(result.Height, element.DesiredSize.Height);
                 result.Width = Math.Max(result.Width, element.DesiredSize.Width);
             }
