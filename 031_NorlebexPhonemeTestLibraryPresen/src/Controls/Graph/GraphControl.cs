@@ -922,7 +922,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         {
             get
             {
-                var editableSeries = DataSeries.Where(t => t.IsEnabled && t.IsEditable);
+                var editableSeries = (DataSeries ?? Enumerable.Empty<DataSerie>()).Where(t => t.IsEnabled && t.IsEditable);
 
                 if (editableSeries.Count() == 1)
                 {
@@ -940,7 +940,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
 
         public DataSerie FirstSelectedSerie
         {
-            get { return DataSeries.FirstOrDefault(t => t.IsSelected); }
+            get { return (DataSeries ?? Enumerable.Empty<DataSerie>()).FirstOrDefault(t => t.IsSelected); }
         }
 
         /// <summary>
@@ -1176,9 +1176,8 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         {
             get
             {
-                // DataSeries is read without a null check; setting it to null makes enumeration of
-                // the logical children throw.
-                foreach (DataSerie dataSerie in DataSeries)
+                // A null DataSeries contributes no logical children.
+                foreach (DataSerie dataSerie in DataSeries ?? Enumerable.Empty<DataSerie>())
                 {
                     yield return dataSerie;
                 }
@@ -1505,7 +1504,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         protected virtual void OnRemovePoint(IEditableDataSerie dataSerie)
         {
             var otherDataSeries = DataSeries.Where(serie => serie != dataSerie && serie.IsEditable);
-            if (IsDataSerieContainingLastPoint((DataSerie)dataSerie, otherDataSeries))
+            if (IsDataSerieContainingLastPoint((DataSerie)dataSerie, otherDataSeries) && ClearCommand != null)
             {
                 ClearCommand.Execute(null);
             }
@@ -1536,10 +1535,9 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         {
             Size newSize = new Size(size.Width, size.Height);
             var max = MaxAspectRatio;
-            // The ratio is width divided by height; when MaxAspectRatio is 0 and MinAspectRatio is
-            // not, every positive width exceeds it, so the width collapses to 0. Example: max 2.0,
-            // size 800x300 gives 2.67 > 2.0, so width becomes 300 * 2.0 = 600.
-            if (newSize.Width / newSize.Height > max)
+            // The ratio is width divided by height; a MaxAspectRatio of 0 sets no upper limit.
+            // Example: max 2.0, size 800x300 gives 2.67 > 2.0, so width becomes 300 * 2.0 = 600.
+            if (max > 0 && newSize.Width / newSize.Height > max)
             {
                 newSize.Width = newSize.Height * max;
             }
@@ -1659,7 +1657,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
                 return;
             }
 
-            foreach (DataSerie dataSerie in DataSeries)
+            foreach (DataSerie dataSerie in DataSeries ?? Enumerable.Empty<DataSerie>())
             {
                 // Only editable series taken from the legend selection become selected; selecting
                 // one clears all others first, so with several editable series in the legend
@@ -1698,7 +1696,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             }
             //unhighlight all series (since they are all checked for highlights, when the mouse moves over the control, this code
             //doesn't have to be unhighlighted visual parts of the control.
-            foreach (DataSerie dataSerie in DataSeries)
+            foreach (DataSerie dataSerie in DataSeries ?? Enumerable.Empty<DataSerie>())
             {
                 if (dataSerie.IsMouseOver)
                 {
@@ -1765,7 +1763,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             Point mousePosition = Mouse.GetPosition(MainDataSeriesPresenter);
             // Every series under the cursor is visited, so when several overlap the last one hit
             // ends up as SelectedDataSerie.
-            foreach (DataSerie dataSerie in DataSeries)
+            foreach (DataSerie dataSerie in DataSeries ?? Enumerable.Empty<DataSerie>())
             {
                 if (dataSerie.IsHitTestVisible && dataSerie.Contains(mousePosition))
                 {
@@ -1897,7 +1895,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             string tooltipExtension = string.Empty;
             // Extensions from all series are added together, whether or not the series is hit; a
             // later hit series overwrites toolTipText, so the last matching series wins.
-            foreach (DataSerie dataSerie in DataSeries)
+            foreach (DataSerie dataSerie in DataSeries ?? Enumerable.Empty<DataSerie>())
             {
                 tooltipExtension += dataSerie.GetTooltipExtension(mouseWindowPosition) ?? string.Empty;
                 // Per-series tooltips require ShowToolTipp as well; IsShowTooltip alone only shows
@@ -2007,7 +2005,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             }
             DataSerie hightlightedSerie = null;
             Point mousePosition = Mouse.GetPosition(MainDataSeriesPresenter);
-            foreach (DataSerie dataSerie in DataSeries)
+            foreach (DataSerie dataSerie in DataSeries ?? Enumerable.Empty<DataSerie>())
             {
                 // Editable series are never highlighted. Of several hit series the last one wins,
                 // and earlier hits stay highlighted only until the next move.
@@ -2109,7 +2107,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             _legendDataSeries.Clear();
             // The legend lists only series that are marked to appear in it and have data; an empty
             // series disappears from it until it gets points.
-            DataSeries.Where(t => t.IsShowInLegend && t.HasData).Foreach(t => _legendDataSeries.Add(t));
+            (DataSeries ?? Enumerable.Empty<DataSerie>()).Where(t => t.IsShowInLegend && t.HasData).Foreach(t => _legendDataSeries.Add(t));
 
             _legendDataSeriesCollectionView.Refresh();
         }
