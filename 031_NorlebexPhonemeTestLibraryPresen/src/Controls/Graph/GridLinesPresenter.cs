@@ -88,10 +88,9 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
                 var minorLineBrush = axis.GetValue(Axis.MinorGridColorProperty) as Brush;
                 var majorLineBrush = axis.GetValue(Axis.MajorGridColorProperty) as Brush;
 
-                // Each pen takes the other kind's color (major thickness with the minor brush and
-                // the reverse), so a color change affects the opposite lines.
-                var majorPen = new Pen(minorLineBrush, axis.MajorGridLinesThickness);
-                var minorPen = new Pen(majorLineBrush, axis.MinorGridLinesThickness);
+                // Each pen takes its own kind's color and thickness.
+                var majorPen = new Pen(majorLineBrush, axis.MajorGridLinesThickness);
+                var minorPen = new Pen(minorLineBrush, axis.MinorGridLinesThickness);
 
                 majorPen.Freeze();
                 minorPen.Freeze();
