@@ -418,11 +418,15 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         /// <param name="e">Information about the event.</param>
         protected void DataPointsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // A Reset raised by ObservableCollection.Clear carries no items. It is ignored here,
-            // which also leaves the cleared points subscribed. Clear() compensates by notifying
-            // explicitly.
+            // A Reset raised by ObservableCollection.Clear carries no items. It only requests a
+            // redraw here; cleared points detach themselves on their next change.
             if (e.OldItems == null && e.NewItems == null)
             {
+                NotifyDataChanged();
+                this._hasChanges = true;
+                OnDataChanged();
+                this.ClearSortedPointsCache();
+                this.InvalidateLegendDataSeries();
                 return;
             }
             // Removed points are unsubscribed and added points subscribed, so property changes of
@@ -453,10 +457,17 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         /// <param name="e">Information about the event.</param>
         protected void OnDataPointChanged(object sender, PropertyChangedEventArgs e)
         {
+            DataPoint changedPoint = sender as DataPoint;
+            if (changedPoint != null && (DataPoints == null || !DataPoints.Any(p => ReferenceEquals(p, changedPoint))))
+            {
+                changedPoint.PropertyChanged -= OnDataPointChanged;
+                return;
+            }
             NotifyDataChanged();
-            // A change to a point's value only marks the geometry dirty. The sorted cache is not
-            // cleared, so a changed X keeps its old ordering position.
+            // A change to a point's value marks the geometry dirty and clears the sorted cache,
+            // so a changed X takes its new ordering position.
             this._hasChanges = true;
+            this.ClearSortedPointsCache();
             OnDataChanged();
         }
 
