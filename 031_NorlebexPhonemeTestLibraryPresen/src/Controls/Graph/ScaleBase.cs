@@ -69,9 +69,8 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         /// values and NaN</returns>
         public double SafeExp(double x)
         {
-            // For exponents at or below 1E-20, including negatives and NaN, this returns 0 rather
-            // than a fraction; SafeExp(0) is 0, not 1.
-            if (!(x > 1E-20))
+            // A NaN exponent returns 0.
+            if (double.IsNaN(x))
             {
                 return 0;
             }
@@ -87,13 +86,13 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         /// <returns>Returns a number assuming axis min and max</returns>
         protected double CoerceToAxisRange(double value)
         {
-            double minimum = this._axis.Min;
+            double minimum = Math.Min(this._axis.Min, this._axis.Max);
             if (value < minimum)
             {
                 return minimum;
             }
 
-            double maximum = this._axis.Max;
+            double maximum = Math.Max(this._axis.Min, this._axis.Max);
             if (value > maximum)
             {
                 return maximum;
