@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
@@ -43,6 +44,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Notifications
         private static readonly DependencyProperty MostImportantTypeProperty = MostImportantTypePropertyKey.DependencyProperty;
 
         private readonly ObservableCollection<Notification> _notifications;
+        private readonly List<Notification> _attachedNotifications = new List<Notification>();
         /// <summary>
         /// A sorted view over the same collection; callers see notifications in
         /// NotificationComparer order while the collection keeps insertion order.
@@ -103,9 +105,11 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Notifications
         {
             // Removals are handled before additions, so a Replace or Move detaches and reattaches
             // an item with no duplicate handlers. A Reset carries no OldItems, so cleared items
-            // keep their subscriptions.
+            // are detached from the tracked list of attached items.
             if (e.OldItems != null)
                 RemoveChildNotifications(e.OldItems);
+            else if (e.Action == NotifyCollectionChangedAction.Reset)
+                RemoveChildNotifications(_attachedNotifications.ToList());
 
             if (e.NewItems != null)
                 AddChildNotifications(e.NewItems);
@@ -122,9 +126,10 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Notifications
             foreach (Notification notification in items)
             {
                 // Null entries are allowed in the collection but get no logical parent or
-                // handlers; the summary queries below still read them.
+                // handlers; the summary queries below skip them.
                 if (notification == null) continue;
 
+                _attachedNotifications.Add(notification);
                 AddLogicalChild(notification);
                 notification.IsAutoOpenChanged += OnNotificationIsAutoOpenChanged;
                 notification.IsActiveChanged += OnNotificationIsActiveChanged;
@@ -138,6 +143,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Notifications
             {
                 if (notification == null) continue;
 
+                _attachedNotifications.Remove(notification);
                 RemoveLogicalChild(notification);
                 notification.IsAutoOpenChanged -= OnNotificationIsAutoOpenChanged;
                 notification.IsActiveChanged -= OnNotificationIsActiveChanged;
@@ -168,7 +174,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Notifications
         {
             // Only active notifications can trigger auto open. The popup is opened again on every
             // recomputation while this stays true, not only when it becomes true.
-            IsAnyNotificationAutoOpen = _notifications.Any(t => t.IsAutoOpen && t.IsActive);
+            IsAnyNotificationAutoOpen = _notifications.Any(t => t != null && t.IsAutoOpen && t.IsActive);
 
             if (IsAnyNotificationAutoOpen)
                 AutoOpenNotifications();
@@ -176,7 +182,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Notifications
 
         private void UpdateIsAnyNotificationShown()
         {
-            int count = _notifications.Count(t => t.IsActive);
+            int count = _notifications.Count(t => t != null && t.IsActive);
 
             IsAnyNotificationShown = count > 0;
             ShownNotificationsCount = count;
@@ -186,14 +192,14 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Notifications
         {
             // With no active notification the last MostImportantType is kept, not reset, so the
             // indicator still shows the previous type while hidden.
-            if (!_notifications.Any(t => t.IsActive)) return;
+            if (!_notifications.Any(t => t != null && t.IsActive)) return;
 
             // Starts from None and keeps the greatest enum value, so importance follows
             // IndicatorType's numeric order. Example: an active Warning and an active Error give
             // whichever of the two has the larger value.
             IndicatorType mostImportantType = IndicatorType.None;
 
-            foreach (Notification notification in _notifications.Where(t => t.IsActive))
+            foreach (Notification notification in _notifications.Where(t => t != null && t.IsActive))
             {
                 if (notification.Type > mostImportantType)
                 {
