@@ -146,14 +146,14 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.PopupContentControl
                 case ContextualPlacement.RightTop:
                     customPlacement.PrimaryAxis = PopupPrimaryAxis.Horizontal;
                     if (Type == BorderType.Rectangle)
-                        customPlacement.Point = new Point(0, -popupSize.Height + targetSize.Height);
+                        customPlacement.Point = new Point(targetSize.Width, -popupSize.Height + targetSize.Height);
                     else
                         customPlacement.Point = new Point(targetSize.Width, -popupSize.Height + 0.5 * targetSize.Height);
                     break;
                 case ContextualPlacement.RightBottom:
                     customPlacement.PrimaryAxis = PopupPrimaryAxis.Horizontal;
                     if (Type == BorderType.Rectangle)
-                        customPlacement.Point = new Point(0, 0);
+                        customPlacement.Point = new Point(targetSize.Width, 0);
                     else
                         customPlacement.Point = new Point(targetSize.Width, 0.5*targetSize.Height - (BorderNoseHeight + 2.8));
                     break;
