@@ -368,8 +368,8 @@ namespace Norlebex.PhonemeTest.Library.Data
         protected void AddParameter(List<IDataParameter> parameters, string name, DbType type, object value)
         {
             IDataParameter databaseParameter = CreateParameter(name, type, value);
-            // A null value or an unconvertible one yields no parameter, so that column is silently
-            // left out of the statement.
+            // A null value yields no parameter, so that column is silently left out of the
+            // statement.
             if (databaseParameter != null) parameters.Add(databaseParameter);
         }
 
@@ -413,7 +413,7 @@ namespace Norlebex.PhonemeTest.Library.Data
                 try
                 {
                     // Each DbType is mapped to its SQL Server type and the value converted with
-                    // the invariant culture; conversion errors are caught below.
+                    // the invariant culture; conversion errors are passed on to the caller.
                     switch (type)
                     {
                         case DbType.Byte:
@@ -447,7 +447,7 @@ namespace Norlebex.PhonemeTest.Library.Data
                         case DbType.StringFixedLength:
                             sqlDbType = SqlDbType.Char;
                             // A fixed-length string is converted to a single char, so values
-                            // longer than one character fail and are dropped.
+                            // longer than one character fail with an exception.
                             value = Convert.ToChar(value, CultureInfo.InvariantCulture);
                             break;
                         case DbType.Date:
@@ -495,7 +495,7 @@ namespace Norlebex.PhonemeTest.Library.Data
                 }
                 catch
                 {
-                    return null;
+                    throw;
                 }
                 parameter = new SqlCeParameter(Format.Invariant("@{0}", name), sqlDbType);
                 parameter.Value = value;
