@@ -50,8 +50,8 @@ namespace Norlebex.PhonemeTest.Infrastructure.Analytics.Tracker
 
         public ITimedEventScope TrackTimedEvent(bool isCompleted, string category, string action, string label = null)
         {
-            // Callers of TrackTimedEvent get null here and must check before disposing the scope.
-            return null;
+            // Callers of TrackTimedEvent get a do-nothing scope here.
+            return new NullTimedEventScope();
         }
 
         public void SetCustomDimension(int index, string value)
