@@ -13,6 +13,8 @@ namespace Norlebex.Core.Threading
 
 		private const uint MutexModifyState = 0x0001;
 
+		private const uint Synchronize = 0x00100000;
+
 		/// <summary>
 		/// A placeholder Mutex is created and its own handle is closed, then the native handle is
 		/// attached. The ownsHandle flag makes closing the Mutex close it.
@@ -32,9 +34,9 @@ namespace Norlebex.Core.Threading
 
 			try
 			{
-				// An existing mutex is opened with modify-state access only. In that case
+				// An existing mutex is opened with synchronize and modify-state access. In that case
 				// initiallyOwned is ignored and createdNew stays false.
-				IntPtr mutexHandle = UnsafeNativeMethods.OpenMutex(MutexModifyState, false, name);
+				IntPtr mutexHandle = UnsafeNativeMethods.OpenMutex(Synchronize | MutexModifyState, false, name);
 
 				createdNew = false;
 
@@ -90,7 +92,7 @@ namespace Norlebex.Core.Threading
 					{
 						// If creation failed, for example because the name exists but cannot be
 						// created with these attributes, one more open is tried before giving up.
-						mutexHandle = UnsafeNativeMethods.OpenMutex(MutexModifyState, false, name);
+						mutexHandle = UnsafeNativeMethods.OpenMutex(Synchronize | MutexModifyState, false, name);
 						createdNew = false;
 						if (mutexHandle == IntPtr.Zero)
 						{
