@@ -70,7 +70,7 @@ namespace Norlebex.Installation.Actions.Noah.Tests
             NoahInstallation.ModuleCategories.AddRange(new[] { "Measurement", "Fitting" });
             string[] registration = { "NoahConfigFile=" + ConfigFile, "ModuleDirectory=" + _moduleDirectory, "Version=2.1", "UILevel=2" };
 
-            Assert.Equal(ActionResult.UserExit, HeadlessSession.Run<RegisterNoahModuleAction>(registration).Result);
+            Assert.Equal(ActionResult.Success, HeadlessSession.Run<RegisterNoahModuleAction>(registration).Result);
             Assert.Empty(NoahInstallation.Modules);
 
             // With its logo beside it the module reaches Noah.
@@ -93,7 +93,7 @@ namespace Norlebex.Installation.Actions.Noah.Tests
             string rejected = Path.Combine(_moduleDirectory, "Rejected.xml");
             File.WriteAllText(rejected, File.ReadAllText(ConfigFile).Replace("<ModuleId>5</ModuleId>", "<ModuleId>70000</ModuleId>"));
             HeadlessSession refused = HeadlessSession.Run<RegisterNoahModuleAction>("NoahConfigFile=" + rejected, "ModuleDirectory=" + _moduleDirectory, "UILevel=2");
-            Assert.Equal(ActionResult.UserExit, refused.Result);
+            Assert.Equal(ActionResult.Success, refused.Result);
             Assert.Contains(refused.Session.LogLines, line => line.StartsWith("@@@@ E: Failed to register Noah module: System.OverflowException"));
         }
     }

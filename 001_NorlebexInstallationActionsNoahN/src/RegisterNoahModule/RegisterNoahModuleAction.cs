@@ -59,8 +59,8 @@ namespace Norlebex.Installation.Actions.Noah.NoahActions.RegisterNoahModule
         }
       
         /// <summary>
-        /// Every failure path logs, shows the same warning and returns UserExit; only a completed
-        /// registration returns Success.
+        /// Every failure path logs, shows the same warning and returns Success, as the warning says
+        /// the installation continues.
         /// </summary>
         public ActionResult Execute(IActionContext context)
         {
@@ -76,7 +76,7 @@ namespace Norlebex.Installation.Actions.Noah.NoahActions.RegisterNoahModule
                 {
                     context.ErrorFormat(failureReason);
                     SetStatusAndShowMessage(context, OrgProductName, Manufacturer);
-                    return ActionResult.UserExit;
+                    return ActionResult.Success;
                 }
 
                 InputParameters = NoahAccessFactory.Deserialize(registrationParametersFile);
@@ -85,7 +85,7 @@ namespace Norlebex.Installation.Actions.Noah.NoahActions.RegisterNoahModule
                 {
                     context.ErrorFormat("Failed to create Input Parameters. Problem while deserializing NOAH config file.");
                     SetStatusAndShowMessage(context, OrgProductName, Manufacturer);
-                    return ActionResult.UserExit;
+                    return ActionResult.Success;
                 }
 
                 string logoPath;
@@ -96,7 +96,7 @@ namespace Norlebex.Installation.Actions.Noah.NoahActions.RegisterNoahModule
                 {
                     context.ErrorFormat("Can not find Noah logo. Config path '{0}'; ModuleDirectory '{1}'", InputParameters.LogoDllPath, moduleDirectory);
                     SetStatusAndShowMessage(context, OrgProductName, Manufacturer);
-                    return ActionResult.UserExit;
+                    return ActionResult.Success;
                 }
                 var registrationAdapter = NoahAccessFactory.CreateNoahRegistrationAdapter();
                 // These overrides must be applied before NormalModuleRegistrationParameters is
@@ -115,7 +115,7 @@ namespace Norlebex.Installation.Actions.Noah.NoahActions.RegisterNoahModule
             {
                 context.ErrorFormat("Failed to register Noah module: {0}", exception);
                 SetStatusAndShowMessage(context, OrgProductName, Manufacturer);
-                return ActionResult.UserExit;
+                return ActionResult.Success;
             }
         }
 
