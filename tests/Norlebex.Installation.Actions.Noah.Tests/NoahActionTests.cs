@@ -72,6 +72,8 @@ namespace Norlebex.Installation.Actions.Noah.Tests
 
             Assert.Equal(ActionResult.Success, HeadlessSession.Run<RegisterNoahModuleAction>(registration).Result);
             Assert.Empty(NoahInstallation.Modules);
+            Assert.Equal(ActionResult.Success, HeadlessSession.Run<RegisterNoahSuperModuleAction>(registration).Result);
+            Assert.Empty(NoahInstallation.Modules);
 
             // With its logo beside it the module reaches Noah.
             File.WriteAllText(Path.Combine(_moduleDirectory, "Logo.dll"), string.Empty);
