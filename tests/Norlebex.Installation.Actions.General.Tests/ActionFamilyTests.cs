@@ -7,6 +7,7 @@ using Norlebex.Installation.Actions.General.Application.CheckIfProcessIsRunning;
 using Norlebex.Installation.Actions.General.Application.LaunchExecutable;
 using Norlebex.Installation.Actions.General.Application.ValidateInstallDirectory;
 using Norlebex.Installation.Actions.General.Files.BackupOrRestoreFile;
+using Norlebex.Installation.Actions.General.Files.CopyFileOrDirectory;
 using Norlebex.Installation.Actions.General.Files.DeleteFilesOrDirectory;
 using Norlebex.Installation.Actions.General.Media.CompareMediaVersions;
 using Norlebex.Installation.Actions.General.Registry.ModifyRegistry;
@@ -121,6 +122,30 @@ namespace Norlebex.Installation.Actions.General.Tests
                 "RequiredMediaVersion=2.1.0", "MEDIAVERSION=0.0.0", "RequiredSoundsVersion=1.0.0", "SOUNDSVERSION=1");
             Assert.Equal(ActionResult.Failure, malformed.Result);
             Assert.Equal("0", malformed["MediaStatus"]);
+        }
+
+        [Fact]
+        public void MediaThatIsNotInstalledHasStatusZeroAndTheSoundsAreStillCompared()
+        {
+            HeadlessSession compared = HeadlessSession.Run<CompareMediaVersionsAction>("RequiredMediaVersion=2.1.0", "RequiredSoundsVersion=1.0.0", "SOUNDSVERSION=1.2.0");
+            Assert.Equal(ActionResult.Success, compared.Result);
+            Assert.Equal("0", compared["MediaStatus"]);
+            Assert.Equal("2", compared["SoundsStatus"]);
+        }
+
+        [Fact]
+        public void RecursiveCopyKeepsTheSubfolders()
+        {
+            string source = Path.Combine(_directory, "Source");
+            Directory.CreateDirectory(Path.Combine(source, "de"));
+            Directory.CreateDirectory(Path.Combine(source, "fr"));
+            File.WriteAllText(Path.Combine(source, "de", "Texts.xml"), "de");
+            File.WriteAllText(Path.Combine(source, "fr", "Texts.xml"), "fr");
+
+            string target = Path.Combine(_directory, "Target");
+            Assert.Equal(ActionResult.Success, HeadlessSession.Run<CopyFileOrDirectoryAction>("SourceLocation=" + source, "TargetLocation=" + target, "RecursiveCopy=1").Result);
+            Assert.Equal("de", File.ReadAllText(Path.Combine(target, "de", "Texts.xml")));
+            Assert.Equal("fr", File.ReadAllText(Path.Combine(target, "fr", "Texts.xml")));
         }
 
         [Fact]
