@@ -45,6 +45,28 @@ namespace Norlebex.Chinook.Tests
         }
 
         [Fact]
+        public void PreparationVerifyInstallDirAcceptsANewFolderNamedLikeAnInstalledInstance()
+        {
+            string manufacturer = "NorlebexTests" + Guid.NewGuid().ToString("N");
+            string installed = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "Target")).FullName;
+            using (Microsoft.Win32.RegistryKey instances = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\" + manufacturer + @"\Target\Install\Instances"))
+            {
+                instances.SetValue("1", installed);
+            }
+            try
+            {
+                Session session = CreateSession("Manufacturer=" + manufacturer, "ProductFamily=Target", "UniqueInstallSubDir=Target", "UILevel=2",
+                    "INSTALLDIR=" + Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "Target"));
+                Assert.Equal(ActionResult.Success, InstallDir.VerifyInstallDir(session));
+                Assert.Equal("OK", session["VerifyInstallDirResult"]);
+            }
+            finally
+            {
+                Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\" + manufacturer);
+            }
+        }
+
+        [Fact]
         public void PreparationPresetDistributorSettingsKeepsFeatureKeysOnlyWhenEachIsAllowed()
         {
             Func<string, string> preset = featureKeys =>
