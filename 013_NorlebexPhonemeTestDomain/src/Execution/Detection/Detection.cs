@@ -299,6 +299,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
         public object Clone()
         {
             var obj = (Detection)MemberwiseClone();
+            obj.PropertyChanged = null;
             if (_phonemes != null)
             {
                 List<IPhoneme> list = new List<IPhoneme>(obj._phonemes.Count);
