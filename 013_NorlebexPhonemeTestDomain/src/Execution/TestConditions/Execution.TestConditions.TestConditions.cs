@@ -87,6 +87,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.TestConditions
         public object Clone()
         {
             var c = (TestConditions)this.MemberwiseClone();
+            c.PropertyChanged = null;
             return c;
         }
 
