@@ -57,6 +57,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.TestSelection
         public object Clone()
         {
             var c = (TestSelection)this.MemberwiseClone();
+            c.PropertyChanged = null;
             c._configuration = (Norlebex.PhonemeTest.Domain.Configuration.ISessionTemplateConfiguration)c._configuration.CloneOrNull();
             return c;
         }
