@@ -143,6 +143,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction {
 
 		public object Clone() {
 			var clone = (DistinctionSequenceTemplate) MemberwiseClone();
+			clone.PropertyChanged = null;
 			clone._trainingItemsTemplate = (IDistinctionItemsTemplate) _trainingItemsTemplate.CloneOrNull();
 			clone._testItemsTemplate = (IDistinctionItemsTemplate) _testItemsTemplate.CloneOrNull();
 			clone._startSequenceCriteria = (IDistinctionStartSequenceCriteria) _startSequenceCriteria.CloneOrNull();
