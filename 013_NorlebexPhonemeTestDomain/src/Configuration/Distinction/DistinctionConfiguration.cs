@@ -442,6 +442,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction
         public object Clone()
         {
             DistinctionConfiguration clone = ( DistinctionConfiguration )MemberwiseClone();
+            clone.PropertyChanged = null;
 
             if( clone._sequenceTemplates != null )
             {
