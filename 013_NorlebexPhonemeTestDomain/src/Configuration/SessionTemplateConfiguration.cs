@@ -121,6 +121,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration
 		public object Clone()
 		{
 			var result = (SessionTemplateConfiguration)MemberwiseClone();
+			result.PropertyChanged = null;
 			result._detection = (IDetectionConfiguration)_detection.CloneOrNull();
 			result._distinction = (IDistinctionConfiguration)_distinction.CloneOrNull();
 			result._recognition = (IRecognitionConfiguration)_recognition.CloneOrNull();
