@@ -156,6 +156,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition
         public object Clone()
         {
             var other = (RecognitionSequenceConfiguration) MemberwiseClone();
+            other.PropertyChanged = null;
             other._sequenceTemplate = (IRecognitionSequenceTemplate) _sequenceTemplate.CloneOrNull();
             other._algorithmConfiguration = (IRecognitionAlgorithmConfiguration) _algorithmConfiguration.CloneOrNull();
             return other;
