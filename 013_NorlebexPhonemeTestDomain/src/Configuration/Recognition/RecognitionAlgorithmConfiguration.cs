@@ -319,6 +319,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition
     public object Clone()
     {
       var clone = (RecognitionAlgorithmConfiguration)MemberwiseClone();
+      clone.PropertyChanged = null;
       return clone;
     }
 
