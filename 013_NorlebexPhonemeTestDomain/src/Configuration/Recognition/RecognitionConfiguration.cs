@@ -334,8 +334,8 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Recognition
 		{
 			// MemberwiseClone copies the fields but shares the child sequences, so both are cloned
 			// again below; without this, editing a clone's sequences would change the original.
-			// The PropertyChanged handler list is still shared with the source.
 			var result = (RecognitionConfiguration)this.MemberwiseClone();
+			result.PropertyChanged = null;
 			// CloneOrNull is used because the internal constructor leaves both children null until
 			// they are set by deserialization or SetProperty.
 			result._trainingConfiguration = (IRecognitionSequenceConfiguration)result._trainingConfiguration.CloneOrNull();
