@@ -171,6 +171,24 @@ namespace PhonemeTest.Domain.Tests
         }
 
         [Fact]
+        public void ExportedPatientImportsBackValidAndItsValidityFollowsLaterEdits()
+        {
+            var domain = new Domain();
+            var patient = domain.Resolve<IPatientFactory>().CreateNew();
+            patient.PersonalData.LastName = "Berger";
+            var service = domain.Resolve<IPatientSerializationService>();
+            var stream = new MemoryStream();
+            service.Serialize(patient, stream);
+            stream.Position = 0;
+
+            var imported = service.Deserialize(domain.Resolve<IPatientFactory>().CreateNew(), stream);
+            Assert.Equal("Berger", imported.PersonalData.LastName);
+            Assert.True(imported.IsValid);
+            imported.PersonalData.LastName = "";
+            Assert.False(imported.IsValid);
+        }
+
+        [Fact]
         public void CsvExportListsTheDetectionThresholdsOfTheSession()
         {
             var domain = new Domain();
