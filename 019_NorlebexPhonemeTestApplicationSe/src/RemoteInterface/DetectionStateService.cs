@@ -83,9 +83,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.RemoteInterface
         {
             var detectionButtonTypes = GetDetectionItems();
             var currentProgress = GetCurrentProgress();
-            // This dereferences _detectionWorkflowEngine without a null check, so status events
-            // need a detection engine registered.
-            var isRepeatable = _detectionSequenceControllerService.NumberOfPresentations < _detectionWorkflowEngine.SequenceInfo.Detection.NumberOfPresentationsAllowed;
+            // Without a registered detection engine, repeat is disabled.
+            var isRepeatable = _detectionWorkflowEngine != null &&
+                _detectionSequenceControllerService.NumberOfPresentations < _detectionWorkflowEngine.SequenceInfo.Detection.NumberOfPresentationsAllowed;
             // Playing start and finish are taken from the event status. The repeat flag holds only
             // while presentations remain below the allowed count.
             if (
