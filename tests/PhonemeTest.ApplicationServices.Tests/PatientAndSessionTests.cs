@@ -160,5 +160,31 @@ namespace PhonemeTest.ApplicationServices.Tests
                 Assert.Throws<ArgumentException>(() => repository.Find(stored[1].Id));
             }
         }
+
+        // A database written over time may hold a session's data row under another id than the session's.
+        [Fact]
+        public void ASessionSavedAgainKeepsItsChangeWhenItsDataRowIdDiffersFromTheSessionId()
+        {
+            using (var host = Host(new Dialogs(), new Calls<IExceptionHandlingWorkflowController>()))
+            {
+                var patients = host.Get<IPatientManagementService>();
+                var sessions = host.Get<ISessionManagementService>();
+                patients.CreatePatientCommand.Execute(null);
+                sessions.CreateAndStartSessionCommand.Execute(null);
+                var envelope = sessions.CurrentSession;
+                using (var connection = new System.Data.SqlServerCe.SqlCeConnection { ConnectionString = "Data Source=" + Path.Combine(host.Environment.DataFolder, "Patients.sdf") })
+                {
+                    connection.Open();
+                    var command = connection.CreateCommand();
+                    command.CommandText = "UPDATE SessionData SET Id = Id + 10";
+                    command.ExecuteNonQuery();
+                }
+
+                envelope.Session.SetAppNameAndVersion("PhonemeTest 2.0.0.0");
+                var repository = host.Get<ISessionRepository>();
+                repository.Save(envelope, patients.CurrentPatient.Id);
+                Assert.Equal("PhonemeTest 2.0.0.0", repository.Find(envelope.Id).AppNameAndVersion);
+            }
+        }
     }
 }
