@@ -123,5 +123,27 @@ namespace PhonemeTest.ApplicationServices.Tests
                 Assert.False(state.Settings.IsSequenceRunning);
             }
         }
+
+        // With no detection workflow registered (or another workflow on top of it), the tablet's state still follows the sequence.
+        [Fact]
+        public void DetectionStateFollowsASequencePlayedWithNoDetectionWorkflowRegistered()
+        {
+            using (var host = new Host())
+            {
+                host.Get<ISoundMixerService>().TryToInitializeExplicit();
+                var configuration = host.Get<ISessionTemplateConfigurationService>().CurrentConfigurationSet.SessionTemplateConfigurations[0].Detection;
+                var factory = host.Get<IDetectionFactory>();
+                var detection = factory.CreateNew(configuration);
+                factory.Initialize(configuration, detection);
+                var controller = host.Get<IDetectionSequenceControllerService>();
+                controller.AnswerToNextOutputDelay = 0;
+                controller.NumberOfPhonemesPerStimulus = 1;
+                var state = host.Get<IDetectionStateService>();
+                controller.StartSequence(factory.CreateTestSequence());
+                Until(() => state.Settings.IsUserAnswerRequired);
+                Assert.False(state.Settings.IsRepeatEnabled);
+                controller.StopPlayingSequence();
+            }
+        }
     }
 }
