@@ -61,5 +61,36 @@ namespace Norlebex.ModelFramework.Tests
             fromXml.SetProperty(new NamedProperty(PropertyType.Bool, "Done", null, false));
             Assert.False(tree.Compare(fromXml, selector));
         }
+
+        [Fact]
+        public void ChangedQuantizedArrayIsSavedWithItsNewValues()
+        {
+            var selector = GenericModelNodeSelector.Default;
+            var gains = new QuantizedArray<double>(QuantizerType.ZeroOneByteQuantizer.GetQuantizer<double>(), new[] { 0.5, 0.25 });
+            var tree = new GenericModelNode(new Key("Fitting"));
+            tree.SetProperty(new NamedProperty(PropertyType.QuantizedDoubleArray, "Gains", null, gains));
+            var binary = new BinarySerializer(new NoCompression(), new App(), new AllSane());
+            binary.Serialize(tree, new BinarySerializationParams(selector));
+
+            gains[0] = 1.0;
+            var data = binary.Serialize(tree, new BinarySerializationParams(selector));
+            var read = new GenericModelNode(new Key("Fitting"));
+            SerializationHeader header;
+            Assert.Empty(binary.Deserialize(read, data, GenericModelNodeSelector.InterpretCustomSelector, true, out header));
+            Assert.True(tree.Compare(read, selector));
+        }
+
+        [Fact]
+        public void StringArrayWithAnEmptyItemReadsBackFromXml()
+        {
+            var selector = GenericModelNodeSelector.Default;
+            var tree = new GenericModelNode(new Key("Session"));
+            tree.SetProperty(new NamedProperty(PropertyType.StringArray, "Comments", null, new[] { "first", "", "third" }));
+            var text = new TextSerializer(new App());
+            var read = new GenericModelNode(new Key("Session"));
+            SerializationHeader header;
+            Assert.Empty(text.Deserialize(read, text.Serialize(tree, new XmlSerializationParams(selector)), GenericModelNodeSelector.InterpretCustomSelector, true, out header));
+            Assert.True(tree.Compare(read, selector));
+        }
     }
 }
