@@ -43,5 +43,13 @@ namespace Norlebex.Core.Settings.Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void AKeySetWithoutValuesGivesTheDefault()
+        {
+            var control = AppSettingsControlFactory.Create(new NoEncryption(), EnumConversionProviderFactory.CreateReflectionBasedEnumConversionProvider());
+            control.AppSettingsHandler.SetStringValues("Localization.Language");
+            Assert.Equal("en-US", control.AppSettingsHandler.GetStringValue("Localization.Language", "en-US"));
+        }
     }
 }
