@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
@@ -45,6 +46,23 @@ namespace PhonemeTest.UserInterface.Tests
 
             Assert.Equal(new[] { detection, distinction, recognition, !(detection || distinction || recognition) },
                 new[] { preview.IsDetectionHighlighted, preview.IsDistinctionHighlighted, preview.IsRecognitionHighlighted, preview.IsNothingHighlighted });
+        }
+
+        // The preview follows the current test result when it changes while the preview is shown.
+        [Fact]
+        public void ResultsPreviewAnnouncesANewCurrentTestResult()
+        {
+            var results = new Fake<ITestResultsService>();
+            var preview = new TestResultsPreviewViewModel(new Fake<IViewsController>().Object, results.Object);
+            var changed = new List<string>();
+            ((INotifyPropertyChanged)preview).PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            var newResult = new Fake<ITestResultInfo>().Object;
+            results.Returns["get_CurrentTestResult"] = newResult;
+
+            ((Delegate)results.Calls.Single(c => c.MethodName == "add_CurrentTestResultChanged").Args[0]).DynamicInvoke(results.Object, null);
+
+            Assert.Same(newResult, preview.SelectedTestResult);
+            Assert.Contains("SelectedTestResult", changed);
         }
 
         // 019's test workflows open their screen through the test controller and close it again;
