@@ -76,7 +76,7 @@ namespace Norlebex.Core.Presentation.ValueConverters
         {
             // ConvertBack ignores FallbackCulture and uses the binding culture when
             // _useCurrentCulture is false.
-            targetType.CheckIsType(typeof (DateTime));
+            typeof (DateTime).CheckIsType(targetType);
 
             // Unparsable text throws FormatException, and a null value throws
             // NullReferenceException.
