@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Threading.Tasks;
 using Norlebex.Core.Logging;
 using Norlebex.Core.Presentation.Infrastructure;
 using Norlebex.Core.Presentation.Localization;
@@ -35,6 +36,13 @@ namespace Norlebex.Core.Presentation.Tests
         {
             var expression = new ExpressionParser().ParseExpression(new ExpressionScanner("([0]+[1])*2.0-[1]/4.0"));
             Assert.Equal(6.5, expression.EvaluateDouble(new object[] { 1.5, 2.0 }));
+        }
+
+        [Fact]
+        public void UnclosedPlaceholderIsRejectedInsteadOfScanningForever()
+        {
+            var parse = Task.Run(() => Assert.Throws<ArgumentException>(() => new ExpressionParser().ParseExpression(new ExpressionScanner("[0+1"))));
+            Assert.True(parse.Wait(TimeSpan.FromSeconds(10)));
         }
 
         [Fact]
