@@ -58,6 +58,15 @@ namespace Norlebex.PhonemeTest.Library.Data.Tests
         }
 
         [Fact]
+        public void AFilterValueThatDoesNotConvertFailsInsteadOfListingEveryRow()
+        {
+            using (var patients = new Rows(DatabaseFactory.CreateSqlCeDatabase("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Patients.sdf") + ";"), "Patient"))
+            {
+                Assert.Throws<FormatException>(() => patients.DataList(patients.Values("DateOfBirth", DbType.DateTime, "31.12.1970"), true));
+            }
+        }
+
+        [Fact]
         public void EmptyConnectionStringIsRejected()
         {
             Assert.Throws<ArgumentException>(() => DatabaseFactory.CreateSqlCeDatabase(""));
