@@ -12,6 +12,7 @@ namespace Norlebex.Chinook.Installation.Common.Win32
     {
         private const int ERROR_ALREADY_EXISTS = 183;
         private const uint MUTEX_MODIFY_STATE = 1;
+        private const uint SYNCHRONIZE = 0x00100000;
         private const uint SdRevisionLevel = 1;
 
         public Mutex CeateMutex(bool initiallyOwned, string name, out bool createdNew)
@@ -30,7 +31,7 @@ namespace Norlebex.Chinook.Installation.Common.Win32
 
             try
             {
-                var handle = UnsafeNativeMethods.OpenMutex(MUTEX_MODIFY_STATE, false, name);
+                var handle = UnsafeNativeMethods.OpenMutex(SYNCHRONIZE | MUTEX_MODIFY_STATE, false, name);
                 createdNew = false;
 
                 if (handle == IntPtr.Zero)
@@ -68,7 +69,7 @@ namespace Norlebex.Chinook.Installation.Common.Win32
 
                     if (handle == IntPtr.Zero)
                     {
-                        handle = UnsafeNativeMethods.OpenMutex(MUTEX_MODIFY_STATE, false, name);
+                        handle = UnsafeNativeMethods.OpenMutex(SYNCHRONIZE | MUTEX_MODIFY_STATE, false, name);
                         createdNew = false;
                         if (handle == IntPtr.Zero)
                         {
