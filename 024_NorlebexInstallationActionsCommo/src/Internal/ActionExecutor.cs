@@ -29,7 +29,7 @@ namespace Norlebex.Installation.Actions.Common.Internal
             ActionType = typeof(TAction);
 
             ActionType = typeof(TAction);
-            var supportedModeAttribute = (SupportedCostumActionModesAttribute)Attribute.GetCustomAttribute(ActionType, typeof(SupportedCostumActionModesAttribute));
+            var supportedModeAttribute = (SupportedCustomActionModesAttribute)Attribute.GetCustomAttribute(ActionType, typeof(SupportedCustomActionModesAttribute));
             if (supportedModeAttribute == null)
             {
                 SupportedRunningModes = RunningModes.Both;

@@ -9,7 +9,7 @@ namespace Norlebex.Installation.Actions.General.Media.CompareMediaVersions
     /// Compare the required and the current version of the Media 
     /// and the required and the current version of the Sounds
     /// </summary>
-    [SupportedCostumActionModes(RunningModes.Immediate)]
+    [SupportedCustomActionModes(RunningModes.Immediate)]
     public class CompareMediaVersionsAction : ICustomAction
     {
         /// <summary>

@@ -7,11 +7,11 @@ namespace Norlebex.Installation.Actions.Common
     /// treated as supporting both modes.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class)]
-    public class SupportedCostumActionModesAttribute : Attribute
+    public class SupportedCustomActionModesAttribute : Attribute
     {
         private readonly RunningModes _runningModes;
 
-        public SupportedCostumActionModesAttribute(RunningModes runningModes)
+        public SupportedCustomActionModesAttribute(RunningModes runningModes)
         {
             _runningModes = runningModes;
         }
