@@ -27,8 +27,6 @@ namespace Norlebex.Installation.Actions.Common.Internal
         static ActionExecutor()
         {
             ActionType = typeof(TAction);
-
-            ActionType = typeof(TAction);
             var supportedModeAttribute = (SupportedCustomActionModesAttribute)Attribute.GetCustomAttribute(ActionType, typeof(SupportedCustomActionModesAttribute));
             if (supportedModeAttribute == null)
             {
