@@ -123,7 +123,7 @@ namespace Norlebex.Installation.Actions.General
         [CustomAction]
         public static ActionResult DeleteFilesOrDirectory(Session realSession)
         {
-            return ExecuteAction<DeleteFilesorDirectoryAction>(ResourceManager.Value, realSession);
+            return ExecuteAction<DeleteFilesOrDirectoryAction>(ResourceManager.Value, realSession);
         }
 
         #endregion

@@ -79,7 +79,7 @@ namespace Norlebex.Installation.Actions.General.Tests
             string folder = Path.Combine(_directory, "Old Data");
             File.WriteAllText(Path.Combine(Directory.CreateDirectory(folder).FullName, "app.config"), "settings");
 
-            Assert.Equal(ActionResult.Success, HeadlessSession.Run<DeleteFilesorDirectoryAction>(
+            Assert.Equal(ActionResult.Success, HeadlessSession.Run<DeleteFilesOrDirectoryAction>(
                 "DirectoryPath=" + folder + Path.DirectorySeparatorChar, "Files=", "UILevel=2").Result);
             Assert.False(Directory.Exists(folder));
         }

@@ -8,7 +8,7 @@ namespace Norlebex.Installation.Actions.General.Files.DeleteFilesOrDirectory
     /// <summary>
     ///     Represents an action that deletes certain files or a directory
     /// </summary>
-    public class DeleteFilesorDirectoryAction : ICustomAction
+    public class DeleteFilesOrDirectoryAction : ICustomAction
     {
         private IActionContext _context;
 
