@@ -62,10 +62,10 @@ namespace Norlebex.Installation.Libraries.Common
 
             try
             {
-                INamedMutexFactory namedMutexFactoryFactory = new InterProcessMutexFactory();
+                INamedMutexFactory namedMutexFactory = new InterProcessMutexFactory();
                 // The mutex is requested already owned, so a new one belongs to this thread until
                 // Dispose.
-                Mutex mutex = namedMutexFactoryFactory.CeateMutex(true, instanceName, out createdNew);
+                Mutex mutex = namedMutexFactory.CreateMutex(true, instanceName, out createdNew);
 
                 if (createdNew == false)
                 {

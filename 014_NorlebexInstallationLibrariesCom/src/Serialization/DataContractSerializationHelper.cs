@@ -12,8 +12,8 @@ namespace Norlebex.Installation.Libraries.Common.Serialization
         {
             using (var stream = new FileStream(configurationFilepath, FileMode.Open))
             {
-                var ser = new DataContractSerializer(typeof(T));
-                object deserializedInstance = ser.ReadObject(stream);
+                var serializer = new DataContractSerializer(typeof(T));
+                object deserializedInstance = serializer.ReadObject(stream);
 
                 return (T) deserializedInstance;
             }
@@ -30,8 +30,8 @@ namespace Norlebex.Installation.Libraries.Common.Serialization
 
             using (var stream = new FileStream(configurationFilepath, FileMode.CreateNew))
             {
-                var ser = new DataContractSerializer(typeof(T));
-                ser.WriteObject(stream, instance);
+                var serializer = new DataContractSerializer(typeof(T));
+                serializer.WriteObject(stream, instance);
 
                 return File.Exists(configurationFilepath);
             }

@@ -7,6 +7,6 @@ namespace Norlebex.Installation.Libraries.Common.Win32
     /// </summary>
     internal interface INamedMutexFactory
     {
-        Mutex CeateMutex(bool initiallyOwned, string name, out bool createdNew);
+        Mutex CreateMutex(bool initiallyOwned, string name, out bool createdNew);
     }
 }

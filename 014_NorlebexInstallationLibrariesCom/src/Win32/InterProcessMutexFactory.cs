@@ -16,7 +16,7 @@ namespace Norlebex.Installation.Libraries.Common.Win32
 
         private const UInt32 SdRevisionLevel = 1;
 
-        public Mutex CeateMutex(bool initiallyOwned, string name, out bool createdNew)
+        public Mutex CreateMutex(bool initiallyOwned, string name, out bool createdNew)
         {
             // A throwaway mutex is built and closed only to get a Mutex object whose handle can be
             // replaced.
@@ -40,24 +40,24 @@ namespace Norlebex.Installation.Libraries.Common.Win32
                 createdNew = false;
                 if (mutexHandle == IntPtr.Zero)
                 {
-                    int afterOpenLastError;
+                    int lastError;
 
-                    NativeMethods.SECURITY_DESCRIPTOR sd;
-                    bool success = UnsafeNativeMethods.InitializeSecurityDescriptor(out sd, InterProcessMutexFactory.SdRevisionLevel);
+                    NativeMethods.SECURITY_DESCRIPTOR securityDescriptor;
+                    bool success = UnsafeNativeMethods.InitializeSecurityDescriptor(out securityDescriptor, InterProcessMutexFactory.SdRevisionLevel);
 
                     if (!success)
                     {
-                        afterOpenLastError = Marshal.GetLastWin32Error();
-                        throw new MutexCreationException(string.Format(CultureInfo.InvariantCulture, "Failed to initialize security descriptor. Win32 error num: '{0}'", afterOpenLastError));
+                        lastError = Marshal.GetLastWin32Error();
+                        throw new MutexCreationException(string.Format(CultureInfo.InvariantCulture, "Failed to initialize security descriptor. Win32 error num: '{0}'", lastError));
                     }
 
                     // A present but null DACL grants access to everyone.
-                    success = UnsafeNativeMethods.SetSecurityDescriptorDacl(ref sd, true, IntPtr.Zero, false);
+                    success = UnsafeNativeMethods.SetSecurityDescriptorDacl(ref securityDescriptor, true, IntPtr.Zero, false);
 
                     if (!success)
                     {
-                        afterOpenLastError = Marshal.GetLastWin32Error();
-                        throw new MutexCreationException(string.Format(CultureInfo.InvariantCulture, "Failed to set security descriptor DACL. Win32 error num: '{0}'", afterOpenLastError));
+                        lastError = Marshal.GetLastWin32Error();
+                        throw new MutexCreationException(string.Format(CultureInfo.InvariantCulture, "Failed to set security descriptor DACL. Win32 error num: '{0}'", lastError));
                     }
 
                     NativeMethods.SECURITY_ATTRIBUTES securityAttributes = new NativeMethods.SECURITY_ATTRIBUTES();
@@ -66,8 +66,8 @@ namespace Norlebex.Installation.Libraries.Common.Win32
 
                     // Unmanaged memory is freed in the finally block once CreateMutex has copied
                     // what it needs.
-                    securityDescriptorPtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(sd));
-                    Marshal.StructureToPtr(sd, securityDescriptorPtr, false);
+                    securityDescriptorPtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(securityDescriptor));
+                    Marshal.StructureToPtr(securityDescriptor, securityDescriptorPtr, false);
 
                     securityAttributes.lpSecurityDescriptor = securityDescriptorPtr;
 
@@ -77,10 +77,10 @@ namespace Norlebex.Installation.Libraries.Common.Win32
                     mutexHandle = UnsafeNativeMethods.CreateMutex(securityAttributesPtr, initiallyOwned, name);
                     // Must be read at once after CreateMutex, before any other call can overwrite
                     // the last error.
-                    afterOpenLastError = Marshal.GetLastWin32Error();
+                    lastError = Marshal.GetLastWin32Error();
                     // CreateMutex returns a handle to an existing mutex with ERROR_ALREADY_EXISTS,
                     // which counts as not created.
-                    createdNew = mutexHandle != IntPtr.Zero && afterOpenLastError != InterProcessMutexFactory.ERROR_ALREADY_EXISTS;
+                    createdNew = mutexHandle != IntPtr.Zero && lastError != InterProcessMutexFactory.ERROR_ALREADY_EXISTS;
 
                     if (mutexHandle == IntPtr.Zero)
                     {
@@ -91,8 +91,8 @@ namespace Norlebex.Installation.Libraries.Common.Win32
 
                         if (mutexHandle == IntPtr.Zero)
                         {
-                            afterOpenLastError = Marshal.GetLastWin32Error();
-                            throw new MutexCreationException(string.Format(CultureInfo.InvariantCulture, "Unable to create or open mutex. Win32 error num: '{0}'", afterOpenLastError));
+                            lastError = Marshal.GetLastWin32Error();
+                            throw new MutexCreationException(string.Format(CultureInfo.InvariantCulture, "Unable to create or open mutex. Win32 error num: '{0}'", lastError));
                         }
                     }
                 }
