@@ -29,8 +29,8 @@ namespace Norlebex.Installation.Libraries.Common.Win32
 
         private static IntPtr CreateMutexHandle(bool initiallyOwned, string name, out bool createdNew)
         {
-            IntPtr securityAttributesPtr = new IntPtr(0);
-            IntPtr securityDescriptorPtr = new IntPtr(0);
+            IntPtr securityAttributesPtr = IntPtr.Zero;
+            IntPtr securityDescriptorPtr = IntPtr.Zero;
 
             try
             {
