@@ -100,8 +100,8 @@ namespace Norlebex.Installation.Libraries.Noah.Internal.Version
 			ThreadingHelper.EnsureRunningOnSTAThread();
 			try
 			{
-				var nVersion = _noahVersionClassFactory.CreateVersion();
-				version = ExtractVersion(nVersion);
+				var noahVersion = _noahVersionClassFactory.CreateVersion();
+				version = ExtractVersion(noahVersion);
 				return true;
 			}
 			catch (COMException)

@@ -97,10 +97,10 @@ namespace Norlebex.Installation.Libraries.Noah.Internal.Registration.ModuleFacto
             var moduleCategories = installationServer.ModuleCategories;
             for (int i = 1; i <= moduleCategories.Count; i++)
             {
-                var cat = moduleCategories[i];
-                if (cat.Name == moduleCategoryName)
+                var category = moduleCategories[i];
+                if (category.Name == moduleCategoryName)
                 {
-                    return cat;
+                    return category;
                 }
             }
             return null;
