@@ -24,15 +24,15 @@ namespace Norlebex.Installation.Libraries.Network.Http
 
         public void CreateInRuleForTcpPort(ILogService logService, string ruleName, string description, string port)
         {
-            CreateRunleForTcpPort("in", logService, ruleName, description, port);
+            CreateRuleForTcpPort("in", logService, ruleName, description, port);
         }
 
         public void CreateOutRuleForTcpPort(ILogService logService, string ruleName, string description, string port)
         {
-            CreateRunleForTcpPort("out", logService, ruleName, description, port);
+            CreateRuleForTcpPort("out", logService, ruleName, description, port);
         }
 
-        private void CreateRunleForTcpPort(string direction, ILogService logService, string ruleName, string description, string port)
+        private void CreateRuleForTcpPort(string direction, ILogService logService, string ruleName, string description, string port)
         {
             // Double quotes are stripped from the name and description so they cannot end the
             // quoted argument early; the port goes in unquoted and unchecked.

@@ -22,9 +22,9 @@ namespace Norlebex.Installation.Libraries.Network.Http
                 // S-1-1-0 is the well-known SID for Everyone; translating it gives the account
                 // name in the system's language.
                 SecurityIdentifier sid = new SecurityIdentifier("S-1-1-0");
-                NTAccount acc = sid.Translate(typeof(NTAccount)) as NTAccount;
+                NTAccount account = sid.Translate(typeof(NTAccount)) as NTAccount;
 
-                return acc.ToString();
+                return account.ToString();
             }
         }
 
