@@ -78,10 +78,10 @@ namespace Norlebex.Installation.Actions.General.Application.LaunchExecutable
             return ActionResult.Failure;
         }
 
-        private static void ShowFailureAndSetStatus(IActionContext context, string Manufacturer)
+        private static void ShowFailureAndSetStatus(IActionContext context, string manufacturer)
         {
             context.Status(LocalizationIds.StatusLaunchExecutableActionFailed); // 'Executable failed to launch'
-            context.ShowMessage(LocalizationIds.MessageLaunchExecutableActionFailed, MessageIconType.Error, Manufacturer);
+            context.ShowMessage(LocalizationIds.MessageLaunchExecutableActionFailed, MessageIconType.Error, manufacturer);
         }
         
         private bool RollbackIsDisabled()

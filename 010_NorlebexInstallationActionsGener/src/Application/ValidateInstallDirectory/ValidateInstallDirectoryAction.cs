@@ -82,9 +82,9 @@ namespace Norlebex.Installation.Actions.General.Application.ValidateInstallDirec
         {
             var illegalCharacters = GetIllegalCharacters();
 
-            foreach (char installDir in InstallationDirectory)
+            foreach (char character in InstallationDirectory)
             {
-                if (illegalCharacters.Contains(installDir))
+                if (illegalCharacters.Contains(character))
                 {
                     return true;
                 }

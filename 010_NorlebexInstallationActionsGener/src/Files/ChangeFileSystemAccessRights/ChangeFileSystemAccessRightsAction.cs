@@ -74,12 +74,12 @@ namespace Norlebex.Installation.Actions.General.Files.ChangeFileSystemAccessRigh
 
         private void ChangeFileRights(FileSystemRights rights)
         {
-            var file = File.GetAccessControl(this.FullPath);
+            var fileSecurity = File.GetAccessControl(this.FullPath);
             // The rule grants the rights to the Everyone (World) SID. SetAccessRule replaces any
             // existing Allow rule for that SID rather than adding to it.
-            file.SetAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), rights, AccessControlType.Allow));
+            fileSecurity.SetAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), rights, AccessControlType.Allow));
             // The change to the ACL object takes effect only once it is written back to the file.
-            File.SetAccessControl(FullPath, file);
+            File.SetAccessControl(FullPath, fileSecurity);
         }
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace Norlebex.Installation.Actions.General.Registry.ModifyRegistry
 
         public ActionResult Execute(IActionContext context)
         {
-            LogAndShowModifyRegistrationBeginStatus(context);
+            LogAndShowModifyRegistryBeginStatus(context);
             try
             {
                 if (ValuesAreValid(context))
@@ -78,7 +78,7 @@ namespace Norlebex.Installation.Actions.General.Registry.ModifyRegistry
             finally
             {
                 // Runs on every exit path, including after an exception has been handled.
-                LogAndShowModifyRegistrationEndStatus(context);
+                LogAndShowModifyRegistryEndStatus(context);
             }
         }
 
@@ -120,7 +120,7 @@ namespace Norlebex.Installation.Actions.General.Registry.ModifyRegistry
             // still returns Failure instead of propagating.
             try
             {
-                LogAndShowModifyRegistrationFailedStatus(context, exception);
+                LogAndShowModifyRegistryFailedStatus(context, exception);
                 context.ShowMessage(LocalizationIds.MessageModifyRegistryFailed, MessageIconType.Error);
                 return ActionResult.Failure;
             }
@@ -168,21 +168,21 @@ namespace Norlebex.Installation.Actions.General.Registry.ModifyRegistry
             return true;
         }
 
-        private void LogAndShowValuesAreNotValidStatus(IActionContext context, string Mode)
+        private void LogAndShowValuesAreNotValidStatus(IActionContext context, string mode)
         {
             context.Status(LocalizationIds.StatusModifyRegistryFailed);
             context.InfoFormat(
                 "ReadFromRegistryAction takes [Save] or [Delete] as valid arguments. The requested mode [{0}] is not supported.",
-                Mode);
+                mode);
         }
 
-        private static void LogAndShowModifyRegistrationFailedStatus(IActionContext context, Exception exception)
+        private static void LogAndShowModifyRegistryFailedStatus(IActionContext context, Exception exception)
         {
             context.Status(LocalizationIds.StatusModifyRegistryFailed);
             context.ErrorFormat("Modifiying registry failed with exception: " + exception);
         }
 
-        private static void LogAndShowModifyRegistrationEndStatus(IActionContext context)
+        private static void LogAndShowModifyRegistryEndStatus(IActionContext context)
         {
             context.InfoFormat("End ModifyRegistryAction");
         }
@@ -192,7 +192,7 @@ namespace Norlebex.Installation.Actions.General.Registry.ModifyRegistry
             context.InfoFormat("Values to save are '{0}', '{1}', '{2}'", FullRegistryPath, KeyName, ValueToSaveOrDelete);
         }
 
-        private static void LogAndShowModifyRegistrationBeginStatus(IActionContext context)
+        private static void LogAndShowModifyRegistryBeginStatus(IActionContext context)
         {
             context.InfoFormat("Start ModifyRegistryAction");
             context.Status(LocalizationIds.StatusStartModifyRegistry);
