@@ -200,8 +200,8 @@ namespace Norlebex.Installation.Actions.Noah.NoahActions.CheckNoahIsValid
         private bool Noah3MinimumVersionInstalled(Version version)
         {
             // Minor is weighted by 0.1, so 3.5 gives 3.5 but 3.12 gives 4.2 and passes.
-            var noahVersionFormated = version.Major + version.Minor * 0.1;
-            return noahVersionFormated >= ConstMinimalNoahVersionRequired;
+            var weightedNoahVersion = version.Major + version.Minor * 0.1;
+            return weightedNoahVersion >= ConstMinimalNoahVersionRequired;
         }
     }
 

@@ -133,11 +133,11 @@ namespace Norlebex.Installation.Actions.Noah.NoahActions.RegisterNoahModule
             }
         }
 
-        private static void SetStatusAndShowMessage(IActionContext context, string OrgProductName, string Manufacturer)
+        private static void SetStatusAndShowMessage(IActionContext context, string orgProductName, string manufacturer)
         {
             context.Status(LocalizationIds.StatusRegisterNormalModuleFailed);
-            context.ErrorFormat("Dialog shows error: {0}", LocalizationIds.MessageRegistrationFailed, OrgProductName, Manufacturer);
-            context.ShowMessage(LocalizationIds.MessageRegistrationFailed, MessageIconType.Warning, OrgProductName, Manufacturer);
+            context.ErrorFormat("Dialog shows error: {0}", LocalizationIds.MessageRegistrationFailed, orgProductName, manufacturer);
+            context.ShowMessage(LocalizationIds.MessageRegistrationFailed, MessageIconType.Warning, orgProductName, manufacturer);
         }
 
         /// <summary>
