@@ -71,7 +71,7 @@ namespace Norlebex.Installation.Actions.General.Application.LaunchExecutable
             // NotExecuted lets the installation continue without triggering rollback.
             if (RollbackIsDisabled())
             {
-                ((ILogService) context).ErrorFormat("Rollback is disabled");
+                context.ErrorFormat("Rollback is disabled");
                 return ActionResult.NotExecuted;
             }
 
