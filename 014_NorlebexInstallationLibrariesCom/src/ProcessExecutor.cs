@@ -76,14 +76,12 @@ namespace Norlebex.Installation.Libraries.Common
 
         private ProcessStartInfo GetProcessStartInfo(string fullPath, string parameters)
         {
-            var processStartInfo = new ProcessStartInfo
+            return new ProcessStartInfo
             {
                 FileName = fullPath,
                 Arguments = parameters,
                 WindowStyle = ProcessWindowStyle.Hidden,
             };
-
-            return processStartInfo;
         }
     }
 }

@@ -121,8 +121,7 @@ namespace Norlebex.Installation.Libraries.Noah
 
         private static bool DirectoryWithConfigFileExists(string moduleDirectory, string configFilePath)
         {
-            var tmpConfigFilePath = Path.Combine(moduleDirectory, configFilePath);
-            return File.Exists(tmpConfigFilePath);
+            return File.Exists(Path.Combine(moduleDirectory, configFilePath));
         }
 
         private static bool ModuleDirectoryIsGiven(string moduleDirectory)

@@ -13,9 +13,7 @@ namespace Norlebex.Installation.Libraries.Common.Serialization
             using (var stream = new FileStream(configurationFilepath, FileMode.Open))
             {
                 var serializer = new DataContractSerializer(typeof(T));
-                object deserializedInstance = serializer.ReadObject(stream);
-
-                return (T) deserializedInstance;
+                return (T)serializer.ReadObject(stream);
             }
         }
 

@@ -76,8 +76,7 @@ namespace Norlebex.Installation.Libraries.Noah.Internal.Registration
 		/// </summary>
 		public int CalculateNoahModuleId(int manufacturerId, int moduleId)
 		{
-			int noahModuleId = ((ushort)manufacturerId << 16) | (ushort)moduleId;
-			return noahModuleId;
+			return ((ushort)manufacturerId << 16) | (ushort)moduleId;
 		}
 
 		private void UnregisterInternal(int manufacturerId, int moduleId, bool checkForSubmodules)
