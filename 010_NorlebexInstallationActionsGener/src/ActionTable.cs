@@ -333,8 +333,7 @@ namespace Norlebex.Installation.Actions.General
         /// </summary>
         private static ResourceSet CreateResourceSetNL()
         {
-            var resourceSetNL = new LocalizationResourceSet();
-            return resourceSetNL;
+            return new LocalizationResourceSet();
         }
     }
 }

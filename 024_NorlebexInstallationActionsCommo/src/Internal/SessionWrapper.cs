@@ -228,8 +228,7 @@ namespace Norlebex.Installation.Actions.Common.Internal
                 }
             }
             string installation = _commonResourceManager.Translate(LocalizationIds.Installation, _currentCulture);
-            string caption = productName + " " + installation;
-            return caption;
+            return productName + " " + installation;
         }
 
         private string Translate(Localization.LocalizationId localizationId)

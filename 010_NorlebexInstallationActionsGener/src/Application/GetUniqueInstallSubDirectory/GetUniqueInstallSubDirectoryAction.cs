@@ -48,8 +48,7 @@ namespace Norlebex.Installation.Actions.General.Application.GetUniqueInstallSubD
         /// </summary>
         private string GetLastFolderOfPath(string path)
         {
-            DirectoryInfo dirInfo = Directory.GetParent(path);
-            return dirInfo.Name;
+            return Directory.GetParent(path).Name;
         }
     }
 }

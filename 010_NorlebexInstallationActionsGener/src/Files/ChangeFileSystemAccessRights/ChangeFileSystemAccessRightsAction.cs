@@ -41,11 +41,9 @@ namespace Norlebex.Installation.Actions.General.Files.ChangeFileSystemAccessRigh
                 // message and NotExecuted.
                 if (InputIsValid(rights))
                 {
-                    var fileSystemRights = rights.Value;
-                    
                     // Set the access rule for the file
                     context.InfoFormat("Setting rights '{0}' to File {1}", rights.ToString(), this.FullPath);
-                    this.ChangeFileRights(fileSystemRights);
+                    this.ChangeFileRights(rights.Value);
 
                     return ActionResult.Success;
                 }
