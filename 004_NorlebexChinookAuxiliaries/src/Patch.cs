@@ -40,8 +40,7 @@ namespace Norlebex.Chinook.Auxiliaries
                 // An empty or absent patchFilePath entry falls back to Patch.zip in the install
                 // directory, so a caller only sets it to point at an archive elsewhere.
                 string patchFilePath = string.IsNullOrEmpty(patchFilePathCustomAction) ? Path.Combine(targetDir, "Patch.zip") : patchFilePathCustomAction;
-                const string tempToAssign = "Execute post-install action...";
-                string strStatusPostinstall = LocalizationHelper.GetLocalizedString(session, true, "STR_STATUS_POSTINSTALL", tempToAssign);
+                string strStatusPostinstall = LocalizationHelper.GetLocalizedString(session, true, "STR_STATUS_POSTINSTALL", "Execute post-install action...");
                 GeneralHelper.StatusMessage(session, strStatusPostinstall);
                 // A missing archive is not treated as an error: the action logs it and returns
                 // NotExecuted without showing a dialog.
@@ -82,8 +81,7 @@ namespace Norlebex.Chinook.Auxiliaries
                     string strStatusPostinstallFailure = LocalizationHelper.GetLocalizedString(session, true, "STR_STATUS_POSTINSTALL_FAILURE", "Post-Install action failed");
                     GeneralHelper.StatusMessage(session, strStatusPostinstallFailure);
                     session.Log(Label + "Post-Install failed with exception: " + ex);
-                    const string tempToAssign = "The Post-Install procedure was not successful.\nThe installation continues.";
-                    string warningMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_POSTINSTALL_FAILED", tempToAssign);
+                    string warningMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_POSTINSTALL_FAILED", "The Post-Install procedure was not successful.\nThe installation continues.");
                     session.Log(Label + "Dialog shows warning: " + warningMessageTxt);
                     MessageHelper.ShowMessage(session, true, warningMessageTxt, MessageBoxIcon.Warning);
 
@@ -159,8 +157,7 @@ namespace Norlebex.Chinook.Auxiliaries
                 try
                 {
                     session.Log(Label + "RenameAppVersionXML failed with exeption: " + ex);
-                    const string tempToAssign = "The appVersion.xml could not be renamed.\nThe installation continues.";
-                    string informationMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_RENAMEAPPVERSIONXML_FAILED", tempToAssign);
+                    string informationMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_RENAMEAPPVERSIONXML_FAILED", "The appVersion.xml could not be renamed.\nThe installation continues.");
                     session.Log(Label + "Dialog shows information: " + informationMessageTxt);
                     MessageHelper.ShowMessage(session, true, informationMessageTxt, MessageBoxIcon.Information);
 

@@ -77,16 +77,14 @@ namespace Norlebex.Chinook.Auxiliaries
                     // empty, takes the native-image removal branch.
                     if (pPrecompile == "1")
                     {
-                        string tempToAssign = string.Format(CultureInfo.InvariantCulture, "Optimizing installation: step {0} of {1}", j + 1, arrayFileNamesToProcess.Length);
-                        string strStatusPrecompilefiles = LocalizationHelper.GetLocalizedString(session, true, "STR_STATUS_PRECOMPILEFILES", tempToAssign, j + 1, arrayFileNamesToProcess.Length);
+                        string strStatusPrecompilefiles = LocalizationHelper.GetLocalizedString(session, true, "STR_STATUS_PRECOMPILEFILES", string.Format(CultureInfo.InvariantCulture, "Optimizing installation: step {0} of {1}", j + 1, arrayFileNamesToProcess.Length), j + 1, arrayFileNamesToProcess.Length);
                         GeneralHelper.StatusMessage(session, strStatusPrecompilefiles);
                         session.Log(Label + "Precompiling file:");
                         session.Log(Label + strStatusPrecompilefiles);
                     }
                     else
                     {
-                        string tempToAssign = string.Format(CultureInfo.InvariantCulture, "Deleting images from the native image cache: step {0} of {1}", j + 1, arrayFileNamesToProcess.Length);
-                        string strStatusPrecompilefilesUndo = LocalizationHelper.GetLocalizedString(session, true, "STR_STATUS_PRECOMPILEFILES_UNDO", tempToAssign, j + 1, arrayFileNamesToProcess.Length);
+                        string strStatusPrecompilefilesUndo = LocalizationHelper.GetLocalizedString(session, true, "STR_STATUS_PRECOMPILEFILES_UNDO", string.Format(CultureInfo.InvariantCulture, "Deleting images from the native image cache: step {0} of {1}", j + 1, arrayFileNamesToProcess.Length), j + 1, arrayFileNamesToProcess.Length);
                         GeneralHelper.StatusMessage(session, strStatusPrecompilefilesUndo);
                         session.Log(Label + "Deleting image from NIC:");
                         session.Log(Label + strStatusPrecompilefilesUndo);
@@ -105,13 +103,11 @@ namespace Norlebex.Chinook.Auxiliaries
                         string informationMessageTxt;
                         if (pPrecompile == "1")
                         {
-                            const string tempToAssign = "A precompilation problem occured, the precompilation procedure will be canceled.\nThe installation continues.";
-                            informationMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_PRECOMPILEFILES_INNER_FAILED", tempToAssign);
+                            informationMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_PRECOMPILEFILES_INNER_FAILED", "A precompilation problem occured, the precompilation procedure will be canceled.\nThe installation continues.");
                         }
                         else
                         {
-                            const string tempToAssign = "A problem occured during the removal of native assembly images.\nThe uninstallation continues.";
-                            informationMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_PRECOMPILEFILES_INNER_FAILED_UNINST", tempToAssign);
+                            informationMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_PRECOMPILEFILES_INNER_FAILED_UNINST", "A problem occured during the removal of native assembly images.\nThe uninstallation continues.");
                         }
 
                         session.Log(Label + "Dialog shows information: " + informationMessageTxt);
@@ -131,13 +127,11 @@ namespace Norlebex.Chinook.Auxiliaries
                     string informationMessageTxt;
                     if (pPrecompile == "1")
                     {
-                        const string tempToAssign = "The precompilation procedure was not successful.\nThe installation continues.";
-                        informationMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_PRECOMPILEFILES_FAILED", tempToAssign);
+                        informationMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_PRECOMPILEFILES_FAILED", "The precompilation procedure was not successful.\nThe installation continues.");
                     }
                     else
                     {
-                        const string tempToAssign = "The deletion of the native assembly images was not successful.\nThe uninstallation continues.";
-                        informationMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_PRECOMPILEFILES_FAILED_UNINST", tempToAssign);
+                        informationMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_PRECOMPILEFILES_FAILED_UNINST", "The deletion of the native assembly images was not successful.\nThe uninstallation continues.");
                     }
 
                     session.Log(Label + "Dialog shows information: " + informationMessageTxt);

@@ -83,8 +83,7 @@ namespace Norlebex.Chinook.Auxiliaries
                 else
                 {
                     session.Log(Label + "The screensaver could not be activated automatically. Please try to do this manually.");
-                    const string tempToAssign = "The screensaver could not be activated automatically.\nYou could configure this manually in the Windows 'Display Properties' - 'Screen Saver' control panel.\nThe installation will continues.";
-                    string informationMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_SCREENSAVERREGISTRATION_NOT_ACTIVATED", tempToAssign);
+                    string informationMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_SCREENSAVERREGISTRATION_NOT_ACTIVATED", "The screensaver could not be activated automatically.\nYou could configure this manually in the Windows 'Display Properties' - 'Screen Saver' control panel.\nThe installation will continues.");
                     session.Log(Label + "Dialog shows information: " + informationMessageTxt);
                     MessageHelper.ShowMessage(session, true, informationMessageTxt, MessageBoxIcon.Information);
                     // This branch means none of the listed screensaver files was found. The action
@@ -97,8 +96,7 @@ namespace Norlebex.Chinook.Auxiliaries
                 try
                 {
                     session.Log(Label + "ScreenSaverRegistration failed with exception: " + ex);
-                    const string tempToAssign = "The screensaver could not be registered.\nThe installation continues.";
-                    string informationMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_SCREENSAVERREGISTRATION_FAILED", tempToAssign);
+                    string informationMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_SCREENSAVERREGISTRATION_FAILED", "The screensaver could not be registered.\nThe installation continues.");
                     session.Log(Label + "Dialog shows information: " + informationMessageTxt);
                     MessageHelper.ShowMessage(session, true, informationMessageTxt, MessageBoxIcon.Information);
 
@@ -160,8 +158,7 @@ namespace Norlebex.Chinook.Auxiliaries
                 try
                 {
                     session.Log(Label + "ScreenSaverUnRegistration failed with exception: " + ex);
-                    const string tempToAssign = "The screensaver could not be unregistered.\nThe installation continues.";
-                    string informationMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_SCREENSAVERUNREGISTRATION_FAILED", tempToAssign);
+                    string informationMessageTxt = LocalizationHelper.GetLocalizedString(session, true, "STR_SCREENSAVERUNREGISTRATION_FAILED", "The screensaver could not be unregistered.\nThe installation continues.");
                     session.Log(Label + "Dialog shows information: " + informationMessageTxt);
                     MessageHelper.ShowMessage(session, true, informationMessageTxt, MessageBoxIcon.Information);
 
