@@ -125,11 +125,11 @@ namespace Norlebex.Chinook.Auxiliaries
 
                                         if (fileFromRegistryEntry.Directory != null && fileFromProperties.Directory != null)
                                         {
-                                            var dirrectoryFromProperties = fileFromRegistryEntry.FullName.TrimEnd(new[] { '\\' });
-                                            var directoryFromRegistryEntry = fileFromProperties.FullName.TrimEnd(new[] { '\\' });
+                                            var pathFromRegistryEntry = fileFromRegistryEntry.FullName.TrimEnd(new[] { '\\' });
+                                            var pathFromProperties = fileFromProperties.FullName.TrimEnd(new[] { '\\' });
 
                                             // Check if both are identical:
-                                            if (String.Compare(dirrectoryFromProperties, directoryFromRegistryEntry, StringComparison.InvariantCultureIgnoreCase) == 0)
+                                            if (String.Compare(pathFromRegistryEntry, pathFromProperties, StringComparison.InvariantCultureIgnoreCase) == 0)
                                             {
                                                 isRegistered = true;
                                                 session.Log(Label + "The paths are identical. Registration seems to be OK.");

@@ -17,17 +17,17 @@ namespace Norlebex.Chinook.Auxiliaries
             try
             {
                 // try to set ACL [of everyone] to full control for file [filename]
-                var fileName2 = Path.Combine(Environment.GetEnvironmentVariable("windir"), "HiPro.ini");
-                var fSecurity = new DirectoryInfo(fileName2);
-                var controlSecurity = fSecurity.GetAccessControl();
+                var hiProIniPath = Path.Combine(Environment.GetEnvironmentVariable("windir"), "HiPro.ini");
+                var hiProIni = new DirectoryInfo(hiProIniPath);
+                var accessControl = hiProIni.GetAccessControl();
 
-                controlSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl,
+                accessControl.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl,
                     InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
                         PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
 
-                fSecurity.SetAccessControl(controlSecurity);
+                hiProIni.SetAccessControl(accessControl);
 
-                session.Log(Label + @"User 'Everyone' with permission full control added to the ACL of file {0}.", fileName2);
+                session.Log(Label + @"User 'Everyone' with permission full control added to the ACL of file {0}.", hiProIniPath);
                 session.Log(Label + "GrantFileAccess finished successfully.");
             }
             catch (Exception e)

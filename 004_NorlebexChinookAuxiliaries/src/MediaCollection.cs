@@ -17,7 +17,7 @@ namespace Norlebex.Chinook.Auxiliaries
                 session.Log(Label + "Begin ProbeAndRegisterMedia");
 
                 Version ver = new Version("0.0.0");
-                mCType prod = new mCType("", "", ver, "", 1, false);
+                MediaCollectionProduct prod = new MediaCollectionProduct("", "", ver, "", 1, false);
                 int state = GetMediaCollectionLeader(session, ref prod);
 
                 const string rkeyElrotoMedia = @"SOFTWARE\Elroto\Media\Install\";
@@ -173,7 +173,7 @@ namespace Norlebex.Chinook.Auxiliaries
             return ActionResult.Success;
         }
 
-        public class mCType
+        public class MediaCollectionProduct
         {
             public string Name;
             public string FullName;
@@ -182,7 +182,7 @@ namespace Norlebex.Chinook.Auxiliaries
             public int Rank;
             public bool State;
 
-            public mCType(string prodName, string prodFullName, Version prodVersion, string prodType, int prodRank, bool prodState)
+            public MediaCollectionProduct(string prodName, string prodFullName, Version prodVersion, string prodType, int prodRank, bool prodState)
             {
                 Name = prodName;
                 FullName = prodFullName;
@@ -197,9 +197,9 @@ namespace Norlebex.Chinook.Auxiliaries
         /// Gets the Media Collection product with the highest version number from the list of currently installed MCs on the machine.
         /// </summary>
         /// <param name="session">Installer session that loads the CA</param>
-        /// <param name="mCLeader">mCType instance that will contain the leading MC product</param>
+        /// <param name="mCLeader">MediaCollectionProduct instance that will contain the leading MC product</param>
         /// <returns>Integer >=1 if run correctly, 0 if anything went wrong</returns>
-        private static int GetMediaCollectionLeader(Session session, ref mCType mCLeader)
+        private static int GetMediaCollectionLeader(Session session, ref MediaCollectionProduct mCLeader)
         {
             int result = 1;
 
@@ -257,11 +257,11 @@ namespace Norlebex.Chinook.Auxiliaries
                 }
 
                 // If the statements order is changed, then indexing in mCollection[i] must be changed accordingly!
-                var mCollection = new mCType[]
+                var mCollection = new MediaCollectionProduct[]
                 {
-                    new mCType("Elroto Target Media (Basic)", prod1, ver1, "Basic", 1, state1),
-                    new mCType("Elroto Target Media (CD)", prod2, ver2, "CD", 2, state2),
-                    new mCType("Elroto Target Media (DVD)", prod3, ver3, "DVD", 3, state3)
+                    new MediaCollectionProduct("Elroto Target Media (Basic)", prod1, ver1, "Basic", 1, state1),
+                    new MediaCollectionProduct("Elroto Target Media (CD)", prod2, ver2, "CD", 2, state2),
+                    new MediaCollectionProduct("Elroto Target Media (DVD)", prod3, ver3, "DVD", 3, state3)
                 };
 
                 Array.Sort(mCollection, ((product1, product2) => product1.Version.CompareTo(product2.Version)));
