@@ -38,14 +38,14 @@ namespace Norlebex.Chinook.Auxiliaries
                     if (reg)
                     {
                         var statusMessage = LocalizationHelper.GetLocalizedString(session, true, "STR_STATUS_APPREGISTRATION"
-                            , @"Registering application...", new object[] { });  
+                            , @"Registering application...");
                         GeneralHelper.StatusMessage(session, statusMessage);
                         cmdLine.Append(@" /regserver");
                     }
                     else
                     {
                         var statusMessage = LocalizationHelper.GetLocalizedString(session, true, "STR_STATUS_APPUNREGISTRATION"
-                            , @"Unregistering application...", new object[] { });       
+                            , @"Unregistering application...");
                         GeneralHelper.StatusMessage(session, statusMessage);
                         cmdLine.Append(@" /unregserver");
                     }

@@ -17,7 +17,7 @@ namespace Norlebex.Chinook.Auxiliaries
             {
                 session.Log(Label + "Begin ChangeARPInfo");
                 var statusMessage = LocalizationHelper.GetLocalizedString(session, true, "STR_STATUS_CHANGEARPINFO"
-                    , @"Updating ARP Info...", new object[] { });                     
+                    , @"Updating ARP Info...");
                 GeneralHelper.StatusMessage(session, statusMessage);
 
                 string prodCode = session.CustomActionData["prodCode"];
@@ -35,7 +35,6 @@ namespace Norlebex.Chinook.Auxiliaries
 
                 // Overwrite ARP-entry DisplayVersion with Build Number for Production, ProGo, ProLab or InternalVersions:
                 string buildNumber = appVersion + @"." + appBuildNumber;
-                string buildNumberARP = @buildNumber;
 
                 string commentARPEntry = @"Comments";
                 string displayVersionARPEntry = @"DisplayVersion";
@@ -49,8 +48,8 @@ namespace Norlebex.Chinook.Auxiliaries
                 if (orgProdName == "Elroto Target [Production]" || orgProdName == "Elroto Target [ProGo]" || orgProdName == "Elroto Target [ProLab]" || orgProdName == "Elroto Target [Internal]")
                 {
                     // Change 'Version's value:
-                    session.Log(Label + "This is a Production, ProGo, ProLab or Internal version. Overwrite Display version with " + buildNumberARP);
-                    registry.SetValue(displayVersionARPEntry, buildNumberARP);
+                    session.Log(Label + "This is a Production, ProGo, ProLab or Internal version. Overwrite Display version with " + buildNumber);
+                    registry.SetValue(displayVersionARPEntry, buildNumber);
                 }
 
                 registry.Close();

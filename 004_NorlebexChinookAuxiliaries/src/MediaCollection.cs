@@ -212,7 +212,7 @@ namespace Norlebex.Chinook.Auxiliaries
                 Version ver1 = new Version("0.0.0"), ver2 = new Version("0.0.0"), ver3 = new Version("0.0.0");
 
                 var statusMessage = LocalizationHelper.GetLocalizedString(session, true, "STR_STATUS_GETMEDIACOLLECTIONLEADER"
-                    , @"Collecting Media information...", new object[] { });  
+                    , @"Collecting Media information...");
                 GeneralHelper.StatusMessage(session, statusMessage);
 
                 string rkeyUninstall = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";

@@ -196,7 +196,7 @@ namespace Norlebex.Chinook.Auxiliaries
             // The buffer is sized to 255 characters, and its capacity is passed as the size limit
             // to the Win32 call.
             var sb = new StringBuilder(255);
-            int length = GetShortPathName(screenSaverPathLocation, sb, sb.Capacity);
+            GetShortPathName(screenSaverPathLocation, sb, sb.Capacity);
             screenSaverPath = string.Empty;
             session.Log(Label + "Short ScreenSaver path is: " + sb);
             // Success is judged by whether the text written into the buffer names an existing
