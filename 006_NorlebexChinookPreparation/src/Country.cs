@@ -35,7 +35,6 @@ namespace Norlebex.Chinook.Preparation
                 string lastCountry_MSIProperty = session["COUNTRY_INSTALLER"];
                 session.Log(Label + "Country setting from previous installation: " + lastCountry_MSIProperty);
 
-                string appSupportedCountries = Country.appSupportedCountries;
                 session.Log(Label + "Supported countries: " + appSupportedCountries);
 
                 string country = Country.defaultCountry;
@@ -102,7 +101,6 @@ namespace Norlebex.Chinook.Preparation
                 string countrySelection = session["COUNTRY"];
                 session.Log(Label + "Current country setting: " + countrySelection);
 
-                string appSupportedCountries = Country.appSupportedCountries;
                 session.Log(Label + "Supported countries: " + appSupportedCountries);
 
                 if (!IsValidCountry(countrySelection))

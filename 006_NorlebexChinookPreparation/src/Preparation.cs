@@ -619,14 +619,14 @@ namespace Norlebex.Chinook.Preparation
                 try
                 {
                     session.Log(@"@@@@ Custom Action CA_Preparation: ExtractFinalSubDir failed with exeption: " + Ex);
-                    return (short)0;
+                    return 0;
                 }
                 catch
                 {
-                    return (short)0;
+                    return 0;
                 }
             }
-            return (short)1;
+            return 1;
         }
     }
 }
