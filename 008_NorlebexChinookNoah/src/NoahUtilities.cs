@@ -50,9 +50,9 @@ namespace Norlebex.Chinook.Noah
         [CustomAction]
         public static ActionResult SetNoahModuleIds(Session session)
         {
-            string terminalserver = session["NOAHINSTALLATION"];
+            string noahInstallation = session["NOAHINSTALLATION"];
             string maker = session["Manufacturer"];
-            string roll = session["CAROLLBACKOFF"];
+            string rollbackOff = session["CAROLLBACKOFF"];
 
             try
             {
@@ -103,7 +103,7 @@ namespace Norlebex.Chinook.Noah
 
                     // The error dialog only appears when NOAHINSTALLATION is "1". Otherwise the
                     // failure is only logged.
-                    if (terminalserver == "1")
+                    if (noahInstallation == "1")
                     {
                         string mess = LocalizationHelper.GetLocalizedString(session, false, "STR_SETNOAHMODULEIDS_ROLLBACK","The Noah module IDs could not be set.\nWe are sorry but the installation has to be canceled.\n" +
                             "Please reboot your PC and retry.\n\nIn case the problem persists, please contact your\nlocal fitting software support person.", maker);
@@ -113,7 +113,7 @@ namespace Norlebex.Chinook.Noah
                     // CAROLLBACKOFF set to "1" turns a failure into NotExecuted, so Windows
                     // Installer carries on instead of rolling back. Any other value, including
                     // empty, returns Failure and starts a rollback.
-                    if (roll == "1")
+                    if (rollbackOff == "1")
                     {
                         session.Log(Label + "Installation rollback is turned off");
                         return ActionResult.NotExecuted;
