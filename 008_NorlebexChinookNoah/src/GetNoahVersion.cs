@@ -72,7 +72,7 @@ namespace Norlebex.Chinook.Noah
                         session.Log("@@@@ Custom Action CA_Noah: Successfully retrieved Noah version.");
                     }
 
-                    session["NVM"] = String.Format(CultureInfo.InvariantCulture, "{0}", noahVersionMajor);
+                    session["NVM"] = noahVersionMajor;
                     session.Log("@@@@ Custom Action CA_Noah: Noah major version (NVM) is: " + noahVersionMajor);
 
                     // The version is stored in parentheses, for example "(4.12)". When it is never

@@ -80,7 +80,7 @@ namespace Norlebex.Chinook.Noah
                 // 200 = 12124360, and any other maker gives 5 << 16 | 200 = 327680 + 200 = 327880.
                 // Both parts are positive shorts below 65536, so the OR never overlaps and the
                 // result never overflows an int.
-                int combinedId = (int)manufacturerId << 16 | ModuleLocalID;
+                int combinedId = manufacturerId << 16 | ModuleLocalID;
                 // The invariant culture keeps the digits free of group separators, so later
                 // actions and the command-line tools read the same number on any system locale.
                 session["noahModuleId"] = combinedId.ToString(CultureInfo.InvariantCulture);
