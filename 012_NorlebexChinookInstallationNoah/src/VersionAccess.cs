@@ -48,22 +48,22 @@ namespace Norlebex.Chinook.Installation.Noah
             {
                 Version.IVersion versionObject = _versionFactory.CreateVersion();
 
-                int majorBuildVersion = 0;
-                versionObject.GetNoahServerVersionMS(ref majorBuildVersion);
+                int majorMinorVersion = 0;
+                versionObject.GetNoahServerVersionMS(ref majorMinorVersion);
 
-                int minorRevisionVersion = 0;
-                versionObject.GetNoahServerVersionLS(ref minorRevisionVersion);
+                int buildRevisionVersion = 0;
+                versionObject.GetNoahServerVersionLS(ref buildRevisionVersion);
 
                 int major;
                 int minor;
                 // The MS value holds major in its high word and minor in its low word, so minor is
                 // passed first.
-                SplitVersion(majorBuildVersion, out minor, out major);
+                SplitVersion(majorMinorVersion, out minor, out major);
 
                 int build;
                 int revision;
                 // The LS value holds build in its high word and revision in its low word.
-                SplitVersion(minorRevisionVersion, out revision, out build);
+                SplitVersion(buildRevisionVersion, out revision, out build);
 
                 version = new System.Version(major, minor, build, revision);
                 return true;
