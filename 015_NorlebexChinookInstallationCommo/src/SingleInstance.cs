@@ -40,7 +40,7 @@ namespace Norlebex.Chinook.Installation.Common
             try
             {
                 Win32.INamedMutexFactory mutexFactory = new Win32.InterProcessMutexFactory();
-                var mutex = mutexFactory.CeateMutex(true, instanceName, out createdNew);
+                var mutex = mutexFactory.CreateMutex(true, instanceName, out createdNew);
                 if (!createdNew)
                 {
                     mutex.Close();

@@ -4,6 +4,6 @@ namespace Norlebex.Chinook.Installation.Common.Win32
 {
     internal interface INamedMutexFactory
     {
-        Mutex CeateMutex(bool initiallyOwned, string name, out bool createdNew);
+        Mutex CreateMutex(bool initiallyOwned, string name, out bool createdNew);
     }
 }

@@ -15,7 +15,7 @@ namespace Norlebex.Chinook.Installation.Common.Win32
         private const uint SYNCHRONIZE = 0x00100000;
         private const uint SdRevisionLevel = 1;
 
-        public Mutex CeateMutex(bool initiallyOwned, string name, out bool createdNew)
+        public Mutex CreateMutex(bool initiallyOwned, string name, out bool createdNew)
         {
             var mutex = new Mutex(false);
             mutex.Close();
