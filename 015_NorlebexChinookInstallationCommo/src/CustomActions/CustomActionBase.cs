@@ -30,8 +30,7 @@ namespace Norlebex.Chinook.Installation.Common.CustomActions
             {
                 Session.DebugFormat("Read parameters of action {0}", this);
 
-                var parameters = Parameters;
-                validationResult = parameters.ReadParameters();
+                validationResult = Parameters.ReadParameters();
             }
             catch (Exception ex)
             {
