@@ -44,10 +44,9 @@ namespace Norlebex.Chinook.Installation.Drivers.Common
             int portNumber = -1;
             if (PortNumberRegex.IsMatch(portName))
             {
-                string temp = portName.Replace("COM",String.Empty);
                 // The regex guarantees digits only, but a value too large for int still makes
                 // Convert throw an OverflowException.
-                portNumber = Convert.ToInt32(temp,CultureInfo.InvariantCulture);
+                portNumber = Convert.ToInt32(portName.Replace("COM",String.Empty),CultureInfo.InvariantCulture);
             }
             else
             {

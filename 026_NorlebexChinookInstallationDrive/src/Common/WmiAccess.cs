@@ -26,9 +26,7 @@ namespace Norlebex.Chinook.Installation.Drivers.Common
 
             ManagementObjectSearcher searcher = new ManagementObjectSearcher(managementScope, selectQuery);
             // The collection is returned undisposed; the caller owns it and the objects it yields.
-            ManagementObjectCollection queryCollection = searcher.Get();
-
-            return queryCollection;
+            return searcher.Get();
         }
 
         public static void InvokeMethodOnEveryQueryCollectionItem(ManagementObjectCollection queryCollection, string method, object[] args)

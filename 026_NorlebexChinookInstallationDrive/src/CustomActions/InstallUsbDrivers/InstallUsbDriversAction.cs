@@ -39,10 +39,9 @@ namespace Norlebex.Chinook.Installation.Drivers.CustomActions.InstallUsbDrivers
                 var registryAccess = new RegistryAccess(Session);
                 var usbDriverInstaller = new UsbDriverInstaller(infFileManager, registryAccess, installationDirectory, Session);
 
-                var driversConfigFileName = Parameters.ConfigFileFullPath;
                 // Returns null if the section is missing or of another type, which then fails
                 // inside the manager.
-                var driversConfig = GetSection<DriversConfigurationSection>(driversConfigFileName, Parameters.ConfigSectionName);
+                var driversConfig = GetSection<DriversConfigurationSection>(Parameters.ConfigFileFullPath, Parameters.ConfigSectionName);
                 var usbDriverManager = new UsbDriverManager(infFileManager, usbDriverInstaller, Session, driversConfig);
 
                 usbDriverManager.Install();
@@ -74,8 +73,7 @@ namespace Norlebex.Chinook.Installation.Drivers.CustomActions.InstallUsbDrivers
 
         private static T GetSection<T>(string configFileName, string sectionName) where T : class
         {
-            var config = GetConfiguration(configFileName);
-            return config.GetSection(sectionName) as T;
+            return GetConfiguration(configFileName).GetSection(sectionName) as T;
         }
 
         private static System.Configuration.Configuration GetConfiguration(string configFileName)
@@ -87,9 +85,7 @@ namespace Norlebex.Chinook.Installation.Drivers.CustomActions.InstallUsbDrivers
 
             // The file is opened as a machine config, so no other config files are merged into it.
             var map = new ConfigurationFileMap { MachineConfigFilename = configFileName };
-            var config = ConfigurationManager.OpenMappedMachineConfiguration(map);
-
-            return config;
+            return ConfigurationManager.OpenMappedMachineConfiguration(map);
         }
     }
 }
