@@ -160,11 +160,11 @@ namespace Norlebex.Chinook.Auxiliaries
 
                 // A missing DisplayVersion value throws here. The catch treats this as "entry
                 // exists".
-                string valPT = childkey.GetValue(valueNameVC).ToString();
+                string vcDisplayVersion = childkey.GetValue(valueNameVC).ToString();
 
                 // The match is ordinal and exact, so any other DisplayVersion string counts as not
                 // registered.
-                if( string.Compare(valPT, valueVC) == 0 )
+                if( string.Compare(vcDisplayVersion, valueVC) == 0 )
                     {
                       session.Log(Label + "The VC++ 2010 (without SP) is registered.");
 
