@@ -234,19 +234,16 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                             if (!_removeList.Contains(logatomeInfo.LogatomeType))
                             {
                                 int randomLevelOffset;
-                                int vlr;
                                 // When there is no default level, Int32.MinValue is used as the
                                 // start offset. Any case of the switch below overwrites it.
                                 if (logatomeInfo.LevelInfo.Default == null)
                                 {
-                                    vlr = int.MinValue;
+                                    randomLevelOffset = int.MinValue;
                                 }
                                 else
                                 {
-                                    vlr = logatomeInfo.LevelInfo.Default.Value;
+                                    randomLevelOffset = logatomeInfo.LevelInfo.Default.Value;
                                 }
-
-                                randomLevelOffset = vlr;
 
                                 int offsetRange;
                                 if (logatomeInfo.VolumeLevelType == RecognitionVolumeLevelType.TestRandom)

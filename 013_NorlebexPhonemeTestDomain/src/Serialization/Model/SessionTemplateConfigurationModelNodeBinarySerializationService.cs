@@ -33,8 +33,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Model
         public ISessionTemplateConfigurationSet Deserialize(string filePath)
         {
             Guard.ArgumentNotNull(filePath, nameof(filePath));
-            var result = DeserializeFromFile(new SessionTemplateConfigurationSet(), filePath);
-            return result;
+            return DeserializeFromFile(new SessionTemplateConfigurationSet(), filePath);
         }
 
         /// <inheritdoc/>
@@ -42,8 +41,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Model
         { 
             // The resource name is resolved relative to the namespace of
             // SessionTemplateConfigurationSet, so the embedded file must sit in that namespace.
-            var result = Deserialize(new SessionTemplateConfigurationSet(), typeof(SessionTemplateConfigurationSet), "DefaultConfiguration.config");
-            return result;
+            return Deserialize(new SessionTemplateConfigurationSet(), typeof(SessionTemplateConfigurationSet), "DefaultConfiguration.config");
         }
 
         /// <inheritdoc/>
@@ -61,8 +59,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Model
         {
             Guard.ArgumentNotNull(stream, nameof(stream));
             // A new set is filled on every call, so callers never share a deserialized instance.
-            var result = Deserialize(new SessionTemplateConfigurationSet(), stream);
-            return result;
+            return Deserialize(new SessionTemplateConfigurationSet(), stream);
         }
     }
 }
