@@ -48,7 +48,7 @@ namespace Norlebex.PhonemeTest.Domain.Session
 
             if (prototype.TestConditions != null)
             {
-                session.SetTestConditions((ITestConditions) ((ICloneable) prototype.TestConditions).Clone());
+                session.SetTestConditions((ITestConditions) prototype.TestConditions.Clone());
             }
 
             return session;

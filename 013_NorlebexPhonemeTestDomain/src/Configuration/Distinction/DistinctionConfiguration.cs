@@ -406,7 +406,7 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction
 
         public void CloneSequence(IDistinctionSequenceTemplate sequence)
         {
-            IDistinctionSequenceTemplate clone = ((ICloneable)sequence).Clone() as IDistinctionSequenceTemplate;
+            IDistinctionSequenceTemplate clone = sequence.Clone() as IDistinctionSequenceTemplate;
             
             if (clone == null)
             {

@@ -38,8 +38,8 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Distinction {
 
 		[GeneratedCode("PhonemeTestModelNodeCodeGenerator", "1.0")] public virtual IEnumerable<INamedProperty> GetProperties(ICustomSelector customSelector) {
 			yield return new NamedProperty(__isStartSequencePropertyName, 0, PropertyType.Bool, _isStartSequence);
-			yield return new NamedProperty(__carrierPhonemePropertyName, 1, PropertyType.Enum, (Enum) _carrierPhoneme);
-			yield return new NamedProperty(__testPhonemePropertyName, 2, PropertyType.Enum, (Enum) _testPhoneme);
+			yield return new NamedProperty(__carrierPhonemePropertyName, 1, PropertyType.Enum, _carrierPhoneme);
+			yield return new NamedProperty(__testPhonemePropertyName, 2, PropertyType.Enum, _testPhoneme);
 			yield return new NamedProperty(__trainingItemsTemplatePropertyName, 3, PropertyType.Node, _trainingItemsTemplate);
 			yield return new NamedProperty(__testItemsTemplatePropertyName, 4, PropertyType.Node, _testItemsTemplate);
 			yield return new NamedProperty(__startSequenceCriteriaPropertyName, 5, PropertyType.Node, _startSequenceCriteria);

@@ -87,37 +87,37 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
 			{
 				case 0:
 				
-					_logatomeType = (LogatomeType)ValueExtractor.GetValue<LogatomeType>(namedProperty);
+					_logatomeType = ValueExtractor.GetValue<LogatomeType>(namedProperty);
 					break;
 	
 				case 1:
 				
-					_levelInfo = (IScalarContinuousValueInfo<Int32>)ValueExtractor.GetNode<IScalarContinuousValueInfo<Int32>>(namedProperty);
+					_levelInfo = ValueExtractor.GetNode<IScalarContinuousValueInfo<Int32>>(namedProperty);
 					break;
 	
 				case 2:
 				
-					_levelType = (RecognitionVolumeLevelType)ValueExtractor.GetValue<RecognitionVolumeLevelType>(namedProperty);
+					_levelType = ValueExtractor.GetValue<RecognitionVolumeLevelType>(namedProperty);
 					break;
 	
 				case 3:
 				
-					_volumeLevel = (int?)ValueExtractor.GetValue<int?>(namedProperty);
+					_volumeLevel = ValueExtractor.GetValue<int?>(namedProperty);
 					break;
 	
 				case 4:
 				
-					_isTestItem = (bool)ValueExtractor.GetValue<bool>(namedProperty);
+					_isTestItem = ValueExtractor.GetValue<bool>(namedProperty);
 					break;
 
 				case 5:
 				
-					_userReaction = (UserReaction)ValueExtractor.GetNode<UserReaction>(namedProperty);
+					_userReaction = ValueExtractor.GetNode<UserReaction>(namedProperty);
 					break;
 
 				case 6:
 				
-					_terminationReason = (RecognitionTerminationType)ValueExtractor.GetValue<RecognitionTerminationType>(namedProperty);
+					_terminationReason = ValueExtractor.GetValue<RecognitionTerminationType>(namedProperty);
 					break;
 
 				default:

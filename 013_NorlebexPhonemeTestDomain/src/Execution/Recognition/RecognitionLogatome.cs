@@ -58,7 +58,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
 			{
 				case 0:
 				
-					_logatomeType = (LogatomeType)ValueExtractor.GetValue<LogatomeType>(namedProperty);
+					_logatomeType = ValueExtractor.GetValue<LogatomeType>(namedProperty);
 					break;
 
 				default:

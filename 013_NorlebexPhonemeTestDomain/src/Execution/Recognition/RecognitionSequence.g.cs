@@ -54,10 +54,10 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
             switch (namedProperty.Id.Value)
             {
                 case 2:
-                    _numberOfStimuliForResult = (System.Int32)namedProperty.GetValue<System.Int32>();
+                    _numberOfStimuliForResult = namedProperty.GetValue<System.Int32>();
                     break;
                 case 3:
-                    _useTurningPointsForResult = (System.Boolean)namedProperty.GetValue<System.Boolean>();
+                    _useTurningPointsForResult = namedProperty.GetValue<System.Boolean>();
                     break;
                 case 0:
                     RecognitionItemsInternal = namedProperty.GetNodeArray<IRecognitionItem>();

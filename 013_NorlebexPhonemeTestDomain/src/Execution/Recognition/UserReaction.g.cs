@@ -51,13 +51,13 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
             switch (namedProperty.Id.Value)
             {
                 case 0:
-                    _logatomeType = (System.Nullable<Norlebex.PhonemeTest.Domain.LogatomeType>)namedProperty.GetValue<System.Nullable<Norlebex.PhonemeTest.Domain.LogatomeType>>();
+                    _logatomeType = namedProperty.GetValue<System.Nullable<Norlebex.PhonemeTest.Domain.LogatomeType>>();
                     break;
                 case 1:
-                    _reactionDelay = (System.Int32)namedProperty.GetValue<System.Int32>();
+                    _reactionDelay = namedProperty.GetValue<System.Int32>();
                     break;
                 case 2:
-                    _presentationsCount = (System.Int32)namedProperty.GetValue<System.Int32>();
+                    _presentationsCount = namedProperty.GetValue<System.Int32>();
                     break;
                 default:
                     throw new System.ArgumentException(Format.Invariant("Cannot set value of unknown property " +

@@ -218,7 +218,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Model
 			reader.ReadStartElement(xmlElementName);
 			// A non-nil empty element gives an empty string, while a nil element gives null, so
 			// the two cases stay distinct.
-			value = !isNullValue ? (isEmptyElement ? string.Empty : (string)reader.ReadContentAsString()) : default(string);
+			value = !isNullValue ? (isEmptyElement ? string.Empty : reader.ReadContentAsString()) : default(string);
 
 			if (!isEmptyElement)
 			{
