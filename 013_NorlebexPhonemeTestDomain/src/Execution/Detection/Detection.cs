@@ -196,7 +196,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
             Dictionary<PhonemeType, List<int>> detectionItemsInformation = new Dictionary<PhonemeType, List<int>>(); // contains all volumes in descending order, for one phoneme
             Dictionary<PhonemeType, DetectionTerminationType> terminatedDetectionInformation = new Dictionary<PhonemeType, DetectionTerminationType>();
 
-            int NumberOfAnswersUsed = TestSequence.NumberOfStimuliForResult > 0 ? TestSequence.NumberOfStimuliForResult : 1;
+            int numberOfAnswersUsed = TestSequence.NumberOfStimuliForResult > 0 ? TestSequence.NumberOfStimuliForResult : 1;
 
             foreach (var detectionItem in TestSequence.DetectionItems)
             {
@@ -206,8 +206,8 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
                     //add volume-level to internal volume list for phoneme
                         if (!detectionItemsInformation.ContainsKey(detectionItem.PhonemeType))
                         {
-                            List<int> intlist = new List<int>(new int[] { (int)detectionItem.VolumeLevel });
-                            detectionItemsInformation.Add(detectionItem.PhonemeType, intlist);
+                            List<int> volumeLevels = new List<int>(new int[] { (int)detectionItem.VolumeLevel });
+                            detectionItemsInformation.Add(detectionItem.PhonemeType, volumeLevels);
                         }
                         else
                         {
@@ -248,7 +248,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
                 // It's a normal item
                 int sum = item.Value[item.Value.Count - 1];
                 int sumcount = 1;          
-                int temp = 0;
+                int reversals = 0;
                 //calculate deleveation 
                 if (item.Value.Count > 1) {
                     bool searchForMinimum = item.Value[item.Value.Count - 1] < item.Value[item.Value.Count - 2] ? true : false;
@@ -256,12 +256,12 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
                     {
                         if (searchForMinimum == true && item.Value[i + 1] <= item.Value[i] && item.Value[i - 1] < item.Value[i])
                         {
-                            temp++;
+                            reversals++;
                             searchForMinimum = false;
                         }
                         else if (searchForMinimum == false && item.Value[i + 1] >= item.Value[i] && item.Value[i - 1] > item.Value[i])
                         {
-                            temp++;
+                            reversals++;
                             searchForMinimum = true;
                         }
                     }
@@ -270,13 +270,13 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
                     {
                         sum += item.Value[i];
                         sumcount++;
-                        if (sumcount >= NumberOfAnswersUsed || (sumcount == 2 && terminatedDetectionInformation.ContainsKey(item.Key) &&
+                        if (sumcount >= numberOfAnswersUsed || (sumcount == 2 && terminatedDetectionInformation.ContainsKey(item.Key) &&
                             terminatedDetectionInformation[item.Key] == DetectionTerminationType.MaxAtLowerLimit))
                             break;
                     }
                 }
                 int mean = (int)((sum + 0.5 * sumcount) / sumcount);
-                resultPreviewItemsBuf.Add(new DetectionResultPreviewItem(item.Key, mean, temp));
+                resultPreviewItemsBuf.Add(new DetectionResultPreviewItem(item.Key, mean, reversals));
                 foreach (IPhoneme i in Phonemes)
                 {
                     if (item.Key == i.PhonemeType && terminatedDetectionInformation.ContainsKey(item.Key))

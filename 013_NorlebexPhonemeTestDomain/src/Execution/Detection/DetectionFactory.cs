@@ -98,15 +98,15 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
                         if (oldPhoneme.PhonemeType == phoneme.PhonemeType)
                         {
                             //initialize Audiblity DiffToDefaultLevel
-                            var audiblity = oldPhoneme.PhonemeAudibility.IsAudible && oldPhoneme.PhonemeAudibility.IsAccepted ? ((AudiblePhoneme)oldPhoneme.PhonemeAudibility).HearingThresholdLevel - (int)oldPhoneme.LevelInfo.DefaultValue
+                            var thresholdOffset = oldPhoneme.PhonemeAudibility.IsAudible && oldPhoneme.PhonemeAudibility.IsAccepted ? ((AudiblePhoneme)oldPhoneme.PhonemeAudibility).HearingThresholdLevel - (int)oldPhoneme.LevelInfo.DefaultValue
                                 : 0;
                             // The old threshold is carried over as an offset from the old default.
                             // For example, a threshold of 45 with a default of 40 shifts the new
                             // phoneme by +5. A zero offset, or an old phoneme that was not
                             // accepted as audible, leaves the level unchanged.
-                            if (audiblity !=0)
+                            if (thresholdOffset !=0)
                             {
-                                phoneme.ChangeHearingThresholdLevel(audiblity);
+                                phoneme.ChangeHearingThresholdLevel(thresholdOffset);
                             }
 
                             if (oldPhoneme.PhonemeAudibility.IsAudible && oldPhoneme.PhonemeAudibility.IsAccepted)

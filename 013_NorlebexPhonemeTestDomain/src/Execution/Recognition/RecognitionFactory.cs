@@ -188,7 +188,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
             int randomVolumeMinLevel = isTraining ? trainingConfiguration.RandomVolumeMinLevel : testConfiguration.RandomVolumeMinLevel;
             int randomVolumeMaxLevel = isTraining ? trainingConfiguration.RandomVolumeMaxLevel : testConfiguration.RandomVolumeMaxLevel;
             var introItems = new List<IRecognitionItem>();
-            var shuffeledItems = new List<IRecognitionItem>();
+            var shuffledItems = new List<IRecognitionItem>();
             var recognitionAlgorithm = new RecognitionAlgorithm();
             // Without an algorithm configuration, the parameterless RecognitionAlgorithm is used.
             if (algorithmConfiguration != null)
@@ -353,7 +353,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                                     }
                                     else
                                     {
-                                        shuffeledItems.Add(item);
+                                        shuffledItems.Add(item);
                                     }
                                 }
 
@@ -386,16 +386,16 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
             {
                 // Places each item in a random free slot. The draw repeats until it hits an empty
                 // slot, which gives a random permutation.
-                var shuffeledItemList = new IRecognitionItem[shuffeledItems.Count];
-                foreach (IRecognitionItem item in shuffeledItems)
+                var shuffledItemList = new IRecognitionItem[shuffledItems.Count];
+                foreach (IRecognitionItem item in shuffledItems)
                 {
                     bool foundPlace = false;
                     do
                     {
-                        int index = _random.Next(shuffeledItems.Count);
-                        if (shuffeledItemList[index] == null)
+                        int index = _random.Next(shuffledItems.Count);
+                        if (shuffledItemList[index] == null)
                         {
-                            shuffeledItemList[index] = item;
+                            shuffledItemList[index] = item;
                             foundPlace = true;
                         }
                     } while (!foundPlace);
@@ -408,47 +408,47 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                 while (!finished)
                 {
                     bool wasSwappedOnce = false;
-                    for (int index = 0; index < shuffeledItems.Count - 1; index++)
+                    for (int index = 0; index < shuffledItems.Count - 1; index++)
                     {
-                        if (shuffeledItemList[index].LogatomeType.GetPhonemeFamily() == shuffeledItemList[index + 1].LogatomeType.GetPhonemeFamily())
+                        if (shuffledItemList[index].LogatomeType.GetPhonemeFamily() == shuffledItemList[index + 1].LogatomeType.GetPhonemeFamily())
                         {
-                            IRecognitionItem itemToSwap = shuffeledItemList[index + 1];
+                            IRecognitionItem itemToSwap = shuffledItemList[index + 1];
                             var familyToSwap = itemToSwap.LogatomeType.GetPhonemeFamily();
                             int attempts = 0;
                             // After 100 × count failed draws, any position is accepted. This keeps
                             // the loop finite when no valid spot exists.
-                            int maxAttempts = 100 * shuffeledItems.Count;
+                            int maxAttempts = 100 * shuffledItems.Count;
                             int swapIndex;
                             bool foundSwapPosition;
                             do
                             {
                                 attempts++;
-                                swapIndex = _random.Next(shuffeledItems.Count);
+                                swapIndex = _random.Next(shuffledItems.Count);
                                 // The first and last positions have only one neighbour, so each
                                 // compares itself and its single neighbour.
                                 if (swapIndex == 0)
                                 {
-                                    foundSwapPosition = (shuffeledItemList[0].LogatomeType.GetPhonemeFamily() != familyToSwap
-                                                         && shuffeledItemList[1].LogatomeType.GetPhonemeFamily() != familyToSwap)
+                                    foundSwapPosition = (shuffledItemList[0].LogatomeType.GetPhonemeFamily() != familyToSwap
+                                                         && shuffledItemList[1].LogatomeType.GetPhonemeFamily() != familyToSwap)
                                                         || attempts > maxAttempts;
                                 }
-                                else if (swapIndex == shuffeledItems.Count - 1)
+                                else if (swapIndex == shuffledItems.Count - 1)
                                 {
-                                    foundSwapPosition = (shuffeledItemList[shuffeledItems.Count - 1].LogatomeType.GetPhonemeFamily() != familyToSwap
-                                                         && shuffeledItemList[shuffeledItems.Count - 2].LogatomeType.GetPhonemeFamily() != familyToSwap)
+                                    foundSwapPosition = (shuffledItemList[shuffledItems.Count - 1].LogatomeType.GetPhonemeFamily() != familyToSwap
+                                                         && shuffledItemList[shuffledItems.Count - 2].LogatomeType.GetPhonemeFamily() != familyToSwap)
                                                         || attempts > maxAttempts;
                                 }
                                 else
                                 {
-                                    foundSwapPosition = (shuffeledItemList[swapIndex].LogatomeType.GetPhonemeFamily() != familyToSwap
-                                                         && shuffeledItemList[swapIndex - 1].LogatomeType.GetPhonemeFamily() != familyToSwap
-                                                         && shuffeledItemList[swapIndex + 1].LogatomeType.GetPhonemeFamily() != familyToSwap)
+                                    foundSwapPosition = (shuffledItemList[swapIndex].LogatomeType.GetPhonemeFamily() != familyToSwap
+                                                         && shuffledItemList[swapIndex - 1].LogatomeType.GetPhonemeFamily() != familyToSwap
+                                                         && shuffledItemList[swapIndex + 1].LogatomeType.GetPhonemeFamily() != familyToSwap)
                                                         || attempts > maxAttempts;
                                 }
                             } while (!foundSwapPosition);
 
-                            shuffeledItemList[index + 1] = shuffeledItemList[swapIndex];
-                            shuffeledItemList[swapIndex] = itemToSwap;
+                            shuffledItemList[index + 1] = shuffledItemList[swapIndex];
+                            shuffledItemList[swapIndex] = itemToSwap;
                             wasSwappedOnce = true;
                         }
                     }
@@ -463,14 +463,14 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                     }
                 }
 
-                for (int i = 0; i < shuffeledItems.Count; i++)
+                for (int i = 0; i < shuffledItems.Count; i++)
                 {
-                    recognitionItems.Add(shuffeledItemList[i]);
+                    recognitionItems.Add(shuffledItemList[i]);
                 }
             }
             else
             {
-                recognitionItems = shuffeledItems;
+                recognitionItems = shuffledItems;
             }
 
             // Intro items are inserted at the front in their original order, so they are never
@@ -541,7 +541,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
 
             // Counts distinct test logatome types among the main items only, for the algorithm's
             // percentage of correct answers.
-            foreach (IRecognitionItem item in shuffeledItems)
+            foreach (IRecognitionItem item in shuffledItems)
             {
                 if (item.IsTestItem && !differentTestLogatomes.Contains(item.LogatomeType))
                 {
