@@ -46,16 +46,16 @@ namespace Norlebex.PhonemeTest.Domain
             container.RegisterSingleton<ISessionResultExportService, SessionResultExportService>();
         }
 
-        private static void OnPatientFactoryInitialized(IContainer container, PatientFactory obj)
+        private static void OnPatientFactoryInitialized(IContainer container, PatientFactory patientFactory)
         {
             // Both repositories are resolved at this point, so resolution fails if either is not
             // registered in the container.
-            obj.ConnectWith(container.Resolve<IPatientRepository>(), container.Resolve<ISessionRepository>());
+            patientFactory.ConnectWith(container.Resolve<IPatientRepository>(), container.Resolve<ISessionRepository>());
         }
 
-        private static void OnSessionFactoryInitialized(IContainer container, SessionFactory obj)
+        private static void OnSessionFactoryInitialized(IContainer container, SessionFactory sessionFactory)
         {
-            obj.ConnectWith(container.Resolve<ISessionRepository>());
+            sessionFactory.ConnectWith(container.Resolve<ISessionRepository>());
         }
     }
 }

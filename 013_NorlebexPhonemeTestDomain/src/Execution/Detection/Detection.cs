@@ -298,18 +298,18 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
         /// <returns>A new instance of Detection that is set to the same data as this.</returns>
         public object Clone()
         {
-            var obj = (Detection)MemberwiseClone();
-            obj.PropertyChanged = null;
+            var clone = (Detection)MemberwiseClone();
+            clone.PropertyChanged = null;
             if (_phonemes != null)
             {
-                List<IPhoneme> list = new List<IPhoneme>(obj._phonemes.Count);
-                foreach (var id in obj._phonemes)
+                List<IPhoneme> list = new List<IPhoneme>(clone._phonemes.Count);
+                foreach (var phoneme in clone._phonemes)
                 {
-                    list.Add((IPhoneme)id.CloneOrNull());
+                    list.Add((IPhoneme)phoneme.CloneOrNull());
                 }
-                obj._phonemes = list;
+                clone._phonemes = list;
             }
-            return obj;
+            return clone;
         }
 
         #endregion
@@ -351,7 +351,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Detection
 
 		public override void ReadXml(XmlReader r)
 		{
-            r.ReadCollectionProperty("Phonemes", ref _phonemes, "Phoneme", r0 => new Phoneme());
+            r.ReadCollectionProperty("Phonemes", ref _phonemes, "Phoneme", type => new Phoneme());
             r.ReadPrimitiveValueProperty(__phonemeToPhonemeDelayPropertyName, ref _phonemeToPhonemeDelay);
             r.ReadPrimitiveValueProperty(__answerToNextOutputDelayPropertyName, ref _answerToNextOutputDelay);
             r.ReadPrimitiveValueProperty(__numberOfPresentationsAllowedPropertyName, ref _numberOfPresentationsAllowed);

@@ -274,7 +274,7 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                                                             ? logatomeInfo.NumberOfPresentations + 1
                                                             : logatomeInfo.NumberOfPresentations;
 
-                                for (int i2 = 0; i2 < presentationCount; i2++)
+                                for (int presentationIndex = 0; presentationIndex < presentationCount; presentationIndex++)
                                 {
                                     IScalarContinuousValueInfo<int> scalarContinuousValueInfo = logatomeInfo.LevelInfo;
                                     int randomOffset;
@@ -475,11 +475,11 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
 
             // Intro items are inserted at the front in their original order, so they are never
             // shuffled.
-            int index4 = 0;
+            int introIndex = 0;
             foreach (IRecognitionItem item in introItems)
             {
-                recognitionItems.Insert(index4, item);
-                index4++;
+                recognitionItems.Insert(introIndex, item);
+                introIndex++;
             }
 
             // Where two same-family neighbours differ in level by more than the allowed step, a
