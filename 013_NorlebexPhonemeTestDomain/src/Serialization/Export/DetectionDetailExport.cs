@@ -267,13 +267,13 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
 
             Writer.NewRow();
 
-            List<PhonemeType> ptypes =
+            List<PhonemeType> phonemeTypes =
                 detection.TestSequence.DetectionItems.Select(item => item.PhonemeType).Distinct().ToList();
 
             // Types are sorted by the frequency-order enum, matched by name. Every PhonemeType
             // name that can occur in the sequence must also exist in PhonemeFrequencyOrder, or
             // Enum.Parse throws.
-            ptypes.Sort(
+            phonemeTypes.Sort(
                 (x, y) =>
                 {
                     return
@@ -288,9 +288,9 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
             );
 
             // Silent is skipped after sorting.
-            for (int p = 0; p < ptypes.Count; p++)
+            for (int p = 0; p < phonemeTypes.Count; p++)
             {
-                PhonemeType type = ptypes[p];
+                PhonemeType type = phonemeTypes[p];
 
                 if (type == PhonemeType.Empty)
                     continue;
