@@ -72,13 +72,12 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.Export
                     {
                         this.Writer.WriteSection("Action Log Set Number " + set.ToInvariantString());
 
-                        var distinctionSequence = sequence;
                         // The template is matched by carrier and test phoneme; the first match
                         // wins, and no match yields null, which WriteDetails then dereferences.
-                        var distinctionItemsTemplate = testSession.Configuration.Distinction.SequenceTemplates.Where(item => item.CarrierPhoneme == distinctionSequence.CarrierPhoneme &&
-                            item.TestPhoneme == distinctionSequence.TestPhoneme).Select(item => item.TestItemsTemplate).FirstOrDefault();
+                        var distinctionItemsTemplate = testSession.Configuration.Distinction.SequenceTemplates.Where(item => item.CarrierPhoneme == sequence.CarrierPhoneme &&
+                            item.TestPhoneme == sequence.TestPhoneme).Select(item => item.TestItemsTemplate).FirstOrDefault();
 
-                        this.WriteDetails(distinctionSequence, distinctionItemsTemplate);
+                        this.WriteDetails(sequence, distinctionItemsTemplate);
                         this.Writer.NewRow();
                     }
 
