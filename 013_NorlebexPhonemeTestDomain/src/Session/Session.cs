@@ -178,9 +178,9 @@ namespace Norlebex.PhonemeTest.Domain.Session
 			// This workaround is needed for obsolete "TestSelection" object. Cals generated for Session templates does not have Property-Configuration.
 			try
 			{
-				ITestSelection _testSelection = null;
-				r.ReadObjectProperty("TestSelection", ref _testSelection, type => new TestSelection());
-				_configuration = _testSelection.Configuration;
+				ITestSelection testSelection = null;
+				r.ReadObjectProperty("TestSelection", ref testSelection, type => new TestSelection());
+				_configuration = testSelection.Configuration;
 			}
 			catch { }
 
