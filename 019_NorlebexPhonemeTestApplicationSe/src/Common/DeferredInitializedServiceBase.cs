@@ -5,14 +5,14 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Common
 {
     public abstract class DeferredInitializedServiceBase : IDisposable, IDeferredInitializedService, IInitializable
     {
-        private EventHandler _initalized;
+        private EventHandler _initialized;
         private readonly DeferredInitializationInfo _deferredInitializationInfo=new DeferredInitializationInfo();
         public abstract void Dispose();
 
         public event EventHandler Initialized
         {
-            add { _initalized += value; }
-            remove { _initalized -= value; }
+            add { _initialized += value; }
+            remove { _initialized -= value; }
         }
 
         public bool IsInitialized => _deferredInitializationInfo.IsInitialized;
@@ -42,7 +42,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Common
         {
             // Subscribers run before OnInitialized, so a derived override sees the state after
             // handlers have reacted.
-            _initalized.Notify(this, EventArgs.Empty);
+            _initialized.Notify(this, EventArgs.Empty);
             OnInitialized();
         }
 

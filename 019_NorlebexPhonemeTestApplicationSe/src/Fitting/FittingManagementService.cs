@@ -39,7 +39,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Fitting
         private readonly ListCollectionView<IFittingGroup> _fittingGroupsCollection;
 
         private readonly ObservableCollection<IAudiogramGroup> _audiogramGroups;
-        private readonly ListCollectionView<IAudiogramGroup> _audiogramGroupsesCollection;
+        private readonly ListCollectionView<IAudiogramGroup> _audiogramGroupsCollection;
 
         private bool _updateScheduled;
 
@@ -57,7 +57,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Fitting
             _fittingGroupsCollection = new ListCollectionView<IFittingGroup>(_fittingGroups);
 
             _audiogramGroups = new ObservableCollection<IAudiogramGroup>();
-            _audiogramGroupsesCollection = new ListCollectionView<IAudiogramGroup>(_audiogramGroups);
+            _audiogramGroupsCollection = new ListCollectionView<IAudiogramGroup>(_audiogramGroups);
             // A patient change rebuilds immediately, without the delay used for repository
             // changes.
             _patientManagementService.CurrentPatientChanged += (sender, args) => Update();
@@ -84,7 +84,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Fitting
         /// </value>
         public ICollectionView<IAudiogramGroup> AudiogramGroups
         {
-            get { return _audiogramGroupsesCollection; }
+            get { return _audiogramGroupsCollection; }
         }
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Fitting
             _audiogramRepository.FindAll(_patientManagementService.CurrentPatient.Id)
                             .OrderByDescending(group => group.Group)
                             .Foreach(group => _audiogramGroups.Add(group));
-            _audiogramGroupsesCollection.Current = _audiogramGroups.FirstOrDefault();
+            _audiogramGroupsCollection.Current = _audiogramGroups.FirstOrDefault();
         }
     }
 }

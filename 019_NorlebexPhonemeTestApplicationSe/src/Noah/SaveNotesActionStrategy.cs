@@ -50,13 +50,13 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah
             {
                 // A new action is added to the session first, then filled by the same code that
                 // updates an existing one.
-                notesAction = CreateNewNotesAcion(journalEntry, sessionAction.ActionGroup);
+                notesAction = CreateNewNotesAction(journalEntry, sessionAction.ActionGroup);
             }
 
             SaveNotesAction(journalEntry, notesAction);
         }
 
-        private INoahAction CreateNewNotesAcion(INoahJournalEntry journalEntry, DateTime noahGroup)
+        private INoahAction CreateNewNotesAction(INoahJournalEntry journalEntry, DateTime noahGroup)
         {
             // Created in the session action's group so the later lookup by group finds it again.
             var notesAction = _noahFactory.CreateAction(NoahDataTypeCode.JournalEntry, journalEntry.Format, journalEntry.FormatExt, noahGroup);

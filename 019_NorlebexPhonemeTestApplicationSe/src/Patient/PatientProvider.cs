@@ -203,10 +203,10 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient
         }
 
         /// <summary>
-        ///     Begins the transation.
+        ///     Begins the transaction.
         /// </summary>
         /// <returns></returns>
-        public DataTransaction BeginTransation()
+        public DataTransaction BeginTransaction()
         {
             // The field is reset first so that, when transactions are not supported, the method
             // returns null instead of an earlier transaction.

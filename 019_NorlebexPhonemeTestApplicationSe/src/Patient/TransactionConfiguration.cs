@@ -11,7 +11,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient
         /// <param name="isTransactionSupported">True if transaction is used</param>
         public TransactionConfiguration(bool isTransactionSupported)
         {
-            // Only read by BeginTransation; when it is false, that method returns null instead of
+            // Only read by BeginTransaction; when it is false, that method returns null instead of
             // a transaction.
             IsTransactionSupported = isTransactionSupported;
         }

@@ -130,7 +130,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.General.Workflows
 
 			// Deletes any leftovers from an earlier run first, so File.Copy never meets an
 			// existing name and never throws on it.
-			PrepareTempDirecotry(tempFilesPath);
+			PrepareTempDirectory(tempFilesPath);
 
 			try
 			{
@@ -145,7 +145,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.General.Workflows
 
 			var zip = ZipSupportRelevantFiles(tempFilesPath);
 
-			TryCleanTempDirecotry(tempFilesPath);
+			TryCleanTempDirectory(tempFilesPath);
 
 			return zip;
 		}
@@ -186,7 +186,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.General.Workflows
 
 		private byte[] ZipSupportRelevantFiles(string tempFilesPath)
 		{
-			PrepareTempDirecotry(_zipFileDirectory);
+			PrepareTempDirectory(_zipFileDirectory);
 
 			var zipTempFilePath = Path.Combine(_zipFileDirectory, "tempZip.zip");
 			// The archive path is built inside the zip folder, and the files come from the
@@ -194,7 +194,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.General.Workflows
 			ZipFile(zipTempFilePath, tempFilesPath);
 			var zip = ReadAllBytes(zipTempFilePath);
 
-			TryCleanTempDirecotry(_zipFileDirectory);
+			TryCleanTempDirectory(_zipFileDirectory);
 
 			return zip;
 		}
@@ -202,13 +202,13 @@ namespace Norlebex.PhonemeTest.ApplicationServices.General.Workflows
 		/// <summary>
 		/// Removes any existing folder with all its content, then creates it empty.
 		/// </summary>
-		private static void PrepareTempDirecotry(string folderPath)
+		private static void PrepareTempDirectory(string folderPath)
 		{
-			TryCleanTempDirecotry(folderPath);
+			TryCleanTempDirectory(folderPath);
 			Directory.CreateDirectory(folderPath);
 		}
 
-		private static void TryCleanTempDirecotry(string folderPath)
+		private static void TryCleanTempDirectory(string folderPath)
 		{
 			if (Directory.Exists(folderPath))
 				Directory.Delete(folderPath, true);

@@ -35,7 +35,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah.PublicDataFormat
             return new RecognitionTestType
             {
                 Measurement = CreateRecognitionMeasurements(),
-                ConfusionMatrixEntry = CreateConfusionMatrixEntrys()
+                ConfusionMatrixEntry = CreateConfusionMatrixEntries()
             };
         }
 
@@ -99,7 +99,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah.PublicDataFormat
         /// Rows are the presented logatome, columns the logatome the user answered; Value counts
         /// how often that pair happened.
         /// </summary>
-        private ConfusionMatrixEntryType[] CreateConfusionMatrixEntrys()
+        private ConfusionMatrixEntryType[] CreateConfusionMatrixEntries()
         {
             var confusions = new List<ConfusionMatrixEntryType>();
 

@@ -121,7 +121,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem.Aurical
         /// </summary>
         private void HandleErrorEvent() 
         {
-            /* Cleanup the currentlig Aurical Environment and Logout  */
+            /* Cleanup the current Aurical Environment and Logout  */
 
             switch (_connStatus) 
             {

@@ -40,7 +40,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
 
         private SessionEngineStage _lastEngineStage;
         private bool _isDetectionTestExecuted;
-        private bool _isHightFreqDistinction;
+        private bool _isHighFreqDistinction;
 
         private ViewType _lastViewRelevantTestForResults;
         private readonly OverviewInfo _recognitionOverviewInfo = new OverviewInfo();
@@ -458,9 +458,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
                     
                     _workflowFactory.CreateWorkflow<Distinction.DistinctionWorkflow>().Initialize(
                         _distinctionOverviewInfo.StartInTrainingMode,
-                        _isHightFreqDistinction).Run();
+                        _isHighFreqDistinction).Run();
 
-                    _distinctionOverviewInfo.IsTestCompleted = _isHightFreqDistinction ? AreAllDistinctionSequencesHiFreqFinished : AreAllDistinctionSequencesVowelFinished;
+                    _distinctionOverviewInfo.IsTestCompleted = _isHighFreqDistinction ? AreAllDistinctionSequencesHiFreqFinished : AreAllDistinctionSequencesVowelFinished;
 
                     _sessionManagementService.SaveSession();
 
@@ -684,7 +684,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
             if (!StartDistinctionHiFreqCommandCanExecute(commandParameter))
                 return;
 
-            _isHightFreqDistinction = true;
+            _isHighFreqDistinction = true;
 
             EnsureInStages(SessionEngineStage.RecognitionDistinctionOverview);
             SetUserAction(SessionEngineUserAction.StartDistinction);
@@ -705,7 +705,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
             if (!StartDistinctionVowelCommandCanExecute(commandParameter))
                 return;
 
-            _isHightFreqDistinction = false;
+            _isHighFreqDistinction = false;
 
             EnsureInStages(SessionEngineStage.RecognitionDistinctionOverview);
             SetUserAction(SessionEngineUserAction.StartDistinction);

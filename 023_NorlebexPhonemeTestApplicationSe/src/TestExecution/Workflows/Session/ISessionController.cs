@@ -5,7 +5,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Sessi
     /// </summary>
     public interface ISessionController
     {
-        void ShowOverviewScreen(ISessionWizard wiard);
+        void ShowOverviewScreen(ISessionWizard wizard);
 
         void ShowSessionManagement();
 

@@ -357,7 +357,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
                     // now being answered, so it needs that row to exist. If no row was added
                     // first, RemoveAt(-1) throws.
                     _phonemesList.RemoveAt(_phonemesList.Count - 1);
-                    _phonemesList.Add(CreateNewChoosenPresentedDetectionItem());
+                    _phonemesList.Add(CreateNewChosenPresentedDetectionItem());
 
                     // A new view is built over a copy of the last rows, because the list is
                     // changed in place and the old view would not see the change.
@@ -395,7 +395,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             _isFollowUpPresentation = false;
         }
 
-        private PresentedDetectionItem CreateNewChoosenPresentedDetectionItem()
+        private PresentedDetectionItem CreateNewChosenPresentedDetectionItem()
         {
             // The stored result is IsDetected only. A replay answer is recorded as whatever
             // IsDetected holds.

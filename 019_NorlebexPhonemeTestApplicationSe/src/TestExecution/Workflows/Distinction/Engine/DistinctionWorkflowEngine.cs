@@ -599,7 +599,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
             _testController.SetContentNoTestRunning();
         }
 
-        #region Apploaction exit service handling 
+        #region Application exit service handling 
 
         /// <summary>
         /// Handles starting of the close app workflow.

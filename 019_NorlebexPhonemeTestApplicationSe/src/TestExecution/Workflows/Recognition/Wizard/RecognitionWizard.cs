@@ -696,7 +696,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
                     // the listener's choice. This relies on OnPlayingStimulusChanged having added
                     // that row first. With an empty list, RemoveAt(-1) throws.
                     _logatomesList.RemoveAt(_logatomesList.Count - 1);
-                    _logatomesList.Add(CreateNewChoosenPresentedRecognitionItem());
+                    _logatomesList.Add(CreateNewChosenPresentedRecognitionItem());
                     _presentedItems = new ListCollectionView<IPresentedRecognitionItem>(GetVisibleElements());
                     _presentedItems.MoveCurrentToLast();
                     if (_sequenceControllerService.CurrentUserReactionResult != null)
@@ -735,7 +735,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
             }
         }
 
-        private PresentedRecognitionItem CreateNewChoosenPresentedRecognitionItem()
+        private PresentedRecognitionItem CreateNewChosenPresentedRecognitionItem()
         {
             var volumeLevel = _sequenceControllerService.PlayingStimulus.VolumeLevel;
             return volumeLevel != null
