@@ -131,7 +131,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
             // Bars with a fixed level are left out, so neither the column count nor the hit map
             // includes them. PhonemeDataPoints must be non-null here, although HighlightDataPoint
             // does check it for null.
-            var pureProteids = PhonemeDataPoints.Where(info => !info.DetectionPhoemeInfo.Phoneme.IsFixedLevel).ToList();
+            var pureProteids = PhonemeDataPoints.Where(info => !info.DetectionPhonemeInfo.Phoneme.IsFixedLevel).ToList();
 
             if (_graphControl == null)
             {
@@ -217,7 +217,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
                 _graphControl.FontWeight,
                 _graphControl.FontStretch);
 
-            var phonemeName = TranslationContext.TranslateEnum(phonemeDataPoint.DetectionPhoemeInfo.Phoneme.PhonemeType);
+            var phonemeName = TranslationContext.TranslateEnum(phonemeDataPoint.DetectionPhonemeInfo.Phoneme.PhonemeType);
 
             var text = new FormattedText(
                 phonemeName,
@@ -248,11 +248,11 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
         /// </summary>
         private Rect DrawBar(DrawingContext drawingContext, double xLeft, IPhonemeInfoDataPoint phonemeDataPoint)
         {
-            if (!phonemeDataPoint.DetectionPhoemeInfo.Phoneme.PhonemeAudibility.IsAudible)
+            if (!phonemeDataPoint.DetectionPhonemeInfo.Phoneme.PhonemeAudibility.IsAudible)
             {
                 return DrawInaudibleBar(drawingContext, xLeft, phonemeDataPoint);
             }
-            if (phonemeDataPoint.DetectionPhoemeInfo.Phoneme.PhonemeAudibility.IsAccepted)
+            if (phonemeDataPoint.DetectionPhonemeInfo.Phoneme.PhonemeAudibility.IsAccepted)
             {
                 return DrawAcceptedBar(drawingContext, xLeft, phonemeDataPoint);
             }

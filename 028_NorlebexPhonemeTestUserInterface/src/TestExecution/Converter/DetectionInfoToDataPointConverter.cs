@@ -48,9 +48,9 @@ namespace Norlebex.PhonemeTest.UserInterface.TestExecution.Converter
 
             // Fixed-level phonemes are left out, so the result can be shorter than the input
             // collection.
-            foreach (IPhonemeInfoDataPoint item in phonemeinfo.Where(item => !item.DetectionPhoemeInfo.Phoneme.IsFixedLevel))
+            foreach (IPhonemeInfoDataPoint item in phonemeinfo.Where(item => !item.DetectionPhonemeInfo.Phoneme.IsFixedLevel))
             {
-                var phoneme = item.DetectionPhoemeInfo.Phoneme;
+                var phoneme = item.DetectionPhonemeInfo.Phoneme;
                 var temp = new PhonemeDataPoint { Phoneme = translationContext.TranslateEnum(phoneme.PhonemeType), MaxValue = item.MaxValue, MinValue = item.MinValue };
                 var audiblePhoneme = phoneme.PhonemeAudibility as IAudiblePhoneme;
                 if (audiblePhoneme != null)

@@ -167,7 +167,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
                 // last.
                 if (value != null)
                 {
-                    _sequenceControllerService.SelectStimulus(value.DetectionPhoemeInfo.Phoneme);
+                    _sequenceControllerService.SelectStimulus(value.DetectionPhonemeInfo.Phoneme);
                 }
                 UpdateCommands();
                 ChangeAndNotify(ref _selectedPhonemeInfo, value);
@@ -254,7 +254,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
                         // there throws KeyNotFoundException.
                         Phonemes.Add(new PhonemeInfoDataPoint(SplOffsets[phoneme.PhonemeType])
                         {
-                            DetectionPhoemeInfo = _sequenceControllerService.CreateDetectionPhonemeInfo(phoneme)
+                            DetectionPhonemeInfo = _sequenceControllerService.CreateDetectionPhonemeInfo(phoneme)
                         });
                     }
                     // Setting the selection calls SelectStimulus on the selected phoneme. The
@@ -268,7 +268,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
                         // unaccepted one. This ends only because hasUnacceptedPhoneme guarantees a
                         // stop; SelectNext wraps around, so with every phoneme accepted it would
                         // loop for ever.
-                        while (SelectedPhonemeInfo != null && (SelectedPhonemeInfo.DetectionPhoemeInfo.Phoneme.PhonemeAudibility != null && SelectedPhonemeInfo.DetectionPhoemeInfo.Phoneme.PhonemeAudibility.IsAccepted))
+                        while (SelectedPhonemeInfo != null && (SelectedPhonemeInfo.DetectionPhonemeInfo.Phoneme.PhonemeAudibility != null && SelectedPhonemeInfo.DetectionPhonemeInfo.Phoneme.PhonemeAudibility.IsAccepted))
                         {
                             SelectNext(SelectedPhonemeInfo);
                         }
@@ -290,7 +290,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
                     {
                         Phonemes.Add(new PhonemeInfoDataPoint(SplOffsets[phoneme.PhonemeType])
                         {
-                            DetectionPhoemeInfo = _sequenceControllerService.CreateDetectionPhonemeInfo(phoneme)
+                            DetectionPhonemeInfo = _sequenceControllerService.CreateDetectionPhonemeInfo(phoneme)
                         });
                     }
 
@@ -452,13 +452,13 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
                 {
                     foreach (var phonemeInfo in Phonemes)
                     {
-                        if (phonemeInfo.DetectionPhoemeInfo.Phoneme.PhonemeType == (_sequenceControllerService.PlayingStimulus as IDetectionPhonemeStimulus).PhonemeType)
+                        if (phonemeInfo.DetectionPhonemeInfo.Phoneme.PhonemeType == (_sequenceControllerService.PlayingStimulus as IDetectionPhonemeStimulus).PhonemeType)
                         {
                             // The level is stored as a measurement and then invalidated straight
                             // away, so in self-test a played level is recorded without being
                             // accepted.
-                            phonemeInfo.DetectionPhoemeInfo.Phoneme.SetMeasurementData(_sequenceControllerService.PlayingStimulus.VolumeLevel.Value);
-                            phonemeInfo.DetectionPhoemeInfo.Phoneme.InvalidateMeasurementData();
+                            phonemeInfo.DetectionPhonemeInfo.Phoneme.SetMeasurementData(_sequenceControllerService.PlayingStimulus.VolumeLevel.Value);
+                            phonemeInfo.DetectionPhonemeInfo.Phoneme.InvalidateMeasurementData();
                             phonemeInfo.IsSelected = true;
                             phonemeInfo.IsHighlighted = true;
                         }
@@ -500,7 +500,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
         {
             // Inaudible can be set only on a phoneme that is now audible and that cannot be raised
             // by even 1 more. In practice this means it is already at its upper limit.
-            if (detectionPhonemeInfo == null || !detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.PhonemeAudibility.IsAudible || detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.CanChangeHearingThresholdLevel(1))
+            if (detectionPhonemeInfo == null || !detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.PhonemeAudibility.IsAudible || detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.CanChangeHearingThresholdLevel(1))
             {
                 return false;
             }
@@ -512,7 +512,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             {
                 return;
             }
-            detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.SetInaudible();
+            detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.SetInaudible();
             UpdateCommands();
             SaveAudibility(detectionPhonemeInfo);
         }
@@ -521,7 +521,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
         {  
             // Audible can be accepted only while the phoneme is not yet accepted. This is checked
             // again in SetAudible because the command can be run without checking CanExecute.
-            return detectionPhonemeInfo != null && !detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.PhonemeAudibility.IsAccepted;
+            return detectionPhonemeInfo != null && !detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.PhonemeAudibility.IsAccepted;
         }
         private void SetAudible(IPhonemeInfoDataPoint detectionPhonemeInfo)
         {
@@ -539,7 +539,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
         /// </summary>
         private void SaveAudibility(IPhonemeInfoDataPoint detectionPhonemeInfo)
         {
-            detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.AcceptMeasurementData();
+            detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.AcceptMeasurementData();
             
             UpdateCommands();
 
@@ -593,7 +593,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
         /// </summary>
         private void PlayStimulus(IPhonemeInfoDataPoint detectionPhonemeInfo)
         {
-            var phoneme = detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme;
+            var phoneme = detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme;
 
             ResetMeasurementAndSetUnaccepted(phoneme);
 
@@ -669,7 +669,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             {
                 return false;
             }
-            return detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.CanChangeHearingThresholdLevel(SmallStep);
+            return detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.CanChangeHearingThresholdLevel(SmallStep);
         }
         private void IncreaseVolumeSmallStep(IPhonemeInfoDataPoint detectionPhonemeInfo)
         {
@@ -677,13 +677,13 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             {
                 return;
             }
-            var phoneme = detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme;
+            var phoneme = detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme;
 
             // Acceptance is dropped before the level changes, so the new level cannot stay as
             // accepted.
             ResetMeasurementAndSetUnaccepted(phoneme);
 
-            detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.ChangeHearingThresholdLevel(SmallStep);
+            detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.ChangeHearingThresholdLevel(SmallStep);
             UpdateCommands();
         }
 
@@ -693,7 +693,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             {
                 return false;
             }
-            return detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.CanChangeHearingThresholdLevel(-SmallStep);
+            return detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.CanChangeHearingThresholdLevel(-SmallStep);
         }
         private void DecreaseVolumeSmallStep(IPhonemeInfoDataPoint detectionPhonemeInfo)
         {
@@ -702,11 +702,11 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
                 return;
             }
 
-            var phoneme = detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme;
+            var phoneme = detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme;
 
             ResetMeasurementAndSetUnaccepted(phoneme);
 
-            detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.ChangeHearingThresholdLevel(-SmallStep);
+            detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.ChangeHearingThresholdLevel(-SmallStep);
             UpdateCommands();
         }
 
@@ -716,7 +716,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             {
                 return false;
             }
-            return detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.CanChangeHearingThresholdLevel(LargeStep);
+            return detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.CanChangeHearingThresholdLevel(LargeStep);
         }
         private void IncreaseVolumeLargeStep(IPhonemeInfoDataPoint detectionPhonemeInfo)
         {
@@ -724,11 +724,11 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             {
                 return;
             }
-            var phoneme = detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme;
+            var phoneme = detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme;
 
             ResetMeasurementAndSetUnaccepted(phoneme);
 
-            detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.ChangeHearingThresholdLevel(LargeStep);
+            detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.ChangeHearingThresholdLevel(LargeStep);
             UpdateCommands();
         }
 
@@ -738,7 +738,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             {
                 return false;
             }
-            return detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.CanChangeHearingThresholdLevel(-LargeStep);
+            return detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.CanChangeHearingThresholdLevel(-LargeStep);
         }
         private void DecreaseVolumeLargeStep(IPhonemeInfoDataPoint detectionPhonemeInfo)
         {
@@ -747,11 +747,11 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
                 return;
             }
 
-            var phoneme = detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme;
+            var phoneme = detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme;
 
             ResetMeasurementAndSetUnaccepted(phoneme);
 
-            detectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.ChangeHearingThresholdLevel(-LargeStep);
+            detectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.ChangeHearingThresholdLevel(-LargeStep);
             UpdateCommands();
         }
 
@@ -814,7 +814,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
                 {
                     foreach (var phonemeInfoDataPoint in Phonemes)
                     {
-                        if (!phonemeInfoDataPoint.DetectionPhoemeInfo.Phoneme.IsFixedLevel && !phonemeInfoDataPoint.DetectionPhoemeInfo.Phoneme.PhonemeAudibility.IsAccepted)
+                        if (!phonemeInfoDataPoint.DetectionPhonemeInfo.Phoneme.IsFixedLevel && !phonemeInfoDataPoint.DetectionPhonemeInfo.Phoneme.PhonemeAudibility.IsAccepted)
                         {
                             isTestCompleted = false;
                         }
@@ -986,7 +986,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             for (int i = (currentIndex - 1); i >= 0; i--)
             {
                 var candidateDetectionPhonemeInfo = Phonemes[i];
-                if (!checkAccepted || !candidateDetectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.PhonemeAudibility.IsAccepted)
+                if (!checkAccepted || !candidateDetectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.PhonemeAudibility.IsAccepted)
                 {
                     nextDetectionPhonemeInfo = candidateDetectionPhonemeInfo;
                     return true;
@@ -996,7 +996,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             for (int i = (Phonemes.Count - 1); i > currentIndex; i--)
             {
                 var candidateDetectionPhonemeInfo = Phonemes[i];
-                if (!checkAccepted || !candidateDetectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.PhonemeAudibility.IsAccepted)
+                if (!checkAccepted || !candidateDetectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.PhonemeAudibility.IsAccepted)
                 {
                     nextDetectionPhonemeInfo = candidateDetectionPhonemeInfo;
                     return true;
@@ -1015,7 +1015,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             for (int i = (currentIndex + 1); i < Phonemes.Count; i++)
             {
                 var candidateDetectionPhonemeInfo = Phonemes[i];
-                if (!checkAccepted || !candidateDetectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.PhonemeAudibility.IsAccepted)
+                if (!checkAccepted || !candidateDetectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.PhonemeAudibility.IsAccepted)
                 {
                     nextDetectionPhonemeInfo = candidateDetectionPhonemeInfo;
                     return true;
@@ -1025,7 +1025,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             for (int i = 0; i < currentIndex; i++)
             {
                 var candidateDetectionPhonemeInfo = Phonemes[i];
-                if (!checkAccepted || !candidateDetectionPhonemeInfo.DetectionPhoemeInfo.Phoneme.PhonemeAudibility.IsAccepted)
+                if (!checkAccepted || !candidateDetectionPhonemeInfo.DetectionPhonemeInfo.Phoneme.PhonemeAudibility.IsAccepted)
                 {
                     nextDetectionPhonemeInfo = candidateDetectionPhonemeInfo;
                     return true;

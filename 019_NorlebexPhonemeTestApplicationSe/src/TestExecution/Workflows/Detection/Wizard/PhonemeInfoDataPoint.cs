@@ -9,7 +9,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
     /// </summary>
     public class PhonemeInfoDataPoint : DataPoint, IPhonemeInfoDataPoint
     {
-        private IDetectionPhonemeInfo _detectionPhoemeInfo;
+        private IDetectionPhonemeInfo _detectionPhonemeInfo;
         private readonly int _splOffset;
 
         public PhonemeInfoDataPoint(int splOffset)
@@ -17,31 +17,31 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             _splOffset = splOffset;
         }
 
-        public IDetectionPhonemeInfo DetectionPhoemeInfo
+        public IDetectionPhonemeInfo DetectionPhonemeInfo
         {
             get
             {
-                return _detectionPhoemeInfo;
+                return _detectionPhonemeInfo;
             }
             set
             {
                 // Detaching from the old info first means a replaced info can no longer raise
                 // change notifications for this point.
-                if (_detectionPhoemeInfo != null)
+                if (_detectionPhonemeInfo != null)
                 {
-                    _detectionPhoemeInfo.PropertyChanged -= DetectionPhoemeInfoOnPropertyChanged;    
+                    _detectionPhonemeInfo.PropertyChanged -= DetectionPhonemeInfoOnPropertyChanged;    
                 }
 
-                _detectionPhoemeInfo = value;
+                _detectionPhonemeInfo = value;
 
-                if (_detectionPhoemeInfo != null)
+                if (_detectionPhonemeInfo != null)
                 {
-                    _detectionPhoemeInfo.PropertyChanged += DetectionPhoemeInfoOnPropertyChanged;    
+                    _detectionPhonemeInfo.PropertyChanged += DetectionPhonemeInfoOnPropertyChanged;    
                 }
 
                 // The notification fires even when the value is set to null or to the same
                 // instance.
-                RaisePropertyChanged("DetectionPhoemeInfo");
+                RaisePropertyChanged("DetectionPhonemeInfo");
             }
         }
 
@@ -51,7 +51,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             {
                 // Phonemes that are not IAudiblePhoneme have no threshold and chart at 0 with no
                 // offset added. For example, a threshold of 20 with an offset of 10 gives 30.
-                var phoneme = _detectionPhoemeInfo.Phoneme.PhonemeAudibility as IAudiblePhoneme;
+                var phoneme = _detectionPhonemeInfo.Phoneme.PhonemeAudibility as IAudiblePhoneme;
                 return phoneme != null ? phoneme.HearingThresholdLevel + _splOffset : 0;
             }
         }
@@ -62,7 +62,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
             {
                 // Range bounds are shifted by the phoneme's own LevelSplOffset, not by the offset
                 // passed to the constructor.
-                return _detectionPhoemeInfo.Phoneme.LevelInfo.Range.MaxValue + _detectionPhoemeInfo.Phoneme.LevelSplOffset;
+                return _detectionPhonemeInfo.Phoneme.LevelInfo.Range.MaxValue + _detectionPhonemeInfo.Phoneme.LevelSplOffset;
             }
         }
 
@@ -70,15 +70,15 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
         {
             get
             {
-                return _detectionPhoemeInfo.Phoneme.LevelInfo.Range.MinValue + _detectionPhoemeInfo.Phoneme.LevelSplOffset;
+                return _detectionPhonemeInfo.Phoneme.LevelInfo.Range.MinValue + _detectionPhonemeInfo.Phoneme.LevelSplOffset;
             }
         }
 
-        private void DetectionPhoemeInfoOnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs propertyChangedEventArgs)
+        private void DetectionPhonemeInfoOnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs propertyChangedEventArgs)
         {
-            // Any change inside the info is reported as a change of the whole DetectionPhoemeInfo,
+            // Any change inside the info is reported as a change of the whole DetectionPhonemeInfo,
             // so bindings re-read every derived value.
-            RaisePropertyChanged("DetectionPhoemeInfo");
+            RaisePropertyChanged("DetectionPhonemeInfo");
         }
 
         public override bool Equals(object obj)
@@ -91,14 +91,14 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
 
             // Two points are equal when they reference the same info instance; the offset is
             // ignored.
-            return DetectionPhoemeInfo == other.DetectionPhoemeInfo;
+            return DetectionPhonemeInfo == other.DetectionPhonemeInfo;
         }
 
         public override int GetHashCode()
         {
             // Throws when no info is set, so a point must have its info before it goes into a
             // hashed collection.
-            return DetectionPhoemeInfo.GetHashCode();
+            return DetectionPhonemeInfo.GetHashCode();
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
 		/// <summary>
 		/// The member name is spelled this way in code; bindings must use the same spelling.
 		/// </summary>
-		IDetectionPhonemeInfo DetectionPhoemeInfo { get; }
+		IDetectionPhonemeInfo DetectionPhonemeInfo { get; }
 		Int32 HearingThresholdLevel { get; }
 		Double MaxValue { get; }
 		Double MinValue { get; }
