@@ -64,60 +64,60 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Session
             // logatome type appears twice among logatome items in recognition, or any carrier/test
             // phoneme pair appears twice in distinction. Each check compares every pair of
             // positions, so it is quadratic in list length.
-            var indexPl1 = 0;
+            var outerIndex = 0;
             foreach (var sessionTemplateConfiguration in Configurations)
             {
-                indexPl1 = 0;
+                outerIndex = 0;
                 foreach (var phonemeInfo in sessionTemplateConfiguration.Detection.Phonemes)
                 {
-                    var indexPl2 = 0;
+                    var innerIndex = 0;
                     foreach (var innerPhonemeInfo in sessionTemplateConfiguration.Detection.Phonemes)
                     {
-                        if (indexPl1 != indexPl2 && phonemeInfo.PhonemeType == innerPhonemeInfo.PhonemeType)
+                        if (outerIndex != innerIndex && phonemeInfo.PhonemeType == innerPhonemeInfo.PhonemeType)
                         {
                             return false;
                         }
 
-                        indexPl2++;
+                        innerIndex++;
                     }
 
-                    indexPl1++;
+                    outerIndex++;
                 }
 
-                indexPl1 = 0;
+                outerIndex = 0;
                 foreach (var recognitionLogatomeInfo in sessionTemplateConfiguration.Recognition.TestConfiguration.SequenceTemplate.Logatomes)
                 {
-                    var indexRl2 = 0;
+                    var innerIndex = 0;
                     foreach (var innerRecognitionLogatomeInfo in sessionTemplateConfiguration.Recognition.TestConfiguration.SequenceTemplate.Logatomes)
                     {
                         // Only items of type Logatome are compared. Other recognition item types
                         // may repeat freely.
-                        if (indexPl1 != indexRl2 && recognitionLogatomeInfo.ItemType == RecognitionItemType.TestStimulus && innerRecognitionLogatomeInfo.ItemType == RecognitionItemType.TestStimulus && recognitionLogatomeInfo.LogatomeType == innerRecognitionLogatomeInfo.LogatomeType)
+                        if (outerIndex != innerIndex && recognitionLogatomeInfo.ItemType == RecognitionItemType.TestStimulus && innerRecognitionLogatomeInfo.ItemType == RecognitionItemType.TestStimulus && recognitionLogatomeInfo.LogatomeType == innerRecognitionLogatomeInfo.LogatomeType)
                         {
                             return false;
                         }
 
-                        indexRl2++;
+                        innerIndex++;
                     }
 
-                    indexPl1++;
+                    outerIndex++;
                 }
 
-                indexPl1 = 0;
+                outerIndex = 0;
                 foreach (var distinctionSequenceTemplate in sessionTemplateConfiguration.Distinction.SequenceTemplates)
                 {
-                    var indexDl2 = 0;
+                    var innerIndex = 0;
                     foreach (var innerDistinctionSequenceTemplate in sessionTemplateConfiguration.Distinction.SequenceTemplates)
                     {
-                        if (indexPl1 != indexDl2 && distinctionSequenceTemplate.CarrierPhoneme == innerDistinctionSequenceTemplate.CarrierPhoneme && distinctionSequenceTemplate.TestPhoneme == innerDistinctionSequenceTemplate.TestPhoneme)
+                        if (outerIndex != innerIndex && distinctionSequenceTemplate.CarrierPhoneme == innerDistinctionSequenceTemplate.CarrierPhoneme && distinctionSequenceTemplate.TestPhoneme == innerDistinctionSequenceTemplate.TestPhoneme)
                         {
                             return false;
                         }
 
-                        indexDl2++;
+                        innerIndex++;
                     }
 
-                    indexPl1++;
+                    outerIndex++;
                 }
             }
 

@@ -67,10 +67,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.General.Workflows
 
 		private object SaveLogfiles(IBackgroundTaskUpdate backgroundTaskUpdate)
 		{
-			// TaskData holds the desktop path handed over by RunInternal, despite the variable
-			// name.
-			var dictionary = (string)backgroundTaskUpdate.TaskData;
-			var saveFileResult = GetZipAndSaveLogfiles(dictionary);
+			// TaskData holds the desktop path handed over by RunInternal.
+			var desktopPath = (string)backgroundTaskUpdate.TaskData;
+			var saveFileResult = GetZipAndSaveLogfiles(desktopPath);
 
 			// Returns null when the task is being canceled, so a canceled run yields no path.
 			return backgroundTaskUpdate.State != TaskState.CancelRequested && !string.IsNullOrEmpty(saveFileResult) ? saveFileResult : null;

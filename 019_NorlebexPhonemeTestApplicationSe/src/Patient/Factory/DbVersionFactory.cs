@@ -37,15 +37,15 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient.Factory
         /// </summary>
         public void CheckAndUpdateSchemaVersion()
         {
-            object obj = base.ExecuteScalar("SELECT MAX(SchemaVersion) FROM DBVersion");
+            object maxSchemaVersion = base.ExecuteScalar("SELECT MAX(SchemaVersion) FROM DBVersion");
             // An empty version table gives DBNull, and the method then returns without reading a
             // version.
-            if (DBNull.Value.Equals(obj))
+            if (DBNull.Value.Equals(maxSchemaVersion))
             {
                 return;
             }
 
-            int dbVersion = (int)obj;
+            int dbVersion = (int)maxSchemaVersion;
         }
     }
 }
