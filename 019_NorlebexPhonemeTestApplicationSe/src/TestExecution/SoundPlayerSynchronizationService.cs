@@ -61,7 +61,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
             // Without a level the player keeps the level set by the previous stimulus.
             if (stimulus.VolumeLevel != null)
             {
-                _soundPlayerService.DbLevel = ((IStimulus)stimulus).VolumeLevel.Value;
+                _soundPlayerService.DbLevel = stimulus.VolumeLevel.Value;
             }
             // Only the normal sound stimulus uses Repeat.Forever; phonemes and logatomes play
             // once.
@@ -74,7 +74,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
             _soundPlayerService.Stop();
             if (stimulus.VolumeLevel != null)
             {
-                _soundPlayerService.DbLevel = ((IStimulus)stimulus).VolumeLevel.Value;
+                _soundPlayerService.DbLevel = stimulus.VolumeLevel.Value;
             }
             _soundPlayerService.Repeat = Repeat.NoRepeat;
             _soundPlayerService.PlayPhoneme(stimulus.PhonemeType);
@@ -85,7 +85,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution
             _soundPlayerService.Stop();
             if (stimulus.VolumeLevel != null)
             {
-                _soundPlayerService.DbLevel = ((IStimulus)stimulus).VolumeLevel.Value;
+                _soundPlayerService.DbLevel = stimulus.VolumeLevel.Value;
             }
             _soundPlayerService.Repeat = Repeat.NoRepeat;
             _soundPlayerService.PlayLogatome(stimulus.LogatomeType);
