@@ -487,9 +487,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
         /// </summary>
         private IList GetVisibleElements()
         {
-            // The literal 5 matches PresentedItemsCount; if only one of them changes, GetRange can
-            // be asked for more rows than exist.
-            if (_phonemesList.Count >= 5)
+            if (_phonemesList.Count >= PresentedItemsCount)
             {
                 return _phonemesList.GetRange(_phonemesList.Count - PresentedItemsCount, PresentedItemsCount);
             }
