@@ -49,7 +49,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
 
         private bool _isUserReactionRequired;
 
-        private readonly List<IPresentedDistincionItem> _list = new List<IPresentedDistincionItem>();
+        private readonly List<IPresentedDistincionItem> _allPresentedItems = new List<IPresentedDistincionItem>();
 
         private bool _isInstructorExpanderOpen;
         private bool _isInputDataExpanderOpen;
@@ -591,7 +591,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
 
             this._distinctionCommandGroup.RaiseCanExecuteChanged();
 
-            this._list.Clear();
+            this._allPresentedItems.Clear();
         }
 
         /// <summary>
@@ -631,7 +631,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
         {
             this._sequenceInfos.ForEach(t => t.UpdateTestResults());
 
-            this._list.Clear();
+            this._allPresentedItems.Clear();
 
             UpdateIsTestCompleted();
         }
@@ -654,12 +654,12 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
                                            Position = this._sequenceControllerService.NumberOfStimuliPlayedInBlock + 1
                                        };
 
-                        this._list.Add(item);
+                        this._allPresentedItems.Add(item);
 
                         // The view is rebuilt from a fresh snapshot of at most the last
                         // VisiblePresentedItemsCount entries, and the last one is made current. A
                         // new view has to be assigned because the view is built over a copied
-                        // range and would not see items added to _list later.
+                        // range and would not see items added to _allPresentedItems later.
                         this._presentedItems = new ListCollectionView<IPresentedDistincionItem>(
                             GetVisibleElements(VisiblePresentedItemsCount));
 
@@ -672,15 +672,15 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
         }
 
         /// <summary>
-        /// Returns the last "position" items of _list in their original order, or every item when
-        /// there are fewer. With 7 items and position 5 it returns indices 2 to 6; with 3 items it
+        /// Returns the last "count" items of _allPresentedItems in their original order, or every item when
+        /// there are fewer. With 7 items and count 5 it returns indices 2 to 6; with 3 items it
         /// returns all three. An empty list gives an empty range.
         /// </summary>
-        private System.Collections.IList GetVisibleElements(int position)
+        private System.Collections.IList GetVisibleElements(int count)
         {
-            return this._list.Count >= position
-                       ? this._list.GetRange(this._list.Count - position, position)
-                       : this._list.GetRange(0, this._list.Count);
+            return this._allPresentedItems.Count >= count
+                       ? this._allPresentedItems.GetRange(this._allPresentedItems.Count - count, count)
+                       : this._allPresentedItems.GetRange(0, this._allPresentedItems.Count);
         }
 
         private void OnCurrentUserReactionChanged(object sender, EventArgs e)
@@ -695,7 +695,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
             // A reaction can arrive before any non-pause stimulus has been recorded, or after the
             // list was cleared by a sequence change or stop. In that case only the flags and the
             // sequence infos are updated.
-            if (this._list.Count < 1)
+            if (this._allPresentedItems.Count < 1)
             {
                 return;
             }
@@ -703,11 +703,11 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
             // Only the most recently presented stimulus takes the answer. It is replaced by a new
             // item rather than changed in place, so that the rebuilt view shows the answer. A
             // second reaction for the same item is ignored because PositionAnswer is already set.
-            var last = this._list[this._list.Count - 1];
+            var last = this._allPresentedItems[this._allPresentedItems.Count - 1];
 
             if (last.PositionAnswer == null)
             {
-                this._list.Remove(last);
+                this._allPresentedItems.Remove(last);
 
                 // PositionAnswer is one-based to match Position. Button index 0 is shown as 1.
                 // When no reaction result or no chosen button exists, PositionAnswer stays null.
@@ -735,7 +735,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
                     this.PressedButtonType = DistinctionButtonType.Undefined;
                 }
 
-                this._list.Add(current);
+                this._allPresentedItems.Add(current);
 
                 this._presentedItems = new ListCollectionView<IPresentedDistincionItem>(GetVisibleElements(VisiblePresentedItemsCount));
                 this._presentedItems.MoveCurrentToLast();
