@@ -21,12 +21,11 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.EditC
 
         public CalibrationRunningStep() : base(EditConfigurationEngineStage.ConfigurationRunning)
         {
-            // The helper presumably enables commands only while this step is active. The casts
-            // expose the untyped commands through the plain WPF ICommand properties.
-            CancelCommand = (Command<object>)CreateIsActiveEnabledCommand<object>(Cancel);
-            SaveCommand = (Command<object>)CreateIsActiveEnabledCommand<object>(Save);
-            DeleteConfigurationCommand = (Command<object>)CreateIsActiveEnabledCommand<object>(DeleteCurrentConfiguration);
-            CloneConfigurationCommand = (Command<object>)CreateIsActiveEnabledCommand<object>(CloneCurrentConfiguration);
+            // The helper presumably enables commands only while this step is active.
+            CancelCommand = CreateIsActiveEnabledCommand<object>(Cancel);
+            SaveCommand = CreateIsActiveEnabledCommand<object>(Save);
+            DeleteConfigurationCommand = CreateIsActiveEnabledCommand<object>(DeleteCurrentConfiguration);
+            CloneConfigurationCommand = CreateIsActiveEnabledCommand<object>(CloneCurrentConfiguration);
             // Typed commands take the bound item as their parameter, so the view must pass the
             // selected phoneme, logatome or sequence. A null parameter is handed straight to the
             // engine.
