@@ -104,8 +104,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Analytics
             if (!_applicationSettings.AnonymousStatisticsAllowed) return null;
             // Only the first test-lifetime tracker times the test; any others get no timed event.
             var tracker = TrackersWithTestSessionLifetime.FirstOrDefault();
-            var scope = tracker?.TrackTimedEvent(isCompleted, testType, testMode);
-            return scope;
+            return tracker?.TrackTimedEvent(isCompleted, testType, testMode);
         }
 
         private void EvaluateTestSessionStartNewSession(ISessionEnvelope session)

@@ -108,8 +108,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient
         {
             using (InitAndLock())
             {
-                IPatient dbPatientInfo = _patientFactory.GetDbPatientInfo(patientId);
-                return dbPatientInfo;
+                return _patientFactory.GetDbPatientInfo(patientId);
             }
         }
 

@@ -129,8 +129,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Session
         {
             Guard.ArgumentNotNull(filePath, "filePath");
 
-            var session = _sessionSerializationService.Deserialize(filePath);
-            return session;
+            return _sessionSerializationService.Deserialize(filePath);
         }
 
         /// <summary>Saves the session.</summary>

@@ -148,8 +148,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
         {
             if (_soundMixer != null)
             {
-                var name = _soundMixer.GetSelectedOuputAudioDevice().DeviceName;
-                return name;
+                return _soundMixer.GetSelectedOuputAudioDevice().DeviceName;
             }
             return null;
         }

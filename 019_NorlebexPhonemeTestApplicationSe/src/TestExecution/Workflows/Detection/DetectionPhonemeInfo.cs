@@ -41,8 +41,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
         public bool Update(bool isSelected)
         {
             // Returns false and raises no event when the value is unchanged.
-            bool updated = PropertyChanged.ChangeAndNotify(ref _isSelected, isSelected, this, "IsSelected");
-            return updated;
+            return PropertyChanged.ChangeAndNotify(ref _isSelected, isSelected, this, "IsSelected");
         }
 
         /// <summary>

@@ -74,8 +74,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
         /// </summary>
         public bool Update(bool isCompleted)
         {
-            var toReturn = PropertyChanged.ChangeAndNotify(ref _isCompleted, isCompleted, this, "IsCompleted");
-            return toReturn;
+            return PropertyChanged.ChangeAndNotify(ref _isCompleted, isCompleted, this, "IsCompleted");
         }
 
         public bool UpdateUserReaction(DetectionUserReactionResult userReactionResult)
@@ -102,8 +101,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Detec
 
         public bool UpdateIsUserReactionRequired(bool isUserReactionRequired)
         {
-            var toReturn = PropertyChanged.ChangeAndNotify(ref _isUserReactionRequired, isUserReactionRequired, this, "IsUserReactionRequired");
-            return toReturn;
+            return PropertyChanged.ChangeAndNotify(ref _isUserReactionRequired, isUserReactionRequired, this, "IsUserReactionRequired");
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -212,10 +212,8 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Disti
         /// <returns>Value indicating whether data has changed.</returns>
         public bool UpdateIsUserReactionRequired(bool isUserReactionRequired)
         {
-            bool hasDataChanged = this.PropertyChanged.ChangeAndNotify(ref this._isUserReactionRequired, isUserReactionRequired,
+            return this.PropertyChanged.ChangeAndNotify(ref this._isUserReactionRequired, isUserReactionRequired,
                 this, "IsUserReactionRequired");
-
-            return hasDataChanged;
         }
 
         /// <summary>

@@ -123,8 +123,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.TestExecution.Workflows.Recog
         /// </summary>
         public bool UpdateIsUserReactionRequired(bool isUserReactionRequired)
         {
-            var result = PropertyChanged.ChangeAndNotify(ref _isUserReactionRequired, isUserReactionRequired, this, nameof(IsUserReactionRequired));
-            return result;
+            return PropertyChanged.ChangeAndNotify(ref _isUserReactionRequired, isUserReactionRequired, this, nameof(IsUserReactionRequired));
         }
 
         /// <summary>
