@@ -144,7 +144,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
             return null;
         }
 
-        public string GetSelectedOuputAudioDeviceName()
+        public string GetSelectedOutputAudioDeviceName()
         {
             if (_soundMixer != null)
             {

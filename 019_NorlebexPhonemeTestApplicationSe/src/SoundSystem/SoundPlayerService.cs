@@ -347,7 +347,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
         private bool GetIsSoundCardAvailable
         {
             // An empty or null selected device name counts as no sound card.
-            get { return !_soundMixerService.GetSelectedOuputAudioDeviceName().IsNullOrEmpty(); }
+            get { return !_soundMixerService.GetSelectedOutputAudioDeviceName().IsNullOrEmpty(); }
         }
 
         #endregion

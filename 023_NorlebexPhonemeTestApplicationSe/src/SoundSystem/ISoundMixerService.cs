@@ -68,7 +68,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.SoundSystem
 		/// <summary>
 		/// Name of the output device currently selected.
 		/// </summary>
-		string GetSelectedOuputAudioDeviceName();
+		string GetSelectedOutputAudioDeviceName();
 
 		/// <summary>
 		/// Selects an output device by its name.

@@ -678,7 +678,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Calibration
                 AudioDeviceList.CurrentChanged -= AudioDeviceListCurrentChanged;
             }
             AudioDeviceList = new ListCollectionView<string>(_soundMixerService.GetOutputAudioDevicesNames().ToArray());
-            _initialAudioDevice = _soundMixerService.GetSelectedOuputAudioDeviceName();
+            _initialAudioDevice = _soundMixerService.GetSelectedOutputAudioDeviceName();
             // The current device is preselected only if its name is in the list; otherwise the
             // list has no selection.
             if (AudioDeviceList.Contains(_initialAudioDevice))
@@ -696,7 +696,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Calibration
             ShowUserInformationAndResetHaveSeen();
             // Selecting the device the mixer already uses is not sent again; this avoids a loop
             // because SelectAudioDevice can raise SettingsUpdated, which rebuilds this list.
-            if (_soundMixerService.GetSelectedOuputAudioDeviceName() != AudioDeviceList.Current)
+            if (_soundMixerService.GetSelectedOutputAudioDeviceName() != AudioDeviceList.Current)
             {
                 _soundMixerService.SelectAudioDevice(AudioDeviceList.Current);
             }

@@ -130,7 +130,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Analytics.Tracker
             // The width uses the current culture's formatting while the height is concatenated
             // directly, e.g. "1920 x 1080".
             var screenResolution = (SystemParameters.PrimaryScreenWidth).ToString() + " x " + SystemParameters.PrimaryScreenHeight;
-            var outputDevice = _soundMixerService.GetSelectedOuputAudioDeviceName();
+            var outputDevice = _soundMixerService.GetSelectedOutputAudioDeviceName();
             var hasSecondScreen = _globalSettings.HasSecondScreen.ToString();
 
             SetCustomDimension(1, numberOfScreens);
