@@ -83,15 +83,9 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Noah
         [NotNull]
         private INoahAction CreateNewSessionAction([NotNull] ISessionEnvelope sessionEnvelope, DateTime noahGroup)
         {
-            // Fixed type code, value and action id passed to the NOAH factory for every session
-            // action created here.
-            const NoahDataTypeCode messageEntityTypeCode = (NoahDataTypeCode)257;
-            const short value = 0;
-            const short noahEntityActionId = 200;
-
             // The group argument is the creation time passed in by the caller, so actions created
             // at different moments fall into different groups.
-            var action = _noahFactory.CreateAction(messageEntityTypeCode, value, noahEntityActionId, noahGroup);
+            var action = _noahFactory.CreateAction(PhonemeTestAction.PhonemeTestNoahActionCode, PhonemeTestAction.PhonemeTestNoahActionFormat, PhonemeTestAction.PhonemeTestNoahActionFormatExt, noahGroup);
             action.Description = GetSessionActionDescription();
 
             // Links to fittings and audiograms are optional. Ids that match no action are skipped
