@@ -74,9 +74,7 @@ namespace Norlebex.Core.IoC.Unity
 
         public object Resolve(Type type, string name)
         {
-            // The cast to object makes the lambda's type match the object-returning overload of
-            // WrappedResolve.
-            return WrappedResolve(() => (object)_container.Resolve(type, name));
+            return WrappedResolve(() => _container.Resolve(type, name));
         }
 
         public T Resolve<T>(string name)
