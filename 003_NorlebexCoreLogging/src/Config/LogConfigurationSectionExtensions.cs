@@ -45,15 +45,15 @@ namespace Norlebex.Core.Logging.Config
 		{
 			foreach (LogWriterSetElement writerSetElement in logWriterSetElements)
 			{
-				var mangerAssignmentList = new List<LogWriterAssignment>();
+				var managerAssignmentList = new List<LogWriterAssignment>();
 
 				foreach (LogWriterAssignmentElement assignment in writerSetElement.Assignments)
 				{
-					mangerAssignmentList.Add(
+					managerAssignmentList.Add(
 						new LogWriterAssignment(assignment.LogWriter, assignment.Severity));
 				}
 
-				container.RegisterLogWriterAssignments(writerSetElement.Name, mangerAssignmentList.ToArray());
+				container.RegisterLogWriterAssignments(writerSetElement.Name, managerAssignmentList.ToArray());
 			}
 		}
 

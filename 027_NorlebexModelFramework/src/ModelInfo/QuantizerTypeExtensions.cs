@@ -57,16 +57,16 @@ namespace Norlebex.ModelFramework.ModelInfo
         return null;
       }
 
-      var quanzizedType = typeof(TItem);
+      var quantizedType = typeof(TItem);
       // This check is the only guard on TItem, so TryGetQuantizer relies on it to make its casts
       // valid.
-      if (quanzizedType != quantizerType.QuantizedType())
+      if (quantizedType != quantizerType.QuantizedType())
       {
         throw new ArgumentException(
           string.Format(
             CultureInfo.InvariantCulture,
             "The quantizer type {0} does not use {1} as underlying type.",
-            quantizerType, quanzizedType));
+            quantizerType, quantizedType));
       }
 
       IQuantizer<TItem> quantizer;
@@ -107,7 +107,7 @@ namespace Norlebex.ModelFramework.ModelInfo
           return true;
 
         case QuantizerType.ZeroOneByteQuantizer:
-          quantizer = _zeroOneByteQunatizer as IQuantizer<TItem>;
+          quantizer = _zeroOneByteQuantizer as IQuantizer<TItem>;
           return true;
 
         case QuantizerType.MinusOneOneByteQuantizer:
@@ -140,7 +140,7 @@ namespace Norlebex.ModelFramework.ModelInfo
     private static readonly GainModelQuantizer _gainModelQuantizer = new GainModelQuantizer();
     private static readonly AudiogramFrequencyQuantizer _audiogramFrequencyQuantizer = new AudiogramFrequencyQuantizer();
     private static readonly AudiogramLevelQuantizer _audiogramLevelQuantizer = new AudiogramLevelQuantizer();
-    private static readonly ZeroOneByteQuantizer _zeroOneByteQunatizer = new ZeroOneByteQuantizer();
+    private static readonly ZeroOneByteQuantizer _zeroOneByteQuantizer = new ZeroOneByteQuantizer();
     private static readonly MinusOneOneByteQuantizer _minusOneOneByteQuantizer = new MinusOneOneByteQuantizer();
     private static readonly Fr33FrequencyQuantizer _fr33FrequencyQuantizer = new Fr33FrequencyQuantizer();
   }

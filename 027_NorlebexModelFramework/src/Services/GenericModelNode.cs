@@ -36,11 +36,11 @@ namespace Norlebex.ModelFramework.Services
 
 			// A property matches on an equal non-null name or an equal non-null id. Only the first
 			// match is replaced, and the new property goes to the end of the list.
-			INamedProperty exisitingProperty = _properties.FirstOrDefault(prop =>
+			INamedProperty existingProperty = _properties.FirstOrDefault(prop =>
 			                                                              (namedPropertyName != null && prop.Name != null && prop.Name == namedPropertyName) || (namedPropertyId != null && prop.Id != null && prop.Id.Value == namedPropertyId.Value));
-			if (exisitingProperty != null)
+			if (existingProperty != null)
 			{
-				_properties.Remove(exisitingProperty);
+				_properties.Remove(existingProperty);
 			}
 			_properties.Add(namedProperty);
 		}
@@ -71,11 +71,11 @@ namespace Norlebex.ModelFramework.Services
 		{
 			// Only the name is matched, so a null name removes nothing and a property that has
 			// only an id cannot be removed here.
-			INamedProperty exisitingProperty = _properties.FirstOrDefault(prop =>
+			INamedProperty existingProperty = _properties.FirstOrDefault(prop =>
 			                                                              (propertyName != null && prop.Name != null && prop.Name == propertyName));
-			if (exisitingProperty != null)
+			if (existingProperty != null)
 			{
-				_properties.Remove(exisitingProperty);
+				_properties.Remove(existingProperty);
 			}
 		}
 	}

@@ -1035,7 +1035,7 @@ namespace Norlebex.ModelFramework.Services
                 if (string.Compare(rootNode.Name, NodeName, StringComparison.InvariantCultureIgnoreCase) == 0)
                 {
                     // legacy: this was prior just a node and a header
-                    var serialzingElement = rootNode;
+                    var serializingElement = rootNode;
 
                     // get the serializer version
                     Version serializerVersion = null;
@@ -1053,10 +1053,10 @@ namespace Norlebex.ModelFramework.Services
                     }
 
                     string fittingApp = null;
-                    var fitttingAppNode = rootNode.Attributes[FittingAppAttrName];
-                    if (fitttingAppNode != null)
+                    var fittingAppNode = rootNode.Attributes[FittingAppAttrName];
+                    if (fittingAppNode != null)
                     {
-                        fittingApp = fitttingAppNode.Value;
+                        fittingApp = fittingAppNode.Value;
                     }
 
                     Version appVersion = null;
@@ -1089,7 +1089,7 @@ namespace Norlebex.ModelFramework.Services
                     // mismatch therefore stops the read before the model is touched.
                     CheckDeserializedHeader(deserializedHeader, this._appIdentification, ActiveTextSerializerVersion, assertFittingAppConstraints);
 
-                    return serialzingElement;
+                    return serializingElement;
                 }
             }
 

@@ -167,13 +167,13 @@ namespace Norlebex.ModelFramework.ValueRanges
 		/// c'tor - use explicit <see cref="StringValueRange"/> implementation,
 		/// </summary>
 		/// <param name="minLength">the minimum length (incl.)</param>
-		/// <param name="maxLenght">the maximum length (incl.)</param>
+		/// <param name="maxLength">the maximum length (incl.)</param>
 		/// <param name="pattern">a regex pattern string (s. <see cref="IStringValueRange.Pattern"/>).</param>
 		/// <param name="truncator">the truncation function (s. <see cref="IStringValueRange.Truncator"/>).</param>
-		private StringValueRange(int minLength, int maxLenght, string pattern, Func<StringValueRange, string, string> truncator)
+		private StringValueRange(int minLength, int maxLength, string pattern, Func<StringValueRange, string, string> truncator)
 		{
 			_minLength = minLength;
-			_maxlength = maxLenght;
+			_maxlength = maxLength;
 			_pattern = pattern;
 			_truncator = truncator;
 		}

@@ -74,18 +74,18 @@ namespace Norlebex.Core.IoC.Unity
             }
 
             // Only the wrapped container's Registrations are read.
-            foreach (var registeration in unityContainerWrapper.WrappedContainer.Registrations)
+            foreach (var registration in unityContainerWrapper.WrappedContainer.Registrations)
             {
                 // Both the library's singleton manager and Unity's
                 // ContainerControlledLifetimeManager count as singletons, whether matched by
                 // instance or by registered manager type. The instances registered through
                 // ExternallyControlledLifetimeManager, the wrapper's own included, are left out.
-                if (registeration.LifetimeManager is SingletonLifetimeManager  ||
-                   (registeration.LifetimeManagerType == typeof(SingletonLifetimeManager)) ||
-                   (registeration.LifetimeManager is ContainerControlledLifetimeManager) ||
-                   (registeration.LifetimeManagerType == typeof(ContainerControlledLifetimeManager)))
+                if (registration.LifetimeManager is SingletonLifetimeManager  ||
+                   (registration.LifetimeManagerType == typeof(SingletonLifetimeManager)) ||
+                   (registration.LifetimeManager is ContainerControlledLifetimeManager) ||
+                   (registration.LifetimeManagerType == typeof(ContainerControlledLifetimeManager)))
                 {
-                    yield return new SingletonRegistration(registeration.RegisteredType, registeration.Name);
+                    yield return new SingletonRegistration(registration.RegisteredType, registration.Name);
                 }
             }
         }
