@@ -1059,8 +1059,8 @@ namespace Norlebex.ModelFramework.Services
                     var resArray = new int[enumParts.Length];
                     for (var i = 0; i < enumParts.Length; i++)
                     {
-                        string tNam, enumValueName;
-                        resArray[i] = (int)EnumOrClrEnumFromInvariantString(enumParts[i], propertyType, out tNam, out enumValueName);
+                        string elementEnumTypeName, enumValueName;
+                        resArray[i] = (int)EnumOrClrEnumFromInvariantString(enumParts[i], propertyType, out elementEnumTypeName, out enumValueName);
                         enumValueNames[i] = enumValueName;
                     }
                     return resArray;

@@ -336,12 +336,12 @@ namespace Norlebex.ModelFramework.Services
                 {
                     // A value that is already a model node is kept; otherwise it holds parsed data
                     // and a child is built from it.
-                    var chld = deserializedProp.Value as IModelNode;
-                    if (chld == null)
+                    var child = deserializedProp.Value as IModelNode;
+                    if (child == null)
                     {
-                        chld = this.CreateDeserializedChild(stream, null, targetNode, deserializedProp, targetContext);
+                        child = this.CreateDeserializedChild(stream, null, targetNode, deserializedProp, targetContext);
                     }
-                    targetNode.SetProperty(new NamedProperty(propType, deserializedProp.Name, deserializedProp.Id, chld));
+                    targetNode.SetProperty(new NamedProperty(propType, deserializedProp.Name, deserializedProp.Id, child));
                 }
                 else if (propType == PropertyType.NodeArray)
                 {
@@ -406,12 +406,12 @@ namespace Norlebex.ModelFramework.Services
                 }
                 else if (propType == PropertyType.Node)
                 {
-                    var chld = namedProperty.Value as IModelNode;
-                    if (chld == null)
+                    var child = namedProperty.Value as IModelNode;
+                    if (child == null)
                     {
-                        chld = this.CreateDeserializedChild(stream, propertyInfo.PropertyInfo, modelNode, namedProperty, targetContext);
+                        child = this.CreateDeserializedChild(stream, propertyInfo.PropertyInfo, modelNode, namedProperty, targetContext);
                     }
-                    namedProperty.Value = chld;
+                    namedProperty.Value = child;
                 }
                 else if (propType == PropertyType.NodeArray)
                 {

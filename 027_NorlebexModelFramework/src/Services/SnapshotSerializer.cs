@@ -399,11 +399,11 @@ namespace Norlebex.ModelFramework.Services
 		{
 			IModelNode childNode = null;
 
-			long childTempVar = 0;
+			long nextNodePosition = 0;
 
 			var parsedNodeData = new BinaryParsedNodeData();
 
-			DeserializeModelNodeHeader(false, ref parsedNodeData, ref childTempVar, stream, targetContext);
+			DeserializeModelNodeHeader(false, ref parsedNodeData, ref nextNodePosition, stream, targetContext);
 
 			// A null child header means no child node is created, and the returned property
 			// carries a null value.

@@ -589,20 +589,20 @@ namespace Norlebex.ModelFramework.Services
             {
                 case PropertyType.QuantizedDouble:
 
-                    var val1 = (QuantizedValue<double>)val;
+                    var quantizedDouble = (QuantizedValue<double>)val;
                     // The quantizer type comes first, separated by ':' from the value encoded as a
                     // plain double or array.
-                    return val1.QuantizerType + string.Empty + QuantizedValueSeparator + ScalarToInvariantString(PropertyType.Double, val1.Value, propertyInfo);
+                    return quantizedDouble.QuantizerType + string.Empty + QuantizedValueSeparator + ScalarToInvariantString(PropertyType.Double, quantizedDouble.Value, propertyInfo);
 
                 case PropertyType.QuantizedDoubleArray:
 
-                    var val2 = (QuantizedArray<double>)val;
-                    return val2.QuantizerType + string.Empty + QuantizedValueSeparator + ArrayToInvariantString(PropertyType.DoubleArray, val2.GetValues(), propertyInfo);
+                    var quantizedDoubleArray = (QuantizedArray<double>)val;
+                    return quantizedDoubleArray.QuantizerType + string.Empty + QuantizedValueSeparator + ArrayToInvariantString(PropertyType.DoubleArray, quantizedDoubleArray.GetValues(), propertyInfo);
 
                 case PropertyType.QuantizedIntArray:
 
-                    var val3 = (QuantizedArray<int>)val;
-                    return val3.QuantizerType + string.Empty + QuantizedValueSeparator + ArrayToInvariantString(PropertyType.IntArray, val3.GetValues(), propertyInfo);
+                    var quantizedIntArray = (QuantizedArray<int>)val;
+                    return quantizedIntArray.QuantizerType + string.Empty + QuantizedValueSeparator + ArrayToInvariantString(PropertyType.IntArray, quantizedIntArray.GetValues(), propertyInfo);
 
                 default:
 
