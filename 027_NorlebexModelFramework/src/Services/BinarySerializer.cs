@@ -461,8 +461,7 @@ namespace Norlebex.ModelFramework.Services
 
         private SerializerCommon.ParsedNodeData DeserializeChildParam(bool isParentDenseSerialization, Stream stream, SerializerTargetContext targetContext)
         {
-            var deserializedData = DeserializeRecur(stream, isParentDenseSerialization, targetContext);
-            return deserializedData;
+            return DeserializeRecur(stream, isParentDenseSerialization, targetContext);
         }
 
         /// <summary>

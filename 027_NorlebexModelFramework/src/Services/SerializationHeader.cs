@@ -116,8 +116,7 @@ namespace Norlebex.ModelFramework.Services
         {
             byte major, minor;
             SplitSerializerVersion(serializerVersion, out major, out minor);
-            var result = new Version(major, minor);
-            return result;
+            return new Version(major, minor);
         }
 
         /// <summary>

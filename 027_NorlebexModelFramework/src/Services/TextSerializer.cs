@@ -864,8 +864,7 @@ namespace Norlebex.ModelFramework.Services
             
             // replace cdata end tags with a character sequence, 
             // which will still be human readable
-            var encodedValue1 = encodedValue.Replace(CDataEndTagStr, CDataEndTagEncodedStr);
-            return encodedValue1;
+            return encodedValue.Replace(CDataEndTagStr, CDataEndTagEncodedStr);
         }
 
         private static XmlWriterSettings GetWriterSettings()
@@ -1647,8 +1646,7 @@ namespace Norlebex.ModelFramework.Services
             var retDecoded = encodedValue.Replace(CDataEndTagEncodedStr, CDataEndTagStr);
 
             // encoded inbetween string
-            var retDecoded2 = retDecoded.Replace(CDataEndTagEncodedInbetweenStr, CDataEndTagEncodedStr);
-            return retDecoded2;
+            return retDecoded.Replace(CDataEndTagEncodedInbetweenStr, CDataEndTagEncodedStr);
         }
 
         /// <summary>
