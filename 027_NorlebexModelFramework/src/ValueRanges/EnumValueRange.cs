@@ -430,7 +430,7 @@ namespace Norlebex.ModelFramework.ValueRanges
 
         #region construction
 
-        public EnumConversionStrategy EnumConversionStragety { get { return this._conversionStrategy; } }
+        public EnumConversionStrategy EnumConversionStrategy { get { return this._conversionStrategy; } }
         public IEnumerable<TClrEnum> ItemsInRange { get { return this._systemEnumsInRange; } }
 
 
