@@ -19,7 +19,7 @@ namespace Norlebex.ModelFramework.Quantizers
         private const int serializationSize = 1;
         #endregion
 
-        #region Properites
+        #region Properties
         public QuantizerType Type
         {
             get { return QuantizerType.MinusOneOneByteQuantizer; }

@@ -207,7 +207,7 @@ namespace Norlebex.ModelFramework.Services
 		}
 		#endregion
 
-		#region Deserializaton
+		#region Deserialization
 
 		protected override void SetPropertiesRecur(Stream stream, IModelNode modelNode, SerializerCommon.ParsedNodeData deserializedNodeData, SerializerTargetContext targetContext)
 		{
