@@ -153,7 +153,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Calibration
             // The spectral check is treated as already seen, so it never blocks Save or Continue.
             HasSpectralCheckSeen = true;
 
-            InizializeSounds(globalSettings, soundSystemCalibrationFactory);
+            InitializeSounds(globalSettings, soundSystemCalibrationFactory);
 
             AuricalSettingsValid = true;
             PropertyChangedEventHandlerExtensions.Notify(PropertyChanged, this, "AuricalSettingsValid");
@@ -539,7 +539,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Calibration
             }
         }
 
-        private void InizializeSounds(IGlobalSettings globalSettings, ISoundSystemCalibrationFactory soundSystemCalibrationFactory)
+        private void InitializeSounds(IGlobalSettings globalSettings, ISoundSystemCalibrationFactory soundSystemCalibrationFactory)
         {
             ISoundSystemCalibration soundSystemCalibration = soundSystemCalibrationFactory.CreateNew(globalSettings.MaxSystemOutput);
             // The cast requires the factory to return a List; any other collection type throws

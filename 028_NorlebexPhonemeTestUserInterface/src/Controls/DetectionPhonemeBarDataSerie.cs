@@ -262,7 +262,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
             }
             if (phonemeDataPoint.IsSelected)
             {
-                return DrawSelectedPhoneeInfoBar(drawingContext, xLeft, phonemeDataPoint);
+                return DrawSelectedPhonemeInfoBar(drawingContext, xLeft, phonemeDataPoint);
             }
             return DrawNotSetBar(drawingContext, xLeft, phonemeDataPoint);
         }
@@ -329,7 +329,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
             drawingContext.Pop();
         }
 
-        private Rect DrawSelectedPhoneeInfoBar(DrawingContext drawingContext, double xLeft, IPhonemeInfoDataPoint phonemeDataPoint)
+        private Rect DrawSelectedPhonemeInfoBar(DrawingContext drawingContext, double xLeft, IPhonemeInfoDataPoint phonemeDataPoint)
         {
             var level = phonemeDataPoint.HearingThresholdLevel;
             // Only the selected state moves the backdrop start down by 2, so it ends 2 below the

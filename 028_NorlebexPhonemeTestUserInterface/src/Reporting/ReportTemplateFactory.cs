@@ -94,20 +94,20 @@ namespace Norlebex.PhonemeTest.UserInterface.Reporting
 
         private static FlowDocument LoadReportTemplate()
         {
-            return LoadComponend<FlowDocument>(@"Reporting\TestResultTemplate.xaml");
+            return LoadComponent<FlowDocument>(@"Reporting\TestResultTemplate.xaml");
         }
 
         private static FrameworkElement LoadHeaderTemplate()
         {
-            return LoadComponend<FrameworkElement>(@"Reporting\HeaderTemplate.xaml");
+            return LoadComponent<FrameworkElement>(@"Reporting\HeaderTemplate.xaml");
         }
 
         private static FrameworkElement LoadFooterTemplate()
         {
-            return LoadComponend<FrameworkElement>(@"Reporting\FooterTemplate.xaml");
+            return LoadComponent<FrameworkElement>(@"Reporting\FooterTemplate.xaml");
         }
 
-        private static T LoadComponend<T>(string path)
+        private static T LoadComponent<T>(string path)
         {
             var uri = RelativeResourceUriWithinCurrentAssembly(path);
             return (T) Application.LoadComponent(uri);
