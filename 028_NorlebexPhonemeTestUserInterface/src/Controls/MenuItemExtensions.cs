@@ -118,8 +118,8 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
 
             if (!allowUnchecked)
             {
-                var d = (MenuItem)e.OriginalSource;
-                d.IsChecked = true;
+                var menuItem = (MenuItem)e.OriginalSource;
+                menuItem.IsChecked = true;
             }
         }
 

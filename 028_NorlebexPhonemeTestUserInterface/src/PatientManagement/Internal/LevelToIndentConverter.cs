@@ -13,14 +13,14 @@ namespace Norlebex.PhonemeTest.UserInterface.PatientManagement.Internal
     {
         private const double IndentSize = 19d;
 
-        public object Convert(object o, Type type, object parameter, CultureInfo culture)
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // The bound value must be a boxed int; another numeric type makes the unboxing cast
             // throw.
-            return new Thickness((int)o * IndentSize, 0d, 0d, 0d);
+            return new Thickness((int)value * IndentSize, 0d, 0d, 0d);
         }
 
-        public object ConvertBack(object o, Type type, object parameter, CultureInfo culture)
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             throw new NotSupportedException();
         }

@@ -36,39 +36,39 @@ namespace Norlebex.PhonemeTest.UserInterface.TestExecution.Converter
                 return null;
             }
 
-            var phonemeinfo = (ObservableCollection<IPhonemeInfoDataPoint>)values[0];
+            var phonemeInfos = (ObservableCollection<IPhonemeInfoDataPoint>)values[0];
             var extremeOffsets = (Dictionary<PhonemeType, int>)values[1];
             ITranslationContext translationContext = values[2] as ITranslationContext;
             var dataPoints = new ObservableCollection<PhonemeDataPoint>();
 
-            if (phonemeinfo == null || extremeOffsets == null || translationContext == null)
+            if (phonemeInfos == null || extremeOffsets == null || translationContext == null)
             {
                 return null;
             }
 
             // Fixed-level phonemes are left out, so the result can be shorter than the input
             // collection.
-            foreach (IPhonemeInfoDataPoint item in phonemeinfo.Where(item => !item.DetectionPhonemeInfo.Phoneme.IsFixedLevel))
+            foreach (IPhonemeInfoDataPoint item in phonemeInfos.Where(item => !item.DetectionPhonemeInfo.Phoneme.IsFixedLevel))
             {
                 var phoneme = item.DetectionPhonemeInfo.Phoneme;
-                var temp = new PhonemeDataPoint { Phoneme = translationContext.TranslateEnum(phoneme.PhonemeType), MaxValue = item.MaxValue, MinValue = item.MinValue };
+                var dataPoint = new PhonemeDataPoint { Phoneme = translationContext.TranslateEnum(phoneme.PhonemeType), MaxValue = item.MaxValue, MinValue = item.MinValue };
                 var audiblePhoneme = phoneme.PhonemeAudibility as IAudiblePhoneme;
                 if (audiblePhoneme != null)
                 {
                     // Plotted threshold = hearing level + that phoneme's extreme offset, for
                     // example 40 + 5 = 45. The indexer throws KeyNotFoundException if the phoneme
                     // type is missing from the dictionary.
-                    temp.YDetectionThresholdLeft = audiblePhoneme.HearingThresholdLevel + extremeOffsets[phoneme.PhonemeType];
-                    temp.LoudSpeechRange.Max = phoneme.LoudLevelInfo.Range.MaxValue;
-                    temp.LoudSpeechRange.Min = phoneme.LoudLevelInfo.Range.MinValue;
-                    temp.ModerateSpeechRange.Max = phoneme.ModerateLevelInfo.Range.MaxValue;
-                    temp.ModerateSpeechRange.Min = phoneme.ModerateLevelInfo.Range.MinValue;
-                    temp.SoftSpeeachRange.Max = phoneme.SoftLevelInfo.Range.MaxValue;
-                    temp.SoftSpeeachRange.Min = phoneme.SoftLevelInfo.Range.MinValue;
+                    dataPoint.YDetectionThresholdLeft = audiblePhoneme.HearingThresholdLevel + extremeOffsets[phoneme.PhonemeType];
+                    dataPoint.LoudSpeechRange.Max = phoneme.LoudLevelInfo.Range.MaxValue;
+                    dataPoint.LoudSpeechRange.Min = phoneme.LoudLevelInfo.Range.MinValue;
+                    dataPoint.ModerateSpeechRange.Max = phoneme.ModerateLevelInfo.Range.MaxValue;
+                    dataPoint.ModerateSpeechRange.Min = phoneme.ModerateLevelInfo.Range.MinValue;
+                    dataPoint.SoftSpeeachRange.Max = phoneme.SoftLevelInfo.Range.MaxValue;
+                    dataPoint.SoftSpeeachRange.Min = phoneme.SoftLevelInfo.Range.MinValue;
                 }
 
                 // Non-audible phonemes are still added, with no threshold or speech ranges set.
-                dataPoints.Add(temp);
+                dataPoints.Add(dataPoint);
             }
 
             return dataPoints;
