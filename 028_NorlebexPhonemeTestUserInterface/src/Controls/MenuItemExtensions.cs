@@ -65,9 +65,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
 
         private static string GetGroupName(MenuItem element)
         {
-            string result = element.GetValue(GroupNameProperty).ToString();
-
-            return result;
+            return element.GetValue(GroupNameProperty).ToString();
         }
 
         /// <summary>

@@ -19,11 +19,9 @@ namespace Norlebex.PhonemeTest.UserInterface.Window
         /// restored afterwards. Disposing the result closes the window. Cleanup runs from the
         /// Closing event, in reverse order of registration.
         /// </summary>
-        public static IDisposable ShowModal(this System.Windows.Window windowInterface)
+        public static IDisposable ShowModal(this System.Windows.Window window)
         {
-            Guard.ArgumentNotNull(windowInterface, "windowInterface");
-
-            var window = windowInterface;
+            Guard.ArgumentNotNull(window, "window");
 
             MultiDisposer disposer = new MultiDisposer();
             MultiDisposer onClosedDisposer = new MultiDisposer();
@@ -39,7 +37,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Window
                 var owner = new WindowInteropHelper(window).Owner;
                 if (IsActiveWindowOfSameThreadOrOwnerThread(activeWindow, currentThreadId, owner))
                 {
-                    DelegateDisposable activeWindowSetter = onClosedDisposer.Add(new DelegateDisposable(() => 
+                    onClosedDisposer.Add(new DelegateDisposable(() => 
                     {
                         // The handle may have been destroyed while the modal window was open.
                         if (UnsafeNativeMethods.IsWindow(new HandleRef(null, activeWindow)))
@@ -125,9 +123,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Window
                 int count = GetModalWindowsCount(window);
                 count++;
                 SetModalWindowsCount(window, count);
-                var result = new DelegateDisposable(() => { DecrementModalWindowsCount(window); });
-
-                return result;
+                return new DelegateDisposable(() => { DecrementModalWindowsCount(window); });
             }
 
             private static void DecrementModalWindowsCount(System.Windows.Window window)
@@ -177,8 +173,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Window
         /// </summary>
         private static IntPtr GetParentWindow(IntPtr window)
         {
-            var owner = window;
-            var ownerCandidate = owner;
+            var ownerCandidate = window;
             while (ownerCandidate != IntPtr.Zero)
             {
                 const int GWL_STYLE = -16;
