@@ -50,13 +50,13 @@ namespace Norlebex.PhonemeTest.ManagedLauncher
 
         private static IntPtr RegisterMessageHandler(SplashWindow splashWindow)
         {
-            var wih = new WindowInteropHelper(splashWindow);
-            var hsMainWindow = HwndSource.FromHwnd(wih.Handle);
-            if (hsMainWindow != null)
+            var interopHelper = new WindowInteropHelper(splashWindow);
+            var splashHwndSource = HwndSource.FromHwnd(interopHelper.Handle);
+            if (splashHwndSource != null)
             {
-                hsMainWindow.AddHook(splashWindow.HandleSplashMessages);
+                splashHwndSource.AddHook(splashWindow.HandleSplashMessages);
             }
-            return wih.Handle;
+            return interopHelper.Handle;
         }
 
         private static SplashWindow CreateSplashWindowOnSplashThread()
