@@ -26,6 +26,6 @@ namespace Norlebex.Core.Presentation.Threading
         /// <summary>
         /// Gets a value indicating whether, an exception occured during task execution.
         /// </summary>
-        bool ExceptionOccured { get; }
+        bool ExceptionOccurred { get; }
     }
 }

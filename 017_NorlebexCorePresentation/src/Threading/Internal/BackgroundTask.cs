@@ -14,13 +14,13 @@ namespace Norlebex.Core.Presentation.Threading.Internal {
 		private readonly DispatcherPriority _dispatcherPriority;
 		private readonly ManualResetEvent _hasFinishedEvent = new ManualResetEvent(false);
 		private volatile bool _isDispatched;
-		private volatile bool _exceptionOccured;
+		private volatile bool _exceptionOccurred;
 
 		internal BackgroundTask(string name, Func<IBackgroundTaskUpdate, object> originalTaskHandler, Action<IFinishedBackgroundTask> callbackHandler, DispatcherPriority dispatcherPriority, object taskData)
 			: base(name) {
 			_originalTaskHandler = Guard.ArgumentNotNull(originalTaskHandler, "originalTaskHandler");
 			_callbackHandler = Guard.ArgumentNotNull(callbackHandler, "callbackHandler");
-			// The handler is wrapped so that an exception is recorded in ExceptionOccured before
+			// The handler is wrapped so that an exception is recorded in ExceptionOccurred before
 			// it propagates to EndInvoke.
 			_taskHandler = RunOriginalTaskHandler;
 			_dispatcherPriority = dispatcherPriority;
@@ -70,8 +70,8 @@ namespace Norlebex.Core.Presentation.Threading.Internal {
 			return ((TResult) EndTask());
 		}
 
-		public bool ExceptionOccured {
-			get { return _exceptionOccured; }
+		public bool ExceptionOccurred {
+			get { return _exceptionOccurred; }
 		}
 
 		public object TaskData {
@@ -90,7 +90,7 @@ namespace Norlebex.Core.Presentation.Threading.Internal {
 			catch {
 				// The flag is set before rethrowing, so it is visible by the time the completion
 				// callback runs.
-				_exceptionOccured = true;
+				_exceptionOccurred = true;
 				throw;
 			}
 		}
