@@ -63,8 +63,8 @@ namespace Norlebex.PhonemeTest.UserInterface.TestExecution.Converter
                     dataPoint.LoudSpeechRange.Min = phoneme.LoudLevelInfo.Range.MinValue;
                     dataPoint.ModerateSpeechRange.Max = phoneme.ModerateLevelInfo.Range.MaxValue;
                     dataPoint.ModerateSpeechRange.Min = phoneme.ModerateLevelInfo.Range.MinValue;
-                    dataPoint.SoftSpeeachRange.Max = phoneme.SoftLevelInfo.Range.MaxValue;
-                    dataPoint.SoftSpeeachRange.Min = phoneme.SoftLevelInfo.Range.MinValue;
+                    dataPoint.SoftSpeechRange.Max = phoneme.SoftLevelInfo.Range.MaxValue;
+                    dataPoint.SoftSpeechRange.Min = phoneme.SoftLevelInfo.Range.MinValue;
                 }
 
                 // Non-audible phonemes are still added, with no threshold or speech ranges set.

@@ -219,8 +219,8 @@ namespace Norlebex.PhonemeTest.UserInterface.TestExecution.Converter
             dataPoint.ModerateSpeechRange.Max = detectionPhonemeInfo.Phoneme.ModerateLevelInfo.Range.MaxValue;
             dataPoint.ModerateSpeechRange.Min = detectionPhonemeInfo.Phoneme.ModerateLevelInfo.Range.MinValue;
 
-            dataPoint.SoftSpeeachRange.Max = detectionPhonemeInfo.Phoneme.SoftLevelInfo.Range.MaxValue;
-            dataPoint.SoftSpeeachRange.Min = detectionPhonemeInfo.Phoneme.SoftLevelInfo.Range.MinValue;
+            dataPoint.SoftSpeechRange.Max = detectionPhonemeInfo.Phoneme.SoftLevelInfo.Range.MaxValue;
+            dataPoint.SoftSpeechRange.Min = detectionPhonemeInfo.Phoneme.SoftLevelInfo.Range.MinValue;
         }
 
         private static void InitializeThresholdInfos(PhonemeDataPoint dataPoint, IDetectionPhonemeInfo detectionPhonemeInfo)

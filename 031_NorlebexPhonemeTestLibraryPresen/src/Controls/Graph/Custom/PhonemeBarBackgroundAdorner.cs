@@ -100,13 +100,13 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph.Custom
         /// <summary>
         /// The soft label is placed at the middle of the soft range, averaged over all phonemes.
         /// </summary>
-        private static readonly Func<PhonemeDataPoint, double> AverageSoftSpeechValueSelector = dataPoint => (dataPoint.SoftSpeeachRange.Min + dataPoint.SoftSpeeachRange.Max) / 2.0;
+        private static readonly Func<PhonemeDataPoint, double> AverageSoftSpeechValueSelector = dataPoint => (dataPoint.SoftSpeechRange.Min + dataPoint.SoftSpeechRange.Max) / 2.0;
 
         /// <summary>
         /// Despite the name, this takes the soft range maximum, which marks the border between soft
         /// and moderate speech.
         /// </summary>
-        private static readonly Func<PhonemeDataPoint, double> AverageLoudSpeechValueSelector = dataPoint => dataPoint.SoftSpeeachRange.Max;
+        private static readonly Func<PhonemeDataPoint, double> AverageLoudSpeechValueSelector = dataPoint => dataPoint.SoftSpeechRange.Max;
 
         private static readonly Func<PhonemeDataPoint, double> AverageModerateSpeechValueSelector =
             dataPoint => dataPoint.ModerateSpeechRange.Max;
@@ -131,7 +131,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph.Custom
 
             foreach (var phonemeDataPoint in PhonemeDataPoints)
             {
-                var priTopLine = graphControl.YAxis.GetPositionByValue(phonemeDataPoint.SoftSpeeachRange.Max);
+                var priTopLine = graphControl.YAxis.GetPositionByValue(phonemeDataPoint.SoftSpeechRange.Max);
                 var secTopLine = graphControl.YAxis.GetPositionByValue(phonemeDataPoint.ModerateSpeechRange.Max);
                 Point startPoint = new Point(xPosition, priTopLine);
                 Point endPoint = new Point(xPosition + itemWidth, priTopLine);

@@ -12,7 +12,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph.Custom
         public PhonemeDataPoint()
         {
             // The ranges are created up front so callers can set their bounds without null checks.
-            SoftSpeeachRange = new Range();
+            SoftSpeechRange = new Range();
             ModerateSpeechRange = new Range();
             LoudSpeechRange = new Range();
         }
@@ -76,7 +76,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph.Custom
         /// <summary>
         /// Gets or sets the SS range.
         /// </summary>
-        public Range SoftSpeeachRange { get; set; }
+        public Range SoftSpeechRange { get; set; }
 
         /// <summary>
         /// Gets or sets the MS range.
