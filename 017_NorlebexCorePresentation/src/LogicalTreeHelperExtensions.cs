@@ -87,11 +87,11 @@ namespace Norlebex.Core.Presentation
 			}
 		}
 
-		private static IEnumerable GetLogicalChildren (this DependencyObject dependencyObject, bool allChildrenInHierachy)
+		private static IEnumerable GetLogicalChildren (this DependencyObject dependencyObject, bool allChildrenInHierarchy)
 		{
 			// Direct children come straight from LogicalTreeHelper without copying. Otherwise the
 			// whole subtree is collected into a list first.
-			if (!allChildrenInHierachy)
+			if (!allChildrenInHierarchy)
 			{
 				return LogicalTreeHelper.GetChildren (dependencyObject);
 			}
@@ -114,10 +114,10 @@ namespace Norlebex.Core.Presentation
 			{
 				returnValues.Add (child);
 
-				var dependendObject = child as DependencyObject;
-				if (dependendObject != null)
+				var dependencyChild = child as DependencyObject;
+				if (dependencyChild != null)
 				{
-					GetAllLogicalChildren (dependendObject, returnValues);
+					GetAllLogicalChildren (dependencyChild, returnValues);
 				}
 			}
 		}

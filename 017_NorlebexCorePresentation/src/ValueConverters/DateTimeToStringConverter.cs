@@ -54,14 +54,14 @@ namespace Norlebex.Core.Presentation.ValueConverters
             }
 
             // Get the MinSupportedDateTime and MaxSupportedDateTime fields.
-            var calanderMinSupportedDateTime = culture.DateTimeFormat.Calendar.MinSupportedDateTime;
+            var calendarMinSupportedDateTime = culture.DateTimeFormat.Calendar.MinSupportedDateTime;
             // Some calendars, for example certain non-Gregorian ones, do not cover the full
             // DateTime range, and formatting a date outside it would throw.
-            var calanderMaxSupportedDateTime = culture.DateTimeFormat.Calendar.MaxSupportedDateTime;
+            var calendarMaxSupportedDateTime = culture.DateTimeFormat.Calendar.MaxSupportedDateTime;
 
             // Convert value to a date and check if it is within range.
             var date = (DateTime) value;
-            if (date.CompareTo(calanderMinSupportedDateTime) < 0 || date.CompareTo(calanderMaxSupportedDateTime) > 0)
+            if (date.CompareTo(calendarMinSupportedDateTime) < 0 || date.CompareTo(calendarMaxSupportedDateTime) > 0)
             {
                 // Return UnsetValue to prevent empty value overwriting data from backend.
                 return DependencyProperty.UnsetValue;

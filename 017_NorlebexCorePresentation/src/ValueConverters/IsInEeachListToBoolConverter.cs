@@ -30,9 +30,9 @@ namespace Norlebex.Core.Presentation.ValueConverters
 
             // Non-enumerable entries are dropped, so they neither pass nor fail; a string counts
             // as an enumerable of characters.
-            var listsWithPossibileValues = values.Skip(1).OfType<IEnumerable>();
+            var listsWithPossibleValues = values.Skip(1).OfType<IEnumerable>();
             // Contains uses default equality; with no remaining lists All is true.
-            var isInEachList = listsWithPossibileValues.All(list => list.Cast<object>().Contains(values[0]));
+            var isInEachList = listsWithPossibleValues.All(list => list.Cast<object>().Contains(values[0]));
 
             return isInEachList ^ Invert;
         }

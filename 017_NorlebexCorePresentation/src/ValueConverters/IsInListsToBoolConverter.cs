@@ -30,8 +30,8 @@ namespace Norlebex.Core.Presentation.ValueConverters
 
             // Entries that are not IEnumerable are ignored; a string is treated as a list of
             // characters.
-            var listsWithPossibileValues = values.Skip(1).OfType<IEnumerable>();
-            var isInAnyList = listsWithPossibileValues.Any(x => x.Cast<object>().Contains(valueToFind));
+            var listsWithPossibleValues = values.Skip(1).OfType<IEnumerable>();
+            var isInAnyList = listsWithPossibleValues.Any(x => x.Cast<object>().Contains(valueToFind));
 
             return isInAnyList ^ Invert;
         }

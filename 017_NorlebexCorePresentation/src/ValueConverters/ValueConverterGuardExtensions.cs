@@ -104,16 +104,16 @@ namespace Norlebex.Core.Presentation.ValueConverters
         }
 
         /// <summary>
-        /// Value must be a non-null enum whose underlying type can be assigned to underlayingType.
+        /// Value must be a non-null enum whose underlying type can be assigned to underlyingType.
         /// </summary>
-        public static void CheckEnum(this object value, Type underlayingType)
+        public static void CheckEnum(this object value, Type underlyingType)
         {
             if (!value.GetType().IsEnum)
             {
                 throw new ArgumentException("Try to convert a non Enum in an Enum-Converter");
             }
             var type = Enum.GetUnderlyingType(value.GetType());
-            type.CheckIsType(underlayingType);
+            type.CheckIsType(underlyingType);
         }
 
         public static void CheckValue(this Object parameter, Type type)
