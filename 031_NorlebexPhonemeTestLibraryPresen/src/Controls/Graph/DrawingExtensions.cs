@@ -10,12 +10,12 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
     public static class DrawingExtensions
     {
         /// <summary>
-        /// Substracts a <see cref="Thickness"/> from a <see cref="Rect"/>.
+        /// Subtracts a <see cref="Thickness"/> from a <see cref="Rect"/>.
         /// </summary>
         /// <param name="outer"></param>
         /// <param name="subtrahend"></param>
         /// <returns></returns>
-        public static Rect Substract(this Rect outer, Thickness subtrahend)
+        public static Rect Subtract(this Rect outer, Thickness subtrahend)
         {
             // Each side of the thickness moves its own edge inwards, so Left and Right together
             // shrink the width. A 100x50 rect minus a uniform 10 gives 80x30 at (10,10). Rect

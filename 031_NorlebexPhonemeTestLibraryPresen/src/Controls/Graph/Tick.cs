@@ -63,26 +63,26 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             {
                 CultureInfo currentCulture = Thread.CurrentThread.CurrentCulture;
 
-                string formatedValue;
+                string formattedValue;
                 if (Label != null)
                 {
-                    formatedValue = Label;
+                    formattedValue = Label;
                 }
                 else
                 {
                     string magnifier = String.Empty;
                     double showValue = Value;
                     if (axis.IsScientificNotation)
-                        showValue = ConvertToScientifixNotation(Value, out magnifier);
+                        showValue = ConvertToScientificNotation(Value, out magnifier);
                     string valueUnit = String.Empty;
                     if (axis.ShowUnitOnLabels)
                         valueUnit = axis.Unit;
 
-                    formatedValue = showValue.ToString(GetValueFormat(axis), currentCulture) + magnifier + valueUnit;
+                    formattedValue = showValue.ToString(GetValueFormat(axis), currentCulture) + magnifier + valueUnit;
                 }
 
                 Typeface typeface = new Typeface(axis.FontFamily, axis.FontStyle, axis.FontWeight, axis.FontStretch);
-                _formattedText = new FormattedText(formatedValue, currentCulture, FlowDirection.LeftToRight, typeface, axis.FontSize, axis.Foreground);
+                _formattedText = new FormattedText(formattedValue, currentCulture, FlowDirection.LeftToRight, typeface, axis.FontSize, axis.Foreground);
                 _formattedText.Trimming = axis.LabelsTextTrimming;
 
                 // A height of zero leaves the text unconstrained; only a non-zero height also
@@ -223,7 +223,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         /// <summary>
         /// Convert to scientific notation
         /// </summary>
-        protected static double ConvertToScientifixNotation(double original, out string magnifier)
+        protected static double ConvertToScientificNotation(double original, out string magnifier)
         {
             // Index 8 of MagnifierSymbols is the empty prefix; each step of a thousand moves the
             // index by one.

@@ -49,7 +49,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Notifications
         /// A sorted view over the same collection; callers see notifications in
         /// NotificationComparer order while the collection keeps insertion order.
         /// </summary>
-        private readonly ListCollectionView _noficiationsView;
+        private readonly ListCollectionView _notificationsView;
 
         public NotificationList()
         {
@@ -58,13 +58,13 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Notifications
             // handlers and logical parent.
             _notifications.CollectionChanged += OnNotificationsCollectionChanged;
 
-            _noficiationsView = new ListCollectionView(_notifications)
+            _notificationsView = new ListCollectionView(_notifications)
             {
                 CustomSort = new NotificationComparer()
             };
         }
 
-        public ICollectionView NotificationsView { get { return _noficiationsView; } }
+        public ICollectionView NotificationsView { get { return _notificationsView; } }
 
         #region dependency properties
 

@@ -23,7 +23,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.PopupContentControl
             Path = new PropertyPath(PopupBorder.BorderNoseWidthProperty),
             RelativeSource = RelativeSource.TemplatedParent
         };
-        private static readonly Binding BorderNoseHeighthBinding = new Binding
+        private static readonly Binding BorderNoseHeightBinding = new Binding
         {
             Path = new PropertyPath(PopupBorder.BorderNoseHeightProperty),
             RelativeSource = RelativeSource.TemplatedParent
@@ -46,7 +46,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.PopupContentControl
             // [3] to type and [4] to shift. The shift value is bound but not read.
             Bindings.Add(UsedPlacementBinding);
             Bindings.Add(BorderNoseWidthBinding);
-            Bindings.Add(BorderNoseHeighthBinding);
+            Bindings.Add(BorderNoseHeightBinding);
             Bindings.Add(TypeBinding);
             Bindings.Add(ShiftValueBinding);
         }

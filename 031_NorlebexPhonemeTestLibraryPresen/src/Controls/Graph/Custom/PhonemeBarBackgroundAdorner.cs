@@ -175,12 +175,12 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph.Custom
             // set.
             if (!LoudSpeechDescription.IsNullOrEmpty())
             {
-                DrawLegendSeperatorLine(drawingContext, graphControl, xLeft, avgYValueForLoudSpeech);
-                DrawLegendSeperatorLine(drawingContext, graphControl, xLeft, avgYValueForModerateSpeech);
+                DrawLegendSeparatorLine(drawingContext, graphControl, xLeft, avgYValueForLoudSpeech);
+                DrawLegendSeparatorLine(drawingContext, graphControl, xLeft, avgYValueForModerateSpeech);
             }
         }
 
-        private void DrawLegendSeperatorLine(DrawingContext drawingContext, GraphControl graphControl, double xLeft, double yValue)
+        private void DrawLegendSeparatorLine(DrawingContext drawingContext, GraphControl graphControl, double xLeft, double yValue)
         {
             var leftPoint = new Point(xLeft, graphControl.YAxis.GetPositionByValue(yValue));
             // The separator spans 140 px from xLeft, so with xLeft at -140 it ends at the plot's

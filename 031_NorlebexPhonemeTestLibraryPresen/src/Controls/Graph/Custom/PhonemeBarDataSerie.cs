@@ -439,10 +439,10 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph.Custom
             Point recognitionCenter = new Point(targetX, yDetectionPosition);
 
             // Both points share the same x, so this is just their vertical gap in screen units.
-            var detectionRecognitionDifferenz = Math.Abs(recognitionCenter.Y - targetCenter.Y);
+            var detectionRecognitionDifference = Math.Abs(recognitionCenter.Y - targetCenter.Y);
 
             // The connector is skipped when detection falls inside the target circle.
-            if (detectionRecognitionDifferenz <= AnnotationRadius)
+            if (detectionRecognitionDifference <= AnnotationRadius)
             {
                 return;
             }
