@@ -64,7 +64,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
 
         protected override IList<Tick> BuildTicks(double size, double maxLabelSize)
         {
-            var maxDistance = GetMajorIntervall(size, maxLabelSize, _axis.Min, _axis.Max);
+            var maxDistance = GetMajorInterval(size, maxLabelSize, _axis.Min, _axis.Max);
 
             // The minor step is the major interval scaled down twice; t counts minor steps per
             // major step, so t minus one minor ticks go in between.

@@ -59,7 +59,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         /// </summary>
         protected override IList<Tick> BuildTicks(double size, double maxLabelSize)
         {
-            var minTickIntervallSelectorFactor = 1.0;
+            var minTickIntervalSelectorFactor = 1.0;
             var ticks = new List<Tick>(20);
 
             var max = _axis.Max;
@@ -80,11 +80,11 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
                 while (pos <= max)
                 {
                     ticks.Add(new Tick(pos, TickType.Major));
-                    pos *= logBase * minTickIntervallSelectorFactor;
+                    pos *= logBase * minTickIntervalSelectorFactor;
                     count++;
                 }
 
-                minTickIntervallSelectorFactor *= 2;
+                minTickIntervalSelectorFactor *= 2;
             }
             while (ticks.Count >= 2 && maxLabelSize * count > size);
 

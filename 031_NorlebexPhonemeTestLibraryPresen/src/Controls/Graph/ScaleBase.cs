@@ -103,20 +103,20 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
 
         /// <summary> Get the interval between ticks </summary>
         /// <remarks>
-        /// <para>This method will give the major intervall based on a
-        /// given size in pixels. The intervall is given on internal representation.
+        /// <para>This method will give the major interval based on a
+        /// given size in pixels. The interval is given on internal representation.
         /// </para>
         /// <para>Major ticks will not be displayed above each other by keeping this 
-        /// intervall in mind.</para>
+        /// interval in mind.</para>
         /// </remarks>
         /// <param name="size"> the size on the target axis in pixel </param>
         /// <param name="labelSize"> the size on the target axis taken up by a label in pixel </param>
         /// <param name="min"></param>
         /// <param name="max"></param>
         /// <returns></returns>
-        protected static double GetMajorIntervall(double size, double labelSize, double min, double max)
+        protected static double GetMajorInterval(double size, double labelSize, double min, double max)
         {
-            double intervall = 1;
+            double interval = 1;
             bool reversed = false;
             double tmp;
 
@@ -139,32 +139,32 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
 
             // Starts at 1 and first grows until ticks are at least three label sizes apart, then
             // shrinks while they are further apart than that.
-            double ticks = (max - min) / intervall;
+            double ticks = (max - min) / interval;
             // A zero span gives infinite ticks and zero spacing, so the first loop runs until the
             // interval becomes infinite.
             double ticksSize = size / ticks;
 
             while (ticksSize < labelSize*3)
             {
-                intervall = ScaleUp(intervall);
-                ticks = (max - min) / intervall;
+                interval = ScaleUp(interval);
+                ticks = (max - min) / interval;
                 ticksSize = size / ticks;
             }
 
             while (ticksSize > labelSize*3)
             {
-                intervall = ScaleDown(intervall);
-                ticks = (max - min) / intervall;
+                interval = ScaleDown(interval);
+                ticks = (max - min) / interval;
                 ticksSize = size / ticks;
             }
 
             if (reversed)
             {
-                intervall *= -1;
+                interval *= -1;
             }
 
 
-            return intervall;
+            return interval;
         }
 
         /// <summary>
@@ -245,42 +245,42 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         }
 
         /// <summary>
-        /// Rounds the max value ot be a multiple of the given intervall..
+        /// Rounds the max value ot be a multiple of the given interval..
         /// </summary>
         /// <param name="value"> the value to round </param>
-        /// <param name="intervall"> the intervall </param>
+        /// <param name="interval"> the interval </param>
         /// <returns></returns>
-        protected double RoundMax(double value, double intervall)
+        protected double RoundMax(double value, double interval)
         {
-            intervall = Math.Abs(intervall);
+            interval = Math.Abs(interval);
 
             // For example value 37 with interval 10 floors to 30 and then steps up to 40 when the
             // axis is not inverted.
-            value = Math.Floor(value / intervall) * intervall;
+            value = Math.Floor(value / interval) * interval;
 
             if (this._axis.Max > this._axis.Min)
             {
-                value = value + intervall;
+                value = value + interval;
             }
             return value;
         }
 
         /// <summary>
-        /// Rounds the min value to be a multiple of the given intervall.
+        /// Rounds the min value to be a multiple of the given interval.
         /// </summary>
         /// <param name="value"> the value to round </param>
-        /// <param name="intervall"> the intervall </param>
+        /// <param name="interval"> the interval </param>
         /// <returns></returns>
-        protected double RoundMin(double value, double intervall)
+        protected double RoundMin(double value, double interval)
         {
-            intervall = Math.Abs(intervall);
+            interval = Math.Abs(interval);
 
-            value = Math.Floor(value / intervall) * intervall;
+            value = Math.Floor(value / interval) * interval;
 
             // For an inverted axis the minimum is the larger end, so it rounds up.
             if (this._axis.Min > this._axis.Max)
             {
-                value = value + intervall;
+                value = value + interval;
             }
             return value;
         }
