@@ -64,19 +64,19 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
 
         protected override IList<Tick> BuildTicks(double size, double maxLabelSize)
         {
-            var maxDistance = GetMajorInterval(size, maxLabelSize, _axis.Min, _axis.Max);
+            var majorDistance = GetMajorInterval(size, maxLabelSize, _axis.Min, _axis.Max);
 
-            // The minor step is the major interval scaled down twice; t counts minor steps per
-            // major step, so t minus one minor ticks go in between.
-            var s = ScaleDown(ScaleDown(maxDistance));
+            // The minor step is the major interval scaled down twice; minorStepsPerMajor counts
+            // minor steps per major step, so that many minus one minor ticks go in between.
+            var minorDistance = ScaleDown(ScaleDown(majorDistance));
 
-            var min = RoundMin(_axis.Min, maxDistance);
-            var max = RoundMax(_axis.Max, maxDistance);
+            var min = RoundMin(_axis.Min, majorDistance);
+            var max = RoundMax(_axis.Max, majorDistance);
 
-            var count = (int)((max - min) / maxDistance);
-            var t = (int)(maxDistance / s);
+            var count = (int)((max - min) / majorDistance);
+            var minorStepsPerMajor = (int)(majorDistance / minorDistance);
             
-            IList<Tick> ticks = new List<Tick>(count * t);
+            IList<Tick> ticks = new List<Tick>(count * minorStepsPerMajor);
 
             var pos = min;
             // Starts from the rounded minimum, which may lie below Axis.Min; those ticks are
@@ -85,16 +85,16 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             {
                 ticks.Add(new Tick(pos, TickType.Major));
 
-                for (int i = 1; i < t; i++)
+                for (int i = 1; i < minorStepsPerMajor; i++)
                 {
-                    var dist = pos + (s * i);
+                    var dist = pos + (minorDistance * i);
                     if (dist <= _axis.Max)
                     {
                         ticks.Add(new Tick(dist, TickType.Minor));
                     }
                 }
 
-                pos += maxDistance;
+                pos += majorDistance;
             }
 
             return ticks;
