@@ -54,23 +54,23 @@ namespace Norlebex.Core.Presentation.Windows {
 
             try {
                 var byteArray = Convert.FromBase64String(placementString);
-                var w = new Win32.NativeMethods.WINDOWPLACEMENT();
+                var placement = new Win32.NativeMethods.WINDOWPLACEMENT();
                 var length = Marshal.SizeOf(typeof(Win32.NativeMethods.WINDOWPLACEMENT));
                 // Data of the wrong length is not unpacked, so the structure keeps its default
                 // values, which are still applied below.
                 if (byteArray.Length == length) {
-                    ByteArrayToStructure(byteArray, ref w);
+                    ByteArrayToStructure(byteArray, ref placement);
                     // Length is set to the structure size and flags cleared before the structure
                     // is passed to SetWindowPlacement.
-                    w.length = length;
-                    w.flags = 0;
+                    placement.length = length;
+                    placement.flags = 0;
                     // A window saved as minimized comes back in normal state instead of minimized.
-                    w.showCmd = w.showCmd == SwShowminimized ? SwShownormal : w.showCmd;
+                    placement.showCmd = placement.showCmd == SwShowminimized ? SwShownormal : placement.showCmd;
                 }
 
                 var hwnd = new WindowInteropHelper(window).Handle;
 
-                Win32.UnsafeNativeMethods.SetWindowPlacement(hwnd, w);
+                Win32.UnsafeNativeMethods.SetWindowPlacement(hwnd, placement);
                 return true;
             }
             catch (FormatException e) {
