@@ -125,7 +125,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Common
             var parentWindow = GetParentWindow(owner);
             var rect = new NativeMethods.RECT(0, 0, 0, 0);
             SafeNativeMethods.GetWindowRect(parentWindow, ref rect);
-            Rect wndRect = new Rect((double)rect.left, (double)rect.top, (double)rect.Width, (double)rect.Height);
+            Rect wndRect = new Rect(rect.left, rect.top, rect.Width, rect.Height);
             return ScreenInfo.FromRectangle(wndRect);
         }
 
