@@ -42,7 +42,7 @@ namespace Norlebex.PhonemeTest.RemoteInterface.Server.Common
             // consistent view of the settings.
             RecognitionData result = this._contextDispatcher.ExecuteOnApplicationThread(c =>
             {
-                return this.ConvertToRegonitionData(c.Resolve<IRecognitionStateService>().Settings);
+                return this.ConvertToRecognitionData(c.Resolve<IRecognitionStateService>().Settings);
             });
 
             return result;
@@ -54,13 +54,13 @@ namespace Norlebex.PhonemeTest.RemoteInterface.Server.Common
             // shows up at the next request.
             RecognitionText result = this._contextDispatcher.ExecuteOnApplicationThread(c =>
             {
-                return this.ConvertToRegonitionText(c.Resolve<ITranslationManager>());
+                return this.ConvertToRecognitionText(c.Resolve<ITranslationManager>());
             });
 
             return result;
         }
 
-        private RecognitionData ConvertToRegonitionData(IRecognitionStateSettings settings)
+        private RecognitionData ConvertToRecognitionData(IRecognitionStateSettings settings)
         {
             // Items are copied into plain objects that can be serialized; an empty item list gives
             // an empty list here, never null.
@@ -94,7 +94,7 @@ namespace Norlebex.PhonemeTest.RemoteInterface.Server.Common
             return recognition;
         }
 
-        private RecognitionText ConvertToRegonitionText(ITranslationManager translationManager)
+        private RecognitionText ConvertToRecognitionText(ITranslationManager translationManager)
         {
             var recognitionText = new RecognitionText
             {
