@@ -113,11 +113,11 @@ namespace Norlebex.PhonemeTest.Infrastructure
             {
                 if (_appSettingsControl == null)
                 {
-                    var apppSettingsFileName = GetAppSettingsFileName();
+                    var appSettingsFileName = GetAppSettingsFileName();
 
                     _appSettingsControl = AppSettingsControlFactory.Create(new AppSettingsEncryptionProvider(), new CachingEnumConversionProvider());
 
-                    _appSettingsControl.LoadWithBackupStrategy(apppSettingsFileName);
+                    _appSettingsControl.LoadWithBackupStrategy(appSettingsFileName);
                 }
                 return _appSettingsControl;
             }
@@ -131,8 +131,8 @@ namespace Norlebex.PhonemeTest.Infrastructure
             // leaves the file untouched.
             if (_appSettingsControl != null)
             {
-                string apppSettingsFileName = GetAppSettingsFileName();
-                _appSettingsControl.Save(apppSettingsFileName);
+                string appSettingsFileName = GetAppSettingsFileName();
+                _appSettingsControl.Save(appSettingsFileName);
             }
         }
 

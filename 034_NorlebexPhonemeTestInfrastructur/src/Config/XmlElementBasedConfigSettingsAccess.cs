@@ -13,9 +13,9 @@ namespace Norlebex.PhonemeTest.Infrastructure.Config
     public sealed class XmlElementBasedConfigSettingsAccess : IConfigSettingsAccess
     {
         private readonly XElement _settingsElement;
-        private XmlElementBasedConfigSettingsAccess(XElement ettingsElement)
+        private XmlElementBasedConfigSettingsAccess(XElement settingsElement)
         {
-            _settingsElement = ettingsElement;
+            _settingsElement = settingsElement;
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting
         private readonly MultiDisposer _disposer = new MultiDisposer();
         private BootstrapperStage _currentStage;
 
-        public enum BootstrappResult
+        public enum BootstrapResult
         {
             SingletonCheckFailed,
             Finished,
@@ -39,8 +39,8 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting
         /// Start the application!
         /// </summary>
         /// <param name="shellHost">Shell host</param>
-        /// <returns>The boostrap result</returns>
-        public BootstrappResult BootstrappApplication(IShellHostControl shellHost)
+        /// <returns>The bootstrap result</returns>
+        public BootstrapResult BootstrapApplication(IShellHostControl shellHost)
         {
             Guard.ArgumentNotNull(shellHost, "shellHost");
 
@@ -51,7 +51,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting
             // NotStarted.
             if (!PerformSingletonInstanceCheck())
             {
-                return BootstrappResult.SingletonCheckFailed;
+                return BootstrapResult.SingletonCheckFailed;
             }
 
             ChangeCurrentStage(BootstrapperStage.CreateShellContainer);
@@ -74,7 +74,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting
 
             ChangeCurrentStage(BootstrapperStage.ShellHosted);
 
-            return BootstrappResult.Finished;
+            return BootstrapResult.Finished;
         }
 
         public virtual void StopApplication()

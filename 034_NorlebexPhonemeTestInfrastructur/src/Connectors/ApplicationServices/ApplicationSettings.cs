@@ -29,8 +29,8 @@ namespace Norlebex.PhonemeTest.Infrastructure.Connectors.ApplicationServices
 
 		    _supportedLanguages = new List<CultureInfo>();
 
-			var splitedSupportedLanguageCodes = infrastructureEnvironment.GetSupportedApplicationLanguageCodes().Split(';');
-			foreach (var item in splitedSupportedLanguageCodes)
+			var supportedLanguageCodes = infrastructureEnvironment.GetSupportedApplicationLanguageCodes().Split(';');
+			foreach (var item in supportedLanguageCodes)
 			{
 				_supportedLanguages.Add(new CultureInfo(item));
 			}

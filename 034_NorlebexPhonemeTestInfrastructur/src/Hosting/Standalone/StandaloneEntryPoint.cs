@@ -69,8 +69,8 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting.Standalone
                     // Closing the window is vetoed while the bootstrapper reports that shutdown
                     // cannot start yet.
                     _shellHost.WindowClosing += (sender, e) => { e.Cancel = !_bootstrapper.CanInitiateApplicationShutdown(); };
-                    var bootstrappResult = _bootstrapper.BootstrappApplication(_shellHost);
-                    if (bootstrappResult == BootstrapperBase.BootstrappResult.SingletonCheckFailed)
+                    var bootstrapResult = _bootstrapper.BootstrapApplication(_shellHost);
+                    if (bootstrapResult == BootstrapperBase.BootstrapResult.SingletonCheckFailed)
                     {
                         // The shell never shows on cancel, so the splash must be closed here.
                         // Otherwise only the first-render callback would close it.

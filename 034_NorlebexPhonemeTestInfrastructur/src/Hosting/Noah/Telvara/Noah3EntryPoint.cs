@@ -82,8 +82,8 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting.Noah.Telvara
 
                     // When another instance is already running, the splash is closed and -1 is
                     // returned without hosting anything.
-                    var bootstrapResult = _bootstrapper.BootstrappApplication(_shellHost);
-                    if (bootstrapResult == BootstrapperBase.BootstrappResult.SingletonCheckFailed)
+                    var bootstrapResult = _bootstrapper.BootstrapApplication(_shellHost);
+                    if (bootstrapResult == BootstrapperBase.BootstrapResult.SingletonCheckFailed)
                     {
                         newSplashScreen.Close();
                         return -1;
