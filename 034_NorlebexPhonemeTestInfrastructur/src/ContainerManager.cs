@@ -116,7 +116,7 @@ namespace Norlebex.PhonemeTest.Infrastructure
             var container = core.CreateContainer();
             // The manager registers itself, so adapters that take IContainerManager resolve back
             // to this same instance.
-            container.RegisterExternallyControlledInstance((IContainerManager) containerManager);
+            container.RegisterExternallyControlledInstance(containerManager);
 
             var activeThreadsRegistryLogService = new ActiveThreadsRegistryLogService(core.LogManager.ResolveLogService(typeof(ActiveThreadsRegistry).AsLogCategory()));
             activeThreadsRegistry = new ActiveThreadsRegistry(activeThreadsRegistryLogService);

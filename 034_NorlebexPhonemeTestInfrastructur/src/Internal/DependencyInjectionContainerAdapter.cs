@@ -85,12 +85,11 @@ namespace Norlebex.PhonemeTest.Infrastructure.Internal
         #region IChildDependencyInjectionContainer Members
 
         /// <summary>
-        /// Disposing a child also disposes the container it wraps. The cast throws if the container
-        /// does not implement IDisposable.
+        /// Disposing a child also disposes the container it wraps.
         /// </summary>
         public void Dispose()
         {
-            ((IDisposable)_container).Dispose();
+            _container.Dispose();
         }
 
         public void RegisterExternallyControlledInstance<T>(T instance)
