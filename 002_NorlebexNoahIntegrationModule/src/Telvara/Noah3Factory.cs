@@ -1,6 +1,5 @@
 using System;
 using Interop.Telvara.ModuleServer;
-using Action = Interop.Telvara.ModuleServer.Action;
 
 namespace Norlebex.NoahIntegration.Module.Telvara
 {
@@ -11,15 +10,13 @@ namespace Norlebex.NoahIntegration.Module.Telvara
         /// </summary>
         public INoahAction CreateAction(NoahDataTypeCode code, short format, short formatExt, DateTime noahGroup)
         {
-            Action action;
             var actionObject = new ActionClass();
             // The enum's underlying short is written directly as the server data-type code.
             actionObject.DataType.Code = (short)code;
             actionObject.DataType.Format = format;
             actionObject.DataType.FormatExt = formatExt;
             actionObject.ActionGroup = noahGroup;
-            action = actionObject;
-            return new Noah3Action(action);
+            return new Noah3Action(actionObject);
         }
 
         public INoahDataType CreateDataType(NoahDataTypeCode code, short format, short formatExt)

@@ -41,24 +41,20 @@ namespace Norlebex.PhonemeTest.RemoteInterface.Server.Common
             // The snapshot is built inside the dispatched call so all fields come from one
             // consistent view of the settings; the returned object holds copies of the flags, not
             // live references to the service items.
-            DistinctionData result = this._contextDispatcher.ExecuteOnApplicationThread(c =>
+            return this._contextDispatcher.ExecuteOnApplicationThread(c =>
             {
                 return this.ConvertToDistinctionData(c.Resolve<IDistinctionStateService>().Settings);
             });
-
-            return result;
         }
 
         public DistinctionText GetDistinctionText()
         {
             // Texts are translated on each call, so a language change on the application side
             // shows up at the next request.
-            DistinctionText result = this._contextDispatcher.ExecuteOnApplicationThread(c =>
+            return this._contextDispatcher.ExecuteOnApplicationThread(c =>
             {
                 return this.ConvertToDistinctionText(c.Resolve<ITranslationManager>());
             });
-
-            return result;
         }
 
         private DistinctionData ConvertToDistinctionData(IDistinctionStateSettings settings)

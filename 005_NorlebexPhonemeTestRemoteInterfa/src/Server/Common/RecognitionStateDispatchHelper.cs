@@ -40,24 +40,20 @@ namespace Norlebex.PhonemeTest.RemoteInterface.Server.Common
         {
             // The snapshot is built inside the dispatched call so all fields come from one
             // consistent view of the settings.
-            RecognitionData result = this._contextDispatcher.ExecuteOnApplicationThread(c =>
+            return this._contextDispatcher.ExecuteOnApplicationThread(c =>
             {
                 return this.ConvertToRecognitionData(c.Resolve<IRecognitionStateService>().Settings);
             });
-
-            return result;
         }
 
         public RecognitionText GetRecognitionText()
         {
             // Texts are translated on each call, so a language change on the application side
             // shows up at the next request.
-            RecognitionText result = this._contextDispatcher.ExecuteOnApplicationThread(c =>
+            return this._contextDispatcher.ExecuteOnApplicationThread(c =>
             {
                 return this.ConvertToRecognitionText(c.Resolve<ITranslationManager>());
             });
-
-            return result;
         }
 
         private RecognitionData ConvertToRecognitionData(IRecognitionStateSettings settings)

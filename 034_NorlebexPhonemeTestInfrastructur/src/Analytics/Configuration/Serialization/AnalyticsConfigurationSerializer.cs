@@ -22,9 +22,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Analytics.Configuration.Serializat
                 throw new InvalidOperationException("Invalid Analytics configuration file. Failed to deserialize.");
 
             // Serializer.Deserialize throws on malformed content.
-            var result = Serializer.Deserialize(configurationFile) as AnalyticsConfigurationXmlModel;
-
-            return result;
+            return Serializer.Deserialize(configurationFile) as AnalyticsConfigurationXmlModel;
         }
     }
 }
