@@ -253,7 +253,7 @@ namespace Norlebex.PhonemeTest.Infrastructure
                 var logFacilitiesManager = new LogFacilitiesManager(logFilesDirectory, new CategoryNameAdjuster());
 
                 var logfileName = Environment.GetLogConfigFileName();
-                var logConfigurationSection = ConfigManager.GetSection<LogConfigurationSection>(logfileName, "LogConfiguration");
+                var logConfigurationSection = ConfigManager.GetSection<LogConfigurationSection>(logfileName, Constants.LogConfigurationSectionName);
                 logConfigurationSection.Configure(logFacilitiesManager);
 
                 _logManager = new LogManager(logFacilitiesManager);

@@ -24,7 +24,7 @@ namespace Norlebex.PhonemeTest.Infrastructure
 
             // If the base directory of the brand is to be referenced by a path relative to the common application data directory we use BaseDirectory as root
             // e.g.: COMMONAPPDATA\..\Apps\Phoneme
-            var relativeBaseDirectory = configSettings.GetSetting("ApplicationDataPath");
+            var relativeBaseDirectory = configSettings.GetSetting(ConfigSettingNames.ApplicationDataPath);
             // ApplicationDataPath must be present. If it has no %COMMONAPPDATA% token, the brand
             // data directory is the raw setting as given.
             string commonApplicationDataDirectory =
@@ -38,7 +38,7 @@ namespace Norlebex.PhonemeTest.Infrastructure
                 ? BaseDirectory
                 : BrandApplicationDataDirectory;
 
-            DatabasesDirectory = Path.Combine(dataDirectory, "Data");
+            DatabasesDirectory = Path.Combine(dataDirectory, Constants.DatabaseDirectory);
 
             LastAppSettingsSaveTime = lastAppSettingsSaveTime;
         }
@@ -56,11 +56,11 @@ namespace Norlebex.PhonemeTest.Infrastructure
             var lastAppSettingsSaveTime = File.GetLastWriteTime(installationConfigFile);
             var installationSettings = XmlElementBasedConfigSettingsAccess.LoadFromFile(
                 installationConfigFile,
-                "ApplicationConfiguration");
+                Constants.ConfigFileSettingsElement);
             var versionSettings =
                 XmlElementBasedConfigSettingsAccess.LoadFromFile(
                     Path.Combine(configFolderPath, versionConfigFileName),
-                    "ApplicationConfiguration");
+                    Constants.ConfigFileSettingsElement);
             var defaultSettings = AppSettingsSectionBasedConfigSettingsAccess.LoadFromFile(Path.Combine(configFolderPath, defaultConfigFileName));
             // The order of the arguments sets the lookup layers: version, then installation, then
             // default. AppSettings exposes only the installation layer.
@@ -83,14 +83,14 @@ namespace Norlebex.PhonemeTest.Infrastructure
                 throw new InvalidOperationException("Assembly seems not to be located in any valid path");
             }
 
-            var configFolderPath = Path.Combine(baseDirectory, "Config");
+            var configFolderPath = Path.Combine(baseDirectory, Constants.ConfigDirectory);
 
             return Load(
                 baseDirectory,
                 configFolderPath,
-                "Installation.config",
-                "Version.config",
-                "Default.config");
+                Constants.InstallationConfigFileName,
+                Constants.VersionConfigFileName,
+                Constants.DefaultConfigFileName);
         }
 
         public string BaseDirectory { get; private set; }

@@ -13,8 +13,8 @@ namespace Norlebex.PhonemeTest.Infrastructure
         /// </summary>
         public static string[] GetApplicationStartupFiles(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            var startupFilesPath = Path.Combine(infrastructureEnvironment.ConfigDirectory, "Startup");
-            var startupFiles = infrastructureEnvironment.ConfigSettings.GetSetting("StartUpFiles").Split(';');
+            var startupFilesPath = Path.Combine(infrastructureEnvironment.ConfigDirectory, Constants.StartupFilesDirectory);
+            var startupFiles = infrastructureEnvironment.ConfigSettings.GetSetting(ConfigSettingNames.StartUpFiles).Split(';');
             return
                 startupFiles.Where(item => item.Length > 0).Select(item => Path.Combine(startupFilesPath, item)).ToArray();
         }
@@ -25,7 +25,7 @@ namespace Norlebex.PhonemeTest.Infrastructure
         /// </summary>
         public static string GetLogDirectory(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            return Path.Combine(infrastructureEnvironment.BrandApplicationDataDirectory, "Log");
+            return Path.Combine(infrastructureEnvironment.BrandApplicationDataDirectory, Constants.LogDirectory);
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Norlebex.PhonemeTest.Infrastructure
         /// </summary>
         public static string GetApplicationSettingsDirectory(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            return Path.Combine(infrastructureEnvironment.BrandApplicationDataDirectory, "Settings");
+            return Path.Combine(infrastructureEnvironment.BrandApplicationDataDirectory, Constants.SettingsDirectory);
         }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace Norlebex.PhonemeTest.Infrastructure
         /// </summary>
         public static string GetRemoteInterfaceClientArchive(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            return Path.Combine(infrastructureEnvironment.BaseDirectory, "ClientScreen.zip");
+            return Path.Combine(infrastructureEnvironment.BaseDirectory, Constants.RemoteInterfaceClientArchive);
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace Norlebex.PhonemeTest.Infrastructure
         /// </summary>
         public static string[] GetLocalizationAssemblyNames(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            return infrastructureEnvironment.ConfigSettings.GetSetting("LocalizationResourceAssemblies").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+            return infrastructureEnvironment.ConfigSettings.GetSetting(ConfigSettingNames.LocalizationResourceAssemblyNames).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
         /// <summary>
@@ -59,8 +59,8 @@ namespace Norlebex.PhonemeTest.Infrastructure
         /// </summary>
         public static string GetLogConfigFileName(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            var logConfigFileFolder = Path.Combine(infrastructureEnvironment.ConfigDirectory, "Logging");
-            var logConfigFile = infrastructureEnvironment.ConfigSettings.GetSetting("LogConfigFile");
+            var logConfigFileFolder = Path.Combine(infrastructureEnvironment.ConfigDirectory, Constants.LoggingFilesDirectory);
+            var logConfigFile = infrastructureEnvironment.ConfigSettings.GetSetting(ConfigSettingNames.LogConfigFile);
             return Path.Combine(logConfigFileFolder, logConfigFile);
         }
 
@@ -69,12 +69,12 @@ namespace Norlebex.PhonemeTest.Infrastructure
         /// </summary>
         public static Version GetApplicationVersion(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            return new Version(infrastructureEnvironment.ConfigSettings.GetSetting("ApplicationVersion"));
+            return new Version(infrastructureEnvironment.ConfigSettings.GetSetting(ConfigSettingNames.ApplicationVersion));
         }
 
         public static string GetApplicationName(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            return infrastructureEnvironment.ConfigSettings.GetSetting("ApplicationName");
+            return infrastructureEnvironment.ConfigSettings.GetSetting(ConfigSettingNames.ApplicationName);
         }
 
         /// <summary>
@@ -82,12 +82,12 @@ namespace Norlebex.PhonemeTest.Infrastructure
         /// </summary>
         public static string GetInstallationApplicationLanguage(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            return infrastructureEnvironment.ConfigSettings.GetSettingOrEmptyString("ApplicationLanguage");
+            return infrastructureEnvironment.ConfigSettings.GetSettingOrEmptyString(ConfigSettingNames.ApplicationLanguage);
         }
 
         public static string GetSupportedApplicationLanguageCodes(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            return infrastructureEnvironment.ConfigSettings.GetSettingOrEmptyString("SupportedApplicationLanguages");
+            return infrastructureEnvironment.ConfigSettings.GetSettingOrEmptyString(ConfigSettingNames.SupportedApplicationLanguages);
         }
         
         /// <summary>
@@ -96,17 +96,17 @@ namespace Norlebex.PhonemeTest.Infrastructure
         /// </summary>
         public static string GetExportDirectory(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            return Path.Combine(infrastructureEnvironment.BrandApplicationDataDirectory, "Export");
+            return Path.Combine(infrastructureEnvironment.BrandApplicationDataDirectory, Constants.ExportDirectory);
         }
 
         public static string GetHelpDirectory(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            return Path.Combine(infrastructureEnvironment.BaseDirectory, "Help");
+            return Path.Combine(infrastructureEnvironment.BaseDirectory, Constants.HelpDirectory);
         }
 
         public static string GetSoundFilesDirectory(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            return Path.Combine(infrastructureEnvironment.BaseDirectory, "Soundfiles");
+            return Path.Combine(infrastructureEnvironment.BaseDirectory, Constants.SoundFilesDirectory);
         }
 
         /// <summary>
@@ -115,12 +115,12 @@ namespace Norlebex.PhonemeTest.Infrastructure
         /// </summary>
         public static string GetConfigDirectory(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            return Path.Combine(infrastructureEnvironment.BrandApplicationDataDirectory, "Config");
+            return Path.Combine(infrastructureEnvironment.BrandApplicationDataDirectory, Constants.ConfigDirectory);
         }
 
         public static string GetAnalyticsDataFolder(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            return Path.Combine(infrastructureEnvironment.BrandApplicationDataDirectory, "Analytics");
+            return Path.Combine(infrastructureEnvironment.BrandApplicationDataDirectory, Constants.AnalyticsFolder);
         }
 
         /// <summary>
@@ -129,12 +129,12 @@ namespace Norlebex.PhonemeTest.Infrastructure
         /// </summary>
         public static string GetTestConfigFileName(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            return "TestConfiguration.config";
+            return Constants.TestConfigFileName;
         }
 
         public static string GetPatientsDataFileName(this IInfrastructureEnvironment infrastructureEnvironment)
         {
-            return "Patients.sdf";
+            return Constants.PatientsDataFileName;
         }
     }
 }
