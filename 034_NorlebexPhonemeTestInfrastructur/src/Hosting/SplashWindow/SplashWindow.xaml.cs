@@ -10,9 +10,9 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting.SplashWindow
     /// </summary>
     public partial class SplashWindow : ChromeWindow
     {
-        private const uint CloseCommand = 426950579;
-        private const uint SetTextCommand = 348204535;
-        private const uint SetProgressCommand = 780757883;
+        private const uint CloseCommand = WindowMessageId.WM_SPLASH_SCREEN_CLOSE_TOKEN;
+        private const uint SetTextCommand = WindowMessageId.WM_SPLASH_SCREEN_STATUS_TEXT_TOKEN;
+        private const uint SetProgressCommand = WindowMessageId.WM_SPLASH_SCREEN_PROGRESS_TOKEN;
 
         public SplashWindow()
         {
@@ -27,7 +27,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting.SplashWindow
         /// </summary>
         public IntPtr HandleSplashMessages(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
-            if (msg == 0x4a && lParam != IntPtr.Zero)
+            if (msg == WindowMessageId.WM_COPYDATA && lParam != IntPtr.Zero)
             {
                 var copyDataStruct = (COPYDATASTRUCT) Marshal.PtrToStructure(lParam, typeof (COPYDATASTRUCT));
                 var dwData = (uint) copyDataStruct.dwData;

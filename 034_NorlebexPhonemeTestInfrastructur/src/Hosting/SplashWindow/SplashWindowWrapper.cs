@@ -18,9 +18,9 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting.SplashWindow
         /// <summary>
         /// These values have to match the command constants in SplashWindow.
         /// </summary>
-        private const int CloseCommand = 426950579;
-        private const int SetTextCommand = 348204535;
-        private const int SetProgressCommand = 780757883;
+        private const int CloseCommand = WindowMessageId.WM_SPLASH_SCREEN_CLOSE_TOKEN;
+        private const int SetTextCommand = WindowMessageId.WM_SPLASH_SCREEN_STATUS_TEXT_TOKEN;
+        private const int SetProgressCommand = WindowMessageId.WM_SPLASH_SCREEN_PROGRESS_TOKEN;
 
         private readonly IntPtr _splashHwnd;
         private readonly Thread _sendMessageThread;
