@@ -1,6 +1,5 @@
 using System;
 using Norlebex.Core.IoC;
-using System;
 using IContainer = Norlebex.PhonemeTest.RemoteInterface.Infrastructure.IContainer;
 
 namespace Norlebex.PhonemeTest.Infrastructure.Connectors.RemoteInterface
