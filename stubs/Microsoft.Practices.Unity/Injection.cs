@@ -1,5 +1,5 @@
 // Stand-in for the injection members and attributes of Microsoft.Practices.Unity 2.x (not served),
-// as part 029 (Norlebex.Core.IoC) uses them in registrations and policies.
+// as Norlebex.Core.IoC uses them in registrations and policies.
 using System;
 using System.Linq;
 using Microsoft.Practices.ObjectBuilder2;

@@ -1,4 +1,4 @@
-// Stand-in for Microsoft.Practices.Unity.Interception 2.x (not served). Only the types part 029
+// Stand-in for Microsoft.Practices.Unity.Interception 2.x (not served). Only the types Norlebex.Core.IoC
 // (Norlebex.Core.IoC) names in its interception adapters; no caller outside 029 enables interception,
 // so the stand-in does not intercept and says so when asked to.
 using System;

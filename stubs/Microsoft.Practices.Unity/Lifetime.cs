@@ -1,5 +1,5 @@
 // Stand-in for the lifetime managers of Microsoft.Practices.Unity 2.x (not served): the base class
-// that part 029 (Norlebex.Core.IoC) derives its singleton managers from, and the three it uses.
+// that Norlebex.Core.IoC derives its singleton managers from, and the three it uses.
 using System;
 using Microsoft.Practices.ObjectBuilder2;
 

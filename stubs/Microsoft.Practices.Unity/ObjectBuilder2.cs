@@ -1,6 +1,6 @@
 // Stand-in for Microsoft.Practices.ObjectBuilder2 of Unity 2.x (not served): build keys, policy
-// lists, the build context, the staged strategy chain and the strategies that part 029 (Norlebex.Core.IoC)
-// plugs into. Written from 029's callers; plans run by reflection, no dynamic methods are emitted.
+// lists, the build context, the staged strategy chain and the strategies that Norlebex.Core.IoC
+// plugs into. Written from Norlebex.Core.IoC's callers; plans run by reflection, no dynamic methods are emitted.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

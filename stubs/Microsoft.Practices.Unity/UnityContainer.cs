@@ -1,6 +1,6 @@
 // Stand-in for the container of Microsoft.Practices.Unity 2.x (not served): registrations by type
 // and name, instances, resolving through the staged strategy chain, child containers, extensions
-// and disposal of owned lifetimes. Only the members part 029 (Norlebex.Core.IoC) calls.
+// and disposal of owned lifetimes. Only the members Norlebex.Core.IoC calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;

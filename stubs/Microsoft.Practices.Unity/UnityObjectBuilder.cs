@@ -1,6 +1,6 @@
 // Stand-in for Microsoft.Practices.Unity.ObjectBuilder of Unity 2.x (not served): build stages,
-// resolver and selector policies and the Unity strategies that part 029 (Norlebex.Core.IoC) puts in
-// its container. Written from 029's callers.
+// resolver and selector policies and the Unity strategies that Norlebex.Core.IoC puts in
+// its container. Written from Norlebex.Core.IoC's callers.
 using System;
 using System.Collections.Generic;
 using System.Linq;

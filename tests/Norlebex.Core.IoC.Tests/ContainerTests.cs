@@ -7,7 +7,7 @@ namespace Norlebex.Core.IoC.Tests
 {
     public class ContainerTests
     {
-        // Composed as part 034's Core.CreateContainer does; callers get a child of it.
+        // Composed as PhonemeTest.Infrastructure's Core.CreateContainer does; callers get a child of it.
         static IDependencyInjectionContainer CreateCoreContainer()
         {
             var core = DependencyInjectionContainerFactory.CreateDependencyInjectionContainer();
@@ -31,7 +31,7 @@ namespace Norlebex.Core.IoC.Tests
             public Consumer([LogServiceName("X")] ILogService log) { Log = log; }
         }
 
-        // Like part 034's NamedLogService: gets its name from the container after construction.
+        // Like PhonemeTest.Infrastructure's NamedLogService: gets its name from the container after construction.
         public class NamedTestLogService : ILogService, INamedInitialization
         {
             public string Name;

@@ -9,7 +9,7 @@ namespace Norlebex.Core.Logging.Tests
 {
     public class LogFacilitiesManagerTests
     {
-        // As the program's own adjuster (part 034): strips the product prefix.
+        // As the program's own adjuster (PhonemeTest.Infrastructure): strips the product prefix.
         class Adjuster : ICategoryNameAdjuster
         {
             public string AdjustCategoryName(string categoryName) { return categoryName.Replace("Norlebex.PhonemeTest.", ""); }

@@ -78,7 +78,7 @@ namespace Norlebex.Core.Presentation.Tests
             }
         }
 
-        /// <summary>Singletons and type mappings, constructor injection by reflection: what 017's registrations ask of a container.</summary>
+        /// <summary>Singletons and type mappings, constructor injection by reflection: what Norlebex.Core.Presentation's registrations ask of a container.</summary>
         class Container : IDependencyInjectionContainer
         {
             readonly Dictionary<Type, Func<object>> _registrations = new Dictionary<Type, Func<object>>();

@@ -7,7 +7,7 @@ namespace Norlebex.Core.Settings.Tests
 {
     public class AppSettingsTests
     {
-        // As the program's own provider (part 034): encryption is not supported.
+        // As the program's own provider (PhonemeTest.Infrastructure): encryption is not supported.
         class NoEncryption : IEncryptionProvider
         {
             public string Decrypt(string encryptedInput) { throw new NotSupportedException(); }

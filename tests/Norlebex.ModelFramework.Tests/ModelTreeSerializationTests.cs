@@ -16,7 +16,7 @@ namespace Norlebex.ModelFramework.Tests
             public string AppFamilyName => "Test";
         }
 
-        // Never called: the serializer is used with CompressionType.None, as the domain (013) uses it.
+        // Never called: the serializer is used with CompressionType.None, as the domain (PhonemeTest.Domain) uses it.
         class NoCompression : ICompressionProvider
         {
             public void Compress(CompressionType compressionVersion, System.IO.Stream uncompressedStream, System.IO.Stream compressedStream) { throw new NotSupportedException(); }

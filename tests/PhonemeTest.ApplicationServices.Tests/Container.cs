@@ -7,8 +7,8 @@ using D = Norlebex.PhonemeTest.Domain.Infrastructure;
 
 namespace PhonemeTest.ApplicationServices.Tests
 {
-    // Test-local container: takes the registrations the program's own configurators make (019's,
-    // the domain's, 017's workflow infrastructure) and builds objects by reflection through their
+    // Test-local container: takes the registrations the program's own configurators make (PhonemeTest.ApplicationServices's,
+    // the domain's, Norlebex.Core.Presentation's workflow infrastructure) and builds objects by reflection through their
     // largest public constructor. A singleton belongs to its implementation type, so a type mapped
     // from several interfaces is one instance.
     public sealed class Container : AS.IContainerRegistration, AS.IContainer, D.IContainerRegistration, D.IContainer, IDependencyInjectionContainer

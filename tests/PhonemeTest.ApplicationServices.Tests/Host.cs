@@ -23,7 +23,7 @@ using PhonemeTest.TestSupport;
 
 namespace PhonemeTest.ApplicationServices.Tests
 {
-    // What the host (034) and the user interface (028) give the services in the program, in test
+    // What the host (PhonemeTest.Infrastructure) and the user interface (PhonemeTest.UserInterface) give the services in the program, in test
     // form: folders under a temp root, settings in memory, the dispatcher of the test thread, and
     // user-interface controllers as recorded proxies or small classes in the tests. The two
     // configurators are loaded from Program.config as the host loads its config sections.

@@ -41,7 +41,7 @@ namespace PhonemeTest.ApplicationServices.Tests
             return host.Log.Of("Debug").Select(a => a[0].ToString()).Where(m => m.StartsWith("PlaySound")).ToArray();
         }
 
-        // The shipped sound files (034's Soundfiles\) are 50 ms of silence.
+        // The shipped sound files (PhonemeTest.Infrastructure's Soundfiles\) are 50 ms of silence.
         [Fact]
         public void PhonemeAtALevelAndACalibrationSoundArePlayedFromTheShippedFilesWithTheComputedAttenuation()
         {

@@ -14,8 +14,8 @@ namespace PhonemeTest.Domain.Tests
 {
     /// <summary>
     /// The domain as its ContainerConfigurator registers it. The container records the registrations and builds
-    /// singletons by constructor injection (part 034's container joins later); the application identification and
-    /// the repositories stand in for parts 034 and 019.
+    /// singletons by constructor injection (PhonemeTest.Infrastructure's container joins later); the application identification and
+    /// the repositories stand in for PhonemeTest.Infrastructure and PhonemeTest.ApplicationServices.
     /// </summary>
     sealed class Domain : IContainerRegistration, IContainer
     {
@@ -53,7 +53,7 @@ namespace PhonemeTest.Domain.Tests
             return instance;
         }
 
-        /// <summary>Plays the detection test sequence as part 019's controller does; the listener hears a level at or above his threshold.</summary>
+        /// <summary>Plays the detection test sequence as PhonemeTest.ApplicationServices's controller does; the listener hears a level at or above his threshold.</summary>
         public IDetection RunDetection(Func<PhonemeType, int> threshold, Dictionary<PhonemeType, List<int>> levels = null)
         {
             var factory = Resolve<IDetectionFactory>();

@@ -103,7 +103,7 @@ namespace PhonemeTest.Domain.Tests
             }
         }
 
-        /// <summary>Plays the test sequence as part 019's controller does; a logatome is recognised 12 dB above its detection threshold, else taken for ATa.</summary>
+        /// <summary>Plays the test sequence as PhonemeTest.ApplicationServices's controller does; a logatome is recognised 12 dB above its detection threshold, else taken for ATa.</summary>
         static IRecognition RunRecognition(Domain domain, IDetection detection, Dictionary<LogatomeType, int> wrong, Dictionary<LogatomeType, List<int>> levels)
         {
             var factory = domain.Resolve<IRecognitionFactory>();

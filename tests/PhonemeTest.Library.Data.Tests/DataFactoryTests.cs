@@ -9,7 +9,7 @@ namespace Norlebex.PhonemeTest.Library.Data.Tests
 {
     public class DataFactoryTests
     {
-        // A factory as 019's Db*Factory classes write them: rows of one table, read back as their id.
+        // A factory as PhonemeTest.ApplicationServices's Db*Factory classes write them: rows of one table, read back as their id.
         class Rows : DataFactory<int>
         {
             public Rows(ISqlCeDatabase database, string tableName) : base(database, tableName, "Id") { }

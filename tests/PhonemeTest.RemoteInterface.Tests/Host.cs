@@ -38,9 +38,9 @@ using PhonemeTest.TestSupport;
 
 namespace PhonemeTest.RemoteInterface.Tests
 {
-    // What the host (034) gives the subsystems, in test form: one container of the IoC facade that
+    // What the host (PhonemeTest.Infrastructure) gives the subsystems, in test form: one container of the IoC facade that
     // the Domain, ApplicationServices and RemoteInterface configurators of Program.config fill through
-    // adapters, as 034's connectors do; settings in memory with a free port; folders under a temp root;
+    // adapters, as PhonemeTest.Infrastructure's connectors do; settings in memory with a free port; folders under a temp root;
     // the test thread as the application thread. The remote interface host is resolved and started.
     public sealed class Host : IDisposable
     {
@@ -85,7 +85,7 @@ namespace PhonemeTest.RemoteInterface.Tests
             ((D.IContainerConfigurator)config.GetSection("Domain")).Configure(adapter);
             ((AS.IContainerConfigurator)config.GetSection("ApplicationServices")).Configure(adapter, false);
             ((RI.IContainerConfigurator)config.GetSection("RemoteInterface")).Configure(adapter);
-            // 019's HostingEnvironment reaches WPF's Application.Current and its FittingManagementService
+            // PhonemeTest.ApplicationServices's HostingEnvironment reaches WPF's Application.Current and its FittingManagementService
             // and SessionTemplateConfigurationSelectionService keep WPF collection views, which Mono does
             // not have: the host has no shell and no fittings, and the selected configuration is the default.
             Container.RegisterSingleton<IHostingEnvironment, NoShell>();
@@ -96,9 +96,9 @@ namespace PhonemeTest.RemoteInterface.Tests
             selection.Values["Configurations"] = configurations.Object;
             Container.RegisterSingletonInstance(selection.Object);
 
-            // Mono has no WPF: the first IsAssignableFrom on a type built on WPF (017's PropertyChangeNotifier,
-            // 031's graph controls ...) throws TypeLoadException, later ones answer false. Web API's controller
-            // scan (HttpConfiguration.EnsureInitialized in 005's WebApiConfig) lets a failing GetTypes pass but
+            // Mono has no WPF: the first IsAssignableFrom on a type built on WPF (Norlebex.Core.Presentation's PropertyChangeNotifier,
+            // PhonemeTest.Library.Presentation's graph controls ...) throws TypeLoadException, later ones answer false. Web API's controller
+            // scan (HttpConfiguration.EnsureInitialized in PhonemeTest.RemoteInterface's WebApiConfig) lets a failing GetTypes pass but
             // not this, so the first, failing, look at each type is taken here, as the scan takes the types.
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
@@ -166,8 +166,8 @@ namespace PhonemeTest.RemoteInterface.Tests
         public ICollectionView<IAudiogramGroup> AudiogramGroups { get; } = new Calls<ICollectionView<IAudiogramGroup>>().Object;
     }
 
-    // 034's connector adapters in one: the subsystems' registration and container interfaces and
-    // 017's, over the one container.
+    // PhonemeTest.Infrastructure's connector adapters in one: the subsystems' registration and container interfaces and
+    // Norlebex.Core.Presentation's, over the one container.
     sealed class Adapter : AS.IContainerRegistration, AS.IContainer, D.IContainerRegistration, D.IContainer, RI.IContainerRegistration, RI.IContainer, Norlebex.Core.Presentation.Infrastructure.IDependencyInjectionContainer
     {
         readonly IDependencyInjectionContainer _container;
@@ -185,7 +185,7 @@ namespace PhonemeTest.RemoteInterface.Tests
         public IChildDependencyInjectionContainer CreateChildContainer() { throw new NotSupportedException(); }
     }
 
-    // The application thread's dispatcher. Mono's WindowsBase lacks the Invoke overload that 017's
+    // The application thread's dispatcher. Mono's WindowsBase lacks the Invoke overload that Norlebex.Core.Presentation's
     // DispatcherAdapter calls, so a call from another thread is queued and awaited; its exception
     // comes back to the caller.
     sealed class TestDispatcher : IDispatcher

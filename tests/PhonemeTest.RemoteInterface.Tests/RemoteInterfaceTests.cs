@@ -142,7 +142,7 @@ namespace PhonemeTest.RemoteInterface.Tests
             }
         }
 
-        // 028's test screen is the page in a browser control; 019's wizard behind it keeps WPF collection views,
+        // PhonemeTest.UserInterface's test screen is the page in a browser control; PhonemeTest.ApplicationServices's wizard behind it keeps WPF collection views,
         // which Mono does not have. So the workflow's engine runs as its Run runs it, registered as running, while
         // the page drives it; of the wizard's work only what the engine needs is done: a sequence that stops while
         // the test runs is finished.

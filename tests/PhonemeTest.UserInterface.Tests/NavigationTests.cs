@@ -16,7 +16,7 @@ using Xunit;
 
 namespace PhonemeTest.UserInterface.Tests
 {
-    // The screens are asked for through the views controller in 023's vocabulary; the controller
+    // The screens are asked for through the views controller in PhonemeTest.ApplicationServices's vocabulary; the controller
     // itself builds WPF views, so a recording one stands in for it here.
     public class NavigationTests
     {
@@ -65,7 +65,7 @@ namespace PhonemeTest.UserInterface.Tests
             Assert.Contains("SelectedTestResult", changed);
         }
 
-        // 019's test workflows open their screen through the test controller and close it again;
+        // PhonemeTest.ApplicationServices's test workflows open their screen through the test controller and close it again;
         // abort is possible only while the running workflow has registered how to abort.
         [Fact]
         public void TestScreenIsActiveUntilDisposedAndAbortOnlyWhileRegistered()

@@ -28,7 +28,7 @@ namespace PhonemeTest.TestSupport
         public string DataFolder { get { return Path.Combine(Root, "Data"); } }
         public string TestConfigFileName { get { return "TestConfiguration.config"; } }
         public string PatientsDataFileName { get { return "Patients.sdf"; } }
-        // As in the program, the sound files lie in the program's folder (034's shipped Soundfiles\).
+        // As in the program, the sound files lie in the program's folder (PhonemeTest.Infrastructure's shipped Soundfiles\).
         public string SoundFilesDirectory { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Soundfiles"); } }
         public string AnalyticsDataFolder { get { return Path.Combine(Root, "Analytics"); } }
         public bool IsInternalInstallation { get { return false; } }
