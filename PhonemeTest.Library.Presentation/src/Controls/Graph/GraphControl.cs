@@ -455,6 +455,14 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             set { SetValue(DataSeriesProperty, value); }
         }
 
+        /// <summary>
+        /// The data series, or none while DataSeries is null.
+        /// </summary>
+        private IEnumerable<DataSerie> DataSeriesOrEmpty
+        {
+            get { return DataSeries ?? Enumerable.Empty<DataSerie>(); }
+        }
+
         private static void DataSeriesPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
             var graphControl = sender as GraphControl;
@@ -922,7 +930,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         {
             get
             {
-                var editableSeries = (DataSeries ?? Enumerable.Empty<DataSerie>()).Where(t => t.IsEnabled && t.IsEditable);
+                var editableSeries = DataSeriesOrEmpty.Where(t => t.IsEnabled && t.IsEditable);
 
                 if (editableSeries.Count() == 1)
                 {
@@ -940,7 +948,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
 
         public DataSerie FirstSelectedSerie
         {
-            get { return (DataSeries ?? Enumerable.Empty<DataSerie>()).FirstOrDefault(t => t.IsSelected); }
+            get { return DataSeriesOrEmpty.FirstOrDefault(t => t.IsSelected); }
         }
 
         /// <summary>
@@ -1177,7 +1185,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             get
             {
                 // A null DataSeries contributes no logical children.
-                foreach (DataSerie dataSerie in DataSeries ?? Enumerable.Empty<DataSerie>())
+                foreach (DataSerie dataSerie in DataSeriesOrEmpty)
                 {
                     yield return dataSerie;
                 }
@@ -1657,7 +1665,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
                 return;
             }
 
-            foreach (DataSerie dataSerie in DataSeries ?? Enumerable.Empty<DataSerie>())
+            foreach (DataSerie dataSerie in DataSeriesOrEmpty)
             {
                 // Only editable series taken from the legend selection become selected; selecting
                 // one clears all others first, so with several editable series in the legend
@@ -1696,7 +1704,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             }
             //unhighlight all series (since they are all checked for highlights, when the mouse moves over the control, this code
             //doesn't have to be unhighlighted visual parts of the control.
-            foreach (DataSerie dataSerie in DataSeries ?? Enumerable.Empty<DataSerie>())
+            foreach (DataSerie dataSerie in DataSeriesOrEmpty)
             {
                 if (dataSerie.IsMouseOver)
                 {
@@ -1763,7 +1771,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             Point mousePosition = Mouse.GetPosition(MainDataSeriesPresenter);
             // Every series under the cursor is visited, so when several overlap the last one hit
             // ends up as SelectedDataSerie.
-            foreach (DataSerie dataSerie in DataSeries ?? Enumerable.Empty<DataSerie>())
+            foreach (DataSerie dataSerie in DataSeriesOrEmpty)
             {
                 if (dataSerie.IsHitTestVisible && dataSerie.Contains(mousePosition))
                 {
@@ -1895,7 +1903,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             string tooltipExtension = string.Empty;
             // Extensions from all series are added together, whether or not the series is hit; a
             // later hit series overwrites toolTipText, so the last matching series wins.
-            foreach (DataSerie dataSerie in DataSeries ?? Enumerable.Empty<DataSerie>())
+            foreach (DataSerie dataSerie in DataSeriesOrEmpty)
             {
                 tooltipExtension += dataSerie.GetTooltipExtension(mouseWindowPosition) ?? string.Empty;
                 // Per-series tooltips require ShowToolTipp as well; IsShowTooltip alone only shows
@@ -2005,7 +2013,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             }
             DataSerie hightlightedSerie = null;
             Point mousePosition = Mouse.GetPosition(MainDataSeriesPresenter);
-            foreach (DataSerie dataSerie in DataSeries ?? Enumerable.Empty<DataSerie>())
+            foreach (DataSerie dataSerie in DataSeriesOrEmpty)
             {
                 // Editable series are never highlighted. Of several hit series the last one wins,
                 // and earlier hits stay highlighted only until the next move.
@@ -2107,7 +2115,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             _legendDataSeries.Clear();
             // The legend lists only series that are marked to appear in it and have data; an empty
             // series disappears from it until it gets points.
-            (DataSeries ?? Enumerable.Empty<DataSerie>()).Where(t => t.IsShowInLegend && t.HasData).Foreach(t => _legendDataSeries.Add(t));
+            DataSeriesOrEmpty.Where(t => t.IsShowInLegend && t.HasData).Foreach(t => _legendDataSeries.Add(t));
 
             _legendDataSeriesCollectionView.Refresh();
         }
