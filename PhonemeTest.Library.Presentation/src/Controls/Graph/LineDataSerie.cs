@@ -418,19 +418,10 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         /// <param name="e">Information about the event.</param>
         protected void DataPointsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // A Reset raised by ObservableCollection.Clear carries no items. It only requests a
-            // redraw here; cleared points detach themselves on their next change.
-            if (e.OldItems == null && e.NewItems == null)
-            {
-                NotifyDataChanged();
-                this._hasChanges = true;
-                OnDataChanged();
-                this.ClearSortedPointsCache();
-                this.InvalidateLegendDataSeries();
-                return;
-            }
             // Removed points are unsubscribed and added points subscribed, so property changes of
-            // individual points trigger a redraw.
+            // individual points trigger a redraw. A Reset raised by ObservableCollection.Clear carries
+            // no items and only requests the redraw; cleared points detach themselves on their next
+            // change.
             UnRegisterDataPoints(e.OldItems);
             RegisterDataPoints(e.NewItems);
 
