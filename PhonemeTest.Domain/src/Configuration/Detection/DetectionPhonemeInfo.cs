@@ -187,16 +187,9 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
 
         public override void ReadXml(XmlReader r)
         {
-            try
-            {
-                r.ReadEnumProperty(__phonemeTypePropertyName, ref _phonemeType);
-                r.ReadPrimitiveValueProperty(__numberOfPresentationsPropertyName, ref _numberOfPresentations);
-                r.ReadValueInfoProperty(__levelInfoPropertyName, ref _levelInfo);
-            }
-            catch
-            {
-                throw;
-            }
+            r.ReadEnumProperty(__phonemeTypePropertyName, ref _phonemeType);
+            r.ReadPrimitiveValueProperty(__numberOfPresentationsPropertyName, ref _numberOfPresentations);
+            r.ReadValueInfoProperty(__levelInfoPropertyName, ref _levelInfo);
         }
 
         public override void WriteXml(XmlWriter w)

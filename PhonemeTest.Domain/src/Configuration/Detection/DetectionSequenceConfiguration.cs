@@ -172,16 +172,9 @@ namespace Norlebex.PhonemeTest.Domain.Configuration.Detection
 
         public override void ReadXml(XmlReader r)
         {
-            try
-            {
-                r.ReadPrimitiveValueProperty(__randomizeSequencePropertyName, ref _randomizeSequence);
-                r.ReadObjectProperty<IDetectionSequenceTemplate>(__sequenceTemplatePropertyName, ref _sequenceTemplate, type => new DetectionSequenceTemplate());
-                r.ReadObjectProperty<IDetectionAlgorithmConfiguration>(__algorithmConfigurationPropertyName, ref _algorithmConfiguration, type => new DetectionAlgorithmConfiguration());
-            }
-            catch
-            {
-                throw;
-            }
+            r.ReadPrimitiveValueProperty(__randomizeSequencePropertyName, ref _randomizeSequence);
+            r.ReadObjectProperty<IDetectionSequenceTemplate>(__sequenceTemplatePropertyName, ref _sequenceTemplate, type => new DetectionSequenceTemplate());
+            r.ReadObjectProperty<IDetectionAlgorithmConfiguration>(__algorithmConfigurationPropertyName, ref _algorithmConfiguration, type => new DetectionAlgorithmConfiguration());
         }
 
         public override void WriteXml(XmlWriter w)
