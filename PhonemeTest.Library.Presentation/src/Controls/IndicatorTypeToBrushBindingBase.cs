@@ -28,10 +28,10 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls
             // the indexes in Convert.
             this.Converter = this;
             this.Mode = BindingMode.OneWay;
-            this.IndicatorBinding = indicatorBinding;
 
             Binding selfBinding = GetSelfBinding();
             Bindings.Add(selfBinding);
+            this.IndicatorBinding = indicatorBinding;
             this.TypeOfBrush = BrushType.NormalBrush;
         }
 
