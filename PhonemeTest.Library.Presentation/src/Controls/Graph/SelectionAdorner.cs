@@ -287,10 +287,11 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
                     _animationCallbackContext.IsCallbackExecutionRequired = true;
                 }
             }
-            else if (IsHighlightingActive)
+            else
             {
-                // Hovering or marking a series takes priority: the others fade back in by 0.1 per
-                // tick while the band dims toward 0.5.
+                // Hovering or marking a series takes priority, and an inactive selection dims
+                // nothing: the others fade back in by 0.1 per tick while a highlight dims the
+                // band toward 0.5.
                 foreach (var serie in highlightableSeries)
                 {
                     if (serie.Opacity < 1.0)
@@ -300,7 +301,7 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
                     }
                 }
 
-                if (Opacity > 0.5)
+                if (IsHighlightingActive && Opacity > 0.5)
                 {
                     Opacity -= 0.1;
                     _animationCallbackContext.IsCallbackExecutionRequired = true;
