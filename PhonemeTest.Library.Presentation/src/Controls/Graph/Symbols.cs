@@ -568,8 +568,6 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
         /// <summary>
         /// Yields the symbols in a fixed order, creating each one the first time the enumeration
         /// reaches it. Empty comes first and is the only entry not built lazily.
-        /// UclUnmeasurableRight and UclUnmeasurableLeft are never yielded here, so code that offers
-        /// only this list never presents them, though the properties still return them.
         /// </summary>
         internal static IEnumerable<Symbol> All
         {
@@ -625,9 +623,11 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
 
                 yield return UclRegularRight;
                 yield return UclNoResponseRight;
+                yield return UclUnmeasurableRight;
 
                 yield return UclRegularLeft;
                 yield return UclNoResponseLeft;
+                yield return UclUnmeasurableLeft;
             }
         }
 
