@@ -1,4 +1,7 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Norlebex.Core.IoC.Unity.Lifetime;
 using Norlebex.Core.IoC.NamedInitialization;
 using Norlebex.Core.Logging;
 using Xunit;
@@ -72,6 +75,21 @@ namespace Norlebex.Core.IoC.Tests
                 Assert.False(clock.Disposed);
             }
             Assert.True(clock.Disposed);
+        }
+
+        [Fact]
+        public void SingletonIsReleasedByItsBuilderWhenAnotherThreadSetsItMeanwhile()
+        {
+            var manager = new SingletonLifetimeManager();
+            var missed = new ManualResetEventSlim();
+            var built = new ManualResetEventSlim();
+            var builder = new Thread(() => { manager.GetValue(); missed.Set(); built.Wait(); manager.SetValue(new Clock()); });
+            builder.Start();
+            missed.Wait();
+            manager.SetValue(new Clock());
+            built.Set();
+            builder.Join();
+            Assert.True(Task.Run(() => manager.GetValue()).Wait(5000));
         }
 
         [Fact]

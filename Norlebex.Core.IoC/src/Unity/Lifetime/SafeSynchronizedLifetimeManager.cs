@@ -81,11 +81,12 @@ namespace Norlebex.Core.IoC.Unity.Lifetime
 			try
 			{
 				// The counter guards against calling Exit when SetValue runs without a preceding
-				// miss.
+				// miss; it drops only once Exit succeeds, so a thread that does not hold the lock
+				// leaves it for the holder.
 				if (_lockCount > 0)
 				{
-					Interlocked.Decrement(ref _lockCount);
 					Monitor.Exit(_lockObj);
+					Interlocked.Decrement(ref _lockCount);
 				}
 			}
 			catch (SynchronizationLockException)
