@@ -157,22 +157,22 @@ namespace Norlebex.PhonemeTest.UserInterface.Controls
         protected override void OnMaximumChanged(double oldMaximum, double newMaximum)
         {
             base.OnMaximumChanged(oldMaximum, newMaximum);
-            UpdatePercentageValue();
             UpdateTimer();
+            UpdatePercentageValue();
         }
 
         protected override void OnMinimumChanged(double oldMinimum, double newMinimum)
         {
             base.OnMinimumChanged(oldMinimum, newMinimum);
-            UpdatePercentageValue();
             UpdateTimer();
+            UpdatePercentageValue();
         }
 
         protected override void OnValueChanged(double oldValue, double newValue)
         {
             base.OnValueChanged(oldValue, newValue);
-            UpdatePercentageValue();
             UpdateTimer();
+            UpdatePercentageValue();
         }
 
         /// <summary>
