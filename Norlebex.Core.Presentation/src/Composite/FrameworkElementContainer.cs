@@ -16,6 +16,7 @@ namespace Norlebex.Core.Presentation.Composite
     public class FrameworkElementContainer : FrameworkElement, IEnumerable<FrameworkElement>, INotifyCollectionChanged
     {
         private readonly ObservableCollection<FrameworkElement> _items;
+        private readonly List<FrameworkElement> _logicalChildren = new List<FrameworkElement>();
 
         public FrameworkElementContainer()
         {
@@ -59,11 +60,14 @@ namespace Norlebex.Core.Presentation.Composite
         private void OnItemsCollectionChanged(Object sender, NotifyCollectionChangedEventArgs e)
         {
             // Removals are handled before additions, so a Replace detaches the old element first.
-            if (e.OldItems != null)
+            // A Reset (Clear) carries no old items, so every element attached so far is detached.
+            var oldItems = (e.Action == NotifyCollectionChangedAction.Reset) ? _logicalChildren.ToArray() : e.OldItems;
+            if (oldItems != null)
             {
-                foreach (var item in e.OldItems)
+                foreach (var item in oldItems)
                 {
                     RemoveLogicalChild(item);
+                    _logicalChildren.Remove((FrameworkElement)item);
                 }
             }
 
@@ -72,6 +76,7 @@ namespace Norlebex.Core.Presentation.Composite
                 foreach (var item in e.NewItems)
                 {
                     AddLogicalChild(item);
+                    _logicalChildren.Add((FrameworkElement)item);
                 }
             }
 
