@@ -4,10 +4,14 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Threading;
 using Norlebex.Core.Logging;
 using Norlebex.Core.Presentation.Infrastructure;
 using Norlebex.Core.Presentation.Localization;
+using Norlebex.Core.Presentation.Threading;
+using TaskState = Norlebex.Core.Presentation.Threading.Tasks.TaskState;
 using Norlebex.Core.Presentation.ValueConverters.ExpressionConverter;
 using Norlebex.Core.Presentation.Workflows;
 using Xunit;
@@ -62,6 +66,23 @@ namespace Norlebex.Core.Presentation.Tests
             Assert.Throws<InvalidOperationException>(() => workflow.Run());
         }
 
+        [Fact]
+        public void BackgroundTaskThatPerformedAllItsStepsEndsFinished()
+        {
+            var container = new Container();
+            container.RegisterSingletonInstance<IDispatcher>(new DirectDispatcher());
+            container.RegisterBackgroundTasksService<BackgroundLog>();
+            var ended = new ManualResetEventSlim();
+            var task = container.Resolve<IBackgroundTasksService>().PerformInBackground("Steps", update =>
+            {
+                var steps = update.InitializeSteps(49);
+                for (var i = 0; i < 49; i++) steps.StepHasBeenPerformed();
+                return null;
+            }, finished => ended.Set(), null);
+            Assert.True(ended.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal(TaskState.Finished, task.State);
+        }
+
         public class CountingWorkflow : WorkflowBase<int>
         {
             readonly IWorkflowRegistrationService _registrations;
@@ -107,6 +128,22 @@ namespace Norlebex.Core.Presentation.Tests
                 var constructor = type.GetConstructors().Single();
                 return constructor.Invoke(constructor.GetParameters().Select(p => Resolve(p.ParameterType)).ToArray());
             }
+        }
+
+        class DirectDispatcher : IDispatcher
+        {
+            public void BeginInvoke(Delegate method, DispatcherPriority priority, params object[] args) { method.DynamicInvoke(args); }
+            public object Invoke(Delegate method, DispatcherPriority priority, params object[] args) { return method.DynamicInvoke(args); }
+            public object Invoke(Delegate method, TimeSpan timeout, DispatcherPriority priority, params object[] args) { return method.DynamicInvoke(args); }
+            public void PushFrame(DispatcherFrame dispatcherFrame) { throw new NotSupportedException(); }
+            public bool CheckAccess() { return true; }
+        }
+
+        class BackgroundLog : IBackgroundTasksLogService
+        {
+            public void DebugFormat(string format, params object[] args) { }
+            public void Debug(object message) { }
+            public void Error(object message, Exception t) { }
         }
 
         class NullLog : RealProxy

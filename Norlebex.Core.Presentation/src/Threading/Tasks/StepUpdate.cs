@@ -139,7 +139,8 @@ namespace Norlebex.Core.Presentation.Threading.Tasks
                     {
                         var increment = (1.0 / _stepCount);
 
-                        var currentStepPercentage = _currentStep * increment;
+                        // Divided rather than multiplied by the increment, so all steps give exactly 1.0.
+                        var currentStepPercentage = ((double)_currentStep / _stepCount);
                         
                         if (_currentStep < _stepCount)
                         {
