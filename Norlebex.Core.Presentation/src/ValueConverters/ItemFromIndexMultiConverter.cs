@@ -66,9 +66,9 @@ namespace Norlebex.Core.Presentation.ValueConverters
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // For a single binding the index equals StartIndex, so this always returns the first
-            // item.
-            var values = new[] { value, StartIndex };
+            // For a single binding StartIndex picks the item; counting begins at StartIndex, so its
+            // index is StartIndex + StartIndex.
+            var values = new[] { value, StartIndex + StartIndex };
             return Convert(values, targetType, parameter, culture);
         }
 
