@@ -86,6 +86,9 @@ namespace PhonemeTest.Domain.Tests
             var domain = new Domain();
             var detection = domain.RunDetection(p => Listener[p]);
             Assert.Throws<ArgumentNullException>(() => domain.Resolve<IRecognitionFactory>().Initialize(detection, null));
+            var unstarted = domain.Resolve<IRecognitionFactory>().Initialize(detection, domain.Template.Recognition);
+            unstarted.IsExact = true;
+            Assert.True(unstarted.IsExact);
 
             var wrong = new Dictionary<LogatomeType, int>();
             var levels = new Dictionary<LogatomeType, List<int>>();

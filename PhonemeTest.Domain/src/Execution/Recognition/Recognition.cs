@@ -93,7 +93,8 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
             get { return _isExact; }
             set 
             {
-                _testSequence.IsExact = value;
+                if (_testSequence != null)
+                    _testSequence.IsExact = value;
                 PropertyChanged.ChangeAndNotify(ref _isExact, value, this, __isExactPropertyName); 
             }
         }
