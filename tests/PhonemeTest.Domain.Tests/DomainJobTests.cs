@@ -6,6 +6,7 @@ using System.Runtime.Serialization;
 using Norlebex.ModelFramework.ModelInfo;
 using Norlebex.ModelFramework.Services;
 using Norlebex.PhonemeTest.Domain;
+using Norlebex.PhonemeTest.Domain.Configuration.Recognition;
 using Norlebex.PhonemeTest.Domain.Execution.Detection;
 using Norlebex.PhonemeTest.Domain.Execution.Distinction;
 using Norlebex.PhonemeTest.Domain.Execution.Recognition;
@@ -89,6 +90,10 @@ namespace PhonemeTest.Domain.Tests
             var unstarted = domain.Resolve<IRecognitionFactory>().Initialize(detection, domain.Template.Recognition);
             unstarted.IsExact = true;
             Assert.True(unstarted.IsExact);
+            var trainingOnly = (IRecognitionConfiguration)domain.Template.Recognition.Clone();
+            ((IModelNode)trainingOnly).SetProperty(new NamedProperty("TestConfiguration", 6, PropertyType.Node, null));
+            domain.Resolve<IRecognitionFactory>().Initialize(detection, trainingOnly);
+            Assert.NotEmpty(domain.Resolve<IRecognitionFactory>().CreateTrainingSequence().RecognitionItems);
 
             var wrong = new Dictionary<LogatomeType, int>();
             var levels = new Dictionary<LogatomeType, List<int>>();

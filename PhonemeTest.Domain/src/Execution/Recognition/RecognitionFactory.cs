@@ -180,10 +180,10 @@ namespace Norlebex.PhonemeTest.Domain.Execution.Recognition
                 return null;
             }
 
-            // Randomisation and the algorithm settings always come from the test configuration,
-            // even for training.
-            bool randomizeSequence = testConfiguration.RandomizeSequence;
-            IRecognitionAlgorithmConfiguration algorithmConfiguration = testConfiguration.AlgorithmConfiguration;
+            // Randomisation and the algorithm settings come from the test configuration, even for
+            // training; a training sequence without a test configuration uses its own.
+            bool randomizeSequence = (testConfiguration ?? trainingConfiguration).RandomizeSequence;
+            IRecognitionAlgorithmConfiguration algorithmConfiguration = (testConfiguration ?? trainingConfiguration).AlgorithmConfiguration;
             IRecognitionSequenceTemplate sequenceTemplate = isTraining ? trainingConfiguration.SequenceTemplate : testConfiguration.SequenceTemplate;
             int randomVolumeMinLevel = isTraining ? trainingConfiguration.RandomVolumeMinLevel : testConfiguration.RandomVolumeMinLevel;
             int randomVolumeMaxLevel = isTraining ? trainingConfiguration.RandomVolumeMaxLevel : testConfiguration.RandomVolumeMaxLevel;
