@@ -212,7 +212,7 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
 
         /// <summary>
         /// Runs once per closed TValue type, so each instantiation maps its own TValue to a
-        /// property type, passing true for the nullable flag.
+        /// property type, throwing for a type it cannot map.
         /// </summary>
         static ScalarContinuousValueInfo()
         {

@@ -201,8 +201,8 @@ namespace Norlebex.PhonemeTest.Domain.Serialization.ModelNode
         private static PropertyType GenericParameterPropertyType { get; set; }
 
         /// <summary>
-        /// Runs once per closed TValue type; min and max use the non-nullable mapping of TValue
-        /// with the flag set to true.
+        /// Runs once per closed TValue type; min and max use the mapping of TValue, which
+        /// throws for a type it cannot map.
         /// </summary>
         static ScalarContinuousValueRange()
         {
