@@ -72,6 +72,10 @@ namespace PhonemeTest.ApplicationServices.Tests
                 service.ExportPatientCommand.Execute(null);
                 var anonymous = Directory.GetFiles(host.Environment.ExportFolder, "*.anonymous_pptest").Single();
                 Assert.Equal(DateTime.Today.ToString("yyyyMMdd") + "-Client-" + patient.Id + ".anonymous_pptest", Path.GetFileName(anonymous));
+                // One that cannot be written (its folder is missing) leaves the patient's details in place.
+                dialogs.Extension = "/missing.anonymous_pptest";
+                Assert.ThrowsAny<Exception>(() => service.ExportPatientCommand.Execute(null));
+                Assert.Equal(new[] { "Ana", "Fernandez", "Aarhus" }, new[] { patient.PersonalData.FirstName, patient.PersonalData.LastName, patient.PersonalData.City });
                 dialogs.Extension = null;
                 service.ExportPatientCommand.Execute(null);
                 dialogs.File += ".pptest";

@@ -106,21 +106,27 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient.Workflows
             LogService.DebugFormat("Export file name is {0}", savePath);
             // The export reads the live CurrentPatient, which is why the blanking happens on it
             // and not on the clone.
-            _patientManagementService.ExportPatient(_patientManagementService.CurrentPatient, savePath);
-
-            // This checks the possibly extended path. Appending ".pptest" cannot remove
-            // "anonymous", so the details blanked above are always written back here.
-            if (((savePath).Contains("anonymous")) && (saveAg != null))
+            try
             {
-                _patientManagementService.CurrentPatient.PersonalData.FirstName = saveAg.PersonalData.FirstName;
-                _patientManagementService.CurrentPatient.PersonalData.Address1 = saveAg.PersonalData.Address1;
-                _patientManagementService.CurrentPatient.PersonalData.Address2 = saveAg.PersonalData.Address2;
-                _patientManagementService.CurrentPatient.PersonalData.City = saveAg.PersonalData.City;
-                _patientManagementService.CurrentPatient.PersonalData.Email = saveAg.PersonalData.Email;
-                _patientManagementService.CurrentPatient.PersonalData.HomePhone = saveAg.PersonalData.HomePhone;
-                _patientManagementService.CurrentPatient.PersonalData.PostalCode = saveAg.PersonalData.PostalCode;
-                _patientManagementService.CurrentPatient.PersonalData.WorkPhone = saveAg.PersonalData.WorkPhone;
-                _patientManagementService.CurrentPatient.PersonalData.LastName = saveAg.PersonalData.LastName;
+                _patientManagementService.ExportPatient(_patientManagementService.CurrentPatient, savePath);
+            }
+            finally
+            {
+                // This checks the possibly extended path. Appending ".pptest" cannot remove
+                // "anonymous", so the details blanked above are always written back here, also
+                // when the export fails.
+                if (((savePath).Contains("anonymous")) && (saveAg != null))
+                {
+                    _patientManagementService.CurrentPatient.PersonalData.FirstName = saveAg.PersonalData.FirstName;
+                    _patientManagementService.CurrentPatient.PersonalData.Address1 = saveAg.PersonalData.Address1;
+                    _patientManagementService.CurrentPatient.PersonalData.Address2 = saveAg.PersonalData.Address2;
+                    _patientManagementService.CurrentPatient.PersonalData.City = saveAg.PersonalData.City;
+                    _patientManagementService.CurrentPatient.PersonalData.Email = saveAg.PersonalData.Email;
+                    _patientManagementService.CurrentPatient.PersonalData.HomePhone = saveAg.PersonalData.HomePhone;
+                    _patientManagementService.CurrentPatient.PersonalData.PostalCode = saveAg.PersonalData.PostalCode;
+                    _patientManagementService.CurrentPatient.PersonalData.WorkPhone = saveAg.PersonalData.WorkPhone;
+                    _patientManagementService.CurrentPatient.PersonalData.LastName = saveAg.PersonalData.LastName;
+                }
             }
 
             return WorkflowResult.Successful;
