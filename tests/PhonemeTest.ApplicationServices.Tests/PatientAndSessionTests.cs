@@ -112,6 +112,9 @@ namespace PhonemeTest.ApplicationServices.Tests
                 var sessions = host.Get<ISessionManagementService>();
                 Assert.False(sessions.CreateAndStartSessionCommand.CanExecute(null));
                 patients.CreatePatientCommand.Execute(null);
+                // With no session selected the view hands the commands a null session.
+                Assert.False(sessions.DeleteSessionCommand.CanExecute(sessions.CurrentSession));
+                Assert.False(sessions.ExportSessionCommand.CanExecute(sessions.CurrentSession));
 
                 sessions.CreateAndStartSessionCommand.Execute(null);
                 var envelope = sessions.CurrentSession;

@@ -163,7 +163,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Session
         public void DeleteSession(ISessionEnvelope sessionEnvelope)
         {
             var sessionToDelete = sessionEnvelope;
-            // The guard checks only that the session list exists.
+            // The guard checks only that a session is given.
             if (!CanDeleteSession(sessionToDelete))
             {
                 return;
@@ -264,7 +264,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Session
 
         private bool ExportSessionCommandCanExecute(ISessionEnvelope commandParameter)
         {
-            return true;
+            return CurrentSession != null;
         }
 
         private bool CreateAndStartSessionCommandCanExecute(object arg)
@@ -324,7 +324,7 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Session
 
         private bool CanDeleteSession(ISessionEnvelope sessionEnvelope)
         {
-            return _sessions != null;
+            return sessionEnvelope != null;
         }
 
         private void DeleteSessionWithoutUserInteraction()
