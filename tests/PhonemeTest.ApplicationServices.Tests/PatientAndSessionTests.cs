@@ -72,6 +72,10 @@ namespace PhonemeTest.ApplicationServices.Tests
                 service.ExportPatientCommand.Execute(null);
                 var anonymous = Directory.GetFiles(host.Environment.ExportFolder, "*.anonymous_pptest").Single();
                 Assert.Equal(DateTime.Today.ToString("yyyyMMdd") + "-Client-" + patient.Id + ".anonymous_pptest", Path.GetFileName(anonymous));
+                // One that cannot be written (its folder is missing) leaves the patient's details in place.
+                dialogs.Extension = "/missing.anonymous_pptest";
+                Assert.ThrowsAny<Exception>(() => service.ExportPatientCommand.Execute(null));
+                Assert.Equal(new[] { "Ana", "Fernandez", "Aarhus" }, new[] { patient.PersonalData.FirstName, patient.PersonalData.LastName, patient.PersonalData.City });
                 dialogs.Extension = null;
                 service.ExportPatientCommand.Execute(null);
                 dialogs.File += ".pptest";
@@ -108,6 +112,9 @@ namespace PhonemeTest.ApplicationServices.Tests
                 var sessions = host.Get<ISessionManagementService>();
                 Assert.False(sessions.CreateAndStartSessionCommand.CanExecute(null));
                 patients.CreatePatientCommand.Execute(null);
+                // With no session selected the view hands the commands a null session.
+                Assert.False(sessions.DeleteSessionCommand.CanExecute(sessions.CurrentSession));
+                Assert.False(sessions.ExportSessionCommand.CanExecute(sessions.CurrentSession));
 
                 sessions.CreateAndStartSessionCommand.Execute(null);
                 var envelope = sessions.CurrentSession;
