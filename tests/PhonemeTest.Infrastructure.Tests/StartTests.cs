@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.IO;
 using System.Linq;
 using System.Windows.Threading;
 using Norlebex.Core.IoC;
@@ -38,6 +39,25 @@ namespace PhonemeTest.Infrastructure.Tests
                 Assert.NotNull(containerManager.Resolve<ISessionFactory>());
                 Assert.NotNull(containerManager.Resolve<IDetectionFactory>());
                 Assert.Empty(containerManager.Resolve<IAnalyticsProvider>().AvailableTrackers);
+            }
+        }
+
+        [Fact]
+        public void AnalyticsFileWithoutTrackerListGivesNoTrackers()
+        {
+            using (var core = Core.Create(new IntegrationContext(IntegrationMode.RunningStandalone)))
+            using (var containerManager = Compose(core))
+            {
+                var analyticsFile = Path.Combine(core.Environment.ConfigDirectory, "Analytics.xml");
+                File.WriteAllText(analyticsFile, "<AnalyticsConfiguration><GlobalConfiguration><IsAnalyticsEnabled>false</IsAnalyticsEnabled></GlobalConfiguration></AnalyticsConfiguration>");
+                try
+                {
+                    Assert.Empty(containerManager.Resolve<IAnalyticsProvider>().AvailableTrackers);
+                }
+                finally
+                {
+                    File.Delete(analyticsFile);
+                }
             }
         }
 

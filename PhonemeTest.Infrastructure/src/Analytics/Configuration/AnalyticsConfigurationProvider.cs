@@ -49,11 +49,11 @@ namespace Norlebex.PhonemeTest.Infrastructure.Analytics.Configuration
             using (var reader = OpenConfigurationFile(configurationFilePath))
             {
                 var configurationModel = _analyticsConfigurationSerializer.Deserialize(reader);
-                // Reading GoogleTrackerConfigurations and GlobalConfiguration assumes both
-                // elements are present in the file; an entry with an unknown Type or
-                // SessionLifetime throws here and stops the load.
-                _googleTrackerConfigurations.AddRange(
-                    configurationModel.GoogleTrackerConfigurations.Select(tc => tc.ToGoogleTrackerConfiguration()));
+                // A missing GoogleTrackerConfigurations element leaves the tracker list empty; an
+                // entry with an unknown Type or SessionLifetime throws here and stops the load.
+                if (configurationModel.GoogleTrackerConfigurations != null)
+                    _googleTrackerConfigurations.AddRange(
+                        configurationModel.GoogleTrackerConfigurations.Select(tc => tc.ToGoogleTrackerConfiguration()));
 
                 // A missing GlobalConfiguration element maps to null, which replaces the default
                 // instance.
