@@ -43,13 +43,13 @@ namespace PhonemeTest.Infrastructure.Tests
         }
 
         [Fact]
-        public void AnalyticsFileWithoutTrackerListGivesNoTrackers()
+        public void AnalyticsFileWithoutTrackerListOrGlobalConfigurationGivesNoTrackers()
         {
             using (var core = Core.Create(new IntegrationContext(IntegrationMode.RunningStandalone)))
             using (var containerManager = Compose(core))
             {
                 var analyticsFile = Path.Combine(core.Environment.ConfigDirectory, "Analytics.xml");
-                File.WriteAllText(analyticsFile, "<AnalyticsConfiguration><GlobalConfiguration><IsAnalyticsEnabled>false</IsAnalyticsEnabled></GlobalConfiguration></AnalyticsConfiguration>");
+                File.WriteAllText(analyticsFile, "<AnalyticsConfiguration />");
                 try
                 {
                     Assert.Empty(containerManager.Resolve<IAnalyticsProvider>().AvailableTrackers);

@@ -55,9 +55,9 @@ namespace Norlebex.PhonemeTest.Infrastructure.Analytics.Configuration
                     _googleTrackerConfigurations.AddRange(
                         configurationModel.GoogleTrackerConfigurations.Select(tc => tc.ToGoogleTrackerConfiguration()));
 
-                // A missing GlobalConfiguration element maps to null, which replaces the default
+                // A missing GlobalConfiguration element maps to null, which keeps the default
                 // instance.
-                _globalConfiguration = configurationModel.GlobalConfiguration.ToGlobalConfiguration();
+                _globalConfiguration = configurationModel.GlobalConfiguration.ToGlobalConfiguration() ?? _globalConfiguration;
             }
         }
 
