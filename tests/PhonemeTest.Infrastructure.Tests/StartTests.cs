@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Threading;
@@ -19,6 +20,7 @@ using Norlebex.PhonemeTest.Infrastructure.Analytics.Tracker;
 using Norlebex.PhonemeTest.Infrastructure.Config;
 using Norlebex.PhonemeTest.Infrastructure.Hosting;
 using Norlebex.PhonemeTest.Infrastructure.Hosting.Internal;
+using Norlebex.PhonemeTest.Infrastructure.Localization;
 using Norlebex.PhonemeTest.Infrastructure.Log;
 using Norlebex.PhonemeTest.UserInterface.Infrastructure;
 using Xunit;
@@ -119,6 +121,26 @@ namespace PhonemeTest.Infrastructure.Tests
                     texts.TranslateEnum(BootstrapperMessages.StandaloneSingletonCheckWarning, EnumTranslationType.Description));
                 Assert.Equal("[PhonemeTest.UserInterface.NoSuchText]", texts.Translate("PhonemeTest.UserInterface.NoSuchText"));
             }
+        }
+
+        [Fact]
+        public void TranslationFileLockedAtTheFirstLookupIsReadAtTheNextOne()
+        {
+            var winTransDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+            var translationFile = Path.Combine(winTransDirectory.FullName, "Texts.de-DE.rwtxlf");
+            File.WriteAllText(translationFile, "<xliff><trans-unit resname=\"Menu.File\"><target>Datei</target></trans-unit></xliff>");
+            using (var core = Core.Create(new IntegrationContext(IntegrationMode.RunningStandalone)))
+            {
+                var texts = new WinTransTranslationProvider(core.LogManager.ResolveLogServiceForType(typeof(WinTransTranslationProvider)),
+                    Norlebex.Core.Presentation.Infrastructure.LocalizationHelper.CreateTranslationProvider(core.Environment.GetLocalizationAssemblyNames()), winTransDirectory, 5, TimeSpan.FromMilliseconds(100));
+                var german = CultureInfo.GetCultureInfo("de-DE");
+                using (new FileStream(translationFile, FileMode.Open, FileAccess.Read, FileShare.None))
+                {
+                    Assert.Throws<IOException>(() => texts.TranslateByCulture("Menu.File", german));
+                }
+                Assert.Equal("Datei", texts.TranslateByCulture("Menu.File", german));
+            }
+            winTransDirectory.Delete(true);
         }
 
         private static ContainerManager Compose(Core core)

@@ -105,9 +105,6 @@ namespace Norlebex.PhonemeTest.Infrastructure.Localization
             }
 
             translationCache = new TranslationCache();
-            // The cache is added before parsing, so if loading fails partway the partial cache
-            // stays in use until it is cleared.
-            _translationCaches.Add(cultureInfo, translationCache);
 
             foreach (FileInfo translationFile in translationFiles)
             {
@@ -149,6 +146,9 @@ namespace Norlebex.PhonemeTest.Infrastructure.Localization
                     }
                 }
             }
+            // The cache is added only after all files are parsed, so a failed load is tried
+            // again on the next lookup.
+            _translationCaches.Add(cultureInfo, translationCache);
             return true;
         }
 
