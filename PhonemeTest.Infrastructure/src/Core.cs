@@ -195,21 +195,6 @@ namespace Norlebex.PhonemeTest.Infrastructure
                 _coreContainer.RegisterNamedDependencyAttribute<NamedDependencyAttribute>(a => a.InstanceName);
                 _coreContainer.RegisterTypeBasedDependencyAttribute<LogServiceNameAttribute>(CreateLogServiceName);
 
-                // Outside defaults are registered before the core components, as the later comment
-                // demands.
-                foreach (var diContainerRegistration in _defaultRegistrations)
-                {
-                    if (diContainerRegistration.Lifetime == DiContainerRegistration.LifetimeType.ExternallyControlled)
-                    {
-                        _coreContainer.RegisterExternallyControlledInstance(diContainerRegistration.Type, diContainerRegistration.Instance);
-                    }
-                    else
-                    {
-                        _coreContainer.RegisterSingletonInstance(diContainerRegistration.Type, diContainerRegistration.Instance);
-                    }
-                }
-
-                // Do not register other core components here to avoid overriding the defaults from outside!
                 _coreContainer.RegisterExternallyControlledInstance<ILogManager>(logManager);
                 _coreContainer.RegisterNamedInitializationMapping<ILogService, NamedLogService>();
 
@@ -224,6 +209,21 @@ namespace Norlebex.PhonemeTest.Infrastructure
                 _coreContainer.RegisterExternallyControlledInstance(TranslationManager);
 
                 _coreContainer.RegisterSingleton<IRegistry, RegistryWrapper>();
+
+                // Outside defaults are registered after the core components, so they replace them.
+                foreach (var diContainerRegistration in _defaultRegistrations)
+                {
+                    if (diContainerRegistration.Lifetime == DiContainerRegistration.LifetimeType.ExternallyControlled)
+                    {
+                        _coreContainer.RegisterExternallyControlledInstance(diContainerRegistration.Type, diContainerRegistration.Instance);
+                    }
+                    else
+                    {
+                        _coreContainer.RegisterSingletonInstance(diContainerRegistration.Type, diContainerRegistration.Instance);
+                    }
+                }
+
+                // Do not register other core components here to avoid overriding the defaults from outside!
 
                 // Configuration sections that implement ICoreContainerPreparer may add or change
                 // registrations last, after all core components.

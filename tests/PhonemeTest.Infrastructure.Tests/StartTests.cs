@@ -64,6 +64,17 @@ namespace PhonemeTest.Infrastructure.Tests
         }
 
         [Fact]
+        public void DefaultRegistrationOfTheCallerReplacesTheCoreRegistration()
+        {
+            var integrationContext = new IntegrationContext(IntegrationMode.RunningStandalone);
+            using (var core = Core.Create(new IntegrationContext(IntegrationMode.RunningStandalone),
+                new DiContainerRegistration(typeof(IIntegrationContext), integrationContext, DiContainerRegistration.LifetimeType.ExternallyControlled)))
+            {
+                Assert.Same(integrationContext, core.CreateContainer().Resolve<IIntegrationContext>());
+            }
+        }
+
+        [Fact]
         public void WithStatisticsNotAllowedTheNullTrackerIsHandedOutAndATimedTestHasNoScope()
         {
             using (var core = Core.Create(new IntegrationContext(IntegrationMode.RunningStandalone)))
