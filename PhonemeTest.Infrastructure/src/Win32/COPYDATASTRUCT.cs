@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.InteropServices;
 
 namespace Norlebex.PhonemeTest.Infrastructure.Win32
@@ -8,15 +9,12 @@ namespace Norlebex.PhonemeTest.Infrastructure.Win32
     [StructLayout(LayoutKind.Sequential)]
     public struct COPYDATASTRUCT
     {
-        public int dwData;
+        public IntPtr dwData;
         public int cbData;
-        /// <summary>
-        /// The fields are 32-bit ints, so a pointer here fits only in 32-bit processes.
-        /// </summary>
-        public int lpData;
-        public COPYDATASTRUCT(int dwData, int cbData, int lpData)
+        public IntPtr lpData;
+        public COPYDATASTRUCT(int dwData, int cbData, IntPtr lpData)
         {
-            this.dwData = dwData;
+            this.dwData = new IntPtr(dwData);
             this.cbData = cbData;
             this.lpData = lpData;
         }

@@ -30,7 +30,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting.SplashWindow
             if (msg == WindowMessageId.WM_COPYDATA && lParam != IntPtr.Zero)
             {
                 var copyDataStruct = (COPYDATASTRUCT) Marshal.PtrToStructure(lParam, typeof (COPYDATASTRUCT));
-                var dwData = (uint) copyDataStruct.dwData;
+                var dwData = (uint) copyDataStruct.dwData.ToInt64();
                 switch (dwData)
                 {
                     case CloseCommand:

@@ -54,7 +54,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting.SplashWindow
         /// </summary>
         private void SendCommand(int command)
         {
-            var data = new COPYDATASTRUCT(command, 0, 0);
+            var data = new COPYDATASTRUCT(command, 0, IntPtr.Zero);
             IntPtr dataStructPtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(data));
             try
             {
@@ -99,7 +99,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting.SplashWindow
                         multiDisposer.Add(new DelegateDisposable(() => Marshal.FreeBSTR(statusTextPtr)));
 
                         // We don't want to serialize the text into memory as a struct
-                        var copyData = new COPYDATASTRUCT(SetTextCommand, textLength, statusTextPtr.ToInt32());
+                        var copyData = new COPYDATASTRUCT(SetTextCommand, textLength, statusTextPtr);
 
                         IntPtr dataStructPtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(COPYDATASTRUCT)));
                         multiDisposer.Add(new DelegateDisposable(() => Marshal.FreeCoTaskMem(dataStructPtr)));
@@ -113,7 +113,7 @@ namespace Norlebex.PhonemeTest.Infrastructure.Hosting.SplashWindow
                 {
                     using (var multiDisposer = new MultiDisposer())
                     {
-                        var copyData = new COPYDATASTRUCT(SetProgressCommand, messageToSend.Percentage, 0);
+                        var copyData = new COPYDATASTRUCT(SetProgressCommand, messageToSend.Percentage, IntPtr.Zero);
 
                         IntPtr dataStructPtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof (COPYDATASTRUCT)));
                         multiDisposer.Add(new DelegateDisposable(() => Marshal.FreeCoTaskMem(dataStructPtr)));
