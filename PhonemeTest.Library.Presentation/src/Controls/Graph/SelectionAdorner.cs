@@ -138,8 +138,11 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
             if (SelectedSeriesTags == null)
             {
                 // Clearing the selection restores full opacity on every series, including any left
-                // faded at 0.5.
-                graphControl.DataSeries.Foreach(ds => ds.Opacity = 1.0);
+                // faded at 0.5, unless DimCurves mode keeps them dimmed while nothing is selected.
+                if (!IsSelectionActive)
+                {
+                    graphControl.DataSeries.Foreach(ds => ds.Opacity = 1.0);
+                }
                 return;
             }
 
