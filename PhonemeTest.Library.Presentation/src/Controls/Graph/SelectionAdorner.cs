@@ -194,10 +194,11 @@ namespace Norlebex.PhonemeTest.Library.Presentation.Controls.Graph
 
                 Geometry geometry = GetGeometryFromPoints(graphControl, points, true);
 
-                Brush fillBrush = GetFillBrush(selectedSeries.First());
+                Brush fillBrush = GetFillBrush(selectedSeries.FirstOrDefault(s => s is BandDataSerie) ??
+                                               selectedSeries.First(s => s is LineDataSerie));
 
-                // Lines have no fill of their own, so their stroke brush is cloned before fading
-                // to 0.3 to leave the series' own brush unchanged.
+                // A selected band lends its own fill. Lines have no fill of their own, so their
+                // stroke brush is cloned before fading to 0.3 to leave the series' own brush unchanged.
                 if (!isBandApplicable)
                 {
                     fillBrush = fillBrush.Clone();
