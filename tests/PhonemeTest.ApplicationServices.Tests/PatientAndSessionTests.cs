@@ -63,6 +63,11 @@ namespace PhonemeTest.ApplicationServices.Tests
                 service.CreatePatientCommand.Execute(null);
                 var patient = service.CurrentPatient;
                 Assert.Equal("Fernandez", repository.FindAll().Single().PersonalData.LastName);
+                // A cancelled add leaves the patient added before it current.
+                dialogs.Confirm = false;
+                service.CreatePatientCommand.Execute(null);
+                Assert.Same(patient, service.CurrentPatient);
+                dialogs.Confirm = true;
 
                 service.EditPatientCommand.Execute(null);
                 Assert.Equal("Aarhus", repository.Find(patient.Id).PersonalData.City);

@@ -197,16 +197,13 @@ namespace Norlebex.PhonemeTest.ApplicationServices.Patient
             var result =
                 _workflowFactory.CreateWorkflow<AddPatientWorkflow>().Initialize(patient).Run();
 
-            // The patient joins the realm only when the dialog ends in success; on cancel it is
-            // never stored.
+            // The patient joins the realm and becomes current only when the dialog ends in success;
+            // on cancel it is never stored and the current patient stays as it was.
             if (result.Equals(WorkflowResult.Successful))
             {
                 _phonemeTestRealm.Add(patient);
+                CurrentPatient = patient;
             }
-
-            // The new patient becomes current even after a cancel, so the selection then points at
-            // a patient that is not in the realm.
-            CurrentPatient = patient;
         }
 
 
