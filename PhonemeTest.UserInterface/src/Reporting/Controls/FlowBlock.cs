@@ -235,10 +235,10 @@ namespace Norlebex.PhonemeTest.UserInterface.Reporting.Controls
             this.Blocks.Clear();
 
             // Since FlowBlock is a Section, only a Block result can be added. A Run returned for a
-            // single-inline TextBlock is not a Block, so it reaches the exception below.
+            // single-inline TextBlock is not a Block, so it is put into a Paragraph.
             var thisAsFlowContent = (FrameworkContentElement) this;
             var flowSection = thisAsFlowContent as Section;
-            var blockItemAsBlock = blockItem as Block;
+            var blockItemAsBlock = blockItem is Inline ? new Paragraph((Inline) blockItem) : blockItem as Block;
             if (flowSection != null && blockItemAsBlock != null)
             {
                 flowSection.Blocks.Add(blockItemAsBlock);
