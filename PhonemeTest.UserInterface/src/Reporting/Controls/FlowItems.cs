@@ -328,9 +328,9 @@ namespace Norlebex.PhonemeTest.UserInterface.Reporting.Controls
             }
 
             var panelBlock = panelHost as Section;
-            // The Section branch needs data. A null-data item therefore has to target a
-            // TableRowGroup, TableRow or Paragraph host.
-            if (panelBlock != null && data != null)
+            // The Section branch also takes a null-data item (the empty template); the data only
+            // serves bindings.
+            if (panelBlock != null)
             {
                 panelBlock.Blocks.Add(FlowContentUtilities.ConvertToBlock(data, itemElement));
                 return;
