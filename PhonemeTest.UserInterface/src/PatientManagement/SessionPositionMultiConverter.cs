@@ -26,13 +26,13 @@ namespace Norlebex.PhonemeTest.UserInterface.PatientManagement
             // translation format, and a fallback format.
             var sessionEnvelope = values[0] as ISessionEnvelope;
             var positionString = values[1];
-            var tree = (PatientTreeListView)values[2];
+            var tree = values[2] as PatientTreeListView;
 
             var translationString = values[3];
             var selectedSelectionStringOne = values[4];
 
-            // Leaves the target unchanged while the session value is still unset.
-            if (sessionEnvelope == null)
+            // Leaves the target unchanged while the session or tree value is still unset.
+            if (sessionEnvelope == null || tree == null)
                 return Binding.DoNothing;
 
             // When the session has no node in the tree, the fallback format gets just the position
