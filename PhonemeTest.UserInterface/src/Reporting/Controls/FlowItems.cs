@@ -340,7 +340,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Reporting.Controls
             if (panelRowGroup != null)
             {
                 // Under a TableRowGroup host, the item template must produce a TableRow, or the
-                // cast throws. The same applies to TableCell under TableRow and Span under
+                // cast throws. The same applies to TableCell under TableRow and Inline under
                 // Paragraph.
                 panelRowGroup.Rows.Add((TableRow) itemElement);
                 return;
@@ -356,7 +356,7 @@ namespace Norlebex.PhonemeTest.UserInterface.Reporting.Controls
             var panelParagraph = panelHost as Paragraph;
             if (panelParagraph != null)
             {
-                panelParagraph.Inlines.Add((Span) itemElement);
+                panelParagraph.Inlines.Add((Inline) itemElement);
                 return;
             }
 
